@@ -1,4 +1,4 @@
-using FY;
+using TELRELIN;
 using TELRELIN.GameData;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using FY;
+using TELRELIN;
 
 public class ActivityHeroObj : MonoBehaviour {
 

@@ -1,4 +1,4 @@
-using FY;
+using GameData = TELRELIN.GameData;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using System;
-using FY;
+using GameData = TELRELIN.GameData;
 using UnityEngine;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;

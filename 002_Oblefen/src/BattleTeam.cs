@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using FY.Battle;
+using TELRELIN.Battle;
 
 public class BattleTeam : MonoBehaviour
 {

@@ -179,7 +179,7 @@ public class ChangeMainHeroWnd : MonoBehaviour
     /// </summary>
     void OnSubmit()
     {
-        if(FY.Utility.IsSQLFilterWord(m_Input.text))
+        if(TELRELIN.Utility.IsSQLFilterWord(m_Input.text))
         {
             AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1550f), TELRELIN.GameData._STRINGDATA_.GetString(52), null, false);
             return;
@@ -263,7 +263,7 @@ public class ChangeMainHeroWnd : MonoBehaviour
         if (pName == TELRELIN.GameData._STRINGDATA_.GetString(9))
             return false;
 
-        if(FY.Utility.IsSQLFilterWord(pName))
+        if(TELRELIN.Utility.IsSQLFilterWord(pName))
             return false;
 
         return true;

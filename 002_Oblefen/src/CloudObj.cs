@@ -1,6 +1,6 @@
 using System;
 using Oblefen.Tasks;
-using FY;
+using TELRELIN;
 using UnityEngine;
 
 public class CloudObj : MonoBehaviour

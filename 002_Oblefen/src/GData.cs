@@ -1,6 +1,6 @@
 using UnityEngine;
 using Oblefen.Tasks;
-using FY.Tasks.Base;
+using TELRELIN.Tasks.Base;
 
 // 模拟全局数据/模拟单例模式
 public static class GData
@@ -9,8 +9,8 @@ public static class GData
     /// Calls through to the task scheduler. It is null until AwakeAfterMounted runs, so these
     /// wrappers throw if used earlier.
     /// </summary>
-    public static FY.Tasks.TaskScheduler taskScheduler;
-    public static FY.Data.Database Database { get; set; }
+    public static TELRELIN.Tasks.TaskScheduler taskScheduler;
+    public static TELRELIN.Data.Database Database { get; set; }
     public static GameMainObject gameMainObject;
     public static DataLoadManager dataLoadManager;
     public static SoundManager soundManager;
@@ -30,7 +30,7 @@ public static class GData
 
     public static string debugMsg = string.Empty;
 
-    public static FY.Data.PlayerParams PlayerParams { get; set; }
+    public static TELRELIN.Data.PlayerParams PlayerParams { get; set; }
 
     #region 与网页交互的参数
     public static string webAccount = string.Empty;
@@ -58,7 +58,7 @@ public static class GData
             return false;
         }
     }
-    public static FY.Network.Protocols.GameClient.GameServer.DB_NotifyToken g_NotifyToken = new FY.Network.Protocols.GameClient.GameServer.DB_NotifyToken();
+    public static TELRELIN.Network.Protocols.GameClient.GameServer.DB_NotifyToken g_NotifyToken = new TELRELIN.Network.Protocols.GameClient.GameServer.DB_NotifyToken();
     public static bool IsFinishGetAtlas = false;
 
     public static GameObject g_ConfirmWnd = null; 
@@ -69,16 +69,16 @@ public static class GData
     public static bool g_bPromotionCamera = false;
     public static bool g_NeedUnload = false;
     
-    public static uint AddTask(FY.Tasks.Base.Task task)
+    public static uint AddTask(TELRELIN.Tasks.Base.Task task)
     {
         return taskScheduler.AddTask(task);
     }
-    public static void ReleaseTask(FY.Tasks.Base.TaskType taskType)
+    public static void ReleaseTask(TELRELIN.Tasks.Base.TaskType taskType)
     {
         taskScheduler.ReleaseTask(taskType);
     }
 
-    public static void ReleaseTask(FY.Tasks.Base.Task task)
+    public static void ReleaseTask(TELRELIN.Tasks.Base.Task task)
     {
         taskScheduler.ReleaseTask(task);
     }
@@ -94,7 +94,7 @@ public static class GData
     }
 
 
-    public static void SendMessage(FY.Tasks.Base.TaskType targetTaskType, int messageID, object param)
+    public static void SendMessage(TELRELIN.Tasks.Base.TaskType targetTaskType, int messageID, object param)
     {
         taskScheduler.SendMessage(targetTaskType, messageID, param);
     }
@@ -103,7 +103,7 @@ public static class GData
     {
         taskScheduler.SendMessage(targetTaskId, messageID, param);
     }
-    public static object PostMessage(FY.Tasks.Base.TaskType targetTaskType, int messageID, object param)
+    public static object PostMessage(TELRELIN.Tasks.Base.TaskType targetTaskType, int messageID, object param)
     {
         return taskScheduler.PostMessage(targetTaskType, messageID, param);
     }
@@ -113,17 +113,17 @@ public static class GData
         return taskScheduler.PostMessage(targetTaskId, messageID, param);
     }
 
-    public static object PostMessage(FY.Tasks.Base.Message msg)
+    public static object PostMessage(TELRELIN.Tasks.Base.Message msg)
     {
         return taskScheduler.PostMessage(msg);
     }
 
-    public static bool TryGetTask(FY.Tasks.Base.TaskType taskType)
+    public static bool TryGetTask(TELRELIN.Tasks.Base.TaskType taskType)
     {
         return taskScheduler.TryGetTask(taskType);
     }
 
-    public static FY.Tasks.Base.Task GetTask(FY.Tasks.Base.TaskType taskType)
+    public static TELRELIN.Tasks.Base.Task GetTask(TELRELIN.Tasks.Base.TaskType taskType)
     {
         return taskScheduler.GetTask(taskType);
     }

@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Oblefen.Tasks;
-using FY.Debug.Loggers;
-using FY.Tasks.Base;
+using TELRELIN.Debug.Loggers;
+using TELRELIN.Tasks.Base;
 
 using TELRELIN.NetworkTasks;
 
@@ -97,8 +97,8 @@ public class GameMainObject : MonoBehaviour
     void Awake()
     {
 
-        FY.Debug.Loggers.Logger.Instance.Initialize(new LogTargetUnity());
-        FY.Utility.Initialize();
+        TELRELIN.Debug.Loggers.Logger.Instance.Initialize(new LogTargetUnity());
+        TELRELIN.Utility.Initialize();
 
         Application.runInBackground = true;
 
@@ -179,7 +179,7 @@ public class GameMainObject : MonoBehaviour
         }
 
         GData.soundManager.InitializeSound();
-        string default_bgm = FY.GameData._STRINGDATA_.GetString(21);
+        string default_bgm = TELRELIN.GameData._STRINGDATA_.GetString(21);
         // Uses a fixed title track when string 21 is empty.
         if (default_bgm == string.Empty)
         {
@@ -304,12 +304,12 @@ public class GameMainObject : MonoBehaviour
     /// </summary>
     public void ExitGame()
     {
-        Oblefen.Tasks.MainTask task = (Oblefen.Tasks.MainTask)GData.GetTask(FY.Tasks.Base.TaskType.MainTask);
+        Oblefen.Tasks.MainTask task = (Oblefen.Tasks.MainTask)GData.GetTask(TELRELIN.Tasks.Base.TaskType.MainTask);
         if (task != null)
         {
             if (Channels.LJ == GData.GetChannels())
             {
-                AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1500f), FY.GameData._STRINGDATA_.GetString(185), new AlertWnd.OnCallBack(ApplicationQuit), false); 
+                AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1500f), TELRELIN.GameData._STRINGDATA_.GetString(185), new AlertWnd.OnCallBack(ApplicationQuit), false); 
             }               
             else if (m_DoQuitGame == true)
             {
@@ -441,7 +441,7 @@ public class GameMainObject : MonoBehaviour
                 return;
             case StartState.FirstSetup:
                 // Waits until the connection table has at least one entry before setup runs.
-                if (FY.GameData._GAMEDATA_<uint, FY.GameData._CONNECTION_>.GetMaxCount() > 0)
+                if (TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._CONNECTION_>.GetMaxCount() > 0)
                 {
                     FirstSetup();
                 }
@@ -500,9 +500,9 @@ public class GameMainObject : MonoBehaviour
     /// </summary>
     void AwakeAfterMounted()
     {
-        GData.taskScheduler = new FY.Tasks.TaskScheduler(this);
+        GData.taskScheduler = new TELRELIN.Tasks.TaskScheduler(this);
         GData.taskScheduler.Awake();
-        GData.PlayerParams = new FY.Data.PlayerParams();
+        GData.PlayerParams = new TELRELIN.Data.PlayerParams();
 
         // 整个游戏的属性
         GData.PlayerParams.Initialize();
@@ -539,7 +539,7 @@ public class GameMainObject : MonoBehaviour
         }
         
         // The tasks are added only after the scheduler has started.
-        GData.AddTask(new FY.NetworkTasks.NetworkTask(50));
+        GData.AddTask(new TELRELIN.NetworkTasks.NetworkTask(50));
         GData.AddTask(new TitleTask(50));
 
         GameObject TempObj = GData.dataLoadManager.LoadObject("FrontBG", "ResGUI/MainScreen/");
@@ -620,11 +620,11 @@ public class GameMainObject : MonoBehaviour
 
     public static void IOS_BLSDKInit(string merchantID, string appID, string serverID, string appKey)
     {
-        FY.Native.BLGameSdkInit("GameMainObject", merchantID, appID, serverID, appKey);
+        TELRELIN.Native.BLGameSdkInit("GameMainObject", merchantID, appID, serverID, appKey);
     }
     public static void IOS_BLSDKLogin()
     {
-        FY.Native.BLGameSdkLogin("IOS_BLSDKLoginCallback");
+        TELRELIN.Native.BLGameSdkLogin("IOS_BLSDKLoginCallback");
     }
     public void IOS_BLSDKLoginCallback(string result)
     {
@@ -633,15 +633,15 @@ public class GameMainObject : MonoBehaviour
     }
     public static void IOS_BLSDKNotifyZone(string server_id, string server_name, string role_id, string role_name)
     {
-        FY.Native.BLGameSdkNotifyZone(server_id, server_name, role_id, role_name);
+        TELRELIN.Native.BLGameSdkNotifyZone(server_id, server_name, role_id, role_name);
     }
     public static void IOS_BLSDKPayPoint(string iabSku, string sTradeNo, string sAccessToken)
     {
-        FY.GameData._IAB_ iab = FY.GameData._GAMEDATA_<string, FY.GameData._IAB_>.GetData(iabSku);
+        TELRELIN.GameData._IAB_ iab = TELRELIN.GameData._GAMEDATA_<string, TELRELIN.GameData._IAB_>.GetData(iabSku);
         if (null == iab) return;
         // The price is multiplied by 100, so a price of 6 is sent as 600.
-        FY.Native.BLGameSdkPayPoint("IOS_BLSDKPayPointCallback",
-                                    iab.pSku, sTradeNo, iab.nPrice * 100, FY.GameData._STRINGDATA_.GetString(102),
+        TELRELIN.Native.BLGameSdkPayPoint("IOS_BLSDKPayPointCallback",
+                                    iab.pSku, sTradeNo, iab.nPrice * 100, TELRELIN.GameData._STRINGDATA_.GetString(102),
                                     iab.nPoint, iab.pName, TitleTask.m_uSid.ToString(), sAccessToken);
     }
     public void IOS_BLSDKPayPointCallback(string result)

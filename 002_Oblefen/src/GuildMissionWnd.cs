@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using FY;
+using TELRELIN;
 using TELRELIN.GameData;
 using Oblefen.Tasks;
 using Oblefen.Tasks.GUITasks;

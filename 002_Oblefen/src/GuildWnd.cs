@@ -142,7 +142,7 @@ public class GuildWnd : GeneralWnd<GuildWnd>
     {
         // The SQL word check runs first and gives its own alert (string 52); the empty, filtered
         // and reserved checks share alert 5605. Nothing is sent on either failure.
-        if (FY.Utility.IsSQLFilterWord(new_name))
+        if (TELRELIN.Utility.IsSQLFilterWord(new_name))
         {
             AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1550), TELRELIN.GameData._STRINGDATA_.GetString(52), null, false);
             return;

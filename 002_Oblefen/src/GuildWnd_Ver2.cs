@@ -3,7 +3,7 @@ using System.Collections;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.GameData;
 using System.Collections.Generic;
-using FY;
+using TELRELIN;
 using TELRELIN.NetworkTasks;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Linq;
-using FY;
+using TELRELIN;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;

@@ -1,4 +1,4 @@
-using FY;
+using GameData = TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using FY;
+using TELRELIN;
 using TELRELIN.GameData;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Network;

@@ -239,9 +239,9 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
 
         // With fewer stamina-affordable runs than tickets, the count is limited by stamina. For
         // example, 30 AP at cost 10 gives 3.
-        if (item.uNum > FY.Utility.ToUInt(ap / _costAp))
+        if (item.uNum > TELRELIN.Utility.ToUInt(ap / _costAp))
         {
-            count = FY.Utility.ToUInt(ap / _costAp) > 10u ? 10u : FY.Utility.ToUInt(ap / _costAp);
+            count = TELRELIN.Utility.ToUInt(ap / _costAp) > 10u ? 10u : TELRELIN.Utility.ToUInt(ap / _costAp);
         }
 
         // The multi-run option is offered only when more than one run is possible.

@@ -1,4 +1,4 @@
-using FY;
+using TELRELIN;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using Oblefen.Tasks;
-using FY;
+using TELRELIN;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using System.Collections;

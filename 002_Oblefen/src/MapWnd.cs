@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using FY;
+using TELRELIN;
 using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.NetworkTasks;

@@ -5,7 +5,7 @@ using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols;
 using TELRELIN.NetworkTasks;
-using FY.Battle;
+using TELRELIN.Battle;
 
 public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
 {

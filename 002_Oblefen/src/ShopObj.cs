@@ -1,11 +1,11 @@
 using UnityEngine;
 using System.Text;
-using FY;
+using TELRELIN;
 using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
-using FY.Utility;
+using static TELRELIN.Utility;
 using Oblefen.Tasks;
 
 /// <summary>

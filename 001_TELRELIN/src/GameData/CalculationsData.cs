@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Utility;
+using static TELRELIN.Utility;
 
 namespace TELRELIN.GameData
 {
@@ -293,7 +293,7 @@ namespace TELRELIN.GameData
 
                 for (int i = 0; i < v.Value; i++)
                 {
-                    if (Utility.Utility.GetRandomFloat(0f, 1f) <= pItemData.GetUpgradeOdds(cAttrib, fTotalRein))
+                    if (Utility.GetRandomFloat(0f, 1f) <= pItemData.GetUpgradeOdds(cAttrib, fTotalRein))
                     {
                         nCalcRein = nCalcRein + 1;
                     }
@@ -307,7 +307,7 @@ namespace TELRELIN.GameData
             // a chance of a single success.
             if (nCalcRein == 0 && iRoundSuccessOdds == 0)
             {
-                if (Utility.Utility.GetRandomFloat(0f, 1f) <= fGetSuccessOdds)
+                if (Utility.GetRandomFloat(0f, 1f) <= fGetSuccessOdds)
                     nCalcRein = nCalcRein + 1;
             }
 

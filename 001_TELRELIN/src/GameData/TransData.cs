@@ -3,7 +3,7 @@ using System.Text;
 
 using TELRELIN.Network.Protocols.GameClient;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Utility;
+using static TELRELIN.Utility;
 
 namespace TELRELIN.GameData
 {
@@ -278,7 +278,7 @@ namespace TELRELIN.GameData
 
             // The map channel occupies the lowest decimal digit of the unique ID, so cMapChannal
             // above 9 would carry into the digit from lUnique.
-            pHero.lUniqID = Utility.Utility.lUnique * 10 + cMapChannal;
+            pHero.lUniqID = Utility.lUnique * 10 + cMapChannal;
             pHero.nLevel = 1;
             pHero.lAccID = login_id;
             pHero.lExp = 0;
@@ -400,7 +400,7 @@ namespace TELRELIN.GameData
                 String pTarget = _STRINGDATA_.GetString(4411 + CSkillData.SkillData.cTarget);
                 String pAdd = (CSkillData.SkillData.fAtkAdd != 0) ? "(" + string.Format(_STRINGDATA_.GetString(4566), CSkillData.SkillData.fAtkAdd) + ")" : string.Empty;
                 // Example: nAtk 200, fAtkScale 1.5, fAtkAdd 10 gives 310.
-                String pDmg = Utility.Utility.ToInt(nAtk * CSkillData.SkillData.fAtkScale + CSkillData.SkillData.fAtkAdd).ToString();
+                String pDmg = Utility.ToInt(nAtk * CSkillData.SkillData.fAtkScale + CSkillData.SkillData.fAtkAdd).ToString();
                 
                 strTip += string.Format(_STRINGDATA_.GetString(4562), pTarget, pDmg, pAdd);
             }

@@ -5,11 +5,11 @@ using TELRELIN.Network.Protocols;
 using UnityEngine;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.GameData;
-using FY.Battle;
+using TELRELIN.Battle;
 
 namespace Oblefen.Tasks
 {
-    public partial class MainTask : FY.Tasks.Base.Task
+    public partial class MainTask : TELRELIN.Tasks.Base.Task
     {
         #region Guild Function
         public void M2C_DropGuild(ProtocolBase protocol)

@@ -1,5 +1,5 @@
-using FY;
-using FY.Tasks.Base;
+using TELRELIN;
+using TELRELIN.Tasks.Base;
 using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols;

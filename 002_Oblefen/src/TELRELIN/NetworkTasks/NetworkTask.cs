@@ -8,6 +8,7 @@ using UnityEngine;
 
 namespace TELRELIN.NetworkTasks
 {
+    using Debug = UnityEngine.Debug;
     /// <summary>
     /// 网络任务  
     /// </summary>
@@ -521,7 +522,7 @@ namespace TELRELIN.NetworkTasks
                     break;
                 // When the server disconnects, both the title and main tasks are released before
                 // DisConnectAct runs, so nothing is left to handle later replies.
-                case ProtocolID.net_prot_disconnect:
+                case ProtocolID.net_prt_disconnect:
                     {
                         Debug.Log("net_prt_disconnect");
                         if (titleTask != null)
@@ -1151,7 +1152,7 @@ namespace TELRELIN.NetworkTasks
                     break;
                 #endregion
                 #region 邀请码台湾版活动
-                case ProtocolID_T18.M2C_EnterInviteRewardCode:
+                case ProtocolID.M2C_EnterInviteRewardCode:
                     {
                         if (null != mainTask)
                             mainTask.M2C_EnterInviteRewardCode(protocolBase);
@@ -1168,7 +1169,7 @@ namespace TELRELIN.NetworkTasks
                 #endregion
 
                 #region T20
-                case ProcotolID_T18.M2C_Account_Lock:
+                case ProtocolID.M2C_Account_Lock:
                     {
                         if (mainTask != null)
                             mainTask.M2C_AccountLock(protocolBase);
@@ -1220,7 +1221,7 @@ namespace TELRELIN.NetworkTasks
 
                 #region CH
 
-                case ProtocolIDCH.M2C_FBShare:
+                case ProtocolID.M2C_FBShare:
                     if (mainTask != null)
                         mainTask.M2C_FBShareFunc(UnpackPacket<M2C_FBShare>(protocolBase));
                     break;
@@ -1229,62 +1230,62 @@ namespace TELRELIN.NetworkTasks
 
                 #region TH
 
-                case ProtocolIDTH.M2C_SmithEquip2:
+                case ProtocolID.M2C_SmithEquip2:
                     if (mainTask != null)
                         mainTask.M2C_SmithEquip2Func(UnpackPacket<M2C_SmithEquip2>(protocolBase));
                     break;
 
-                case ProtocolIDTH.M2C_FireHero:
+                case ProtocolID.M2C_FireHero:
                     if (mainTask != null)
                         mainTask.M2C_FireHeroFunc(UnpackPacket<M2C_FireHero>(protocolBase));
                     break;
-                case ProtocolIDTH.M2C_LoadAnnounces:
+                case ProtocolID.M2C_LoadAnnounces:
                     if (mainTask != null)
                         mainTask.M2C_LoadAnnouncesFunc(UnpackPacket<M2C_LoadAnnounces>(protocolBase));
                     break;
-                case ProtocolIDTH.M2C_Raids:
+                case ProtocolID.M2C_Raids:
                     if (mainTask != null)
                         mainTask.M2C_RaidsFunc(UnpackPacket<M2C_Raids>(protocolBase));
                     break;
-                case ProtocolIDTH.M2C_GetCHVIPBounsData:
+                case ProtocolID.M2C_GetCHVIPBounsData:
                     if (mainTask != null)
                         mainTask.M2C_GetCHVIPBounsDataFunc(UnpackPacket<M2C_GetCHVIPBounsData>(protocolBase));
                     break;
 
-                case ProtocolIDTH.M2C_GetShopFlag:
+                case ProtocolID.M2C_GetShopFlag:
                     if (mainTask != null)
                         mainTask.M2C_GetShopFlagFunc(UnpackPacket<M2C_GetShopFlag>(protocolBase));
                     break;
 
-                case ProtocolIDTH.M2C_GetDrawCardList:
+                case ProtocolID.M2C_GetDrawCardList:
                     if (mainTask != null)
                         mainTask.M2C_GetDrawCardListFunc(UnpackPacket<M2C_GetDrawCardList>(protocolBase));
                     break;
-                case ProtocolIDTH.M2C_SaveBirthDayTicks:
+                case ProtocolID.M2C_SaveBirthDayTicks:
                     if (mainTask != null)
                         mainTask.M2C_SaveBirthDayTicksFunc(UnpackPacket<M2C_SaveBirthDayTicks>(protocolBase));
                     break;
-                case ProtocolIDTH.M2C_BuyPvEArticle:
+                case ProtocolID.M2C_BuyPvEArticle:
                     if (mainTask != null)
                         mainTask.M2C_BuyPvEArticleFunc(UnpackPacket<M2C_BuyPvEArticle>(protocolBase));
                     break;
 
-                case ProtocolIDTH.M2C_GetVariousInfo:
+                case ProtocolID.M2C_GetVariousInfo:
                     if (mainTask != null)
                         mainTask.M2C_GetVariousInfoFunc(UnpackPacket<M2C_GetVariousInfo>(protocolBase));
                     break;
 
-                case ProtocolIDTH.M2C_GetShopProduct:
+                case ProtocolID.M2C_GetShopProduct:
                     if (mainTask != null)
                         mainTask.M2C_GetShopProductFunc(UnpackPacket<M2C_GetShopProduct>(protocolBase));
                     break;
 
-                case ProtocolIDTH.M2C_Explode:
+                case ProtocolID.M2C_Explode:
                     if (mainTask != null)
                         mainTask.M2C_ExplodeFunc(UnpackPacket<M2C_Explode>(protocolBase));
                     break;
 
-                case ProtocolIDTH.M2C_GetPayingList:
+                case ProtocolID.M2C_GetPayingList:
                     if (mainTask != null)
                         mainTask.M2C_GetPayingListFunc(UnpackPacket<M2C_GetPayingList>(protocolBase));
                     break;
@@ -1299,7 +1300,7 @@ namespace TELRELIN.NetworkTasks
                     }
                 #endregion
                 #region T28_1
-                case ProtocolID_T28.M2C_CheckDropRateMap:
+                case ProtocolID.M2C_CheckDropRateMap:
                     {
                         if (null != mainTask)
                             mainTask.M2C_CheckDropRateFunc(UnpackPacket<M2C_CheckDropRate>(protocolBase));
@@ -1316,7 +1317,7 @@ namespace TELRELIN.NetworkTasks
                 #endregion
 
                 #region T34
-                case ProtocolID_T34.M2C_BuyPvPArticle:
+                case ProtocolID.M2C_BuyPvPArticle:
                     {
                         if (null != mainTask)
                             mainTask.M2C_BuyPvPArticleFunc(UnpackPacket<M2C_BuyPvPArticle>(protocolBase));
@@ -1358,7 +1359,7 @@ namespace TELRELIN.NetworkTasks
                 #endregion
 
                 #region T53
-                case ProtocolIDTH.M2C_GetRanking:
+                case ProtocolID.M2C_GetRanking:
                     {
                         if (null != mainTask)
                             mainTask.M2C_GetRanking(protocolBase);
@@ -1376,7 +1377,7 @@ namespace TELRELIN.NetworkTasks
                 #endregion
 
                 #region T57
-                case ProcotolID_T18.M2C_GetEventVitem:
+                case ProtocolID.M2C_GetEventVitem:
                     {
                         if (null != mainTask)
                             mainTask.M2C_GetEventVitem(protocolBase);
