@@ -197,7 +197,7 @@ namespace TELRELIN.NetworkTasks
                 {
                     // The endpoint is reset before the new title task requests a connection, so
                     // that request starts from a new TcpEndPoint.
-                    GData.PostMessage(TaskType.NetworkTask, MessageHandle_ResetConnect);
+                    GData.PostMessage(TaskType.NetworkTask, MessageHandle_ResetConnect, null);
 
                     TitleTask task = new TitleTask(50, true);
                     GData.AddTask(task);

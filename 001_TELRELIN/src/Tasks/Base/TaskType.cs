@@ -1,0 +1,10 @@
+namespace TELRELIN.Tasks.Base
+{
+    public enum TaskType
+    {
+        NetworkTask,
+        TitleTask,
+        MainTask,
+        FieldTask,
+    }
+}

@@ -1,0 +1,4 @@
+namespace TELRELIN.Tasks.Base
+{
+    public delegate void delegateMethod();
+}
