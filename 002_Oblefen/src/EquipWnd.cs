@@ -1,6 +1,6 @@
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Network.Protocols.GameClient.GameServer.PlayerDBData;
+using static TELRELIN.Network.Protocols.GameClient.GameServer.PlayerDBData;
 using UnityEngine;
 
 /// <summary>

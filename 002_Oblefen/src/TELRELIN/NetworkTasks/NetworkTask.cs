@@ -1,4 +1,5 @@
 using TELRELIN.Network;
+using TELRELIN.Network.Protocols;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.Tasks.Base;
 using Oblefen.Tasks;

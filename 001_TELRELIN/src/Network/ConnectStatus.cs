@@ -1,0 +1,11 @@
+namespace TELRELIN.Network
+{
+    public enum ConnectStatus
+    {
+        IDLE,
+        Connecting,
+        Connected,
+        FailedConnect,
+        DisConnected,
+    }
+}

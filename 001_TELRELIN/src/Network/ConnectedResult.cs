@@ -1,0 +1,9 @@
+namespace TELRELIN.Network
+{
+    public enum ConnectedResult
+    {
+        SUCCESS,
+        FAIL,
+        FAIL_TIMEOUT,
+    }
+}

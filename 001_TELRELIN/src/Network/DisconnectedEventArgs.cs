@@ -1,0 +1,8 @@
+using System;
+
+namespace TELRELIN.Network
+{
+    public class DisconnectedEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+    public class M2C_BuyPointCollectionAP : ProtocolBase
+    {
+        public M2C_BuyPointCollectionAP() { ID = ProtocolID.M2C_BuyPointCollectionAP; }
+
+        public byte result;
+        public M2C_PointsData PointsData = new M2C_PointsData();
+        public DB_ITEM_DATA[] ItemDatas = new DB_ITEM_DATA[0];
+    }
+}

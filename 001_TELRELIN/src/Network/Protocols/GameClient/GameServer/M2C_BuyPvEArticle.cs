@@ -1,0 +1,12 @@
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+    public class M2C_BuyPvEArticle : ProtocolBase
+    {
+        public M2C_BuyPvEArticle() { ID = ProtocolID.M2C_BuyPvEArticle; }
+
+        public byte result;
+        public M2C_AccResData AccResData = new M2C_AccResData();
+        public DB_ITEM_DATA[] ItemDatas = new DB_ITEM_DATA[0];
+        public DB_HERO_DATA[] HeroDatas = new DB_HERO_DATA[0];
+    }
+}

@@ -1,0 +1,9 @@
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+    public class M2C_CancelInviteFriend : ProtocolBase
+    {
+        public M2C_CancelInviteFriend() { ID = ProtocolID.M2C_CancelInviteFriend; }
+
+        public byte result;
+    }
+}

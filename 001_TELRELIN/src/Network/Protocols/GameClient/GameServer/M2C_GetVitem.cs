@@ -1,0 +1,12 @@
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+    public class M2C_GetVitem : ProtocolBase
+    {
+        public M2C_GetVitem() { ID = ProtocolID.M2C_GetVitem; }
+
+        public byte result;
+        public M2C_AccResData AccResData = new M2C_AccResData();
+        public M2C_PointsData PointsData = new M2C_PointsData();
+        public DB_ITEM_DATA[] ItemDatas = new DB_ITEM_DATA[0];
+    }
+}

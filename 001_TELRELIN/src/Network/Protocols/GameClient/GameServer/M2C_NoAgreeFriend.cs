@@ -1,0 +1,9 @@
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+    public class M2C_NoAgreeFriend : ProtocolBase
+    {
+        public M2C_NoAgreeFriend() { ID = ProtocolID.M2C_NoAgreeFriend; }
+
+        public byte result;
+    }
+}

@@ -1,0 +1,10 @@
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+    public class M2C_Rename : ProtocolBase
+    {
+        public M2C_Rename() { ID = ProtocolID.M2C_Rename; }
+
+        public byte result;
+        public string new_name = string.Empty;
+    }
+}
