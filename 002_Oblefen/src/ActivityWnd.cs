@@ -44,7 +44,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd> {
 		if (!m_bInit) {
 			m_bInit = true;	
 			for (int i = 0; i < m_MissonText.Length; ++i) {
-				var qData = _GAMEDATA_<_QUESTDATA_>.GetData ((uint)(80001 + i));
+				var qData = _GAMEDATA_<uint, _QUESTDATA_>.GetData ((uint)(80001 + i));
 				if (qData != null) {
 					m_MissonText [i].text = qData.pName;
 				}
@@ -75,7 +75,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd> {
 		int nProgress = 0;
 		int nValue = 0;
 		for (int i = 0; i < m_MissonText.Length; ++i) {
-			var qData = _GAMEDATA_<_QUESTDATA_>.GetData ((uint)(80001 + i));
+			var qData = _GAMEDATA_<uint, _QUESTDATA_>.GetData ((uint)(80001 + i));
 			if (qData != null) {				
 				DB_QUEST_DATA questData;
 				if (GData.PlayerParams.m_QuestData.TryGetValue (qData.id, out questData)) {
@@ -105,7 +105,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd> {
 			// Stays true only when the reward quest is neither claimable (step 1) nor claimed
 			// (step 2); then the "_B" button art is used.
 			bool bShowManager = true;
-			var qData = _GAMEDATA_<_QUESTDATA_>.GetData ((uint)(80011 + i));
+			var qData = _GAMEDATA_<uint, _QUESTDATA_>.GetData ((uint)(80011 + i));
 			if (qData != null) {
 				m_BtnText [i].text = qData.pName;
 			}
@@ -313,7 +313,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd> {
 	void OpenSPEventMapWnd(){
 		// Opens the first map point of the special quest type; if none exists the map data is
 		// null.
-		MapWnd2.m_MapPointData = _GAMEDATA_<_MAPPOINTDATA_>.GetDataList ().ToList<_MAPPOINTDATA_> ().Find (x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.SPECIAL_QUEST);
+		MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList ().ToList<_MAPPOINTDATA_> ().Find (x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.SPECIAL_QUEST);
 		MapWnd2.m_NowPage = 1;
 		MainScreen.self.OpenMapWndInner(false);
 		MapWnd2.m_Self.ToNextArea ();

@@ -51,7 +51,7 @@ public class DailyAPWnd : GeneralWnd<DailyAPWnd> {
 
 	public void UpdateData() {
 		for (int i = 0; i < 10; ++i) {
-			var qData = _GAMEDATA_<_QUESTDATA_>.GetData ((uint)(100001 + i));
+			var qData = _GAMEDATA_<uint, _QUESTDATA_>.GetData ((uint)(100001 + i));
 			if (qData != null) {	
 				DB_QUEST_DATA questData;
 				if (GData.PlayerParams.m_QuestData.TryGetValue (qData.id, out questData)) {

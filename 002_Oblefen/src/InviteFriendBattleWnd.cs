@@ -244,7 +244,7 @@ public class InviteFriendBattleWnd : GeneralWnd<InviteFriendBattleWnd>
         // Any index without a sort method falls back to level order, index 0.
         if (m_cSortNum >= m_SortDelegate.Length)
             m_cSortNum = 0;
-        m_LabelTip.text = GData._STRINGDATA_.GetString(m_SortDelegateTipID[m_cSortNum]);
+        m_LabelTip.text = _STRINGDATA_.GetString(m_SortDelegateTipID[m_cSortNum]);
         // The sort methods ignore their GameObject argument, so null is passed.
         m_SortDelegate[m_cSortNum](null);
         PlayerPrefs.SetInt(SVR_DEFINE.PPKEYS_FRIEND_SELECT_SORT, m_cSortNum);
@@ -405,12 +405,12 @@ public class InviteFriendObj : MonoBehaviour
         // Friends and non-friends show the same link number. Only the relation label differs.
         if (m_FriendData.dbFriendData.uStatus == (uint)_FRIEND_STATE.FS_FRIEND)
         {
-            m_FriendOrNot.text = GData._STRINGDATA_.GetString(5226);
+            m_FriendOrNot.text = _STRINGDATA_.GetString(5226);
             m_FP.text = DB_FRIEND_DATA.GetLinkNum(FriendData.dbFriendData.nFeel).ToString();
         }
         else if (m_FriendData.dbFriendData.uStatus != (uint)_FRIEND_STATE.FS_FRIEND)
         {
-            m_FriendOrNot.text = GData._STRINGDATA_.GetString(5227);
+            m_FriendOrNot.text = _STRINGDATA_.GetString(5227);
             m_FP.text = DB_FRIEND_DATA.GetLinkNum(FriendData.dbFriendData.nFeel).ToString();
         }
     }

@@ -11,7 +11,7 @@ namespace TELRELIN.Data
     /// The logged-in player's data as the server last sent it (GData.PlayerParams): own data,
     /// heroes, items, parties, quests, shop, guild and the server clock.
     /// </summary>
-    public class PlayerParams
+    public partial class PlayerParams
     {
         /// <summary>One stamina point comes back every this many minutes.</summary>
         public const int AP_RECOVER_MINUTES = 3;

@@ -1,0 +1,8 @@
+namespace TELRELIN.GameData
+{
+    /// <summary>Item ids the point collection uses.</summary>
+    public enum SpecialItem
+    {
+        POINTCOLLECTION_AP = 90002,
+    }
+}
