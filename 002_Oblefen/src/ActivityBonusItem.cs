@@ -20,7 +20,7 @@ public class ActivityBonusItem : MonoBehaviour
         // and never calls back, even if clicked after the event ends.
         if (m_IsGetItemPic.activeSelf)          //怕 活动结束后被领取 强悍
         {                                       //这里说明已经领了
-            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), TELRELIN.GameData._STRINGDATA_.GetString(8925), (NormalAlertDelegate)null, false);
+            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), TELRELIN.GameData._STRINGDATA_.GetString(8925), (AlertWnd.OnCallBack)null, false);
             return;
         }
         // With no callback set, a click on an unclaimed item does nothing.

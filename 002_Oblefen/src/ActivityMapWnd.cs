@@ -260,9 +260,9 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
         ResetPage();
         if (MapArea != null)
         {
-            for (int i = 0; i < MapArea.Count; i++)
+            for (int nArea = 0; nArea < MapArea.Count; nArea++)
             {
-                _AREADATA_ ActivityAreaData = MapArea[i];
+                _AREADATA_ ActivityAreaData = MapArea[nArea];
                 if (ActivityAreaData == null) continue;
 
                 UInt32[] Childs = _MAPDATA_.GetAreaMaps(ActivityAreaData.id);

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.ResLoad;
 using System;
 
 /// <summary>

@@ -5,7 +5,6 @@ using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
-using TELRELIN.ResLoad;
 using UnityEngine;
 
 

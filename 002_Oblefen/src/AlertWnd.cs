@@ -39,7 +39,7 @@ public class AlertWnd : GeneralWnd<AlertWnd>
 	/// <summary>
 	/// Uses the shared single instance: the window created by name is then reached through m_Self.
 	/// </summary>
-	public static AlertWnd Create(Transform parentTrans, Vector3 localPos, string pText, AlertWnd.OnCallBack tOnOKBack, bool bCancel = false)
+	public static AlertWnd Create(Transform parentTrans, Vector3 localPos, string pText, AlertWnd.OnCallBack tOnOKBack = null, bool bCancel = false)
 	{
 		AlertWnd.Create("AlertWnd", "ResGUI/CommonWnd/", false);
 		GeneralWnd<AlertWnd>.m_Self.transform.parent = parentTrans;

@@ -506,14 +506,14 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
     	// Hitting darts turn into a hit effect on arrival; missing darts are simply destroyed.
     	if(bHit)
     	{
-    		StartCoroutine(this.SetObjWalk(((Component)dDarts).gameObject.transform, 0.4f, vDartPos, (x) =>
+    		StartCoroutine(this.SetObjWalk(dDarts.transform, 0.4f, vDartPos, (x) =>
 	        {
        			DartTit(x);
 	        },dDarts));
     	}
     	else
     	{
-    		StartCoroutine(this.SetObjWalk(((Component)dDarts).gameObject.transform, 0.4f, vDartPos, (x) =>
+    		StartCoroutine(this.SetObjWalk(dDarts.transform, 0.4f, vDartPos, (x) =>
 	        {
        			DestroyClone(x);
 	        },dDarts));

@@ -302,7 +302,7 @@ public class BackKeys : MonoBehaviour {
     /// <summary>
     /// Click handler for the back button. The go argument is not read.
     /// </summary>
-    public void PlayBack(GameObject go)
+    public void PlayBack(GameObject go = null)
     {
         // A press is ignored while a network request is in flight, so screens are not torn down
         // while a reply that may refer to them is still pending.

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using TELRELIN.NetworkTasks;
-using TELRELIN.NetworkHandles;
 using TELRELIN.GameData;
 using TELRELIN.Network;
 

@@ -269,4 +269,10 @@ public static class GData
     {
         AlertWnd.Create(m_MainPanel.transform, new Vector3(0f, 0f, -1500f), msg, new AlertWnd.OnCallBack(MainScreen.self.OpenMainWnd), false); 
     }
+
+    /// <summary>Shop products that a screen buys by a fixed id (their price comes from the shop data).</summary>
+    public enum SpecialProductID : uint
+    {
+        USE_MONEY_BUY_POINTCOLLECTION_AP = 9203,
+    }
 }

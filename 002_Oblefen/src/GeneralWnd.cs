@@ -28,6 +28,12 @@ public class GeneralWnd<T> : MonoBehaviour where T : MonoBehaviour
         return m_Self;
     }
 
+    /// <summary>A window loaded from its prefab rather than through Create is the shared one too.</summary>
+    void Awake()
+    {
+        m_Self = this as T;
+    }
+
     public static void DestroyWnd()
     {
         if (m_Self != null)

@@ -5,7 +5,6 @@ using System.Linq;
 using TELRELIN;
 using TELRELIN.GameData;
 using Oblefen.Tasks;
-using Oblefen.Tasks.GUITasks;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Network.Protocols;
@@ -21,7 +20,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
     /// The four team slots. Their order in this array is the on-screen slot order. The start packet
     /// maps slots 1 and 2 to hero indexes 2 and 1.
     /// </summary>
-    public EditTeamObj[]            m_EditTeamObjs  = new EditTeamObj[4];
+    public EditPvPTeamObj[]            m_EditTeamObjs  = new EditPvPTeamObj[4];
     [HideInInspector]
     public UInt32                   m_BeSelectMapID           = 0;
 
@@ -112,7 +111,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
         {
             UIEventListener.Get(Obj).onClick += ShowReward;
         }
-        foreach(EditTeamObj Obj in m_EditTeamObjs)
+        foreach(EditPvPTeamObj Obj in m_EditTeamObjs)
         {
             UIEventListener.Get(Obj.gameObject).onClick += EditTeam;
         }
@@ -178,7 +177,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
         // so a team picked for another difficulty or filter never carries over.
         int nDifficult = Array.IndexOf(m_SelectDifficultBtns, go);
         m_GoBattleSprite.color = Color.gray;
-        foreach(EditTeamObj Obj in m_EditTeamObjs)
+        foreach(EditPvPTeamObj Obj in m_EditTeamObjs)
         {
             Obj.Reset();
         }
@@ -300,7 +299,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
     /// </summary>
     void EditTeam(GameObject go)
     {
-        int nPos = Array.IndexOf(m_EditTeamObjs, go.GetComponent<EditTeamObj>());
+        int nPos = Array.IndexOf(m_EditTeamObjs, go.GetComponent<EditPvPTeamObj>());
         m_PosNum = nPos;
         if(m_AlertHeroSelectWnd != null)
             DestroyImmediate(m_AlertHeroSelectWnd.gameObject);
@@ -346,7 +345,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
     {
         bool bCanFight = false;
         List<UInt32> XIDs = new List<UInt32>();
-        foreach (EditTeamObj Obj in m_EditTeamObjs)
+        foreach (EditPvPTeamObj Obj in m_EditTeamObjs)
         {
             // A slot counts only if its hero has a positive unique ID. The loop still collects all
             // four XIDs, empty slots included.
@@ -501,7 +500,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
         {
             m_EditTeamObjs[m_PosNum].Reset();
             m_GoBattleSprite.color = Color.gray;
-            foreach (EditTeamObj Obj in m_EditTeamObjs)
+            foreach (EditPvPTeamObj Obj in m_EditTeamObjs)
             {
                 if(Obj.m_HeroDBData != null && Obj.m_HeroDBData.lUniqID > 0)
                 {
@@ -536,7 +535,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
         }
         // The start button stays grey unless some slot holds a hero with a positive unique ID.
         m_GoBattleSprite.color = Color.gray;
-        foreach (EditTeamObj Obj in m_EditTeamObjs)
+        foreach (EditPvPTeamObj Obj in m_EditTeamObjs)
         {
             if (Obj.m_HeroDBData != null && Obj.m_HeroDBData.lUniqID > 0)
             {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Oblefen.Tasks.GUITasks;
 /// <summary>
 /// Rules popup. It slides in from x = 720 while two backdrops fade. The back button is hidden while
 /// it is open.

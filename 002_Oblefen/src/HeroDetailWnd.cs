@@ -685,7 +685,7 @@ void SetIconCallBack(object obj)
     }
 }
 
-public static void SetFaceEffect(_HERODATA_ heroData, Transform parent,Vector3 pos, bool bReset)
+public static void SetFaceEffect(_HERODATA_ heroData, Transform parent,Vector3 pos, bool bReset = false)
 {
     _HEROGROUPDATA_ heroGroup = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(heroData.uPicid);
 

@@ -353,7 +353,7 @@ public class HeroFourObj : MonoBehaviour
 					{
 						GeneralWnd<HeroDetailWnd>.DestroyWnd();
 					}
-					HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0f, 0f, -1350f), dbdata, pressShowDetail: true, ShowLockBtn: true, ForbidPowerRefresh: true);
+					HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0f, 0f, -1350f), dbdata, true);
 				}
 				else
 				{
@@ -393,7 +393,7 @@ public class HeroFourObj : MonoBehaviour
 					{
 						GeneralWnd<HeroDetailWnd>.DestroyWnd();
 					}
-					HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0f, 0f, -1350f), dbdata, pressShowDetail: true, ShowLockBtn: true, ForbidPowerRefresh: true);
+					HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0f, 0f, -1350f), dbdata, true);
 				}
 				else
 				{
@@ -428,7 +428,7 @@ public class HeroFourObj : MonoBehaviour
 					{
 						GeneralWnd<HeroDetailWnd>.DestroyWnd();
 					}
-					HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0f, 0f, -1350f), dbdata, pressShowDetail: true, ShowLockBtn: true, ForbidPowerRefresh: true);
+					HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0f, 0f, -1350f), dbdata, true);
 				}
 				else
 				{
@@ -463,7 +463,7 @@ public class HeroFourObj : MonoBehaviour
 					{
 						GeneralWnd<HeroDetailWnd>.DestroyWnd();
 					}
-					HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0f, 0f, -1350f), dbdata, pressShowDetail: true, ShowLockBtn: true, ForbidPowerRefresh: true);
+					HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0f, 0f, -1350f), dbdata, true);
 				}
 				else
 				{

@@ -31,7 +31,8 @@ public class HeroSelectWnd : MonoBehaviour
         INDIA_ONLY,
 
         GUILD_EDIT_TEAM,
-        PARTY_EDIT_TEAM
+        PARTY_EDIT_TEAM,
+        DEFAULT
     }
 
     public enum FilterResult
@@ -54,13 +55,15 @@ public class HeroSelectWnd : MonoBehaviour
 
         IN_TEAM_FOR_GUILDTEAM,
         SELECTED_FOR_GUILDTEAM,
+        DEFAULT,
     }
 
 
     public enum WndSize
     {
         ROWS_3,
-        ROWS_4
+        ROWS_4,
+        ROWS_1
     }
     public static HeroSelectWnd self;
 

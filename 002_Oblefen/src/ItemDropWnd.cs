@@ -193,7 +193,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
         DB_ITEM_DATA item = GData.PlayerParams.FindItem(252);
         if (item == null || item.uNum == 0)
         {
-            MainScreen.SendNote(5040u, itemName);
+            MainScreen.SendNote(5040u, new object[] { itemName });
             return;
         }
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.GameData;
-using TELRELIN.Network.Session;
 using TELRELIN.Network;
 using TELRELIN.NetworkTasks;
 

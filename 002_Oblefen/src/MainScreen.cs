@@ -139,6 +139,12 @@ public class MainScreen : MonoBehaviour
 
     #region 變數
     public delegate void CallBack(object[] objs);
+
+    /// <summary>String ids of the window titles that windows name (ChangeTitleAndBg).</summary>
+    public enum TitleType : uint
+    {
+        POINTACTION_TITLE = 9200,
+    }
     #endregion
 
     #region 颱版開關
@@ -830,7 +836,7 @@ public class MainScreen : MonoBehaviour
             // For the first team tutorial, the map is pointed at page 2 and at the first MAIN map
             // point before the tutorial returns to the map.
             MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAIN);
-            NewHandWnd.ShowNewHand(3, self.OpenMapWndInner);
+            NewHandWnd.ShowNewHand(3, () => self.OpenMapWndInner());
         }
         else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG._64))
             NewHandWnd.ShowNewHand(8);
@@ -1466,7 +1472,7 @@ public class MainScreen : MonoBehaviour
             if (m_AnnounceWnd == null)
             {
                 CloseWnd(false);
-                m_AnnounceWnd = GData.dataLoadManager.LoadObject("AnnounceWnd", "ResGUI/SystemSettingWnd/", true).GetComponent<AnnounceWnd>();
+                m_AnnounceWnd = GData.dataLoadManager.LoadObject("AnnounceWnd", "ResGUI/SystemSettingWnd/").GetComponent<AnnounceWnd>();
                 m_AnnounceWnd.transform.parent = transform;
                 m_AnnounceWnd.transform.localPosition = m_AnnounceWndLocPos;
                 NGUITools.SetActive(m_AnnounceWnd.gameObject, true);
@@ -1478,7 +1484,7 @@ public class MainScreen : MonoBehaviour
         {
             if (m_AnnounceWnd == null)
             {
-                m_AnnounceWnd = GData.dataLoadManager.LoadObject("AnnounceWnd", "ResGUI/SystemSettingWnd/", true).GetComponent<AnnounceWnd>();
+                m_AnnounceWnd = GData.dataLoadManager.LoadObject("AnnounceWnd", "ResGUI/SystemSettingWnd/").GetComponent<AnnounceWnd>();
                 m_AnnounceWnd.transform.parent = transform;
                 m_AnnounceWnd.transform.localPosition = m_AnnounceWndLocPos;
                 NGUITools.SetActive(m_AnnounceWnd.gameObject, true);
@@ -2158,7 +2164,7 @@ public class MainScreen : MonoBehaviour
 
     }
 
-    public void ChangeTitleAndBg(uint uTitleStringID, string pTitleSprite, string pBgSprite = "", string pBgAtlas = "")
+    public void ChangeTitleAndBg(uint uTitleStringID, string pTitleSprite = "mainscreen_title_red", string pBgSprite = "", string pBgAtlas = "")
     {
         m_WndTitle.text = _STRINGDATA_.GetString(uTitleStringID);
         m_WndTitleBg.spriteName = pTitleSprite;
@@ -2189,8 +2195,8 @@ public class MainScreen : MonoBehaviour
     }
 
     #region ShowMenu
-    public void ShowMenu(GameObject parent, Transform[] trans, Vector3[] v3vel, bool bPushOut, bool bCloseGameObj, CallBack callFunc,
-        object[] callObjs)
+    public void ShowMenu(GameObject parent, Transform[] trans, Vector3[] v3vel, bool bPushOut = true, bool bCloseGameObj = false, CallBack callFunc = null,
+        params object[] callObjs)
     {
         // The coroutine runs on this component, so the StopAllCoroutines in CloseWnd cancels any
         // tween still in progress.

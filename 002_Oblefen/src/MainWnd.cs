@@ -514,7 +514,7 @@ public class MainWnd : MonoBehaviour
 		// Already open: returns at once so the back-key entry is not added twice.
 		if( MainScreen.self.m_ShopStreetWnd == null )
 		{
-			MainScreen.self.OpenShopStreetWnd();
+			MainScreen.self.OpenShopStreetWnd(null);
 		}
 		else
 		{

@@ -8,6 +8,7 @@ using TELRELIN;
 using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
+using NetworkTasks = TELRELIN.NetworkTasks;
 
 /// <summary>
 /// Map screen window. It builds the map points, the area list, the event announcement carousel and

@@ -754,7 +754,7 @@ public class PartyWnd : GeneralWnd<PartyWnd>
     /// <summary>
     /// m_cParty is static, so a new window opens on the team chosen last time.
     /// </summary>
-    public static PartyWnd Create(Transform parentTrans, Vector3 localPos, uint mapID, long FriendID, CLIENT_FRIEND_DATA friendData, long stamp)
+    public static PartyWnd Create(Transform parentTrans, Vector3 localPos, uint mapID = 0, long FriendID = 0, CLIENT_FRIEND_DATA friendData = null, long stamp = 0)
     {
         PartyWnd.Create("PartyWnd", "ResGUI/BattleWnd/");
         m_Self.transform.parent = parentTrans;

@@ -23,7 +23,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
     public UISprite[] m_APSprite = new UISprite[4];
     public UILabel m_TotlePointLabel;
     public AlertHeroSelectWnd m_AlertHeroSelectWnd;
-    public EditTeamObj[] m_EditTemObjs = new EditTeamObj[4];
+    public EditPvPTeamObj[] m_EditTemObjs = new EditPvPTeamObj[4];
     public UnityEngine.GameObject m_GetDefBtn;
     public UnityEngine.GameObject m_ShowAllTypeWnd;
     public TweenPosition m_ShowAllTypeTween;
@@ -98,7 +98,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
         UIEventListener.Get(m_GetDefBtn).onClick += OnGetDefBtn;
         UIEventListener.Get(m_GetAPBtn).onClick += OnGetAPBtn;
         UIEventListener.Get(m_StartBattleBtn).onClick += OnStartBattleBtn;
-        foreach (EditTeamObj item in m_EditTemObjs)
+        foreach (EditPvPTeamObj item in m_EditTemObjs)
         {
             item.gameObject.AddComponent<UIDragPanelContents>();
             UIEventListener.Get(item.gameObject).onClick += OnEditTeamHero;
@@ -477,7 +477,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
 
     void OnEditTeamHero(UnityEngine.GameObject obj)
     {
-        EditTeamObj temp = obj.GetComponent<EditTeamObj>();
+        EditPvPTeamObj temp = obj.GetComponent<EditPvPTeamObj>();
         // If the object is not in the array, IndexOf returns -1. Cast to byte this becomes 255,
         // which fails the range check in ClickEditObj.
         ClickEditObj((byte)Array.IndexOf(m_EditTemObjs, temp));
@@ -545,9 +545,9 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
                 exchangeNum = i;
             }
         }
-        m_EditTemObjs[m_cPosNum].UpdateData(heroList[0],false);
+        m_EditTemObjs[m_cPosNum].UpdateData(heroList[0]);
         if (exchangeNum != -1)
-            m_EditTemObjs[exchangeNum].UpdateData(exchangeHero, false);
+            m_EditTemObjs[exchangeNum].UpdateData(exchangeHero);
         SetStrength();
     }
     void SetStrength()
@@ -675,7 +675,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
                     m_EditTemObjs[i].Reset();
                     continue;
                 }
-                m_EditTemObjs[i].UpdateData(temp,false);
+                m_EditTemObjs[i].UpdateData(temp);
             }
             SetStrength();
         }

@@ -53,7 +53,7 @@ public class PvPWnd : GeneralWnd<PvPWnd>
     private System.Random m_Random = new System.Random();
     private int m_BuyCountPrice;                //購買次數價格
 
-    public EditTeamObj[] m_EditTemObjs = new EditTeamObj[4];
+    public EditPvPTeamObj[] m_EditTemObjs = new EditPvPTeamObj[4];
     private int m_DefenderTeam;
 
     private bool m_TouchChangeDefender;     //有按到更換
@@ -343,7 +343,7 @@ public class PvPWnd : GeneralWnd<PvPWnd>
         m_PvPBattleStartBtn.SetActive(false);
         m_PvPReviewArea.SetActive(false);
 
-        foreach (EditTeamObj editObj in m_EditTemObjs)
+        foreach (EditPvPTeamObj editObj in m_EditTemObjs)
         {
             editObj.Reset();
         }
@@ -355,25 +355,25 @@ public class PvPWnd : GeneralWnd<PvPWnd>
         {
             if ((xHeroDB.uFlag & MyDefine._BATTLE_POS1_) != 0)
             {
-                m_EditTemObjs[0].UpdateData(xHeroDB, false);
+                m_EditTemObjs[0].UpdateData(xHeroDB);
                 continue;
             }
 
             if ((xHeroDB.uFlag & MyDefine._BATTLE_POS1_2_) != 0)
             {
-                m_EditTemObjs[1].UpdateData(xHeroDB, false);
+                m_EditTemObjs[1].UpdateData(xHeroDB);
                 continue;
             }
 
             if ((xHeroDB.uFlag & MyDefine._BATTLE_POS1_1_) != 0)
             {
-                m_EditTemObjs[2].UpdateData(xHeroDB, false);
+                m_EditTemObjs[2].UpdateData(xHeroDB);
                 continue;
             }
 
             if ((xHeroDB.uFlag & MyDefine._BATTLE_POS1_3_) != 0)
             {
-                m_EditTemObjs[3].UpdateData(xHeroDB, false);
+                m_EditTemObjs[3].UpdateData(xHeroDB);
                 continue;
             }
         }
@@ -387,8 +387,8 @@ public class PvPWnd : GeneralWnd<PvPWnd>
         // sending an empty team.
         if (m_EditTemObjs[0].m_HeroDBData == null && m_EditTemObjs[1].m_HeroDBData == null && m_EditTemObjs[2].m_HeroDBData == null && m_EditTemObjs[3].m_HeroDBData == null)
         {
-            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(8219));
-            BackKeys.self.PlayBack();
+            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(8219), null);
+            BackKeys.self.PlayBackFunc();
             return;
         }
 
@@ -664,7 +664,7 @@ public class PvPWnd : GeneralWnd<PvPWnd>
         }
         else
         {
-            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(8240));
+            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(8240), null);
         }        
     }
 
@@ -705,7 +705,7 @@ public class PvPWnd : GeneralWnd<PvPWnd>
             }
             else
             {
-                AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(8226));
+                AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(8226), null);
             }
         }
         else 
@@ -723,7 +723,7 @@ public class PvPWnd : GeneralWnd<PvPWnd>
                     DB_HERO_DATA xHeroDBdata = GData.PlayerParams.GetHeroDataBylUniqID(Convert.ToInt64(PlayerPrefs.GetString("PvPAct" + (i + 1))));
                     if (xHeroDBdata != null)
                     {
-                        m_EditTemObjs[i].UpdateData(xHeroDBdata, false);
+                        m_EditTemObjs[i].UpdateData(xHeroDBdata);
                     }
                     else
                     {
@@ -774,7 +774,7 @@ public class PvPWnd : GeneralWnd<PvPWnd>
     // 編輯隊伍按下以後
     private void OnClickEditObj(GameObject obj)
     {
-        EditTeamObj editTeamObj = obj.GetComponent<EditTeamObj>();
+        EditPvPTeamObj editTeamObj = obj.GetComponent<EditPvPTeamObj>();
         ClickEditObj((byte)Array.IndexOf(m_EditTemObjs, editTeamObj));
     }
 
@@ -803,8 +803,8 @@ public class PvPWnd : GeneralWnd<PvPWnd>
         // Here PlayBack comes before the alert, the reverse of CloseAndSaveTeam.
         if (m_EditTemObjs[0].m_HeroDBData == null && m_EditTemObjs[1].m_HeroDBData == null && m_EditTemObjs[2].m_HeroDBData == null && m_EditTemObjs[3].m_HeroDBData == null)
         {
-            BackKeys.self.PlayBack();
-            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(8220));
+            BackKeys.self.PlayBackFunc();
+            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(8220), null);
             return;
         }
 
@@ -956,11 +956,11 @@ public class PvPWnd : GeneralWnd<PvPWnd>
         if (null != xProtoHero.XmlData)
             GData.soundManager.PlayVoice("edit01", xProtoHero.XmlData.uPicid.ToString(), true);
 
-        m_EditTemObjs[m_cPosNum].UpdateData(heroList[0], false);
+        m_EditTemObjs[m_cPosNum].UpdateData(heroList[0]);
 
         if (tmpCPosNum != -1)
         {
-            m_EditTemObjs[tmpCPosNum].UpdateData(DBdata, false);
+            m_EditTemObjs[tmpCPosNum].UpdateData(DBdata);
         }
     }
 

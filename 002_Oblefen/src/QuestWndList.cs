@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Oblefen.General;
 using Oblefen.Tasks;
 using System.Linq;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using Oblefen.General;
-using Oblefen.Sound;
 using TELRELIN;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;

@@ -21,7 +21,7 @@ namespace TELRELIN.Data
         public PlayerDBData m_SelfData;
         public M2C_PointsData m_PointsData;
         public M2C_AccResData m_AccResData;
-        public Dictionary<long, DB_HERO_DATA> m_HeroDatas;
+        public SortedList<long, DB_HERO_DATA> m_HeroDatas;
         public Dictionary<uint, DB_HERO_FEELING> m_HeroFeelings;
         public Dictionary<long, DB_ITEM_DATA> m_ItemDatas;
         public DB_ITEM_DATA[] FirstKillRewardItems;
@@ -63,7 +63,7 @@ namespace TELRELIN.Data
             m_SelfData = new PlayerDBData();
             m_PointsData = new M2C_PointsData();
             m_AccResData = new M2C_AccResData();
-            m_HeroDatas = new Dictionary<long, DB_HERO_DATA>();
+            m_HeroDatas = new SortedList<long, DB_HERO_DATA>();
             m_HeroFeelings = new Dictionary<uint, DB_HERO_FEELING>();
             m_ItemDatas = new Dictionary<long, DB_ITEM_DATA>();
             FirstKillRewardItems = new DB_ITEM_DATA[0];

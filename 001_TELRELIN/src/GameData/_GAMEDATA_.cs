@@ -73,7 +73,7 @@ namespace TELRELIN.GameData
             "CSkillData", "_BUFFDATA_", "_EQUIPDATA_", "_ITEMDATA_", "_SPECIALITEMDATA_", "_COMBINEDATA_",
             "_AREADATA_", "_MAPDATA_", "_MAPPOINTDATA_", "_WAVEDATA_", "_ADVANTRUE_", "_ACTIVITYDATA_",
             "_POINTCOLLECTIONDATA_", "_WORKSHOPDATA_", "_SPECIALNAMEDATA_", "_QUESTDATA_", "_HELPDATA_",
-            "_IAB_",
+            "_IAB_", "_NEWHANDDATA_",
         };
 
         /// <summary>

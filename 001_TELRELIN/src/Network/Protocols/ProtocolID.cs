@@ -253,5 +253,11 @@ namespace TELRELIN.Network.Protocols
         M2C_UseAppointHeroBox,
         M2C_UseAppointItemBox,
         M2C_VerifyBattle,
+        C2M_InAppBilling,
+        C2M_LoadMailList,
+        C2M_SendMail,
+        C2M_DeleteMail,
+        C2M_RandomName,
+        C2M_CreateRole,
     }
 }

@@ -3,7 +3,6 @@ using TELRELIN.Tasks.Base;
 using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols;
-using TELRELIN.Network.Protocols.ChatServer;
 using TELRELIN.Network.Protocols.GameClient;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.Network.Protocols.GameClient.ChatServer;

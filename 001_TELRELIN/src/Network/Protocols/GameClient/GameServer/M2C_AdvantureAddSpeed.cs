@@ -7,5 +7,6 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         public byte result;
         public DB_ADVANTURE_DATA AdvantureData = new DB_ADVANTURE_DATA();
         public M2C_PointsData PointsData = new M2C_PointsData();
+        public DB_ITEM_DATA[] ItemDatas = new DB_ITEM_DATA[0];
     }
 }

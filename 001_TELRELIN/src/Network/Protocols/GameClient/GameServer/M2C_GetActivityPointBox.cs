@@ -6,6 +6,8 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 
         public byte result;
         public DB_ACTIVITY_DATA ActivityData = new DB_ACTIVITY_DATA();
+        /// <summary>The item given for the claimed reward.</summary>
+        public uint uItemID;
         public M2C_AccResData AccResData = new M2C_AccResData();
         public M2C_PointsData PointsData = new M2C_PointsData();
         public DB_ITEM_DATA[] ItemDatas = new DB_ITEM_DATA[0];

@@ -7,5 +7,6 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         public byte type;
         public RANKING_DATA cChampionData = new RANKING_DATA();
         public string sChampionTalk = string.Empty;
+        public DB_POINT_COLLECTION_DATA PointCollectionData = new DB_POINT_COLLECTION_DATA();
     }
 }

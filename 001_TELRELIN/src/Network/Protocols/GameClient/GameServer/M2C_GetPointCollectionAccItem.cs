@@ -5,6 +5,8 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         public M2C_GetPointCollectionAccItem() { ID = ProtocolID.M2C_GetPointCollectionAccItem; }
 
         public byte result;
+        public uint item_id;
+        public DB_POINT_COLLECTION_DATA PointCollectionData = new DB_POINT_COLLECTION_DATA();
         public M2C_AccResData AccResData = new M2C_AccResData();
         public M2C_PointsData PointsData = new M2C_PointsData();
         public DB_ITEM_DATA[] ItemDatas = new DB_ITEM_DATA[0];

@@ -5,6 +5,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         public M2C_GetPvPReward() { ID = ProtocolID.M2C_GetPvPReward; }
 
         public byte result;
-        public DB_SHOP_ITEM_DATA[] aProductDatas = new DB_SHOP_ITEM_DATA[0];
+        public M2C_AccResData AccResData = new M2C_AccResData();
+        public PVP_BATTLE_DATA playerPvPData = new PVP_BATTLE_DATA();
     }
 }

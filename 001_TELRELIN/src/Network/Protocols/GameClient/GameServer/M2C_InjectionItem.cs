@@ -5,7 +5,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         public M2C_InjectionItem() { ID = ProtocolID.M2C_InjectionItem; }
 
         public byte result;
-        public DB_HERO_DATA heroData = new DB_HERO_DATA();
+        public M2C_SelfData mySelfData = new M2C_SelfData();
         public DB_ITEM_DATA[] ItemDatas = new DB_ITEM_DATA[0];
     }
 }

@@ -6,5 +6,6 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 
         public byte result;
         public DB_ADVANTURE_DATA[] AdvantureDatas = new DB_ADVANTURE_DATA[0];
+        public DB_HERO_DATA[] HeroDatas = new DB_HERO_DATA[0];
     }
 }

@@ -1,0 +1,9 @@
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+    public class C2M_CreateRole : ProtocolBase
+    {
+        public C2M_CreateRole() { ID = ProtocolID.M2C_CreateRole; }
+        public string pName = string.Empty;
+        public byte cSex;
+    }
+}

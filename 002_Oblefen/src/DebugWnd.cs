@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>The debug window that GData.g_Debug holds.</summary>
+public class DebugWnd : MonoBehaviour
+{
+}
