@@ -1,6 +1,6 @@
 // Stand-in for the game's servers: `GameServer REPLYFILE` listens on 127.0.0.1 at the port that the
 // shipped _CONNECTION_ rows name and answers each request with the replies the file lists for it,
-// until standard input ends (or for ever, when it has none).
+// until it is stopped.
 using System;
 using System.IO;
 using System.Threading;
@@ -21,10 +21,7 @@ namespace GameServer
             {
                 server.Start();
                 Console.WriteLine("listening on 127.0.0.1:" + server.Port);
-                if (Console.IsInputRedirected)
-                    while (Console.ReadLine() != null) { }
-                else
-                    Thread.Sleep(Timeout.Infinite);
+                Thread.Sleep(Timeout.Infinite);
             }
             return 0;
         }
