@@ -3,7 +3,7 @@
 # player's commands. Options go to the player: --country NAME, --channel NAME.
 set -e
 cd "$(dirname "$0")"
-dotnet build Oblefen.sln -nologo -v q
+dotnet build Oblefen.sln -nologo -v q -clp:ErrorsOnly >&2
 dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll stubs/GameServer/sample-replies.json &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT

@@ -129,16 +129,19 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A prefab-made object gets the stand-in component that the project's code asks for, since
-        /// the prefab would have held it. The stand-in's own lookups (NGUI) never add.
+        /// A prefab-made object gets the component that the project's code asks for, since the
+        /// prefab would have held it (a project component with its widget fields filled as a
+        /// prefab's). The stand-in's own lookups (NGUI) never add.
         /// </summary>
         Component AutoAdd(Type type, Assembly caller)
         {
             Assembly engine = typeof(Component).Assembly;
-            if (!m_bAutoAdd || m_bDestroyed || caller == engine || type.Assembly != engine) return null;
+            if (!m_bAutoAdd || m_bDestroyed || caller == engine) return null;
             if (type == typeof(Collider)) type = typeof(BoxCollider);
             if (!Engine.IsConcreteComponent(type) || type == typeof(Transform)) return null;
-            return AddComponent(type);
+            Component c = AddComponent(type);
+            if (type.Assembly != engine) Resources.FillFields(this, c);
+            return c;
         }
 
         internal Component FindInChildren(Type type, bool includeInactive)

@@ -137,7 +137,7 @@ namespace UnityEngine
             return part.AddComponent(t == typeof(Collider) ? typeof(BoxCollider) : t);
         }
 
-        static void FillFields(GameObject go, Component c)
+        internal static void FillFields(GameObject go, Component c)
         {
             List<Type> chain = new List<Type>();
             for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType) chain.Insert(0, t);
