@@ -11,7 +11,7 @@ namespace TELRELIN.Data
     /// The logged-in player's data as the server last sent it (GData.PlayerParams): own data,
     /// heroes, items, parties, quests, shop, guild and the server clock.
     /// </summary>
-    public partial class PlayerParams
+    public class PlayerParams
     {
         /// <summary>One stamina point comes back every this many minutes.</summary>
         public const int AP_RECOVER_MINUTES = 3;
@@ -485,6 +485,16 @@ namespace TELRELIN.Data
         public int GetTechFriendLimitAdd()
         {
             return (int)GetTechAdd(_WORKSHOPDATA_.TECH_FRIEND_LIMIT);
+        }
+        /// <summary>The techs the player's guild has researched, as the last guild workshop reply sent them.</summary>
+        public DB_TECH_DATA[] m_GuildTechDatas = new DB_TECH_DATA[0];
+
+        /// <summary>Replaces the player's own researched techs; they are kept by tech id.</summary>
+        public void LoadTechData(DB_TECH_DATA[] techDatas)
+        {
+            m_TechDatas.Clear();
+            foreach (DB_TECH_DATA data in techDatas)
+                m_TechDatas[data.uTechID] = data;
         }
         #endregion
     }
