@@ -21,20 +21,7 @@ public class ExplodeWnd : GeneralWnd<ExplodeWnd>
 
     public void ObjShow(bool bShow)
     {
-        if (bShow)
-        {
-            if (!gameObject.activeSelf)
-            {
-                gameObject.SetActive(true);
-            }
-        }
-        else
-        {
-            if (gameObject.activeSelf)
-            {
-                gameObject.SetActive(false);
-            }
-        }
+        gameObject.SetActive(bShow);
     }
 
     public void SetExplodeHero(DB_HERO_DATA heroDBData)

@@ -22,20 +22,7 @@ public class MadelCollectionWnd : GeneralWnd<MadelCollectionWnd>
 
     public void ObjShow(bool bShow)
     {
-        if (bShow)
-        {
-            if (!gameObject.activeSelf)
-            {
-                gameObject.SetActive(true);
-            }
-        }
-        else
-        {
-            if (gameObject.activeSelf)
-            {
-                gameObject.SetActive(false);
-            }
-        }
+        gameObject.SetActive(bShow);
     }
 
     public void SetHero(DB_HERO_DATA heroDBData)

@@ -14,20 +14,7 @@ public class TalkWnd : MonoBehaviour
 
     public void ObjShow(bool bShow)
     {
-        if (bShow)
-        {
-            if (!gameObject.activeSelf)
-            {
-                gameObject.SetActive(true);
-            }
-        }
-        else
-        {
-            if (gameObject.activeSelf)
-            {
-                gameObject.SetActive(false);
-            }
-        }
+        gameObject.SetActive(bShow);
     }
 
     /// <summary>The hero (XID) speaks: its name, its line and one of its talk voices.</summary>
