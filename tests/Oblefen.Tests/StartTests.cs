@@ -1,0 +1,157 @@
+using System;
+using System.IO;
+using GameServer;
+using Player;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+using TELRELIN.Tasks.Base;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The start as the player runs it: the start scene, its stages, and log-in through the server stand-in.</summary>
+[Collection("GameData")]
+public class StartTests
+{
+    static bool RunUntil(UnityPlayer player, Func<bool> done, int maxFrames)
+    {
+        for (int i = 0; i < maxFrames; i++)
+        {
+            if (done())
+                return true;
+            player.Frames(1);
+        }
+        return done();
+    }
+
+    static UnityPlayer Started(string country, string channel = "NULL")
+    {
+        Engine.ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
+        UnityPlayer player = new UnityPlayer(country, channel);
+        player.Start();
+        return player;
+    }
+
+    static UnityPlayer LoggedIn(ReplyServer server, string country = "FY", string channel = "NULL")
+    {
+        UnityPlayer player = Started(country, channel);
+        Assert.True(RunUntil(player, () => player.Find("StartBtn") != null, 300));
+        player.Frames(2);
+        player.Execute("click StartBtn");
+        Assert.True(RunUntil(player, () => GData.GetTask(TaskType.MainTask) != null, 300));
+        return player;
+    }
+
+    static ReplyServer SampleServer()
+    {
+        ReplyServer server = ReplyServer.FromFile(Path.Combine(AppContext.BaseDirectory, "sample-replies.json"), GameServer.Program.ShippedPort());
+        server.Start();
+        return server;
+    }
+
+    [Fact]
+    public void StartLogsInThroughTheServerStandInToTheMainScreen()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = LoggedIn(server);
+            Assert.Single(server.ReceivedOf<C2A_CheckAccount>());
+            Assert.Single(server.ReceivedOf<C2M_MapLogin>());
+            Assert.Null(GData.GetTask(TaskType.TitleTask));
+            Assert.Equal("Xuande", GData.PlayerParams.m_SelfData.pName);
+            Assert.True(RunUntil(player, () => MainScreen.self != null, 30));
+        }
+    }
+
+    [Theory]
+    [InlineData("TW", "Logo")]
+    [InlineData("JP", "Warning")]
+    [InlineData("CH", "Warning")]
+    public void CountriesShowTheirScreenBeforeInitialising(string country, string screen)
+    {
+        UnityPlayer player = Started(country);
+        Assert.True(RunUntil(player, () => player.Find(screen) != null, 100));
+        Assert.Null(player.Find("TitleWnd"));
+        Assert.True(RunUntil(player, () => player.Find("TitleWnd") != null, 300));
+    }
+
+    [Fact]
+    public void OtherCountriesGoStraightToTheTitle()
+    {
+        UnityPlayer player = Started("FY");
+        Assert.True(RunUntil(player, () => player.Find("TitleWnd") != null, 300));
+        Assert.Null(player.Find("Logo"));
+        Assert.Null(player.Find("Warning"));
+    }
+
+    [Fact]
+    public void FailedXmlLoadOffersARetry()
+    {
+        string root = Path.Combine(Path.GetTempPath(), "oblefen-res-" + Guid.NewGuid().ToString("N"));
+        CopyFolder(Path.Combine(AppContext.BaseDirectory, "Resources"), root);
+        string heroes = Path.Combine(root, "ResDATA", "XML", "_HERODATA_.xml");
+        string good = File.ReadAllText(heroes);
+        File.Delete(heroes);
+        try
+        {
+            TELRELIN.GameData._GAMEDATA_.m_bLoadXmlEnd = false;
+            UnityPlayer player = new UnityPlayer("FY", "NULL");
+            Engine.ResourcesRoot = root;
+            player.Start();
+            Assert.True(RunUntil(player, () => player.Find("AlertWndNoNetwork") != null, 300));
+            Assert.Null(player.Find("TitleWnd"));
+
+            File.WriteAllText(heroes, good);
+            player.Frames(2);
+            player.Execute("click m_OK");
+            Assert.True(RunUntil(player, () => player.Find("TitleWnd") != null, 300));
+        }
+        finally
+        {
+            Engine.ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
+            Directory.Delete(root, true);
+        }
+    }
+
+    static void CopyFolder(string from, string to)
+    {
+        foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
+            Directory.CreateDirectory(dir.Replace(from, to));
+        Directory.CreateDirectory(to);
+        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            File.Copy(file, file.Replace(from, to));
+    }
+
+    [Fact]
+    public void ExitGameDoesNothingBeforeTheMainTask()
+    {
+        UnityPlayer player = Started("FY");
+        Assert.True(RunUntil(player, () => player.Find("TitleWnd") != null, 300));
+        player.Main.ExitGame();
+        Assert.False(Engine.RestartRequested);
+        Assert.False(Engine.QuitRequested);
+    }
+
+    [Theory]
+    [InlineData("NULL", false)]
+    [InlineData("NULL", true)]
+    [InlineData("LJ", false)]
+    public void ExitGameRestartsQuitsOrAsksFirst(string channel, bool quit)
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            // The channel counts only in the countries that have channels (GData.GetChannels).
+            UnityPlayer player = LoggedIn(server, channel == "LJ" ? "TW" : "FY", channel);
+            GameMainObject.m_DoQuitGame = quit;
+            try
+            {
+                player.Main.ExitGame();
+                Assert.Equal(channel == "NULL" && !quit, Engine.RestartRequested);
+                Assert.Equal(channel == "NULL" && quit, Engine.QuitRequested);
+                Assert.Equal(channel == "LJ", player.Find("AlertWnd") != null);
+            }
+            finally
+            {
+                GameMainObject.m_DoQuitGame = false;
+            }
+        }
+    }
+}
