@@ -35,6 +35,7 @@ public class MailWnd : MonoBehaviour
             m_MailRead.transform.parent = transform;
             m_MailRead.transform.localPosition = MailShow.vHide;
             m_MailRead.m_MailWnd = this;
+            JoinTween(m_MailRead);
             m_MailRead.gameObject.SetActive(false);
         }
         if (m_MailWrite == null)
@@ -43,7 +44,23 @@ public class MailWnd : MonoBehaviour
             m_MailWrite.transform.parent = transform;
             m_MailWrite.transform.localPosition = MailShow.vHide;
             m_MailWrite.m_MailWnd = this;
+            JoinTween(m_MailWrite);
             m_MailWrite.gameObject.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// A slide tween that the panel's prefab carries without a receiver is set up as the one
+    /// MailShow.Awake builds: it reports its end to the panel (TweenBack), which frees the panel.
+    /// </summary>
+    static void JoinTween(MailShow panel)
+    {
+        if (panel.m_TweenP.eventReceiver == null)
+        {
+            panel.m_TweenP.eventReceiver = panel.gameObject;
+            panel.m_TweenP.callWhenFinished = "TweenBack";
+            panel.m_TweenP.duration = MailShow.SHOW_HIDE_TIME;
+            panel.m_TweenP.method = UITweener.Method.EaseInOut;
         }
     }
 
