@@ -1,9 +1,17 @@
 using UnityEngine;
 
-/// <summary>Sound settings: background music and sound effects on or off (OnOffBtn children).</summary>
+/// <summary>
+/// The sound and display settings: one OnOffBtn switch each for the music, the sound effects, the
+/// voices, the battle clouds and the resolution.
+/// </summary>
 public class SystemSettingWnd : GeneralWnd<SystemSettingWnd>
 {
     public GameObject m_CloseBtn;
+    public OnOffBtn m_BGMBtn;
+    public OnOffBtn m_SEBtn;
+    public OnOffBtn m_VoiceBtn;
+    public OnOffBtn m_CloudBtn;
+    public OnOffBtn m_ResolutionBtn;
 
     void Start()
     {
@@ -15,6 +23,11 @@ public class SystemSettingWnd : GeneralWnd<SystemSettingWnd>
         Create("SystemSettingWnd", "ResGUI/SystemSettingWnd/");
         m_Self.transform.parent = parent;
         m_Self.transform.localPosition = localPos;
+        m_Self.m_BGMBtn.m_Key = OnOffBtn.SET_WHAT.BGMValue;
+        m_Self.m_SEBtn.m_Key = OnOffBtn.SET_WHAT.SEValue;
+        m_Self.m_VoiceBtn.m_Key = OnOffBtn.SET_WHAT.VoiceValue;
+        m_Self.m_CloudBtn.m_Key = OnOffBtn.SET_WHAT.BATTLE_EFFECT_VALUE;
+        m_Self.m_ResolutionBtn.m_Key = OnOffBtn.SET_WHAT.Resoulution_VALUE;
         NGUITools.SetActive(m_Self.gameObject, true);
         return m_Self;
     }
