@@ -9,7 +9,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         [Flags]
         public enum ACCOUNT_FLAG : long
         {
-            NEED_RENAME_TO_CHANGE = 1L,
+            NEED_RENAME_TO_CHANGE = 0x2000000000000000L,
         }
 
         /// <summary>Tutorial steps already shown, bits of lNewHandFlag.</summary>
