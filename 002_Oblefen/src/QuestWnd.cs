@@ -1,4 +1,9 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using TELRELIN.Data;
+using TELRELIN.GameData;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 /// <summary>
 /// Quest window of the quest list. One instance serves every quest category; SetWndType picks
@@ -17,6 +22,8 @@ public class QuestWnd : MonoBehaviour
 
     public TweenPosition m_QuestTipTween;
     public WndType m_WndType;
+    public UIGrid m_QuestGrid;
+    private List<QuestObj> m_QuestObjs = new List<QuestObj>();
 
     public void SetWndType(WndType Type)
     {
@@ -31,6 +38,7 @@ public class QuestWnd : MonoBehaviour
             {
                 gameObject.SetActive(true);
             }
+            UpdateData();
         }
         else if (gameObject.activeSelf)
         {
@@ -45,5 +53,48 @@ public class QuestWnd : MonoBehaviour
     {
         m_QuestTipTween.duration = fDuration;
         m_QuestTipTween.Play(bPlay);
+    }
+
+    /// <summary>
+    /// Lists the quests of the window's type: daily and event quests are the activity quests
+    /// (80001 up), main quests the player's other quests, achievements only show their progress.
+    /// </summary>
+    public void UpdateData()
+    {
+        foreach (QuestObj obj in m_QuestObjs)
+            Destroy(obj.gameObject);
+        m_QuestObjs.Clear();
+
+        IEnumerable<DB_QUEST_DATA> quests;
+        switch (m_WndType)
+        {
+            case WndType.QUEST_DAY_ACTIVITY:
+                quests = GData.PlayerParams.m_QuestData.Values.Where(q => PlayerParams.IsActivityQuest(q.uQuestID));
+                break;
+            case WndType.MAIN:
+                quests = GData.PlayerParams.m_QuestData.Values.Where(q => !PlayerParams.IsActivityQuest(q.uQuestID));
+                break;
+            case WndType.ACHIEVEMENT:
+                quests = GData.PlayerParams.m_AchievementDatas;
+                break;
+            default:
+                quests = Enumerable.Empty<DB_QUEST_DATA>();
+                break;
+        }
+
+        foreach (DB_QUEST_DATA quest in quests)
+        {
+            _QUESTDATA_ data = _QUESTDATA_.GetData(quest.uQuestID);
+            if (data == null)
+                continue;
+            QuestObj obj = GData.dataLoadManager.LoadObject("QuestObj", "ResGUI/QuestWnd/").GetComponent<QuestObj>();
+            obj.transform.parent = m_QuestGrid.transform;
+            obj.transform.localPosition = Vector3.zero;
+            obj.name = quest.uQuestID.ToString();
+            NGUITools.SetActive(obj.gameObject, true);
+            obj.SetData(data, quest, m_WndType != WndType.ACHIEVEMENT);
+            m_QuestObjs.Add(obj);
+        }
+        m_QuestGrid.Reposition();
     }
 }

@@ -368,7 +368,7 @@ namespace TELRELIN.Data
             return m_QuestData.Values.Count(q => q.cStep == QUEST_STEP_FINISHED && IsActivityQuest(q.uQuestID));
         }
 
-        static bool IsActivityQuest(uint uQuestID)
+        public static bool IsActivityQuest(uint uQuestID)
         {
             return uQuestID >= ACTIVITY_QUEST_MIN && uQuestID <= ACTIVITY_QUEST_MAX;
         }

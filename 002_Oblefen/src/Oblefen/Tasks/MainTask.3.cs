@@ -1354,6 +1354,13 @@ namespace Oblefen.Tasks
 			MainScreen.self.UpdateEventWnd();
 			if (DailyAPWnd.m_Self != null)
 				DailyAPWnd.m_Self.UpdateData();
+			QuestWndList questWndList = MainScreen.self.m_QuestWndList;
+			if (questWndList == null)
+				return;
+			foreach (MenuBtn01 btn in questWndList.m_DragMenuBtns)
+				btn.OpenCounterObj();
+			if (questWndList.m_QuestWnd != null && questWndList.m_QuestWnd.gameObject.activeInHierarchy)
+				questWndList.m_QuestWnd.UpdateData();
 		}
 		#endregion
 
