@@ -516,7 +516,6 @@ public class PartyObj : MonoBehaviour {
     {
         GameObject PartyObjGo = GData.dataLoadManager.LoadObject("PartyObj", "ResGUI/BattleWnd/");
         PartyObj PartyObjScript = PartyObjGo.GetComponent<PartyObj>();
-        // The page's own tween: PartyWnd.EndPlay finds the page from the object the tween is on.
         PartyObjScript.m_Tween = PartyObjGo.GetComponent<TweenPosition>();
         PartyObjScript.transform.parent = Parent;
         NGUITools.SetActive(PartyObjScript.gameObject, true);
