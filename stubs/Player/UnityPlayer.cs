@@ -1,8 +1,9 @@
 // Stand-in for the Unity player: builds what the start scene holds (the UI root with its panel and
 // camera, and the object carrying DataLoadManager, SoundManager, WWWResLoader and GameMainObject),
 // runs frames in real time and takes the typed commands: frames N, click NAME, type NAME TEXT,
-// key KEY, show, quit.
+// key KEY, show, quit (NAME may be PARENT/NAME or NAME#N, the N-th from 0).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -105,31 +106,38 @@ namespace Player
             return string.Empty;
         }
 
-        /// <summary>The first active object of that name, searching the scene depth first.</summary>
+        /// <summary>The first active object of that name, searching the scene depth first. For names
+        /// that repeat: "A/B" is a B under the A found first, and "B#2" the third active B.</summary>
         public GameObject Find(string name)
         {
-            foreach (GameObject root in Engine.Roots)
+            List<Transform> scope = Engine.Roots.Select(r => r.transform).ToList();
+            GameObject found = null;
+            foreach (string part in name.Split('/'))
             {
-                GameObject found = Find(root.transform, name);
-                if (found != null)
-                    return found;
+                int hash = part.LastIndexOf('#');
+                int index = 0;
+                string pName = part;
+                if (hash > 0 && int.TryParse(part.Substring(hash + 1), out index))
+                    pName = part.Substring(0, hash);
+                List<GameObject> matches = new List<GameObject>();
+                foreach (Transform t in scope)
+                    Collect(t, pName, matches);
+                if (index < 0 || index >= matches.Count)
+                    return null;
+                found = matches[index];
+                scope = Enumerable.Range(0, found.transform.childCount).Select(i => found.transform.GetChild(i)).ToList();
             }
-            return null;
+            return found;
         }
 
-        static GameObject Find(Transform t, string name)
+        static void Collect(Transform t, string name, List<GameObject> matches)
         {
             if (t == null || !t.gameObject.activeInHierarchy)
-                return null;
+                return;
             if (t.gameObject.name == name)
-                return t.gameObject;
+                matches.Add(t.gameObject);
             for (int i = 0; i < t.childCount; i++)
-            {
-                GameObject found = Find(t.GetChild(i), name);
-                if (found != null)
-                    return found;
-            }
-            return null;
+                Collect(t.GetChild(i), name, matches);
         }
 
         /// <summary>The active objects as a tree, with their labels' text and sprites' names.</summary>
