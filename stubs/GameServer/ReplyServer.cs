@@ -1,6 +1,7 @@
 // Stand-in for the game's servers (they are not rebuilt): listens on 127.0.0.1 and answers each
 // packet it receives with the replies that a reply file lists for that request's ID, packed with
-// the project's own message classes.
+// the project's own message classes; a reply with "_if": {field: value} answers only a request
+// carrying those field values.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -100,7 +101,7 @@ namespace GameServer
                     if (!ReadFull(stream, packet))
                         break;
                     lock (Received) Received.Add(packet);
-                    foreach (byte[] reply in RepliesTo(ProtocolBase.UnpackProtocolID(packet)))
+                    foreach (byte[] reply in RepliesTo(packet))
                     {
                         stream.Write(BitConverter.GetBytes((uint)reply.Length), 0, 4);
                         stream.Write(reply, 0, reply.Length);
@@ -127,14 +128,39 @@ namespace GameServer
         /// <summary>Packs the replies listed for a request ID; none when the file lists none.</summary>
         public IEnumerable<byte[]> RepliesTo(ProtocolID request)
         {
+            return RepliesTo(request, null);
+        }
+
+        /// <summary>Packs the replies listed for the request's ID, leaving out those whose "_if"
+        /// names request fields with other values (one request ID, several answers by its fields).</summary>
+        public IEnumerable<byte[]> RepliesTo(byte[] packet)
+        {
+            ProtocolID request = ProtocolBase.UnpackProtocolID(packet);
+            JObject fields = null;
+            bool bConditional = m_Replies[request.ToString()] is JArray list && list.Any(r => r["_if"] != null);
+            if (bConditional && s_Classes.TryGetValue(request, out Type type) && type.Name.StartsWith("C2"))
+            {
+                ProtocolBase message = (ProtocolBase)Activator.CreateInstance(type);
+                message.Unpack(packet);
+                fields = JObject.FromObject(message);
+            }
+            return RepliesTo(request, fields);
+        }
+
+        IEnumerable<byte[]> RepliesTo(ProtocolID request, JObject requestFields)
+        {
             if (!(m_Replies[request.ToString()] is JArray list))
                 yield break;
             foreach (JObject item in list.OfType<JObject>())
             {
+                if (item["_if"] is JObject cond && (requestFields == null
+                    || cond.Properties().Any(p => !JToken.DeepEquals(p.Value, requestFields[p.Name]))))
+                    continue;
                 ProtocolID id = (ProtocolID)Enum.Parse(typeof(ProtocolID), (string)item["ID"]);
                 ProtocolBase message = (ProtocolBase)Activator.CreateInstance(s_Classes[id]);
                 JObject fields = (JObject)item.DeepClone();
                 fields.Remove("ID");
+                fields.Remove("_if");
                 JsonConvert.PopulateObject(fields.ToString(), message);
                 message.Pack();
                 yield return message.Data;
