@@ -516,7 +516,6 @@ public class PartyObj : MonoBehaviour {
     {
         GameObject PartyObjGo = GData.dataLoadManager.LoadObject("PartyObj", "ResGUI/BattleWnd/");
         PartyObj PartyObjScript = PartyObjGo.GetComponent<PartyObj>();
-        PartyObjScript.m_Tween = PartyObjGo.GetComponent<TweenPosition>();
         PartyObjScript.transform.parent = Parent;
         NGUITools.SetActive(PartyObjScript.gameObject, true);
 
