@@ -105,27 +105,32 @@ namespace Player
             return string.Empty;
         }
 
-        /// <summary>The first active object of that name, searching the scene depth first.</summary>
+        /// <summary>The first active object of that name, searching the scene depth first;
+        /// NAME#N is the N-th one (from 1).</summary>
         public GameObject Find(string name)
         {
+            int nth = 1;
+            int hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth))
+                name = name.Substring(0, hash);
             foreach (GameObject root in Engine.Roots)
             {
-                GameObject found = Find(root.transform, name);
+                GameObject found = Find(root.transform, name, ref nth);
                 if (found != null)
                     return found;
             }
             return null;
         }
 
-        static GameObject Find(Transform t, string name)
+        static GameObject Find(Transform t, string name, ref int nth)
         {
             if (t == null || !t.gameObject.activeInHierarchy)
                 return null;
-            if (t.gameObject.name == name)
+            if (t.gameObject.name == name && --nth <= 0)
                 return t.gameObject;
             for (int i = 0; i < t.childCount; i++)
             {
-                GameObject found = Find(t.GetChild(i), name);
+                GameObject found = Find(t.GetChild(i), name, ref nth);
                 if (found != null)
                     return found;
             }
