@@ -228,6 +228,12 @@ namespace Oblefen.Tasks
 			{
 				GeneralWnd<HeroMenuWnd>.m_Self.OpenWndCallBack(HeroMenuWnd.SubsetType.SELL);
 			}
+			// The hero list is rebuilt, so the sold heroes' balls go.
+			if (MainScreen.self.m_HeroWnd != null && MainScreen.self.m_HeroWnd.m_HeroSelectWnd != null && MainScreen.self.m_HeroWnd.gameObject.activeInHierarchy)
+			{
+				HeroSelectWnd heroSelectWnd = MainScreen.self.m_HeroWnd.m_HeroSelectWnd;
+				heroSelectWnd.StartCoroutine(heroSelectWnd.UpdateWnd());
+			}
 			ReFreshUIData();
 		}
 
