@@ -81,6 +81,8 @@ namespace Player
                     return Act(parts, go => UICamera.Click(go));
                 case "type":
                     return Act(parts, go => go.GetComponent<UIInput>().text = parts.Length > 2 ? parts[2] : string.Empty);
+                case "submit":
+                    return Act(parts, go => go.GetComponent<UIInput>().Submit(parts.Length > 2 ? parts[2] : string.Empty));
                 case "key":
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true));
                     Frames(1);
