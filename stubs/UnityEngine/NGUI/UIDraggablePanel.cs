@@ -15,7 +15,8 @@ public class UIDraggablePanel : MonoBehaviour
     Vector3 mStartPos;
     Vector2 mStartClip;
 
-    public UIPanel panel { get { if (mPanel == null) mPanel = GetComponent<UIPanel>(); return mPanel; } }
+    /// <summary>The panel beside it (NGUI's RequireComponent puts one there).</summary>
+    public UIPanel panel { get { if (mPanel == null) mPanel = GetComponent<UIPanel>() ?? gameObject.AddComponent<UIPanel>(); return mPanel; } }
 
     void Start()
     {

@@ -382,6 +382,7 @@ namespace Oblefen.Tasks
 			GeneralWnd<AppointHeroBoxData>.DestroyWnd();
 			GeneralWnd<HeroAppointWnd>.DestroyWnd();
 			ReFreshUIData();
+			ReFreshItemWnds();
 		}
 
 		//保存生日
