@@ -380,6 +380,9 @@ namespace Oblefen.Tasks
 			GData.PlayerParams.LoadItemData(recvparam.ItemDatas);
 			// The box is used up: its hero choice and its detail popup close.
 			GeneralWnd<AppointHeroBoxData>.DestroyWnd();
+			// The hero choice closes through the back keys, so its entry goes too.
+			if (BackKeys.self.GetChildType() == BackKeys.BackBtnType.HERO_APPOINT_WND)
+				BackKeys.self.PlayBack();
 			GeneralWnd<HeroAppointWnd>.DestroyWnd();
 			ReFreshUIData();
 			ReFreshItemWnds();
