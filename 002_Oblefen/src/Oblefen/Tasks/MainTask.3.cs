@@ -228,6 +228,12 @@ namespace Oblefen.Tasks
 			{
 				GeneralWnd<HeroMenuWnd>.m_Self.OpenWndCallBack(HeroMenuWnd.SubsetType.SELL);
 			}
+			// The hero list is rebuilt, so the sold heroes' balls go.
+			if (MainScreen.self.m_HeroWnd != null && MainScreen.self.m_HeroWnd.m_HeroSelectWnd != null && MainScreen.self.m_HeroWnd.gameObject.activeInHierarchy)
+			{
+				HeroSelectWnd heroSelectWnd = MainScreen.self.m_HeroWnd.m_HeroSelectWnd;
+				heroSelectWnd.StartCoroutine(heroSelectWnd.UpdateWnd());
+			}
 			ReFreshUIData();
 		}
 
@@ -374,8 +380,12 @@ namespace Oblefen.Tasks
 			GData.PlayerParams.LoadItemData(recvparam.ItemDatas);
 			// The box is used up: its hero choice and its detail popup close.
 			GeneralWnd<AppointHeroBoxData>.DestroyWnd();
+			// The hero choice closes through the back keys, so its entry goes too.
+			if (BackKeys.self.GetChildType() == BackKeys.BackBtnType.HERO_APPOINT_WND)
+				BackKeys.self.PlayBack();
 			GeneralWnd<HeroAppointWnd>.DestroyWnd();
 			ReFreshUIData();
+			ReFreshItemWnds();
 		}
 
 		//保存生日
