@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using GameServer;
+using Newtonsoft.Json.Linq;
 using Player;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.Tasks.Base;
@@ -33,18 +34,26 @@ public class StartTests
     static UnityPlayer LoggedIn(ReplyServer server, string country = "FY", string channel = "NULL")
     {
         UnityPlayer player = Started(country, channel);
-        Assert.True(RunUntil(player, () => player.Find("StartBtn") != null, 300));
-        player.Frames(2);
-        player.Execute("click StartBtn");
+        ClickStart(player);
         Assert.True(RunUntil(player, () => GData.GetTask(TaskType.MainTask) != null, 300));
         return player;
     }
 
-    static ReplyServer SampleServer()
+    static ReplyServer SampleServer(string request = null, string replies = null)
     {
-        ReplyServer server = ReplyServer.FromFile(Path.Combine(AppContext.BaseDirectory, "sample-replies.json"), GameServer.Program.ShippedPort());
+        JObject all = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-replies.json")));
+        if (request != null)
+            all[request] = JArray.Parse(replies);
+        ReplyServer server = new ReplyServer(all, GameServer.Program.ShippedPort());
         server.Start();
         return server;
+    }
+
+    static void ClickStart(UnityPlayer player)
+    {
+        Assert.True(RunUntil(player, () => player.Find("StartBtn") != null, 300));
+        player.Frames(2);
+        player.Execute("click StartBtn");
     }
 
     [Fact]
@@ -58,6 +67,50 @@ public class StartTests
             Assert.Null(GData.GetTask(TaskType.TitleTask));
             Assert.Equal("Xuande", GData.PlayerParams.m_SelfData.pName);
             Assert.True(RunUntil(player, () => MainScreen.self != null, 30));
+        }
+    }
+
+    [Fact]
+    public void TheLoadingScreenCountsTheTablesAndClosesAtTheTitle()
+    {
+        TELRELIN.GameData._GAMEDATA_.m_bLoadXmlEnd = false;
+        UnityPlayer player = Started("FY");
+        Assert.True(RunUntil(player, () => player.Find("PreLoadingWnd/m_Numlabel") != null
+            && player.Find("PreLoadingWnd/m_Numlabel").GetComponent<UILabel>().text.StartsWith("Loading "), 100));
+        Assert.Matches(@"^Loading \d+/" + TELRELIN.GameData._GAMEDATA_.TableNames.Length + "$", player.Find("PreLoadingWnd/m_Numlabel").GetComponent<UILabel>().text);
+        Assert.True(RunUntil(player, () => player.Find("TitleWnd") != null, 300));
+        Assert.Null(player.Find("PreLoadingWnd"));
+    }
+
+    [Fact]
+    public void TheServersDisconnectEndsTheLogInAndOkStartsAgain()
+    {
+        using (ReplyServer server = SampleServer("net_prt_role_list", "[{\"ID\": \"net_prt_disconnect\"}]"))
+        {
+            UnityPlayer player = Started("FY");
+            ClickStart(player);
+            Assert.True(RunUntil(player, () => player.Find("AlertWndNoNetwork") != null, 300));
+            Assert.Null(GData.GetTask(TaskType.TitleTask));
+            Assert.Empty(server.ReceivedOf<C2M_MapLogin>());
+            player.Frames(2);
+            player.Execute("click m_OK");
+            Assert.True(RunUntil(player, () => player.Find("StartBtn") != null, 300));
+            Assert.Null(player.Find("AlertWndNoNetwork"));
+        }
+    }
+
+    [Fact]
+    public void AMapLogInWithAnotherDataVersionReloadsTheDataFirst()
+    {
+        using (ReplyServer server = SampleServer("net_prt_map_login", "[{\"ID\": \"net_prt_map_login\", \"version\": \"1.0.1\"}]"))
+        {
+            UnityPlayer player = Started("FY");
+            ClickStart(player);
+            Assert.True(RunUntil(player, () => !TELRELIN.GameData._GAMEDATA_.m_bLoadXmlEnd, 300));
+            Assert.Null(GData.GetTask(TaskType.MainTask));
+            Assert.True(RunUntil(player, () => GData.GetTask(TaskType.MainTask) != null, 300));
+            Assert.True(TELRELIN.GameData._GAMEDATA_.m_bLoadXmlEnd);
+            Assert.Single(server.ReceivedOf<C2M_MapLogin>());
         }
     }
 
