@@ -100,6 +100,19 @@ public class StartTests
     }
 
     [Fact]
+    public void WithNoServerTheStartButtonIsOfferedAgain()
+    {
+        UnityPlayer player = Started("FY");
+        ClickStart(player);
+        Assert.True(RunUntil(player, () => player.Find("AlertWndNoNetwork") != null, 300));
+        Assert.Null(player.Find("StartBtn"));
+        player.Frames(2);
+        player.Execute("click m_OK");
+        Assert.NotNull(player.Find("StartBtn"));
+        Assert.Null(GData.GetTask(TaskType.MainTask));
+    }
+
+    [Fact]
     public void AMapLogInWithAnotherDataVersionReloadsTheDataFirst()
     {
         using (ReplyServer server = SampleServer("net_prt_map_login", "[{\"ID\": \"net_prt_map_login\", \"version\": \"1.0.1\"}]"))
