@@ -861,7 +861,7 @@ namespace Oblefen.Tasks
 				return;
 			}
 			GData.PlayerParams.LoadAccChargeData(recvparam.AccChargeDatas);
-			TakeChargeGift(recvparam.AccResData, recvparam.PointsData, recvparam.ItemDatas, recvparam.HeroDatas);
+			LoadRewardData(recvparam.AccResData, recvparam.PointsData, recvparam.ItemDatas, recvparam.HeroDatas);
 		}
 
 		public void M2C_GetShoppingChargeGiftFunc(ProtocolBase protocol)
@@ -874,7 +874,7 @@ namespace Oblefen.Tasks
 				return;
 			}
 			GData.PlayerParams.LoadShoppingChargeData(recvparam.ShoppingChargeDatas);
-			TakeChargeGift(recvparam.AccResData, recvparam.PointsData, recvparam.ItemDatas, recvparam.HeroDatas);
+			LoadRewardData(recvparam.AccResData, recvparam.PointsData, recvparam.ItemDatas, recvparam.HeroDatas);
 		}
 
 		public void M2C_GetFirstChargeBonus(ProtocolBase protocol)
@@ -886,7 +886,7 @@ namespace Oblefen.Tasks
 				SendNote(NOTE_SHOP_ERROR, null);
 				return;
 			}
-			TakeChargeGift(recvparam.AccResData, recvparam.PointsData, recvparam.ItemDatas, recvparam.HeroDatas);
+			LoadRewardData(recvparam.AccResData, recvparam.PointsData, recvparam.ItemDatas, recvparam.HeroDatas);
 		}
 
 		public void M2C_GetCHVIPBounsDataFunc(M2C_GetCHVIPBounsData recvparam)
@@ -896,16 +896,7 @@ namespace Oblefen.Tasks
 				SendNote(NOTE_SHOP_ERROR, null);
 				return;
 			}
-			TakeChargeGift(recvparam.AccResData, recvparam.PointsData, recvparam.ItemDatas, recvparam.HeroDatas);
-		}
-
-		void TakeChargeGift(M2C_AccResData accResData, M2C_PointsData pointsData, DB_ITEM_DATA[] itemDatas, DB_HERO_DATA[] heroDatas)
-		{
-			GData.PlayerParams.SetAccResData(accResData);
-			GData.PlayerParams.SetPointsData(pointsData);
-			GData.PlayerParams.LoadItemData(itemDatas);
-			GData.PlayerParams.UpdateHeroData(heroDatas);
-			ReFreshUIData();
+			LoadRewardData(recvparam.AccResData, recvparam.PointsData, recvparam.ItemDatas, recvparam.HeroDatas);
 		}
 #endregion
 
