@@ -1,7 +1,8 @@
 // Stand-in for the Unity player: builds what the start scene holds (the UI root with its panel and
 // camera, and the object carrying DataLoadManager, SoundManager, WWWResLoader and GameMainObject),
-// runs frames in real time and takes the typed commands: frames N, click NAME, type NAME TEXT,
-// key KEY, show, quit (NAME may be PARENT/NAME or NAME#N, the N-th from 0).
+// runs frames in real time and takes the typed commands: frames N, click NAME, click NAME METHOD
+// (a prefab's button message, sent upwards from NAME), type NAME TEXT, key KEY, show, quit (NAME may
+// be PARENT/NAME or NAME#N, the N-th from 0).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -79,7 +80,12 @@ namespace Player
                     Frames(parts.Length > 1 ? int.Parse(parts[1]) : 1);
                     return string.Empty;
                 case "click":
-                    return Act(parts, go => UICamera.Click(go));
+                    return Act(parts, go =>
+                    {
+                        UICamera.Click(go);
+                        if (parts.Length > 2)
+                            go.SendMessageUpwards(parts[2]);
+                    });
                 case "type":
                     return Act(parts, go => go.GetComponent<UIInput>().text = parts.Length > 2 ? parts[2] : string.Empty);
                 case "key":

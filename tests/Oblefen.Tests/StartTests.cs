@@ -66,7 +66,30 @@ public class StartTests
             Assert.Single(server.ReceivedOf<C2M_MapLogin>());
             Assert.Null(GData.GetTask(TaskType.TitleTask));
             Assert.Equal("Xuande", GData.PlayerParams.m_SelfData.pName);
-            Assert.True(RunUntil(player, () => MainScreen.self != null, 30));
+            Assert.True(RunUntil(player, () => player.Find("MainScreen/m_EXP") != null && Label(player, "MainScreen/m_EXP") != "", 60));
+            Assert.Equal(("Xuande", "35", "52000", "1000/7000"), (Label(player, "MainScreen/m_PlayerName"), Label(player, "MainScreen/m_Level"), Label(player, "MainScreen/m_Money"), Label(player, "MainScreen/m_EXP")));
+            Assert.Null(MainScreen.self.m_BattleWnd);
+        }
+    }
+
+    static string Label(UnityPlayer player, string name)
+    {
+        return player.Find(name).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void EachTabOpensItsWindow()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = LoggedIn(server);
+            string[] windows = { "MainWndCn", "MapWnd_MK2", "HeroWnd", "ShopStreetWnd", "SocialWnd" };
+            for (int i = 0; i < windows.Length; i++)
+            {
+                Assert.True(RunUntil(player, () => player.Find("m_MainMenu[" + i + "]") != null, 100));
+                player.Execute("click m_MainMenu[" + i + "]");
+                Assert.True(RunUntil(player, () => player.Find("MainScreen/" + windows[i]) != null, 60), windows[i]);
+            }
         }
     }
 

@@ -140,7 +140,7 @@ namespace UnityEngine
             if (type == typeof(Collider)) type = typeof(BoxCollider);
             if (!Engine.IsConcreteComponent(type) || type == typeof(Transform)) return null;
             Component c = AddComponent(type);
-            if (type.Assembly != engine) Resources.FillFields(this, c);
+            if (type.Assembly != engine) Resources.FillFields(this, c, new List<Type>());
             return c;
         }
 
@@ -181,6 +181,12 @@ namespace UnityEngine
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
+        }
+
+        /// <summary>Calls the named method on every MonoBehaviour of this object and of each parent above it.</summary>
+        public void SendMessageUpwards(string methodName)
+        {
+            for (Transform t = m_Transform; t != null; t = t.m_Parent) t.m_GameObject.SendMessage(methodName, null, SendMessageOptions.DontRequireReceiver);
         }
     }
 }

@@ -93,7 +93,7 @@ namespace UnityEngine
             GameObject go = new GameObject(name, false);
             go.m_bAutoAdd = true;
             Type cls = FindClass(name);
-            if (cls != null) FillFields(go, go.AddComponent(cls));
+            if (cls != null) FillFields(go, go.AddComponent(cls), new List<Type>());
             return go;
         }
 
@@ -127,18 +127,33 @@ namespace UnityEngine
                 || (t.Assembly == typeof(Component).Assembly && Engine.IsConcreteComponent(t));
         }
 
-        static object MakePart(GameObject owner, string name, Type t)
+        /// <summary>One of the project's own MonoBehaviours, a part of the prefab where no code stores into the field.</summary>
+        static bool IsOwnPart(Type t, FieldInfo f)
         {
+            return typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Component).Assembly
+                && Engine.IsConcreteComponent(t) && !FieldStores.IsStored(f);
+        }
+
+        static object MakePart(GameObject owner, string name, Type t, List<Type> building)
+        {
+            if (building.Contains(t)) return null;
             GameObject part = new GameObject(name, false);
             part.m_bAutoAdd = true;
             Engine.Reparent(part.transform, owner.transform);
             if (t == typeof(GameObject)) return part;
             if (t == typeof(Transform)) return part.transform;
-            return part.AddComponent(t == typeof(Collider) ? typeof(BoxCollider) : t);
+            Component c = part.AddComponent(t == typeof(Collider) ? typeof(BoxCollider) : t);
+            if (t.Assembly != typeof(Component).Assembly) FillFields(part, c, building);
+            return c;
         }
 
-        internal static void FillFields(GameObject go, Component c)
+        /// <summary>
+        /// Fills the component's null serialized fields as its prefab would: engine and NGUI parts, and
+        /// parts of the project's own classes that no code stores into, each class once on a branch.
+        /// </summary>
+        internal static void FillFields(GameObject go, Component c, List<Type> building)
         {
+            building = new List<Type>(building) { c.GetType() };
             List<Type> chain = new List<Type>();
             for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType) chain.Insert(0, t);
             foreach (Type t in chain)
@@ -148,24 +163,26 @@ namespace UnityEngine
                     if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(HideInInspector)) || f.IsInitOnly || f.IsNotSerialized) continue;
                     Type ft = f.FieldType;
                     object value = f.GetValue(c);
-                    if (ft.IsArray && IsPart(ft.GetElementType()))
+                    Type element = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : ft;
+                    if (!IsPart(element) && !IsOwnPart(element, f)) continue;
+                    if (ft.IsArray)
                     {
                         Array array = (Array)value ?? Array.CreateInstance(ft.GetElementType(), ArrayParts);
                         for (int i = 0; i < array.Length; i++)
                         {
-                            if (array.GetValue(i) == null) array.SetValue(MakePart(go, f.Name + "[" + i + "]", ft.GetElementType()), i);
+                            if (array.GetValue(i) == null) array.SetValue(MakePart(go, f.Name + "[" + i + "]", element, building), i);
                         }
                         f.SetValue(c, array);
                     }
-                    else if (value == null && ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsPart(ft.GetGenericArguments()[0]))
+                    else if (value == null && element != ft)
                     {
                         IList list = (IList)Activator.CreateInstance(ft);
-                        for (int i = 0; i < ArrayParts; i++) list.Add(MakePart(go, f.Name + "[" + i + "]", ft.GetGenericArguments()[0]));
+                        for (int i = 0; i < ArrayParts && !building.Contains(element); i++) list.Add(MakePart(go, f.Name + "[" + i + "]", element, building));
                         f.SetValue(c, list);
                     }
-                    else if (value == null && IsPart(ft))
+                    else if (value == null)
                     {
-                        f.SetValue(c, MakePart(go, f.Name, ft));
+                        f.SetValue(c, MakePart(go, f.Name, ft, building));
                     }
                 }
             }

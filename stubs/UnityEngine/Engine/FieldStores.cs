@@ -1,0 +1,90 @@
+// Stand-in for the Unity engine (host): which fields the project's code stores into outside a
+// constructor, found by walking the compiled methods' instructions (stfld) of the assemblies that
+// use the engine. A prefab's own parts are the fields that no such code stores into.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+
+namespace UnityEngine
+{
+    internal static class FieldStores
+    {
+        static readonly HashSet<Assembly> s_Read = new HashSet<Assembly>();
+        static readonly HashSet<FieldInfo> s_Stored = new HashSet<FieldInfo>();
+        static Dictionary<short, OpCode> s_OpCodes;
+
+        /// <summary>True when a method of the project, other than a constructor, stores into the field.</summary>
+        public static bool IsStored(FieldInfo field)
+        {
+            Assembly engine = typeof(Component).Assembly;
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (a == engine || s_Read.Contains(a) || !a.GetReferencedAssemblies().Any(n => n.Name == engine.GetName().Name)) continue;
+                s_Read.Add(a);
+                Read(a);
+            }
+            return s_Stored.Contains(field.DeclaringType.IsGenericType ? field.Module.ResolveField(field.MetadataToken) : field);
+        }
+
+        static void Read(Assembly a)
+        {
+            Type[] types;
+            try { types = a.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+            foreach (Type t in types)
+            {
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+                    if (il != null) ReadStores(m, il);
+                }
+            }
+        }
+
+        static void ReadStores(MethodInfo m, byte[] il)
+        {
+            if (s_OpCodes == null)
+            {
+                s_OpCodes = typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static)
+                    .Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
+            }
+            int i = 0;
+            while (i < il.Length)
+            {
+                short value = il[i] == 0xFE && i + 1 < il.Length ? (short)(0xFE00 | il[++i]) : il[i];
+                i++;
+                if (!s_OpCodes.TryGetValue(value, out OpCode op)) return;
+                if (op == OpCodes.Stfld)
+                {
+                    try
+                    {
+                        FieldInfo f = m.Module.ResolveField(BitConverter.ToInt32(il, i),
+                            m.DeclaringType.IsGenericType ? m.DeclaringType.GetGenericArguments() : null,
+                            m.IsGenericMethod ? m.GetGenericArguments() : null);
+                        s_Stored.Add(f.DeclaringType.IsGenericType ? f.Module.ResolveField(f.MetadataToken) : f);
+                    }
+                    catch (ArgumentException) { }
+                }
+                i += OperandSize(op.OperandType, il, i);
+            }
+        }
+
+        static int OperandSize(OperandType type, byte[] il, int at)
+        {
+            switch (type)
+            {
+                case OperandType.InlineNone: return 0;
+                case OperandType.ShortInlineBrTarget:
+                case OperandType.ShortInlineI:
+                case OperandType.ShortInlineVar: return 1;
+                case OperandType.InlineVar: return 2;
+                case OperandType.InlineI8:
+                case OperandType.InlineR: return 8;
+                case OperandType.InlineSwitch: return 4 + 4 * BitConverter.ToInt32(il, at);
+                default: return 4;
+            }
+        }
+    }
+}
