@@ -12,7 +12,7 @@ using Xunit;
 [Collection("GameData")]
 public class StartTests
 {
-    static bool RunUntil(UnityPlayer player, Func<bool> done, int maxFrames)
+    internal static bool RunUntil(UnityPlayer player, Func<bool> done, int maxFrames)
     {
         for (int i = 0; i < maxFrames; i++)
         {
@@ -23,7 +23,7 @@ public class StartTests
         return done();
     }
 
-    static UnityPlayer Started(string country, string channel = "NULL")
+    internal static UnityPlayer Started(string country, string channel = "NULL")
     {
         Engine.ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
         UnityPlayer player = new UnityPlayer(country, channel);
@@ -31,7 +31,7 @@ public class StartTests
         return player;
     }
 
-    static UnityPlayer LoggedIn(ReplyServer server, string country = "FY", string channel = "NULL")
+    internal static UnityPlayer LoggedIn(ReplyServer server, string country = "FY", string channel = "NULL")
     {
         UnityPlayer player = Started(country, channel);
         ClickStart(player);
@@ -39,7 +39,7 @@ public class StartTests
         return player;
     }
 
-    static ReplyServer SampleServer(string request = null, string replies = null)
+    internal static ReplyServer SampleServer(string request = null, string replies = null)
     {
         JObject all = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-replies.json")));
         if (request != null)
@@ -49,7 +49,7 @@ public class StartTests
         return server;
     }
 
-    static void ClickStart(UnityPlayer player)
+    internal static void ClickStart(UnityPlayer player)
     {
         Assert.True(RunUntil(player, () => player.Find("StartBtn") != null, 300));
         player.Frames(2);
@@ -72,7 +72,7 @@ public class StartTests
         }
     }
 
-    static string Label(UnityPlayer player, string name)
+    internal static string Label(UnityPlayer player, string name)
     {
         return player.Find(name).GetComponent<UILabel>().text;
     }
