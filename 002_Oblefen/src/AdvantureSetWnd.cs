@@ -205,7 +205,7 @@ public class AdvantureSetWnd : GeneralWnd<AdvantureSetWnd>
                 Reward.SetActive(false);
             }
             m_Descation.text = _STRINGDATA_.GetString(4303) + m_AdvantureData.pExp;
-            for (int i = 0; i < m_RewardPics.Length; i++)
+            for (int i = 0; i < m_RewardPics.Length && i < datas.Count; i++)
             {
                 // datas must hold at least as many entries as m_RewardPics, or this index throws.
                 // Missing items leave gaps, so m_RewardDatas can be shorter than the icon array.
