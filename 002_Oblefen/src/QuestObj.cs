@@ -4,8 +4,8 @@ using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
 
 /// <summary>
-/// One quest row of QuestWnd: name, comment and progress; a finished quest (step 1) shows the
-/// finish button, which asks the server for the reward.
+/// One quest row of QuestWnd: name, comment and progress; a finished quest or achievement (step 1)
+/// shows the finish button, which asks the server for the reward.
 /// </summary>
 public class QuestObj : MonoBehaviour
 {
@@ -14,25 +14,30 @@ public class QuestObj : MonoBehaviour
     public UILabel m_Count;
     public GameObject m_FinishBtn;
     public uint m_uQuestID;
+    private bool m_bAchievement;
 
     void Start()
     {
         UIEventListener.Get(m_FinishBtn).onClick = FinishQuest;
     }
 
-    public void SetData(_QUESTDATA_ data, DB_QUEST_DATA quest, bool bCanFinish)
+    public void SetData(_QUESTDATA_ data, DB_QUEST_DATA quest, bool bAchievement)
     {
         m_uQuestID = quest.uQuestID;
+        m_bAchievement = bAchievement;
         m_Name.text = data.pName;
         m_Comment.text = data.pComment;
         m_Count.text = quest.cStep == 2 ? _STRINGDATA_.GetString(7643) : string.Format(_STRINGDATA_.GetString(7642), quest.uFinCnt1, data.uFinCnt1);
-        m_FinishBtn.SetActive(bCanFinish && quest.cStep == 1);
+        m_FinishBtn.SetActive(quest.cStep == 1);
     }
 
     void FinishQuest(GameObject go)
     {
         if (!GData.PlayerParams.CanClickBtn())
             return;
-        NetworkTask.PostPacket(new C2M_FinishQuest { uQuestIDs = new uint[] { m_uQuestID } });
+        if (m_bAchievement)
+            NetworkTask.PostPacket(new C2M_FinishAchievement { uQuestIDs = new uint[] { m_uQuestID } });
+        else
+            NetworkTask.PostPacket(new C2M_FinishQuest { uQuestIDs = new uint[] { m_uQuestID } });
     }
 }

@@ -57,7 +57,7 @@ public class QuestWnd : MonoBehaviour
 
     /// <summary>
     /// Lists the quests of the window's type: daily and event quests are the activity quests
-    /// (80001 up), main quests the player's other quests, achievements only show their progress.
+    /// (80001 up), main quests the player's other quests; achievements are finished with their own request.
     /// </summary>
     public void UpdateData()
     {
@@ -92,7 +92,7 @@ public class QuestWnd : MonoBehaviour
             obj.transform.localPosition = Vector3.zero;
             obj.name = quest.uQuestID.ToString();
             NGUITools.SetActive(obj.gameObject, true);
-            obj.SetData(data, quest, m_WndType != WndType.ACHIEVEMENT);
+            obj.SetData(data, quest, m_WndType == WndType.ACHIEVEMENT);
             m_QuestObjs.Add(obj);
         }
         m_QuestGrid.Reposition();

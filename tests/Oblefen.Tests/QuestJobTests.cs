@@ -158,7 +158,7 @@ public class QuestJobTests
     }
 
     [Fact]
-    public void OnlyAFinishedQuestOffersItsButtonAndAchievementsShowTheirProgress()
+    public void OnlyAFinishedMainQuestOffersItsButton()
     {
         using (ReplyServer server = StartTests.SampleServer())
         {
@@ -168,12 +168,25 @@ public class QuestJobTests
             Assert.Equal(("1/3", "500/500"), (Label(player, "m_QuestGrid/1/m_Count"), Label(player, "m_QuestGrid/2/m_Count")));
             Assert.Null(player.Find("m_QuestGrid/1/m_FinishBtn"));
             Assert.NotNull(player.Find("m_QuestGrid/2/m_FinishBtn"));
+            Assert.Null(player.Find("m_QuestGrid/80011"));
+        }
+    }
 
+    [Fact]
+    public void AFinishedAchievementIsTakenWithItsOwnRequest()
+    {
+        using (ReplyServer server = StartTests.SampleServer())
+        {
+            UnityPlayer player = Open(server, "02", "QuestWndList");
             Click(player, "MenuBtn01#3");
-            Assert.True(RunUntil(player, () => player.Find("QuestWnd/m_QuestGrid/50001") != null));
-            Assert.Equal(("Hero Collector", "4/10"), (Label(player, "50001/m_Name"), Label(player, "50001/m_Count")));
+            Assert.True(RunUntil(player, () => player.Find("QuestWnd/m_QuestGrid/50002") != null));
+            Assert.Equal(("Hero Collector", "4/10", "1/1"), (Label(player, "50001/m_Name"), Label(player, "50001/m_Count"), Label(player, "50002/m_Count")));
             Assert.Null(player.Find("50001/m_FinishBtn"));
-            Assert.Null(player.Find("m_QuestGrid/2"));
+            Click(player, "50002/m_FinishBtn");
+            Assert.True(RunUntil(player, () => Label(player, "50002/m_Count") == "Taken"));
+            Assert.Equal(new uint[] { 50002 }, Assert.Single(server.ReceivedOf<C2M_FinishAchievement>()).uQuestIDs);
+            Assert.Empty(server.ReceivedOf<C2M_FinishQuest>());
+            Assert.Equal(52500, GData.PlayerParams.m_SelfData.nMoney);
         }
     }
 

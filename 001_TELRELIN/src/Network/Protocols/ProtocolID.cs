@@ -43,6 +43,7 @@ namespace TELRELIN.Network.Protocols
         C2M_CombineItem,
         C2M_CreateBattle,
         C2M_EnablePlayMoneyTree,
+        C2M_FinishAchievement,
         C2M_FinishAdvanture,
         C2M_FinishQuest,
         C2M_FireHero,

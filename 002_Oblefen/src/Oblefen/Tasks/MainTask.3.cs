@@ -1309,6 +1309,7 @@ namespace Oblefen.Tasks
 			{
 				UpdateQuestList(GData.PlayerParams.m_AchievementDatas, recvparam.QuestData);
 				LoadRewardData(recvparam.AccResData, recvparam.PointsData, recvparam.ItemDatas, recvparam.HeroDatas);
+				UpdateQuestWnd();
 			}
 			else
 			{
