@@ -207,7 +207,6 @@ public class AdvantureSetWnd : GeneralWnd<AdvantureSetWnd>
             m_Descation.text = _STRINGDATA_.GetString(4303) + m_AdvantureData.pExp;
             for (int i = 0; i < m_RewardPics.Length && i < datas.Count; i++)
             {
-                // datas must hold at least as many entries as m_RewardPics, or this index throws.
                 // Missing items leave gaps, so m_RewardDatas can be shorter than the icon array.
                 _ITEMDATA_ item = _ITEMDATA_.GetData(datas[i].uItemID);
                 if (item != null)
