@@ -2543,6 +2543,9 @@ public class MainScreen : MonoBehaviour
         {
             return;
         }
+        // The random shop's slots, sold flags and close time come with the shop flag, asked for
+        // first so that its reply is there when the products open the shop.
+        NetworkTask.PostPacket(new C2M_GetShopFlag());
         GetProductData(4);
     }
 

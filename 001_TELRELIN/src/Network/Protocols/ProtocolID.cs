@@ -259,5 +259,8 @@ namespace TELRELIN.Network.Protocols
         C2M_DeleteMail,
         C2M_RandomName,
         C2M_CreateRole,
+        C2M_DrawCard,
+        C2M_GetDrawCardList,
+        C2M_GetShopFlag,
     }
 }
