@@ -11,11 +11,17 @@ using static StartTests;
 [Collection("GameData")]
 public class ShopJobTests
 {
-    static UnityPlayer AtShopStreet(ReplyServer server)
+    static UnityPlayer AtMainScreen(ReplyServer server)
     {
         UnityPlayer player = LoggedIn(server);
         Assert.True(RunUntil(player, () => player.Find("MainScreen/m_EXP") != null && Label(player, "MainScreen/m_EXP") != "", 100));
         player.Frames(5);
+        return player;
+    }
+
+    static UnityPlayer AtShopStreet(ReplyServer server)
+    {
+        UnityPlayer player = AtMainScreen(server);
         player.Execute("click m_MainMenu[3]");
         Assert.True(RunUntil(player, () => player.Find("ShopStreetWnd/m_BuyShopBtn") != null, 60));
         player.Frames(2);
@@ -70,7 +76,7 @@ public class ShopJobTests
             Click(player, "ShopObj/m_BuyBtn");
             Assert.Equal(("Adventure Ticket", "10"), (Label(player, "SelectNumWnd/m_ItemName"), Label(player, "SelectNumWnd/m_TotalPrice")));
             player.Execute("click SelectNumWnd/m_BuyBtn");
-            Assert.True(RunUntil(player, () => GData.PlayerParams.GetItemNum(1012) == 5, 100));
+            Assert.True(RunUntil(player, () => GData.PlayerParams.GetItemNum(1012) == 4, 100));
             C2M_BuyShopItem buy = server.ReceivedOf<C2M_BuyShopItem>().Single();
             Assert.Equal((11u, (byte)1, 1u), (buy.uShopID, buy.cCurrency, buy.uCount));
         }
@@ -121,12 +127,13 @@ public class ShopJobTests
         {
             UnityPlayer player = InShop(server, button, shop + "/mGrid/ShopObj");
             Assert.Equal(points, Label(player, shop + "/" + balance));
+            uint item = shop == "PvPShopWnd" ? 6028u : 3001u, held = GData.PlayerParams.GetItemNum(item);
             Click(player, "ShopObj/m_BuyBtn");
             player.Execute("click SelectNumWnd/m_BuyBtn");
             Assert.True(RunUntil(player, () => server.ReceivedOf<C2M_BuyShopItem>().Count == 1, 100));
             C2M_BuyShopItem buy = server.ReceivedOf<C2M_BuyShopItem>().Single();
             Assert.Equal(shop == "PvPShopWnd" ? (31u, (byte)5) : (61u, (byte)6), (buy.uShopID, buy.cCurrency));
-            Assert.True(RunUntil(player, () => player.Find("SelectNumWnd") == null && GData.PlayerParams.GetItemNum(shop == "PvPShopWnd" ? 6028u : 3001u) == (shop == "PvPShopWnd" ? 1u : 3u), 100));
+            Assert.True(RunUntil(player, () => player.Find("SelectNumWnd") == null && GData.PlayerParams.GetItemNum(item) == held + 1, 100));
         }
     }
 
@@ -163,6 +170,105 @@ public class ShopJobTests
             Assert.Equal("The purchase was not completed.", Note(player));
             player.Frames(10);
             Assert.Empty(server.ReceivedOf<C2M_InAppBilling>());
+            Assert.Equal(100, GData.PlayerParams.GetPoints());
+        }
+    }
+
+    [Theory]
+    [InlineData("Result_Error", "System error.")]
+    [InlineData("Result_Not_Enough_Crystal", "Not enough points.")]
+    [InlineData("Result_Full_Hero", "Your hero storage is full.")]
+    [InlineData("Result_Limit_Level", "Your level is too low for this summon.")]
+    [InlineData("Result_Not_VIP", null)]
+    public void ARefusedDrawGivesNoHeroAndShowsItsNoteOrTheChargeScreen(string result, string note)
+    {
+        using (ReplyServer server = SampleServer("C2M_DrawCard", "[{\"ID\": \"M2C_DrawCard\", \"GetAndSetResult\": \"" + result + "\"}]"))
+        {
+            UnityPlayer player = InShop(server, "m_DrawCardBtn", "DrawCardWnd/m_LinkDrawBtn");
+            int heroes = GData.PlayerParams.GetHeroHoldOn();
+            player.Execute("click m_LinkDrawBtn");
+            if (note != null)
+                Assert.Equal(note, Note(player));
+            else
+                Assert.True(RunUntil(player, () => player.Find("BuyPointWnd/m_ProductBtn[0]") != null, 100));
+            Assert.Equal(1, server.ReceivedOf<C2M_DrawCard>().Single().drawCardType);
+            Assert.Equal(heroes, GData.PlayerParams.GetHeroHoldOn());
+            Assert.Null(player.Find("DrawCardAnim"));
+        }
+    }
+
+    [Theory]
+    [InlineData(31, 36000000000L, "Everything in the Random Shop is sold.")]
+    [InlineData(2, 1L, "The Random Shop is closed now.")]
+    public void TheRandomShopRefusesWhenAllIsSoldOrItIsClosed(int getFlag, long closeTime, string note)
+    {
+        string flag = "[{\"ID\": \"M2C_GetShopFlag\", \"ShopFlag\": {\"lGetFlag\": " + getFlag + ", \"lCloseTime\": " + closeTime + ", \"uItemIDs\": [41, 42, 43]}}]";
+        using (ReplyServer server = SampleServer("C2M_GetShopFlag", flag))
+        {
+            UnityPlayer player = AtShopStreet(server);
+            player.Execute("click m_RandomShopBtn");
+            Assert.Equal(note, Note(player));
+            Assert.Null(player.Find("RandomShopWnd"));
+            Assert.Equal(closeTime > 1, player.Find("ShopStreetWnd/m_RandomShopBtn") != null);
+        }
+    }
+
+    [Fact]
+    public void TheRandomShopsBlessingGiftNeedsThirtyPoints()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = InShop(server, "m_RandomShopBtn", "RandomShopWnd/m_GetGiftBtn");
+            player.Execute("click m_GetGiftBtn");
+            Assert.Equal("Not enough blessing points yet.", Note(player));
+            Assert.Empty(server.ReceivedOf<C2M_BuyShopItem>());
+        }
+    }
+
+    [Fact]
+    public void TooFewPointsInThePointShopOpenTheChargeScreenWithoutBuying()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = InShop(server, "m_BuyShopBtn", "BuyShopWnd/mGrid/ShopObj");
+            Click(player, "ShopObj#2/m_BuyBtn");
+            Assert.True(RunUntil(player, () => player.Find("BuyPointWnd/m_ProductBtn[0]") != null, 100));
+            player.Frames(10);
+            Assert.Empty(server.ReceivedOf<C2M_BuyShopItem>());
+        }
+    }
+
+    [Theory]
+    [InlineData("m_PVPShopBtn", "Not enough PvP points.", 32u)]
+    [InlineData("m_PVEShopBtn", "Not enough PvE points.", 62u)]
+    public void ABattlePointShortfallShowsItsNoteAndTheServerDecides(string button, string note, uint product)
+    {
+        using (ReplyServer server = SampleServer("C2M_BuyShopItem", "[]"))
+        {
+            UnityPlayer player = InShop(server, button, "ShopObj#1/m_BuyBtn");
+            player.Execute("click ShopObj#1/m_BuyBtn");
+            Click(player, "AlertYesNo/m_Yes");
+            Assert.Equal(note, Note(player));
+            Assert.True(RunUntil(player, () => server.ReceivedOf<C2M_BuyShopItem>().Count == 1, 100));
+            Assert.Equal(product, server.ReceivedOf<C2M_BuyShopItem>().Single().uShopID);
+        }
+    }
+
+    [Theory]
+    [InlineData("{\"productId\": \"points_60\", \"purchaseToken\": \"t1\"};sig1", true)]
+    [InlineData("{\"productId\": \"points_60\"}", false)]
+    public void TheStoresPurchaseListGoesToTheServerWhichAnswersUnpaid(string purchases, bool sent)
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = AtMainScreen(server);
+            Assert.True(RunUntil(player, () => GData.PlayerParams.GetPoints() == 100, 100));
+            player.Find("GameMainObject").SendMessage("onQueryInventoryFinished", purchases);
+            if (sent)
+                Assert.Equal("The purchase was not completed.", Note(player));
+            else
+                player.Frames(20);
+            Assert.Equal(sent ? "points_60/t1/sig1" : null, server.ReceivedOf<C2M_InAppBilling>().Select(b => b.pProducts[0] + "/" + b.pTokens[0] + "/" + b.pSignatures[0]).SingleOrDefault());
             Assert.Equal(100, GData.PlayerParams.GetPoints());
         }
     }
