@@ -11,9 +11,9 @@ using static StartTests;
 [Collection("GameData")]
 public class ShopJobTests
 {
-    static UnityPlayer AtMainScreen(ReplyServer server)
+    static UnityPlayer AtMainScreen(ReplyServer server, string country = "FY")
     {
-        UnityPlayer player = LoggedIn(server);
+        UnityPlayer player = LoggedIn(server, country);
         Assert.True(RunUntil(player, () => player.Find("MainScreen/m_EXP") != null && Label(player, "MainScreen/m_EXP") != "", 100));
         player.Frames(5);
         return player;
@@ -107,6 +107,7 @@ public class ShopJobTests
             Assert.Single(server.ReceivedOf<C2M_GetShopFlag>());
             Assert.Equal(4, server.ReceivedOf<C2M_GetShopProduct>().Single().ProductType);
             Assert.Equal(("[FF0000]12[-]/30", "30/30"), (Label(player, "RandomShopWnd/m_BlessingPoint"), Label(player, "RandomShopWnd/m_LuckyPoint")));
+            Assert.Equal(new[] { "3002", "3003", "4001", "5001", "1019" }, Enumerable.Range(0, 5).Select(i => player.Find("m_ShopObjPos[" + i + "]/RandomShopObj/m_Icon").GetComponent<UISprite>().spriteName).ToArray());
             Assert.NotNull(player.Find("m_ShopObjPos[1]/RandomShopObj/m_SaleOut"));
             Assert.Null(player.Find("m_ShopObjPos[0]/RandomShopObj/m_SaleOut"));
             Assert.StartsWith("Closes in ", Label(player, "RandomShopWnd/m_OpenTimeCounter"));
@@ -127,6 +128,7 @@ public class ShopJobTests
         {
             UnityPlayer player = InShop(server, button, shop + "/mGrid/ShopObj");
             Assert.Equal(points, Label(player, shop + "/" + balance));
+            Assert.Equal(shop == "PvPShopWnd" ? 3 : 6, server.ReceivedOf<C2M_GetShopProduct>().Single().ProductType);
             uint item = shop == "PvPShopWnd" ? 6028u : 3001u, held = GData.PlayerParams.GetItemNum(item);
             Click(player, "ShopObj/m_BuyBtn");
             player.Execute("click SelectNumWnd/m_BuyBtn");
@@ -174,6 +176,18 @@ public class ShopJobTests
         }
     }
 
+    [Fact]
+    public void WhereTheCountryGoesStraightToSummoningTheShopTabOpensIt()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = AtMainScreen(server, "JP");
+            player.Execute("click m_MainMenu[3]");
+            Assert.True(RunUntil(player, () => player.Find("MainScreen/DrawCardWnd/m_GoldDrawBtn") != null, 60));
+            Assert.Null(player.Find("ShopStreetWnd"));
+        }
+    }
+
     [Theory]
     [InlineData("Result_Error", "System error.")]
     [InlineData("Result_Not_Enough_Crystal", "Not enough points.")]
@@ -202,7 +216,7 @@ public class ShopJobTests
     [InlineData(2, 1L, "The Random Shop is closed now.")]
     public void TheRandomShopRefusesWhenAllIsSoldOrItIsClosed(int getFlag, long closeTime, string note)
     {
-        string flag = "[{\"ID\": \"M2C_GetShopFlag\", \"ShopFlag\": {\"lGetFlag\": " + getFlag + ", \"lCloseTime\": " + closeTime + ", \"uItemIDs\": [41, 42, 43]}}]";
+        string flag = "[{\"ID\": \"M2C_GetShopFlag\", \"ShopFlag\": {\"lGetFlag\": " + getFlag + ", \"lCloseTime\": " + closeTime + ", \"uItemIDs\": [41, 42, 43, 44, 45]}}]";
         using (ReplyServer server = SampleServer("C2M_GetShopFlag", flag))
         {
             UnityPlayer player = AtShopStreet(server);
