@@ -68,11 +68,15 @@ public class ShopJobTests
     }
 
     [Fact]
-    public void ThePointShopSellsAnItemThroughTheCountPicker()
+    public void ThePointShopShowsAnItemsTipAndSellsItThroughTheCountPicker()
     {
         using (ReplyServer server = SampleServer())
         {
             UnityPlayer player = InShop(server, "m_BuyShopBtn", "BuyShopWnd/mGrid/ShopObj");
+            player.Execute("click ShopObj/m_ItemBtn");
+            Assert.Equal("Adventure Ticket", Label(player, "ItemTipWnd/m_ItemName"));
+            Click(player, "ItemTipWnd/m_BackgroundClick");
+            Assert.True(RunUntil(player, () => player.Find("ItemTipWnd") == null, 60));
             Click(player, "ShopObj/m_BuyBtn");
             Assert.Equal(("Adventure Ticket", "10"), (Label(player, "SelectNumWnd/m_ItemName"), Label(player, "SelectNumWnd/m_TotalPrice")));
             player.Execute("click SelectNumWnd/m_BuyBtn");
