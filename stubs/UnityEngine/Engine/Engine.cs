@@ -390,6 +390,7 @@ namespace UnityEngine
             go.tag = src.tag;
             go.m_bActive = src.m_bActive;
             go.m_bAutoAdd = src.m_bAutoAdd;
+            go.m_bPart = src.m_bPart;
             map[src] = go;
             map[src.transform] = go.transform;
             go.transform.localPosition = src.transform.localPosition;

@@ -14,6 +14,8 @@ namespace UnityEngine
         internal bool m_bLive;
         /// <summary>Made from a prefab template: adds a missing stand-in component when the project asks for it.</summary>
         internal bool m_bAutoAdd;
+        /// <summary>Made for a field of its parent's component (a prefab part).</summary>
+        internal bool m_bPart;
         internal bool m_bDestroying;
         readonly Transform m_Transform;
 
@@ -139,6 +141,14 @@ namespace UnityEngine
             if (!m_bAutoAdd || m_bDestroyed || caller == engine) return null;
             if (type == typeof(Collider)) type = typeof(BoxCollider);
             if (!Engine.IsConcreteComponent(type) || type == typeof(Transform)) return null;
+            // A part asked for a project class that its owner carries answers with the owner's (as
+            // PartyWnd.EndPlay asks a page's m_Tween for its PartyObj): the prefab may hold that
+            // part on the owner itself.
+            if (m_bPart && type.Assembly != engine && transform.parent != null)
+            {
+                Component owner = transform.parent.gameObject.FindComponent(type);
+                if (owner != null) return owner;
+            }
             Component c = AddComponent(type);
             if (type.Assembly != engine) Resources.FillFields(this, c, new List<Type>());
             return c;

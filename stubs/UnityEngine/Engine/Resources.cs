@@ -139,6 +139,7 @@ namespace UnityEngine
             if (building.Contains(t)) return null;
             GameObject part = new GameObject(name, false);
             part.m_bAutoAdd = true;
+            part.m_bPart = true;
             Engine.Reparent(part.transform, owner.transform);
             if (t == typeof(GameObject)) return part;
             if (t == typeof(Transform)) return part.transform;
