@@ -1,0 +1,135 @@
+using System.Linq;
+using GameServer;
+using Player;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+using UnityEngine;
+using Xunit;
+using static StartTests;
+
+/// <summary>The map, team and battle jobs as the player runs them from the main screen.</summary>
+[Collection("GameData")]
+public class MapJobTests
+{
+    static UnityPlayer OnMap(ReplyServer server, string country = "FY")
+    {
+        PlayerPrefs.SetInt("ESTSMapPointDataID", 0);
+        PlayerPrefs.SetInt("Raids", 0);
+        UnityPlayer player = LoggedIn(server, country);
+        Click(player, "m_MainMenu[1]");
+        Assert.True(RunUntil(player, () => player.Find("MapWnd_MK2") != null, 100));
+        return player;
+    }
+
+    /// <summary>The map's Tiger Pass point, its tower area and the stage list.</summary>
+    static UnityPlayer OnStages(ReplyServer server, string country = "FY")
+    {
+        UnityPlayer player = OnMap(server, country);
+        Click(player, "m_MapPointArea/99998");
+        Click(player, "m_MapAreaGrid/99950");
+        Assert.True(RunUntil(player, () => player.Find("m_MapGrid/101") != null, 100));
+        return player;
+    }
+
+    static UnityPlayer InParty(ReplyServer server)
+    {
+        UnityPlayer player = OnStages(server);
+        Click(player, "m_MapGrid/101");
+        Click(player, "m_InviteBtn");
+        Assert.True(RunUntil(player, () => Label(player, "PartyWnd/m_Cost") == "9/40", 100));
+        return player;
+    }
+
+    static void Click(UnityPlayer player, string name)
+    {
+        Assert.True(RunUntil(player, () => player.Find(name) != null, 100), name);
+        player.Frames(2);
+        player.Execute("click " + name);
+        player.Frames(5);
+    }
+
+    static string Alert(UnityPlayer player)
+    {
+        return RunUntil(player, () => player.Find("AlertWnd/m_Text") != null, 60) ? Label(player, "AlertWnd/m_Text") : null;
+    }
+
+    [Fact]
+    public void TheMapShowsItsPointsAndAnAreaListsItsStagesWithStaminaAndLevel()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = OnMap(server);
+            Assert.True(RunUntil(player, () => server.ReceivedOf<C2M_LoadServerSet>().Count == 1, 60));
+            // Zhuo County, the main point, is shown only in the tutorial.
+            Assert.Equal(new[] { "Tiger Pass", "Arena", "Tower", "Event Isle" },
+                Enumerable.Range(99995, 4).Reverse().Select(n => Label(player, "m_MapPointArea/" + n + "/m_MapPointName")));
+            Click(player, "m_MapPointArea/99998");
+            Click(player, "m_MapAreaGrid/99950");
+            Assert.True(RunUntil(player, () => player.Find("m_MapGrid/101") != null, 100));
+            Assert.Equal(("Tiger Tower", "Tower 1", "8", "Hero Lv.10"), (Label(player, "m_AreaName"), Label(player, "m_MapGrid/101/m_MapName"),
+                Label(player, "m_MapGrid/101/m_APText"), Label(player, "m_MapGrid/101/m_ChText")));
+            Assert.Equal(("Tower 2", "isboss"), (Label(player, "m_MapGrid/102/m_MapName"), player.Find("m_MapGrid/102/m_FlagBG").GetComponent<UISprite>().spriteName));
+            Assert.Null(MainScreen.self.m_BattleWnd);
+        }
+    }
+
+    [Fact]
+    public void SweepingAClearedStageSendsRaidsAndTheReplyUpdatesTheBag()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = OnStages(server);
+            Click(player, "m_RaidsButton");
+            // Sweeping lists the cleared stages only: Tower 1, renamed by its place in the list.
+            Assert.True(RunUntil(player, () => player.Find("m_MapGrid").transform.childCount == 1 && player.Find("m_RaidsCheck") != null, 60));
+            Assert.Equal("Tower 1", Label(player, "m_MapGrid/102/m_MapName"));
+            Click(player, "m_MapGrid/102");
+            Assert.Equal("Use Sweep Ticket to sweep? You have 3.", Label(player, "AlertYesNo/m_Text"));
+            Click(player, "AlertYesNo/m_Yes");
+            Assert.True(RunUntil(player, () => GData.PlayerParams.FindItem(252).uNum == 2, 100));
+            C2M_Raids raids = Assert.Single(server.ReceivedOf<C2M_Raids>());
+            Assert.Equal((5001u, 1u), (raids.mapID, (uint)raids.count));
+            Assert.Equal(35, GData.PlayerParams.m_SelfData.nLevel);
+        }
+    }
+
+    [Fact]
+    public void TappingAStageListsTheHelpersAndChoosingOneOpensTheParty()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = OnStages(server);
+            Click(player, "m_MapGrid/101");
+            Assert.True(RunUntil(player, () => player.Find("InviteFriendBattleWnd/m_Grid/m_FriendName") != null, 100));
+            Assert.Single(server.ReceivedOf<C2M_GetInviteBattleFriend>());
+            Assert.Equal(("Yunchang", "Lv.15"), (Label(player, "m_Grid/m_FriendName"), Label(player, "m_Grid/m_HeroLv")));
+            Click(player, "m_InviteBtn");
+            Assert.True(RunUntil(player, () => Label(player, "PartyWnd/m_Cost") == "9/40", 100));
+            Assert.Equal(new[] { "Liu Bei", "Zhang Fei", "Guan Yu", "Guan Yu", "", "" },
+                Enumerable.Range(0, 6).Select(i => Label(player, "PartyObj/m_Grid/" + i + "/m_HeroName")));
+            Assert.NotNull(player.Find("PartyObj/m_Grid/3/m_FriendMark"));
+            Assert.Equal(("Tiger Tower", "Tower 1"), (Label(player, "PartyWnd/m_AreaCh"), Label(player, "PartyWnd/m_AreaName")));
+        }
+    }
+
+    [Fact]
+    public void SettingOutOpensTheBattleWithTheTeamAndQuittingFromItsMenuReturnsToTheMap()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = InParty(server);
+            Assert.Null(MainScreen.self.m_BattleWnd);
+            Click(player, "m_GoBattleBtn");
+            Assert.True(RunUntil(player, () => player.Find("BattleWnd/RightTeam") != null, 200));
+            C2M_CreateBattle sent = Assert.Single(server.ReceivedOf<C2M_CreateBattle>());
+            Assert.Equal((5001u, SVR_DEFINE.LoginID2InviteID(1002), 0), (sent.uMapID, sent.FriendInviteID, sent.lPartyMembers.Length));
+            Assert.Equal((4, 0), (player.Find("BattleWnd/RightTeam").transform.childCount, player.Find("BattleWnd/LeftTeam").transform.childCount));
+            Click(player, "m_MenuBtn");
+            Assert.Equal(("Tiger Tower", "Tower 1"), (Label(player, "BattleMenu/m_AreaCh"), Label(player, "BattleMenu/m_AreaName")));
+            Click(player, "MenuBtn01#2");
+            Assert.Equal("Leave the battle?", Label(player, "AlertYesNo/m_Text"));
+            Click(player, "AlertYesNo/m_Yes");
+            Assert.True(RunUntil(player, () => player.Find("MapWnd_MK2") != null && MainScreen.self.m_BattleWnd == null, 100));
+            Assert.Equal(0, Assert.Single(server.ReceivedOf<C2M_QuitBattle>()).bType);
+        }
+    }
+}
