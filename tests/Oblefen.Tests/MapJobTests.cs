@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using GameServer;
 using Player;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
@@ -45,6 +47,12 @@ public class MapJobTests
         player.Frames(2);
         player.Execute("click " + name);
         player.Frames(5);
+    }
+
+    /// <summary>The sample's replies to a request, to change one field.</summary>
+    static JArray Sample(string request)
+    {
+        return (JArray)JObject.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "sample-replies.json")))[request];
     }
 
     static string Alert(UnityPlayer player)
@@ -130,6 +138,51 @@ public class MapJobTests
             Click(player, "AlertYesNo/m_Yes");
             Assert.True(RunUntil(player, () => player.Find("MapWnd_MK2") != null && MainScreen.self.m_BattleWnd == null, 100));
             Assert.Equal(0, Assert.Single(server.ReceivedOf<C2M_QuitBattle>()).bType);
+        }
+    }
+
+    [Fact]
+    public void TeamEditWithoutAHelperOpensThePartyAndSavesTheEditOnClose()
+    {
+        // Without the first-party flag the main window sends the party with its first slot empty
+        // and opens the team edit.
+        JArray roles = Sample("net_prt_role_list");
+        roles[0]["Roles"][0]["lNewHandFlag"] = -1L & ~32L;
+        using (ReplyServer server = SampleServer("net_prt_role_list", roles.ToString()))
+        {
+            UnityPlayer player = LoggedIn(server);
+            Assert.True(RunUntil(player, () => player.Find("PartyWnd/m_Cost") != null && Label(player, "PartyWnd/m_Cost") == "9/40", 100));
+            Assert.Null(player.Find("m_GoBattleBtnObj"));
+            Assert.Equal(new long[] { 0, 502, 503, 0, 0, 0 }, Assert.Single(server.ReceivedOf<C2M_SaveParty>()).HeroUniqIDs);
+            Click(player, "m_Grid/4/m_EventBtn");
+            Click(player, "4294967245/m_HeroBallBtn");
+            Assert.Equal(("Lu Bu", "21/40"), (Label(player, "m_Grid/4/m_HeroName"), Label(player, "PartyWnd/m_Cost")));
+            player.Execute("key Escape");
+            // The back key saves the page, and the window saves it again as it is destroyed.
+            Assert.True(RunUntil(player, () => server.ReceivedOf<C2M_SaveParty>().Count == 3 && player.Find("MapWnd_MK2") != null, 100));
+            // The page's slots in their order: main 1, 3, 2, 4, then the two assists.
+            Assert.All(server.ReceivedOf<C2M_SaveParty>().Skip(1), save => Assert.Equal(new long[] { 501, 503, 502, 0, 505, 0 }, save.HeroUniqIDs));
+            Assert.Null(player.Find("PartyWnd"));
+        }
+    }
+
+    [Fact]
+    public void AnUnfinishedBattleNamedAtLogInIsResumed()
+    {
+        M2C_CreateBattle battle = new M2C_CreateBattle { uMapID = 5001, nSeed = 7 };
+        battle.cPlayerHeros[0] = new DB_HERO_DATA { lUniqID = 501, nLevel = 12, lAccID = 1001, uXID = 10001 };
+        battle.cPlayerHeros[1] = new DB_HERO_DATA { lUniqID = 502, nLevel = 8, lAccID = 1001, uXID = 10002 };
+        JArray changed = Sample("C2M_LoadMainWndData");
+        changed[0]["bNotFinishedBattleType"] = 1;
+        changed[0]["sNotFinishedBattle"] = battle.ToString();
+        using (ReplyServer server = SampleServer("C2M_LoadMainWndData", changed.ToString()))
+        {
+            UnityPlayer player = LoggedIn(server);
+            Assert.True(RunUntil(player, () => player.Find("BattleWnd/RightTeam") != null, 200));
+            Assert.Equal(2, player.Find("BattleWnd/RightTeam").transform.childCount);
+            Assert.Equal(5001u, MainScreen.self.m_BattleWnd.m_uMapID);
+            Assert.Null(player.Find("MainWndCn"));
+            Assert.Empty(server.ReceivedOf<C2M_CreateBattle>());
         }
     }
 }
