@@ -55,9 +55,19 @@ public class MapJobTests
         return (JArray)JObject.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "sample-replies.json")))[request];
     }
 
+    /// <summary>The text of the alert (one button or yes/no) that comes up.</summary>
     static string Alert(UnityPlayer player)
     {
-        return RunUntil(player, () => player.Find("AlertWnd/m_Text") != null, 60) ? Label(player, "AlertWnd/m_Text") : null;
+        string[] alerts = { "AlertWnd/m_Text", "AlertYesNo/m_Text" };
+        Assert.True(RunUntil(player, () => alerts.Any(a => player.Find(a) != null), 60));
+        return Label(player, alerts.First(a => player.Find(a) != null));
+    }
+
+    static JArray Role(string field, long value)
+    {
+        JArray roles = Sample("net_prt_role_list");
+        roles[0]["Roles"][0][field] = value;
+        return roles;
     }
 
     [Fact]
@@ -183,6 +193,98 @@ public class MapJobTests
             Assert.Equal(5001u, MainScreen.self.m_BattleWnd.m_uMapID);
             Assert.Null(player.Find("MainWndCn"));
             Assert.Empty(server.ReceivedOf<C2M_CreateBattle>());
+        }
+    }
+
+    [Theory]
+    [InlineData("nHeroLimit", 4, "Your hero storage is full. Go to the melting pot?")]
+    [InlineData("nItemLimit", 8, "Your item bag is full.")]
+    [InlineData("nCostLimit", 8, "The team costs more than your limit.")]
+    [InlineData("nAP", 7, "Not enough stamina.")]
+    public void AStageIsRefusedWhenTheHeroesOrItemsAreFullTheTeamCostsTooMuchOrStaminaIsShort(string field, long value, string note)
+    {
+        using (ReplyServer server = SampleServer("net_prt_role_list", Role(field, value).ToString()))
+        {
+            UnityPlayer player = OnStages(server);
+            Click(player, "m_MapGrid/101");
+            Assert.Equal(note, Alert(player));
+            Assert.Empty(server.ReceivedOf<C2M_GetInviteBattleFriend>());
+        }
+    }
+
+    [Fact]
+    public void ShortStaminaOffersTheStaminaWindow()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = OnStages(server);
+            Click(player, "m_MapGrid/102");
+            Assert.Equal("Not enough stamina.", Alert(player));
+            Click(player, "AlertWnd/m_OK");
+            Assert.True(RunUntil(player, () => player.Find("RecoverApWnd/m_APLabel") != null, 60));
+            Assert.Equal("45/60", Label(player, "RecoverApWnd/m_APLabel"));
+        }
+    }
+
+    [Theory]
+    [InlineData("101", null)]
+    [InlineData("102", "Tower 2")]
+    public void ALongPressShowsTheStagesDropsOrThatItDropsNothing(string stage, string dropList)
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = OnStages(server);
+            GameObject map = player.Find("m_MapGrid/" + stage);
+            UICamera.Press(map, true);
+            player.Frames(15);
+            UICamera.Press(map, false);
+            if (dropList == null)
+                Assert.Equal("This stage drops no items.", Alert(player));
+            else
+                Assert.True(RunUntil(player, () => player.Find("ItemListWnd/m_Title") != null && Label(player, "ItemListWnd/m_Title") == dropList, 60));
+            Assert.Empty(server.ReceivedOf<C2M_GetInviteBattleFriend>());
+        }
+    }
+
+    [Theory]
+    [InlineData("CH", "Clear the whole area first.")]
+    [InlineData("TI", "You have no Sweep Ticket.")]
+    public void WithoutSweepTicketsSweepingIsRefused(string country, string note)
+    {
+        JArray main = Sample("C2M_LoadMainWndData");
+        main[0]["ItemDatas"] = new JArray(main[0]["ItemDatas"].Where(i => (int)i["uXID"] != 252));
+        using (ReplyServer server = SampleServer("C2M_LoadMainWndData", main.ToString()))
+        {
+            UnityPlayer player = OnStages(server, country);
+            Click(player, "m_RaidsButton");
+            if (country == "TI")
+                Click(player, "m_MapGrid/102");
+            Assert.Equal(note, Alert(player));
+            Assert.Empty(server.ReceivedOf<C2M_Raids>());
+        }
+    }
+
+    [Theory]
+    [InlineData(40, "3", "Three of your own heroes already stand in the main slots.")]
+    [InlineData(20, "4", null)]
+    public void TheTeamEditRefusesAFourthOwnMainHeroAndTheHeroPickerAHeroOverTheCostLimit(long costLimit, string slot, string note)
+    {
+        JArray roles = Role("lNewHandFlag", -1L & ~32L);
+        roles[0]["Roles"][0]["nCostLimit"] = costLimit;
+        using (ReplyServer server = SampleServer("net_prt_role_list", roles.ToString()))
+        {
+            UnityPlayer player = LoggedIn(server);
+            Click(player, "m_Grid/" + slot + "/m_EventBtn");
+            if (note != null)
+                Assert.Equal(note, Alert(player));
+            else
+            {
+                // Lu Bu (cost 12) would bring the team's 9 over 20: the picker does not take him.
+                Click(player, "4294967245/m_HeroBallBtn");
+                Assert.NotNull(player.Find("AlertHeroSelectWnd"));
+                Assert.Null(player.Find("AlertWnd"));
+            }
+            Assert.Equal(("", "9/" + costLimit), (Label(player, "m_Grid/" + slot + "/m_HeroName"), Label(player, "PartyWnd/m_Cost")));
         }
     }
 }
