@@ -78,8 +78,8 @@ public class MapJobTests
             UnityPlayer player = OnMap(server);
             Assert.True(RunUntil(player, () => server.ReceivedOf<C2M_LoadServerSet>().Count == 1, 60));
             // Zhuo County, the main point, is shown only in the tutorial.
-            Assert.Equal(new[] { "Tiger Pass", "Arena", "Tower", "Event Isle" },
-                Enumerable.Range(99995, 4).Reverse().Select(n => Label(player, "m_MapPointArea/" + n + "/m_MapPointName")));
+            Assert.Equal(new[] { "Tiger Pass", "Arena", "Tower", "Event Isle", "Border" },
+                Enumerable.Range(99994, 5).Reverse().Select(n => Label(player, "m_MapPointArea/" + n + "/m_MapPointName")));
             Click(player, "m_MapPointArea/99998");
             Click(player, "m_MapAreaGrid/99950");
             Assert.True(RunUntil(player, () => player.Find("m_MapGrid/101") != null, 100));
@@ -87,6 +87,38 @@ public class MapJobTests
                 Label(player, "m_MapGrid/101/m_APText"), Label(player, "m_MapGrid/101/m_ChText")));
             Assert.Equal(("Tower 2", "isboss"), (Label(player, "m_MapGrid/102/m_MapName"), player.Find("m_MapGrid/102/m_FlagBG").GetComponent<UISprite>().spriteName));
             Assert.Null(MainScreen.self.m_BattleWnd);
+        }
+    }
+
+    [Theory]
+    [InlineData("99997", "PvPWnd")]
+    [InlineData("99996", "PointCollectionWnd")]
+    [InlineData("99994", "PvEWnd")]
+    public void ThePvPTowerAndPvEPointsHandOnToTheirWindows(string point, string window)
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = OnMap(server);
+            Click(player, "m_MapPointArea/" + point);
+            Assert.True(RunUntil(player, () => player.Find("MainScreen/" + window) != null, 100), window);
+            Assert.Null(player.Find("MapWnd_MK2"));
+        }
+    }
+
+    [Fact]
+    public void TheIslandLoadsItsAreasAndItsBannerLeadsToTheEventStages()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = OnMap(server);
+            Click(player, "m_MapPointArea/99995");
+            Assert.True(RunUntil(player, () => player.Find("m_AnnounceArea/99979") != null, 100));
+            Assert.Single(server.ReceivedOf<C2M_LoadSPArea>());
+            Assert.Equal("Yellow Turbans", Label(player, "m_MapAreaGrid/99998/m_Text"));
+            Click(player, "m_AnnounceArea/99979");
+            // The event area's first stage: the second opens when the first is cleared.
+            Assert.True(RunUntil(player, () => player.Find("m_MapGrid/102/m_MapName") != null, 100));
+            Assert.Equal(("Yellow Turbans", "Uprising", 1), (Label(player, "m_AreaName"), Label(player, "m_MapGrid/102/m_MapName"), player.Find("m_MapGrid").transform.childCount));
         }
     }
 

@@ -1761,6 +1761,7 @@ namespace Oblefen.Tasks
         #endregion
 
         #region PvE
+        /// <summary>The PvE data is in: the map's PvE point (MapWnd2.ToNextArea) hands on to the PvE window, or the open one shows it.</summary>
         public void M2C_PvEData(ProtocolBase protocol)
         {
             M2C_PvEData msg = new M2C_PvEData();
@@ -1772,6 +1773,8 @@ namespace Oblefen.Tasks
             }
             if (GeneralWnd<PvEWnd>.m_Self != null)
                 GeneralWnd<PvEWnd>.m_Self.OpenPvEMainWnd();
+            else
+                MainScreen.self.OpenPvEWnd();
         }
 
         public void M2C_PvEChangeDef(ProtocolBase protocol)
