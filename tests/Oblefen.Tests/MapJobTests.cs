@@ -151,7 +151,10 @@ public class MapJobTests
             Click(player, "m_MapGrid/101");
             Assert.True(RunUntil(player, () => player.Find("InviteFriendBattleWnd/m_Grid/m_FriendName") != null, 100));
             Assert.Single(server.ReceivedOf<C2M_GetInviteBattleFriend>());
-            Assert.Equal(("Yunchang", "Lv.15"), (Label(player, "m_Grid/m_FriendName"), Label(player, "m_Grid/m_HeroLv")));
+            Assert.Equal(("Yunchang", "Lv.15", "Sort: level"), (Label(player, "m_Grid/m_FriendName"), Label(player, "m_Grid/m_HeroLv"), Label(player, "m_LabelTip")));
+            Click(player, "m_LabelTip");
+            Click(player, "m_SortObj[2]");
+            Assert.Equal("Sort: HP", Label(player, "m_LabelTip"));
             Click(player, "m_InviteBtn");
             Assert.True(RunUntil(player, () => Label(player, "PartyWnd/m_Cost") == "9/40", 100));
             Assert.Equal(new[] { "Liu Bei", "Zhang Fei", "Guan Yu", "Guan Yu", "", "" },
@@ -180,6 +183,20 @@ public class MapJobTests
             Click(player, "AlertYesNo/m_Yes");
             Assert.True(RunUntil(player, () => player.Find("MapWnd_MK2") != null && MainScreen.self.m_BattleWnd == null, 100));
             Assert.Equal(0, Assert.Single(server.ReceivedOf<C2M_QuitBattle>()).bType);
+        }
+    }
+
+    [Fact]
+    public void TheBattlesPauseMenuOpensTheSettings()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = InParty(server);
+            Click(player, "m_GoBattleBtn");
+            Click(player, "m_MenuBtn");
+            Click(player, "MenuBtn01#0");
+            Assert.True(RunUntil(player, () => player.Find("BattleMenu/SystemSettingWnd") != null, 100));
+            Assert.NotNull(MainScreen.self.m_BattleWnd);
         }
     }
 
