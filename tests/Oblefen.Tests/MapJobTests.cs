@@ -336,4 +336,22 @@ public class MapJobTests
             Assert.Equal(("", "9/" + costLimit), (Label(player, "m_Grid/" + slot + "/m_HeroName"), Label(player, "PartyWnd/m_Cost")));
         }
     }
+
+    [Fact]
+    public void InTheTICountryATeamWithTheSameHeroTwiceDoesNotSetOut()
+    {
+        // A second Guan Yu in the first assist slot, beside the one in the main slots.
+        JArray main = Sample("C2M_LoadMainWndData");
+        ((JArray)main[0]["HeroDats"]).Add(JObject.FromObject(new { lUniqID = 506, nLevel = 3, lAccID = 1001, uXID = 10002, uWeapon = 20001, uArmor = 21001 }));
+        main[0]["Party"][0]["lSub1"] = 506;
+        using (ReplyServer server = SampleServer("C2M_LoadMainWndData", main.ToString()))
+        {
+            UnityPlayer player = OnStages(server, "TI");
+            Click(player, "m_MapGrid/101");
+            Click(player, "m_InviteBtn");
+            Click(player, "m_GoBattleBtn");
+            Assert.Equal("The same hero cannot join the team twice.", Alert(player));
+            Assert.Empty(server.ReceivedOf<C2M_CreateBattle>());
+        }
+    }
 }
