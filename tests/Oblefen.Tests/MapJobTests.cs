@@ -63,6 +63,11 @@ public class MapJobTests
         return Label(player, alerts.First(a => player.Find(a) != null));
     }
 
+    static string Sprite(UnityPlayer player, string name)
+    {
+        return player.Find(name).GetComponent<UISprite>().spriteName;
+    }
+
     static JArray Role(string field, long value)
     {
         JArray roles = Sample("net_prt_role_list");
@@ -85,7 +90,8 @@ public class MapJobTests
             Assert.True(RunUntil(player, () => player.Find("m_MapGrid/101") != null, 100));
             Assert.Equal(("Tiger Tower", "Tower 1", "8", "Hero Lv.10"), (Label(player, "m_AreaName"), Label(player, "m_MapGrid/101/m_MapName"),
                 Label(player, "m_MapGrid/101/m_APText"), Label(player, "m_MapGrid/101/m_ChText")));
-            Assert.Equal(("Tower 2", "isboss"), (Label(player, "m_MapGrid/102/m_MapName"), player.Find("m_MapGrid/102/m_FlagBG").GetComponent<UISprite>().spriteName));
+            Assert.Equal(("Tower 2", "isboss", "poison"), (Label(player, "m_MapGrid/102/m_MapName"), Sprite(player, "m_MapGrid/102/m_FlagBG"), Sprite(player, "m_MapGrid/102/m_BuffIcon[0]")));
+            Assert.Null(player.Find("m_MapGrid/101/m_LimitTip"));
             Assert.Null(MainScreen.self.m_BattleWnd);
         }
     }
@@ -205,9 +211,7 @@ public class MapJobTests
     {
         // Without the first-party flag the main window sends the party with its first slot empty
         // and opens the team edit.
-        JArray roles = Sample("net_prt_role_list");
-        roles[0]["Roles"][0]["lNewHandFlag"] = -1L & ~32L;
-        using (ReplyServer server = SampleServer("net_prt_role_list", roles.ToString()))
+        using (ReplyServer server = SampleServer("net_prt_role_list", Role("lNewHandFlag", -1L & ~32L).ToString()))
         {
             UnityPlayer player = LoggedIn(server);
             Assert.True(RunUntil(player, () => player.Find("PartyWnd/m_Cost") != null && Label(player, "PartyWnd/m_Cost") == "9/40", 100));
