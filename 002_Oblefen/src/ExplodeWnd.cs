@@ -1,14 +1,17 @@
 using System.Collections.Generic;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
+using TELRELIN.NetworkTasks;
 using UnityEngine;
 
-/// <summary>Breaks one hero up into items: shows the hero picked (from the list) and the items it gives.</summary>
+/// <summary>Breaks one hero up into items: shows the hero picked (from the list) and the items it gives (asked of the
+/// server when a hero is picked); the explode button sends the hero.</summary>
 public class ExplodeWnd : GeneralWnd<ExplodeWnd>
 {
     public UILabel m_HeroName;
     public UILabel m_ExplodeItems;
     public GameObject m_SelectBtn;
+    public GameObject m_ExplodeBtn;
 
     public AlertHeroSelectWnd m_SelectWnd;
 
@@ -17,6 +20,7 @@ public class ExplodeWnd : GeneralWnd<ExplodeWnd>
     void Start()
     {
         UIEventListener.Get(m_SelectBtn).onClick += OpenSelectWnd;
+        UIEventListener.Get(m_ExplodeBtn).onClick += Explode;
     }
 
     public void ObjShow(bool bShow)
@@ -30,6 +34,10 @@ public class ExplodeWnd : GeneralWnd<ExplodeWnd>
         _HERODATA_ xmlData = heroDBData != null ? _HERODATA_.GetData(heroDBData.uXID) : null;
         m_HeroName.text = xmlData != null ? xmlData.pName : string.Empty;
         m_ExplodeItems.text = string.Empty;
+        if (heroDBData != null)
+        {
+            NetworkTask.PostPacket(new C2M_GetExplodeData { lUniqID = heroDBData.lUniqID });
+        }
     }
 
     public DB_HERO_DATA GetExplodeHeroData()
@@ -47,6 +55,15 @@ public class ExplodeWnd : GeneralWnd<ExplodeWnd>
             items.Add((itemData != null ? itemData.pName : item.uXID.ToString()) + " x" + item.uNum);
         }
         m_ExplodeItems.text = string.Join("\n", items.ToArray());
+    }
+
+    private void Explode(GameObject go)
+    {
+        if (m_ExplodeHeroDBData == null)
+        {
+            return;
+        }
+        NetworkTask.PostPacket(new C2M_Explode { lUniqID = new long[] { m_ExplodeHeroDBData.lUniqID } });
     }
 
     private void OpenSelectWnd(GameObject go)

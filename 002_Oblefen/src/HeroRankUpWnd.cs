@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
+using TELRELIN.NetworkTasks;
 using UnityEngine;
 
-/// <summary>Rank-up of one hero: shows the hero, the hero it becomes and the items it needs; the hero can be picked from the list.</summary>
+/// <summary>Rank-up of one hero: shows the hero, the hero it becomes and the items it needs; the hero can be picked from the list; the rank-up button sends it.</summary>
 public class HeroRankUpWnd : GeneralWnd<HeroRankUpWnd>
 {
     public UISprite m_HeroFace;
@@ -11,6 +12,7 @@ public class HeroRankUpWnd : GeneralWnd<HeroRankUpWnd>
     public UILabel m_RankUpHeroName;
     public UILabel m_NeedItems;
     public GameObject m_SelectBtn;
+    public GameObject m_RankUpBtn;
 
     public AlertHeroSelectWnd m_SelectWnd;
 
@@ -19,6 +21,7 @@ public class HeroRankUpWnd : GeneralWnd<HeroRankUpWnd>
     void Start()
     {
         UIEventListener.Get(m_SelectBtn).onClick += OpenSelectWnd;
+        UIEventListener.Get(m_RankUpBtn).onClick += RankUp;
     }
 
     public void ObjShow(bool bShow)
@@ -82,6 +85,15 @@ public class HeroRankUpWnd : GeneralWnd<HeroRankUpWnd>
             return;
         }
         HeroDetailWnd.SetFaceEffect(_HERODATA_.GetData(m_RankUpHeroDBData.uXID), m_HeroFace.transform.parent, new Vector3(0, -125, 0));
+    }
+
+    private void RankUp(GameObject go)
+    {
+        if (m_RankUpHeroDBData == null)
+        {
+            return;
+        }
+        NetworkTask.PostPacket(new C2M_RankUp { lUniqID = m_RankUpHeroDBData.lUniqID });
     }
 
     private void OpenSelectWnd(GameObject go)

@@ -1,14 +1,17 @@
 using System.Collections.Generic;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
+using TELRELIN.NetworkTasks;
 using UnityEngine;
 
-/// <summary>The melting pot: its experience and the heroes picked to feed it; the summon button leads to card drawing.</summary>
+/// <summary>The melting pot: its experience and the heroes picked to feed it (the melt button sends them); the summon
+/// button leads to card drawing.</summary>
 public class MeltingPotWnd : MonoBehaviour
 {
     public UILabel m_PotExp;
     public UILabel m_SelectNum;
     public GameObject m_SelectBtn;
     public GameObject m_SummonBtn;
+    public GameObject m_MeltBtn;
 
     public AlertHeroSelectWnd m_SelectWnd;
 
@@ -18,6 +21,7 @@ public class MeltingPotWnd : MonoBehaviour
     {
         UIEventListener.Get(m_SelectBtn).onClick += OpenSelectWnd;
         UIEventListener.Get(m_SummonBtn).onClick += OpenDrawCard;
+        UIEventListener.Get(m_MeltBtn).onClick += Melt;
     }
 
     public void ObjShow(bool bShow)
@@ -62,6 +66,15 @@ public class MeltingPotWnd : MonoBehaviour
     {
         m_SelectHeros = new List<DB_HERO_DATA>(list);
         UpdateValue();
+    }
+
+    private void Melt(GameObject go)
+    {
+        if (m_SelectHeros.Count == 0)
+        {
+            return;
+        }
+        NetworkTask.PostPacket(new C2M_EatHero { lUniqID = m_SelectHeros.ConvertAll(h => h.lUniqID).ToArray() });
     }
 
     private void OpenDrawCard(GameObject go)

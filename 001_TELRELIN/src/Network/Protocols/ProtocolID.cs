@@ -259,5 +259,9 @@ namespace TELRELIN.Network.Protocols
         C2M_DeleteMail,
         C2M_RandomName,
         C2M_CreateRole,
+        C2M_GetExplodeData,
+        C2M_Explode,
+        C2M_RankUp,
+        C2M_GivePresentToHero,
     }
 }

@@ -1,0 +1,282 @@
+using System.Linq;
+using GameServer;
+using Player;
+using TELRELIN.GameData;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+using UnityEngine;
+using Xunit;
+using static StartTests;
+
+/// <summary>The hero jobs as the player runs them from the main screen against the server stand-in.</summary>
+[Collection("GameData")]
+public class HeroJobTests
+{
+    // The hero list's balls in the order the sample's heroes are made.
+    const int LIU_BEI = 0, GUAN_YU = 1, ZHANG_FEI = 2, LU_BU = 3;
+
+    static void Click(UnityPlayer player, string name)
+    {
+        Assert.True(RunUntil(player, () => player.Find(name) != null, 100), name);
+        player.Frames(2);
+        player.Execute("click " + name);
+    }
+
+    static void Shows(UnityPlayer player, string name, string text)
+    {
+        Assert.True(RunUntil(player, () => player.Find(name) != null && Label(player, name) == text, 100),
+            name + ": " + (player.Find(name) != null ? Label(player, name) : "missing"));
+    }
+
+    static UnityPlayer HeroMenu(ReplyServer server, int ball)
+    {
+        UnityPlayer player = LoggedIn(server);
+        Click(player, "m_MainMenu[2]");
+        Click(player, "HeroSelectWnd/m_HeroBallBtn#" + ball);
+        Assert.True(RunUntil(player, () => player.Find("HeroMenuWnd/m_HeroName") != null, 100));
+        return player;
+    }
+
+    static System.Collections.Generic.IEnumerable<GameObject> All(UnityPlayer player, string name)
+    {
+        for (int i = 0; player.Find(name + "#" + i) != null; i++)
+            yield return player.Find(name + "#" + i);
+    }
+
+    static string Note(UnityPlayer player)
+    {
+        Assert.True(RunUntil(player, () => player.Find("AlertWnd/m_Text") != null, 100));
+        return Label(player, "AlertWnd/m_Text");
+    }
+
+    [Fact]
+    public void TheHeroTabListsTheHeroesAndKeepsTheSortChosen()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = LoggedIn(server);
+            Click(player, "m_MainMenu[2]");
+            Shows(player, "HeroSelectWnd/m_LabelHeroNum", "4/50");
+            Assert.Equal(4, player.Find("m_DragPanelGrid").transform.childCount);
+            Click(player, "m_LabelTip");
+            Click(player, "m_SortHeroByRankDownBtn");
+            Assert.Equal(8, PlayerPrefs.GetInt(SVR_DEFINE.PPKEYS_HERO_SELECT_SORT));
+            Click(player, "m_MainMenu[0]");
+            Click(player, "m_MainMenu[2]");
+            Shows(player, "HeroSelectWnd/m_LabelTip", _STRINGDATA_.GetString(1171));
+        }
+    }
+
+    [Fact]
+    public void TheHeroMenuShowsTheHeroAndSellingRemovesIt()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = HeroMenu(server, ZHANG_FEI);
+            Assert.Equal(("Zhang Fei", "Lv.5", "Cost:4"), (Label(player, "HeroMenuWnd/m_HeroName"), Label(player, "HeroMenuWnd/m_HeroLv"), Label(player, "HeroMenuWnd/m_HeroCost")));
+            Click(player, "HeroMenuWnd/m_Btns[5]");
+            Click(player, "AlertYesNo/m_Yes");
+            Assert.True(RunUntil(player, () => !GData.PlayerParams.m_HeroDatas.ContainsKey(503), 100));
+            Assert.Equal(new long[] { 503 }, server.ReceivedOf<C2M_FireHero>().Single().lUniqID);
+            Shows(player, "HeroSelectWnd/m_LabelHeroNum", "3/50");
+        }
+    }
+
+    [Fact]
+    public void TheDetailShowsTheHeroAndLocksIt()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = HeroMenu(server, GUAN_YU);
+            Click(player, "HeroMenuWnd/m_Btns[4]");
+            Shows(player, "HeroDetailWnd/m_HeroName", "Guan Yu");
+            Assert.Equal(("8", "200/800", "Front: Charge"), (Label(player, "HeroDetailWnd/m_Level"), Label(player, "HeroDetailWnd/m_ExpNum"), Label(player, "HeroDetailWnd/m_SkillName[0]")));
+            Click(player, "HeroDetailWnd/m_LockBtn");
+            Assert.True(RunUntil(player, () => player.Find("m_LockIcon").GetComponent<UISprite>().spriteName == "hero_lock_btn", 100));
+            C2M_LockHero sent = server.ReceivedOf<C2M_LockHero>().Single();
+            Assert.Equal((502L, true), (sent.lUniqID, sent.bLock));
+        }
+    }
+
+    [Fact]
+    public void TheProfileChangesTheMainHeroAndTheMessage()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = LoggedIn(server);
+            Click(player, "m_MainMenu[0]");
+            Click(player, "m_MenuGrid/00");
+            Shows(player, "ChangeMainHeroWnd/m_HeroNum", "4/50");
+            Click(player, "m_OpenSelectHeroWndBtn");
+            Click(player, "AlertHeroSelectWnd/m_HeroBallBtn#0");
+            Assert.True(RunUntil(player, () => GData.PlayerParams.GetMainHero().lUniqID == 502, 100));
+            Assert.Equal(502, server.ReceivedOf<C2M_ChangeMainHero>().Single().lUniqID);
+            player.Execute("type ChangeMainHeroWnd/m_Input Peach garden");
+            player.Execute("click m_WriteMessageBtn OnSubmit");
+            Assert.True(RunUntil(player, () => GData.PlayerParams.m_SelfData.pMessage == "Peach garden", 100));
+            Assert.Equal("Peach garden", server.ReceivedOf<C2M_ChangeMessage>().Single().pMessage);
+        }
+    }
+
+    [Fact]
+    public void ARankTenHeroAwakens()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = HeroMenu(server, LU_BU);
+            Click(player, "HeroMenuWnd/m_Btns[3]");
+            Shows(player, "HeroRankUpAwakeningWnd/m_AwakeningTypeBtnLabel[0]", "Deified");
+            Assert.Equal(("X1", ":1"), (Label(player, "m_LabelNeedNum[0]"), Label(player, "m_LabelOwnNum[0]")));
+            Click(player, "m_AwakeningAccept");
+            Assert.True(RunUntil(player, () => GData.PlayerParams.GetHeroDataBylUniqID(505).uXID == 10007, 100));
+            Assert.Single(server.ReceivedOf<C2M_AwakeningRankUp>());
+        }
+    }
+
+    [Fact]
+    public void AnInteractionRaisesTheAffectionAndTheQuestGivesItsReward()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = HeroMenu(server, GUAN_YU);
+            Click(player, "HeroMenuWnd/m_Btns[7]");
+            Shows(player, "PrincessWnd/m_ProduceTime", "Interactions left: 5");
+            Assert.Equal("6.0%", Label(player, "PrincessWnd/m_LikePoint"));
+            Click(player, "PrincessWnd/m_GotoBtns[1]");
+            Assert.True(RunUntil(player, () => player.Find("LikeAbilityWnd") != null, 100));
+            Assert.Equal((1002u, 80, 4), (server.ReceivedOf<C2M_PrincessMaker>().Single().uXID, GData.PlayerParams.m_HeroFeelings[1002].iFavorability, GData.PlayerParams.GetInteractive()));
+            Object.DestroyImmediate(player.Find("LikeAbilityWnd"));
+            Click(player, "PrincessWnd/m_GotoBtns[0]");
+            Click(player, "PrincessQuestWnd/m_GetRewardBtn");
+            Assert.True(RunUntil(player, () => GData.PlayerParams.m_HeroFeelings[1002].uTaskProgres == 1, 100));
+            C2M_ClearFavorabilityQuest sent = server.ReceivedOf<C2M_ClearFavorabilityQuest>().Single();
+            Assert.Equal((1002u, 1u), (sent.uPicXID, sent.uQuestID));
+        }
+    }
+
+    [Fact]
+    public void APresentGoesToTheHero()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = HeroMenu(server, GUAN_YU);
+            Click(player, "HeroMenuWnd/m_Btns[7]");
+            Click(player, "PrincessWnd/m_InterActiveBtn");
+            Click(player, "InteractiveWnd/m_GiftBtn");
+            Shows(player, "GivePresentWnd/m_LikePoint", "6.0%");
+            int rice = GivePresentWnd.m_Self.m_PresentNames.ToList().FindIndex(l => l.gameObject.activeSelf && l.text.StartsWith("Rice Ball"));
+            Click(player, "GivePresentWnd/m_PresentNames[" + rice + "]");
+            Assert.True(RunUntil(player, () => GData.PlayerParams.m_HeroFeelings[1002].iFavorability == 70, 100));
+            C2M_GivePresentToHero sent = server.ReceivedOf<C2M_GivePresentToHero>().Single();
+            Assert.Equal((1002u, 5001u), (sent.uXID, sent.uItemXID));
+            Assert.True(RunUntil(player, () => player.Find("GivePresentWnd") == null, 100));
+        }
+    }
+
+    [Fact]
+    public void AHeroBoxGivesTheHeroChosen()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = LoggedIn(server);
+            Click(player, "m_MainMenu[0]");
+            Click(player, "m_MenuGrid/01");
+            Click(player, "706/m_Bg");
+            Click(player, "m_UseBtn");
+            Click(player, "HeroAppointWnd/m_HeroBallBtn");
+            Click(player, "m_ReceiveButton");
+            Assert.True(RunUntil(player, () => GData.PlayerParams.GetHeroDataBylUniqID(504) != null, 100));
+            Assert.Single(server.ReceivedOf<C2M_UseAppointHeroBox>());
+        }
+    }
+
+    [Fact]
+    public void TheBookShowsCollectedAndUncollectedHeroes()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = LoggedIn(server);
+            Click(player, "m_MainMenu[0]");
+            Click(player, "m_AtlasBtn");
+            Click(player, "VientianeBookWnd/m_CollectionHeroBtn");
+            Shows(player, "HeroFourObj/m_HeroNo1", "No.001");
+            HeroFourObj row = player.Find("HeroFourObj").GetComponent<HeroFourObj>();
+            Assert.Equal((1001u, true), (row.m_PicID1, row.m_Ani1.enabled));
+            Assert.False(All(player, "HeroFourObj").Select(o => o.GetComponent<HeroFourObj>()).Any(r => r.m_PicID4 == 1004 && r.m_Ani4.enabled));
+            UICamera.Press(row.m_PicBtn1, true);
+            UICamera.Press(row.m_PicBtn1, false);
+            Assert.True(RunUntil(player, () => row.m_Ani1.namePrefix == "1001a-0", 30));
+            UICamera.Press(row.m_PicBtn1, true);
+            Assert.True(RunUntil(player, () => player.Find("HeroDetailWnd/m_Level") != null, 100));
+            UICamera.Press(row.m_PicBtn1, false);
+            Assert.Equal(("Liu Bei", "1"), (Label(player, "HeroDetailWnd/m_HeroName"), Label(player, "HeroDetailWnd/m_Level")));
+        }
+    }
+
+    [Fact]
+    public void LevelUpSendsTheHeroAndShowsItsNewLevel()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = HeroMenu(server, GUAN_YU);
+            Click(player, "HeroMenuWnd/m_Btns[0]");
+            Shows(player, "HeroLevelUpWnd/m_Level", "8");
+            Click(player, "HeroLevelUpWnd/m_LevelUpBtn");
+            Shows(player, "HeroLevelUpWnd/m_Level", "9");
+            Assert.Equal(502, server.ReceivedOf<C2M_LevelUpHero>().Single().lUniqID);
+        }
+    }
+
+    [Fact]
+    public void RankUpShowsTheItemsAndSendsTheHero()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = HeroMenu(server, ZHANG_FEI);
+            Click(player, "HeroMenuWnd/m_Btns[3]");
+            Shows(player, "HeroRankUpWnd/m_RankUpHeroName", "Zhang Fei, Fierce");
+            Assert.Equal("Red Whetstone 2/1", Label(player, "HeroRankUpWnd/m_NeedItems"));
+            Click(player, "HeroRankUpWnd/m_RankUpBtn");
+            Shows(player, "HeroRankUpWnd/m_NeedItems", "Red Whetstone 1/0");
+            Assert.Equal((503L, 10008u), (server.ReceivedOf<C2M_RankUp>().Single().lUniqID, GData.PlayerParams.GetHeroDataBylUniqID(503).uXID));
+        }
+    }
+
+    [Fact]
+    public void ExplodeShowsWhatTheHeroGivesAndBreaksItUp()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = HeroMenu(server, ZHANG_FEI);
+            Click(player, "HeroMenuWnd/m_Btns[6]");
+            Shows(player, "ExplodeWnd/m_ExplodeItems", "Red Whetstone x2\nRice Ball x1");
+            Assert.Equal(503, server.ReceivedOf<C2M_GetExplodeData>().Single().lUniqID);
+            Click(player, "ExplodeWnd/m_ExplodeBtn");
+            Assert.True(RunUntil(player, () => !GData.PlayerParams.m_HeroDatas.ContainsKey(503), 100));
+            Assert.Equal(new long[] { 503 }, server.ReceivedOf<C2M_Explode>().Single().lUniqID);
+            Assert.Equal(4u, GData.PlayerParams.GetItemNum(3001));
+        }
+    }
+
+    [Fact]
+    public void TheMeltingPotFromSummoningEatsTheHeroesPicked()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = LoggedIn(server);
+            Click(player, "m_MainMenu[3]");
+            Click(player, "m_DrawCardBtn");
+            Click(player, "DrawCardWnd/m_MeltingPotBtn");
+            Shows(player, "MeltingPotWnd/m_PotExp", "0/1000");
+            Click(player, "MeltingPotWnd/m_SelectBtn");
+            HeroBall zhangFei = All(player, "AlertHeroSelectWnd/m_HeroBallBtn").Select(b => b.transform.parent.GetComponent<HeroBall>()).First(b => b.m_HeroDBData.lUniqID == 503);
+            player.Frames(2);
+            UICamera.Click(zhangFei.m_HeroBallBtn.gameObject);
+            Click(player, "AlertHeroSelectWnd/m_ConfirmBtn");
+            Shows(player, "MeltingPotWnd/m_SelectNum", "1");
+            Click(player, "MeltingPotWnd/m_MeltBtn");
+            Shows(player, "MeltingPotWnd/m_PotExp", "200/1000");
+            Assert.Equal(new long[] { 503 }, server.ReceivedOf<C2M_EatHero>().Single().lUniqID);
+            Assert.False(GData.PlayerParams.m_HeroDatas.ContainsKey(503));
+        }
+    }
+}
