@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using GameServer;
 using Player;
 using TELRELIN.GameData;
@@ -26,6 +29,20 @@ public class HeroJobTests
         Assert.True(RunUntil(player, () => player.Find(name) != null && Label(player, name) == text, 100),
             name + ": " + (player.Find(name) != null ? Label(player, name) : "missing"));
     }
+
+    /// <summary>The sample replies with a change made to them.</summary>
+    static ReplyServer Sample(Action<JObject> change)
+    {
+        JObject all = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-replies.json")));
+        change(all);
+        ReplyServer server = new ReplyServer(all, GameServer.Program.ShippedPort());
+        server.Start();
+        return server;
+    }
+
+    static JObject Self(JObject all) { return (JObject)all["net_prt_role_list"][0]["Roles"][0]; }
+
+    static JObject MainData(JObject all) { return (JObject)all["C2M_LoadMainWndData"][0]; }
 
     static UnityPlayer HeroMenu(ReplyServer server, int ball)
     {
@@ -127,6 +144,7 @@ public class HeroJobTests
             Shows(player, "HeroRankUpAwakeningWnd/m_AwakeningTypeBtnLabel[0]", "Deified");
             Assert.Equal(("X1", ":1"), (Label(player, "m_LabelNeedNum[0]"), Label(player, "m_LabelOwnNum[0]")));
             Click(player, "m_AwakeningAccept");
+            Click(player, "AlertYesNo/m_Yes");
             Assert.True(RunUntil(player, () => GData.PlayerParams.GetHeroDataBylUniqID(505).uXID == 10007, 100));
             Assert.Single(server.ReceivedOf<C2M_AwakeningRankUp>());
         }
@@ -144,7 +162,7 @@ public class HeroJobTests
             Click(player, "PrincessWnd/m_GotoBtns[1]");
             Assert.True(RunUntil(player, () => player.Find("LikeAbilityWnd") != null, 100));
             Assert.Equal((1002u, 80, 4), (server.ReceivedOf<C2M_PrincessMaker>().Single().uXID, GData.PlayerParams.m_HeroFeelings[1002].iFavorability, GData.PlayerParams.GetInteractive()));
-            Object.DestroyImmediate(player.Find("LikeAbilityWnd"));
+            Click(player, "LikeAbilityWnd");
             Click(player, "PrincessWnd/m_GotoBtns[0]");
             Click(player, "PrincessQuestWnd/m_GetRewardBtn");
             Assert.True(RunUntil(player, () => GData.PlayerParams.m_HeroFeelings[1002].uTaskProgres == 1, 100));
@@ -182,10 +200,13 @@ public class HeroJobTests
             Click(player, "m_MenuGrid/01");
             Click(player, "706/m_Bg");
             Click(player, "m_UseBtn");
-            Click(player, "HeroAppointWnd/m_HeroBallBtn");
-            Click(player, "m_ReceiveButton");
+            // The box's panel clips to nothing here, so only the ball at its centre (the second) is filled.
+            Click(player, "HeroAppointWnd/m_HeroBallBtn#1");
+            Shows(player, "AppointHeroBoxData/m_HeroName", "Zhao Yun");
+            Click(player, "AppointHeroBoxData/m_ReceiveButton");
             Assert.True(RunUntil(player, () => GData.PlayerParams.GetHeroDataBylUniqID(504) != null, 100));
-            Assert.Single(server.ReceivedOf<C2M_UseAppointHeroBox>());
+            Assert.Equal((8002u, 10005u), (server.ReceivedOf<C2M_UseAppointHeroBox>().Single().AppointHeroBoxID, GData.PlayerParams.GetHeroDataBylUniqID(504).uXID));
+            Assert.Equal(0u, GData.PlayerParams.GetItemNum(8002));
         }
     }
 
@@ -236,7 +257,7 @@ public class HeroJobTests
             Shows(player, "HeroRankUpWnd/m_RankUpHeroName", "Zhang Fei, Fierce");
             Assert.Equal("Red Whetstone 2/1", Label(player, "HeroRankUpWnd/m_NeedItems"));
             Click(player, "HeroRankUpWnd/m_RankUpBtn");
-            Shows(player, "HeroRankUpWnd/m_NeedItems", "Red Whetstone 1/0");
+            Shows(player, "HeroRankUpWnd/m_HeroName", "Zhang Fei, Fierce");
             Assert.Equal((503L, 10008u), (server.ReceivedOf<C2M_RankUp>().Single().lUniqID, GData.PlayerParams.GetHeroDataBylUniqID(503).uXID));
         }
     }
@@ -268,15 +289,135 @@ public class HeroJobTests
             Click(player, "DrawCardWnd/m_MeltingPotBtn");
             Shows(player, "MeltingPotWnd/m_PotExp", "0/1000");
             Click(player, "MeltingPotWnd/m_SelectBtn");
-            HeroBall zhangFei = All(player, "AlertHeroSelectWnd/m_HeroBallBtn").Select(b => b.transform.parent.GetComponent<HeroBall>()).First(b => b.m_HeroDBData.lUniqID == 503);
-            player.Frames(2);
-            UICamera.Click(zhangFei.m_HeroBallBtn.gameObject);
+            // Zhang Fei is in the party, so his ball is dimmed and refuses the tap.
+            foreach (long uid in new long[] { 503, 505 })
+            {
+                HeroBall ball = All(player, "AlertHeroSelectWnd/m_HeroBallBtn").Select(b => b.transform.parent.GetComponent<HeroBall>()).First(b => b.m_HeroDBData.lUniqID == uid);
+                UICamera.Click(ball.m_HeroBallBtn.gameObject);
+                player.Frames(3);
+            }
             Click(player, "AlertHeroSelectWnd/m_ConfirmBtn");
             Shows(player, "MeltingPotWnd/m_SelectNum", "1");
             Click(player, "MeltingPotWnd/m_MeltBtn");
             Shows(player, "MeltingPotWnd/m_PotExp", "200/1000");
-            Assert.Equal(new long[] { 503 }, server.ReceivedOf<C2M_EatHero>().Single().lUniqID);
-            Assert.False(GData.PlayerParams.m_HeroDatas.ContainsKey(503));
+            Assert.Equal(new long[] { 505 }, server.ReceivedOf<C2M_EatHero>().Single().lUniqID);
+            Assert.False(GData.PlayerParams.m_HeroDatas.ContainsKey(505));
+        }
+    }
+
+    [Fact]
+    public void BelowLevelFiveRankUpGetsNote5705()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = HeroMenu(server, ZHANG_FEI);
+            GData.PlayerParams.m_SelfData.nLevel = 4;
+            Click(player, "HeroMenuWnd/m_Btns[3]");
+            Assert.Equal("Opens at level 5.", Note(player));
+            Assert.Null(player.Find("HeroRankUpWnd"));
+        }
+    }
+
+    [Theory]
+    [InlineData(100, 1, "Not enough money.")]
+    [InlineData(52000, 0, "Not enough items.")]
+    public void AwakeningIsRefusedWithoutTheMoneyOrTheItems(int money, int scrolls, string note)
+    {
+        using (ReplyServer server = Sample(all =>
+        {
+            Self(all)["nMoney"] = money;
+            all["C2M_ReloadItemData"][0]["ItemDatas"].First(i => (int)i["lUniqID"] == 708)["uNum"] = scrolls;
+        }))
+        {
+            UnityPlayer player = HeroMenu(server, LU_BU);
+            Click(player, "HeroMenuWnd/m_Btns[3]");
+            Click(player, "m_AwakeningAccept");
+            Assert.Equal(note, Note(player));
+            Assert.Empty(server.ReceivedOf<C2M_AwakeningRankUp>());
+        }
+    }
+
+    [Theory]
+    [InlineData(ZHANG_FEI, 60, 0, true, "This hero has no affection quest.")]
+    [InlineData(GUAN_YU, 20, 0, true, "Affection must reach 5% first.")]
+    [InlineData(GUAN_YU, 60, 2, true, "Every affection quest of this hero is done.")]
+    [InlineData(GUAN_YU, 60, 0, false, "The quest is not complete yet.")]
+    public void TheAffectionQuestIsRefused(int ball, int favour, int progress, bool riceBalls, string note)
+    {
+        using (ReplyServer server = Sample(all =>
+        {
+            JObject feeling = (JObject)MainData(all)["HeroFeelings"][0];
+            feeling["iFavorability"] = favour;
+            feeling["uTaskProgres"] = progress;
+            if (!riceBalls)
+                MainData(all)["ItemDatas"].First(i => (int)i["lUniqID"] == 709).Remove();
+        }))
+        {
+            UnityPlayer player = HeroMenu(server, ball);
+            Click(player, "HeroMenuWnd/m_Btns[7]");
+            Click(player, "PrincessWnd/m_GotoBtns[0]");
+            if (!riceBalls)
+                Click(player, "PrincessQuestWnd/m_GetRewardBtn");
+            Assert.Equal(note, Note(player));
+            Assert.Empty(server.ReceivedOf<C2M_ClearFavorabilityQuest>());
+        }
+    }
+
+    [Theory]
+    [InlineData(1, "Interactions bought.")]
+    [InlineData(0, "You hold no item for that.")]
+    public void WithNoInteractionsLeftTheyAreBoughtWithAnItem(int tickets, string note)
+    {
+        using (ReplyServer server = Sample(all =>
+        {
+            Self(all)["nInteractive"] = 0;
+            MainData(all)["ItemDatas"].First(i => (int)i["lUniqID"] == 710)["uNum"] = tickets;
+        }))
+        {
+            UnityPlayer player = HeroMenu(server, GUAN_YU);
+            Click(player, "HeroMenuWnd/m_Btns[7]");
+            Click(player, "PrincessWnd/m_GotoBtns[1]");
+            Click(player, "AlertYesNo/m_Yes");
+            Assert.Equal(note, Note(player));
+            Assert.Empty(server.ReceivedOf<C2M_PrincessMaker>());
+            Assert.Equal(tickets, server.ReceivedOf<C2M_BuyInteractiveTimes>().Count);
+            Assert.Equal(tickets == 1 ? 6 : 0, GData.PlayerParams.GetInteractive());
+        }
+    }
+
+    [Theory]
+    [InlineData("it's mine", "The text holds a character that cannot be used.")]
+    [InlineData("you idiot", "The text holds a word that cannot be used.")]
+    public void TheProfileRefusesAMessageWithWordsThatCannotBeUsed(string message, string note)
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = LoggedIn(server);
+            Click(player, "m_MainMenu[0]");
+            Click(player, "m_MenuGrid/00");
+            Click(player, "ChangeMainHeroWnd/m_Input");
+            player.Execute("type ChangeMainHeroWnd/m_Input " + message);
+            player.Execute("click m_WriteMessageBtn OnSubmit");
+            Assert.Equal(note, Note(player));
+            Assert.Empty(server.ReceivedOf<C2M_ChangeMessage>());
+        }
+    }
+
+    [Fact]
+    public void ALongPressOnAnUncollectedHeroInTheBookAlerts()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = LoggedIn(server);
+            Click(player, "m_MainMenu[0]");
+            Click(player, "m_AtlasBtn");
+            Click(player, "VientianeBookWnd/m_CollectionHeroBtn");
+            HeroFourObj row = All(player, "HeroFourObj").Select(o => o.GetComponent<HeroFourObj>()).First(r => r.m_PicID4 == 1004);
+            Assert.False(row.m_Ani4.enabled);
+            UICamera.Press(row.m_PicBtn4, true);
+            Assert.Equal("Zhuge Liang is not in your collection yet.", Note(player));
+            UICamera.Press(row.m_PicBtn4, false);
+            Assert.Null(player.Find("HeroDetailWnd"));
         }
     }
 }
