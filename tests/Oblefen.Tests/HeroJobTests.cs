@@ -17,11 +17,11 @@ public class HeroJobTests
     // The hero list's balls in the order the sample's heroes are made.
     const int LIU_BEI = 0, GUAN_YU = 1, ZHANG_FEI = 2, LU_BU = 3;
 
-    static void Click(UnityPlayer player, string name)
+    static void Click(UnityPlayer player, string name, string message = "")
     {
         Assert.True(RunUntil(player, () => player.Find(name) != null, 100), name);
         player.Frames(2);
-        player.Execute("click " + name);
+        player.Execute("click " + name + " " + message);
     }
 
     static void Shows(UnityPlayer player, string name, string text)
@@ -80,6 +80,13 @@ public class HeroJobTests
             Click(player, "m_MainMenu[0]");
             Click(player, "m_MainMenu[2]");
             Shows(player, "HeroSelectWnd/m_LabelTip", _STRINGDATA_.GetString(1171));
+            // A long press opens the hero's detail instead of its menu.
+            GameObject guanYu = All(player, "HeroSelectWnd/m_HeroBallBtn").First(b => b.transform.parent.GetComponent<HeroBall>().m_HeroDBData.lUniqID == 502);
+            UICamera.Press(guanYu, true);
+            Shows(player, "HeroDetailWnd/m_HeroName", "Guan Yu");
+            UICamera.Press(guanYu, false);
+            player.Frames(3);
+            Assert.Null(player.Find("HeroMenuWnd"));
         }
     }
 
@@ -123,14 +130,32 @@ public class HeroJobTests
             Click(player, "m_MainMenu[0]");
             Click(player, "m_MenuGrid/00");
             Shows(player, "ChangeMainHeroWnd/m_HeroNum", "4/50");
+            Assert.Null(player.Find("ChangeMainHeroWnd/m_Rename"));
             Click(player, "m_OpenSelectHeroWndBtn");
             Click(player, "AlertHeroSelectWnd/m_HeroBallBtn#0");
             Assert.True(RunUntil(player, () => GData.PlayerParams.GetMainHero().lUniqID == 502, 100));
             Assert.Equal(502, server.ReceivedOf<C2M_ChangeMainHero>().Single().lUniqID);
             player.Execute("type ChangeMainHeroWnd/m_Input Peach garden");
-            player.Execute("click m_WriteMessageBtn OnSubmit");
+            Click(player, "m_WriteMessageBtn", "OnSubmit");
             Assert.True(RunUntil(player, () => GData.PlayerParams.m_SelfData.pMessage == "Peach garden", 100));
             Assert.Equal("Peach garden", server.ReceivedOf<C2M_ChangeMessage>().Single().pMessage);
+        }
+    }
+
+    [Fact]
+    public void InJapanTheProfileRenames()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = LoggedIn(server, "JP");
+            // The main screen's menu button here shows the main hero and opens the menu (a prefab's button message).
+            Click(player, "MainScreen/m_CheckboxSprite", "OpenSelectMenu");
+            Click(player, "BtnMenuWnd/m_MainHeroBtn");
+            Click(player, "ChangeMainHeroWnd/m_Rename");
+            player.Execute("type InputWnd/m_Input Yide");
+            Click(player, "InputWnd/m_OK");
+            Shows(player, "ChangeMainHeroWnd/m_PlayerName", "Yide");
+            Assert.Equal(("Yide", "Yide"), (server.ReceivedOf<C2M_Rename>().Single().new_name, GData.PlayerParams.m_SelfData.pName));
         }
     }
 
@@ -142,7 +167,7 @@ public class HeroJobTests
             UnityPlayer player = HeroMenu(server, LU_BU);
             Click(player, "HeroMenuWnd/m_Btns[3]");
             Shows(player, "HeroRankUpAwakeningWnd/m_AwakeningTypeBtnLabel[0]", "Deified");
-            Assert.Equal(("X1", ":1"), (Label(player, "m_LabelNeedNum[0]"), Label(player, "m_LabelOwnNum[0]")));
+            Assert.Equal(("X1", ":1", "Money5000"), (Label(player, "m_LabelNeedNum[0]"), Label(player, "m_LabelOwnNum[0]"), Label(player, "m_AcceptBtnCost")));
             Click(player, "m_AwakeningAccept");
             Click(player, "AlertYesNo/m_Yes");
             Assert.True(RunUntil(player, () => GData.PlayerParams.GetHeroDataBylUniqID(505).uXID == 10007, 100));
@@ -305,6 +330,19 @@ public class HeroJobTests
         }
     }
 
+    [Theory]
+    [InlineData(2, "EquipWnd")]
+    [InlineData(8, "MadelCollectionWnd")]
+    public void TheHeroMenuOpensItsOtherWindows(int button, string window)
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = HeroMenu(server, GUAN_YU);
+            Click(player, "HeroMenuWnd/m_Btns[" + button + "]");
+            Assert.True(RunUntil(player, () => player.Find(window) != null, 100));
+        }
+    }
+
     [Fact]
     public void BelowLevelFiveRankUpGetsNote5705()
     {
@@ -397,7 +435,7 @@ public class HeroJobTests
             Click(player, "m_MenuGrid/00");
             Click(player, "ChangeMainHeroWnd/m_Input");
             player.Execute("type ChangeMainHeroWnd/m_Input " + message);
-            player.Execute("click m_WriteMessageBtn OnSubmit");
+            Click(player, "m_WriteMessageBtn", "OnSubmit");
             Assert.Equal(note, Note(player));
             Assert.Empty(server.ReceivedOf<C2M_ChangeMessage>());
         }
