@@ -114,6 +114,11 @@ public class HeroJobTests
             Click(player, "HeroMenuWnd/m_Btns[4]");
             Shows(player, "HeroDetailWnd/m_HeroName", "Guan Yu");
             Assert.Equal(("8", "200/800", "Front: Charge"), (Label(player, "HeroDetailWnd/m_Level"), Label(player, "HeroDetailWnd/m_ExpNum"), Label(player, "HeroDetailWnd/m_SkillName[0]")));
+            // Seventeen voice lines; those from the eighth on wait for hero level 10.
+            Assert.Equal(17, player.Find("HeroDetailWnd/m_VoiceGrid").transform.childCount);
+            Assert.Equal((false, true), (player.Find("m_VoiceGrid/000/m_Lock") != null, player.Find("m_VoiceGrid/007/m_Lock") != null));
+            Click(player, "HeroDetailWnd/m_DialogBtn");
+            Assert.True(RunUntil(player, () => player.Find("HeroDetailWnd/TalkWnd") != null, 100));
             Click(player, "HeroDetailWnd/m_LockBtn");
             Assert.True(RunUntil(player, () => player.Find("m_LockIcon").GetComponent<UISprite>().spriteName == "hero_lock_btn", 100));
             C2M_LockHero sent = server.ReceivedOf<C2M_LockHero>().Single();
