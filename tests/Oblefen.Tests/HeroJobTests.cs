@@ -14,8 +14,8 @@ using static StartTests;
 [Collection("GameData")]
 public class HeroJobTests
 {
-    // The hero list's balls in the order the sample's heroes are made.
-    const int LIU_BEI = 0, GUAN_YU = 1, ZHANG_FEI = 2, LU_BU = 3;
+    // The sample player's heroes (Liu Bei 501, the main hero, is not used here).
+    const long GUAN_YU = 502, ZHANG_FEI = 503, LU_BU = 505;
 
     static void Click(UnityPlayer player, string name, string message = "")
     {
@@ -44,11 +44,13 @@ public class HeroJobTests
 
     static JObject MainData(JObject all) { return (JObject)all["C2M_LoadMainWndData"][0]; }
 
-    static UnityPlayer HeroMenu(ReplyServer server, int ball)
+    static UnityPlayer HeroMenu(ReplyServer server, long hero)
     {
         UnityPlayer player = LoggedIn(server);
         Click(player, "m_MainMenu[2]");
-        Click(player, "HeroSelectWnd/m_HeroBallBtn#" + ball);
+        Assert.True(RunUntil(player, () => player.Find("HeroSelectWnd/m_HeroBallBtn") != null, 100));
+        player.Frames(2);
+        UICamera.Click(Ball(player, hero));
         Assert.True(RunUntil(player, () => player.Find("HeroMenuWnd/m_HeroName") != null, 100));
         return player;
     }
@@ -57,6 +59,11 @@ public class HeroJobTests
     {
         for (int i = 0; player.Find(name + "#" + i) != null; i++)
             yield return player.Find(name + "#" + i);
+    }
+
+    static GameObject Ball(UnityPlayer player, long uid)
+    {
+        return All(player, "HeroSelectWnd/m_HeroBallBtn").First(b => b.transform.parent.GetComponent<HeroBall>().m_HeroDBData.lUniqID == uid);
     }
 
     static string Note(UnityPlayer player)
@@ -70,23 +77,32 @@ public class HeroJobTests
     {
         using (ReplyServer server = SampleServer())
         {
-            UnityPlayer player = LoggedIn(server);
-            Click(player, "m_MainMenu[2]");
-            Shows(player, "HeroSelectWnd/m_LabelHeroNum", "4/50");
-            Assert.Equal(4, player.Find("m_DragPanelGrid").transform.childCount);
-            Click(player, "m_LabelTip");
-            Click(player, "m_SortHeroByRankDownBtn");
-            Assert.Equal(8, PlayerPrefs.GetInt(SVR_DEFINE.PPKEYS_HERO_SELECT_SORT));
-            Click(player, "m_MainMenu[0]");
-            Click(player, "m_MainMenu[2]");
-            Shows(player, "HeroSelectWnd/m_LabelTip", _STRINGDATA_.GetString(1171));
-            // A long press opens the hero's detail instead of its menu.
-            GameObject guanYu = All(player, "HeroSelectWnd/m_HeroBallBtn").First(b => b.transform.parent.GetComponent<HeroBall>().m_HeroDBData.lUniqID == 502);
-            UICamera.Press(guanYu, true);
-            Shows(player, "HeroDetailWnd/m_HeroName", "Guan Yu");
-            UICamera.Press(guanYu, false);
-            player.Frames(3);
-            Assert.Null(player.Find("HeroMenuWnd"));
+            try
+            {
+                UnityPlayer player = LoggedIn(server);
+                Click(player, "m_MainMenu[2]");
+                Shows(player, "HeroSelectWnd/m_LabelHeroNum", "4/50");
+                Assert.Equal(4, player.Find("m_DragPanelGrid").transform.childCount);
+                Click(player, "m_LabelTip");
+                Click(player, "m_SortHeroByRankDownBtn");
+                // Lower rank first, then higher level: the balls' names are their places.
+                Assert.Equal(new[] { "000001995", "000002988", "000002992", "000009950" }, All(player, "HeroSelectWnd/m_HeroBallBtn").Select(b => b.transform.parent.name).OrderBy(n => n));
+                Assert.Equal("000001995", Ball(player, 503).transform.parent.name);
+                Assert.Equal(8, PlayerPrefs.GetInt(SVR_DEFINE.PPKEYS_HERO_SELECT_SORT));
+                Click(player, "m_MainMenu[0]");
+                Click(player, "m_MainMenu[2]");
+                Shows(player, "HeroSelectWnd/m_LabelTip", _STRINGDATA_.GetString(1171));
+                // A long press opens the hero's detail instead of its menu.
+                UICamera.Press(Ball(player, 502), true);
+                Shows(player, "HeroDetailWnd/m_HeroName", "Guan Yu");
+                UICamera.Press(Ball(player, 502), false);
+                player.Frames(3);
+                Assert.Null(player.Find("HeroMenuWnd"));
+            }
+            finally
+            {
+                PlayerPrefs.SetInt(SVR_DEFINE.PPKEYS_HERO_SELECT_SORT, 0);
+            }
         }
     }
 
@@ -322,8 +338,7 @@ public class HeroJobTests
             // Zhang Fei is in the party, so his ball is dimmed and refuses the tap.
             foreach (long uid in new long[] { 503, 505 })
             {
-                HeroBall ball = All(player, "AlertHeroSelectWnd/m_HeroBallBtn").Select(b => b.transform.parent.GetComponent<HeroBall>()).First(b => b.m_HeroDBData.lUniqID == uid);
-                UICamera.Click(ball.m_HeroBallBtn.gameObject);
+                UICamera.Click(Ball(player, uid));
                 player.Frames(3);
             }
             Click(player, "AlertHeroSelectWnd/m_ConfirmBtn");
@@ -385,7 +400,7 @@ public class HeroJobTests
     [InlineData(GUAN_YU, 20, 0, true, "Affection must reach 5% first.")]
     [InlineData(GUAN_YU, 60, 2, true, "Every affection quest of this hero is done.")]
     [InlineData(GUAN_YU, 60, 0, false, "The quest is not complete yet.")]
-    public void TheAffectionQuestIsRefused(int ball, int favour, int progress, bool riceBalls, string note)
+    public void TheAffectionQuestIsRefused(long ball, int favour, int progress, bool riceBalls, string note)
     {
         using (ReplyServer server = Sample(all =>
         {
