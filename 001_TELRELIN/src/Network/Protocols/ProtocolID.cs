@@ -263,5 +263,9 @@ namespace TELRELIN.Network.Protocols
         C2M_DrawCard,
         C2M_GetDrawCardList,
         C2M_GetShopFlag,
+        C2M_GetExplodeData,
+        C2M_Explode,
+        C2M_RankUp,
+        C2M_GivePresentToHero,
     }
 }
