@@ -1,0 +1,199 @@
+using System;
+using System.IO;
+using System.Linq;
+using GameServer;
+using Newtonsoft.Json.Linq;
+using Player;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+using Xunit;
+
+/// <summary>The item, equipment and crafting jobs, as the player drives them from the main screen.</summary>
+[Collection("GameData")]
+public class ItemJobTests
+{
+    static void Click(UnityPlayer player, string name)
+    {
+        Assert.True(StartTests.RunUntil(player, () => player.Find(name) != null, 300), name);
+        player.Frames(1);
+        player.Execute("click " + name);
+    }
+
+    static bool Shows(UnityPlayer player, string name)
+    {
+        return StartTests.RunUntil(player, () => player.Find(name) != null, 100);
+    }
+
+    /// <summary>The sample replies with one request's first reply edited.</summary>
+    static ReplyServer Edited(string request, Action<JObject> edit)
+    {
+        JArray replies = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-replies.json")))[request];
+        edit((JObject)replies[0]);
+        return StartTests.SampleServer(request, replies.ToString());
+    }
+
+    static ReplyServer WithSelf(string field, int value)
+    {
+        return Edited("net_prt_role_list", r => r["Roles"][0][field] = value);
+    }
+
+    /// <summary>Logs in, opens the main window's item button and, once the bag shows the reloaded
+    /// stack of that item, clicks its icon.</summary>
+    static UnityPlayer ItemOpened(ReplyServer server, long uniqID, uint itemID, string country = "FY")
+    {
+        UnityPlayer player = StartTests.LoggedIn(server, country);
+        Click(player, "m_MainMenu[0]");
+        Click(player, "m_MenuGrid/01");
+        Assert.True(StartTests.RunUntil(player, () => player.Find("ItemMenu/m_Grid/" + uniqID)?.GetComponent<ItemObj>().m_ItemData.id == itemID, 200));
+        Click(player, uniqID + "/m_Bg");
+        Assert.True(Shows(player, "ItemDataWnd"));
+        return player;
+    }
+
+    [Fact]
+    public void TheBagSellsAStackFromItsDetail()
+    {
+        using (ReplyServer server = StartTests.SampleServer())
+        {
+            UnityPlayer player = ItemOpened(server, 703, 5001);
+            Assert.Single(server.ReceivedOf<C2M_ReloadItemData>());
+            Assert.Equal(("Rice Ball", "50", "250"), (StartTests.Label(player, "m_ItemName"), StartTests.Label(player, "m_PriceSingle"), StartTests.Label(player, "m_PriceTotle")));
+            Click(player, "m_SellBtn");
+            Assert.Equal("Sell 5 Rice Ball for 250 money?", StartTests.Label(player, "AlertYesNo/m_Text"));
+            Click(player, "m_Yes");
+            Assert.True(StartTests.RunUntil(player, () => player.Find("ItemDataWnd") == null, 100));
+            C2M_SellItem sold = server.ReceivedOf<C2M_SellItem>().Single();
+            Assert.Equal((703L, 5u), (sold.lItemUniqueID, sold.uSellNum));
+            Assert.Equal("52250", StartTests.Label(player, "MainScreen/m_Money"));
+            Assert.Null(player.Find("ItemMenu/m_Grid/703"));
+        }
+    }
+
+    [Fact]
+    public void UsingAStaminaItemOverItsCapAsksFirstThenEatsIt()
+    {
+        using (ReplyServer server = StartTests.SampleServer())
+        {
+            UnityPlayer player = ItemOpened(server, 703, 5001);
+            Click(player, "m_UseBtn");
+            Assert.Equal("Stamina will go over its limit. Use it anyway?", StartTests.Label(player, "AlertYesNo/m_Text"));
+            Click(player, "m_Yes");
+            Assert.True(StartTests.RunUntil(player, () => StartTests.Label(player, "ItemDataWnd/m_SellNumLabel") == "4", 100));
+            Assert.Equal(703L, server.ReceivedOf<C2M_UseItem>().Single().lUniqID);
+            Assert.Equal(65, GData.PlayerParams.m_SelfData.nAP);
+            Assert.Equal("4", StartTests.Label(player, "ItemMenu/m_Grid/703/m_ItemNum"));
+        }
+    }
+
+    [Fact]
+    public void ExperienceInjectionFillsTheMeltingPot()
+    {
+        using (ReplyServer server = StartTests.SampleServer())
+        {
+            UnityPlayer player = ItemOpened(server, 709, 6101, "TW");
+            Click(player, "m_InjectionBtn");
+            Assert.Equal("Inject 3 Spirit Pill for 300 experience? Melting pot 0/1000, then 300.", StartTests.Label(player, "AlertYesNo/m_Text"));
+            Click(player, "m_Yes");
+            Assert.True(StartTests.RunUntil(player, () => player.Find("ItemDataWnd") == null, 100));
+            C2M_InjectionItem injected = server.ReceivedOf<C2M_InjectionItem>().Single();
+            Assert.Equal((709L, 3), (injected.lItemUniqueID, injected.iInjectionNum));
+            Assert.Equal(300, GData.PlayerParams.m_SelfData.nMeltingPotExp);
+        }
+    }
+
+    [Fact]
+    public void InjectionStaysHiddenBelowVipThree()
+    {
+        using (ReplyServer server = WithSelf("nVIPPoint", 500))
+        {
+            UnityPlayer player = ItemOpened(server, 709, 6101, "TW");
+            Assert.Null(player.Find("m_InjectionBtn"));
+        }
+    }
+
+    [Fact]
+    public void AStaminaItemIsRefusedAtFullStamina()
+    {
+        using (ReplyServer server = WithSelf("nAP", 60))
+        {
+            UnityPlayer player = ItemOpened(server, 703, 5001);
+            Click(player, "m_UseBtn");
+            Assert.Equal("Stamina is full.", StartTests.Label(player, "AlertWnd/m_Text"));
+            Assert.Empty(server.ReceivedOf<C2M_UseItem>());
+        }
+    }
+
+    [Fact]
+    public void AGiftBoxIsRefusedWithoutItsIngredients()
+    {
+        using (ReplyServer server = Edited("C2M_ReloadItemData", r => ((JArray)r["ItemDatas"]).Add(JObject.Parse("{\"lUniqID\": 710, \"uXID\": 8001, \"uNum\": 1}"))))
+        {
+            UnityPlayer player = ItemOpened(server, 710, 8001);
+            Click(player, "m_UseBtn");
+            Assert.Equal("You lack the items it needs.", StartTests.Label(player, "AlertWnd/m_Text"));
+            Assert.Empty(server.ReceivedOf<C2M_UseItem>());
+        }
+    }
+
+    /// <summary>Opens where Red Whetstone drops: the cleared stages 101 and 102 (201 is not cleared).</summary>
+    static UnityPlayer DropOpened(ReplyServer server)
+    {
+        UnityPlayer player = ItemOpened(server, 705, 3001);
+        Click(player, "m_ItemDropBtn");
+        Assert.True(Shows(player, "ItemDropWnd/m_MapGrid/1"));
+        return player;
+    }
+
+    [Fact]
+    public void WhereAnItemDropsListsItsClearedStagesAndSweepsOne()
+    {
+        using (ReplyServer server = StartTests.SampleServer())
+        {
+            UnityPlayer player = DropOpened(server);
+            Assert.Equal(2, player.Find("ItemDropWnd/m_MapGrid").transform.childCount);
+            Assert.Null(player.Find("ItemDropWnd/m_NoDropHint"));
+            Click(player, "ItemDropWnd/m_MapGrid/1");
+            Assert.Equal("Use Sweep Ticket to sweep? You have 5.", StartTests.Label(player, "AlertYesNo/m_Text"));
+            Click(player, "m_Yes");
+            Assert.True(StartTests.RunUntil(player, () => StartTests.Label(player, "ItemMenu/m_Grid/704/m_ItemNum") == "4", 100));
+            C2M_Raids raids = server.ReceivedOf<C2M_Raids>().Single();
+            Assert.Equal((101u, 1), (raids.mapID, raids.count));
+            Assert.Equal(42, GData.PlayerParams.m_SelfData.nAP);
+        }
+    }
+
+    [Theory]
+    [InlineData("C2M_ReloadItemData", "You have no Sweep Ticket.")]
+    [InlineData("net_prt_role_list", "Not enough stamina.")]
+    public void SweepingIsRefusedWithoutTicketOrStamina(string request, string note)
+    {
+        Action<JObject> edit = request == "net_prt_role_list"
+            ? (Action<JObject>)(r => r["Roles"][0]["nAP"] = 2)
+            : r => ((JArray)r["ItemDatas"]).Where(i => (int)i["uXID"] == 252).ToList().ForEach(i => i.Remove());
+        using (ReplyServer server = Edited(request, edit))
+        {
+            UnityPlayer player = DropOpened(server);
+            Click(player, "ItemDropWnd/m_MapGrid/1");
+            Assert.Equal(note, StartTests.Label(player, "AlertWnd/m_Text"));
+            Assert.Empty(server.ReceivedOf<C2M_Raids>());
+        }
+    }
+
+    [Fact]
+    public void ASelectionBoxGivesTheChosenItem()
+    {
+        using (ReplyServer server = StartTests.SampleServer())
+        {
+            UnityPlayer player = ItemOpened(server, 707, 8003);
+            Click(player, "m_UseBtn");
+            Assert.True(Shows(player, "ItemAppointWnd/m_Grid/3001"));
+            Assert.Equal("Rice Ball", StartTests.Label(player, "ItemAppointWnd/m_ItemName"));
+            Click(player, "ItemAppointWnd/m_Grid/5001/m_Bg");
+            Click(player, "m_ReceiveButton");
+            Assert.True(StartTests.RunUntil(player, () => player.Find("ItemAppointWnd") == null, 100));
+            C2M_UseAppointItemBox used = server.ReceivedOf<C2M_UseAppointItemBox>().Single();
+            Assert.Equal((8003u, 5001u), (used.AppointItemBoxID, used.ChoiceItemID));
+            Assert.Equal("6", StartTests.Label(player, "ItemMenu/m_Grid/703/m_ItemNum"));
+            Assert.Null(player.Find("ItemMenu/m_Grid/707"));
+        }
+    }
+}
