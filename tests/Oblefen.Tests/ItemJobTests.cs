@@ -40,6 +40,7 @@ public class ItemJobTests
     /// stack of that item, clicks its icon.</summary>
     static UnityPlayer ItemOpened(ReplyServer server, long uniqID, uint itemID, string country = "FY")
     {
+        MainWnd.m_bOpenAnnounceWnd = false; // the once-a-run announcement would cover the main window
         UnityPlayer player = StartTests.LoggedIn(server, country);
         Click(player, "m_MainMenu[0]");
         Click(player, "m_MenuGrid/01");
