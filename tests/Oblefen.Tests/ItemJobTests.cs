@@ -36,13 +36,19 @@ public class ItemJobTests
         return Edited("net_prt_role_list", r => r["Roles"][0][field] = value);
     }
 
+    static UnityPlayer LoggedIn(ReplyServer server, string country = "FY")
+    {
+        MainWnd.m_bOpenAnnounceWnd = false; // the once-a-run announcement would cover the main window
+        UnityPlayer player = StartTests.LoggedIn(server, country);
+        Assert.True(Shows(player, "m_MenuGrid/01")); // the main window, which opens itself after the log-in
+        return player;
+    }
+
     /// <summary>Logs in, opens the main window's item button and, once the bag shows the reloaded
     /// stack of that item, clicks its icon.</summary>
     static UnityPlayer ItemOpened(ReplyServer server, long uniqID, uint itemID, string country = "FY")
     {
-        MainWnd.m_bOpenAnnounceWnd = false; // the once-a-run announcement would cover the main window
-        UnityPlayer player = StartTests.LoggedIn(server, country);
-        Click(player, "m_MainMenu[0]");
+        UnityPlayer player = LoggedIn(server, country);
         Click(player, "m_MenuGrid/01");
         Assert.True(StartTests.RunUntil(player, () => player.Find("ItemMenu/m_Grid/" + uniqID)?.GetComponent<ItemObj>().m_ItemData.id == itemID, 200));
         Click(player, uniqID + "/m_Bg");
@@ -195,6 +201,57 @@ public class ItemJobTests
             Assert.Equal((8003u, 5001u), (used.AppointItemBoxID, used.ChoiceItemID));
             Assert.Equal("6", StartTests.Label(player, "ItemMenu/m_Grid/703/m_ItemNum"));
             Assert.Null(player.Find("ItemMenu/m_Grid/707"));
+        }
+    }
+
+    /// <summary>Logs in and opens Liu Bei's weapon upgrade: the hero tab, his ball, the hero menu's
+    /// equipment button and the weapon row's upgrade button.</summary>
+    static UnityPlayer WeaponUpgradeOpened(ReplyServer server)
+    {
+        UnityPlayer player = LoggedIn(server);
+        Click(player, "m_MainMenu[2]");
+        Click(player, "m_HeroBallBtn");
+        Click(player, "m_Btns[2]");
+        Assert.True(Shows(player, "EquipWnd/2/m_EquipName"));
+        Assert.Equal(("Iron Sword", "Leather Armour"), (StartTests.Label(player, "EquipWnd/1/m_EquipName"), StartTests.Label(player, "EquipWnd/2/m_EquipName")));
+        Click(player, "EquipWnd/1/m_UpgradeBtn");
+        Assert.True(Shows(player, "EquipUpgradeWnd2"));
+        return player;
+    }
+
+    [Fact]
+    public void AnEquipmentUpgradeSpendsTheChosenMaterials()
+    {
+        using (ReplyServer server = StartTests.SampleServer())
+        {
+            UnityPlayer player = WeaponUpgradeOpened(server);
+            Assert.Equal(new[] { 5, 5, 5, 3 }, Enumerable.Range(0, 4).Select(i => player.Find("m_HeroEquipStatusArea[" + i + "]").transform.childCount));
+            for (int i = 0; i < 3; i++)
+                Click(player, "m_PlusBtn");
+            Assert.Equal(("2", "100%", "Money400"), (StartTests.Label(player, "m_UseNum"), StartTests.Label(player, "m_SuccessOdds"), StartTests.Label(player, "m_UpgradeEquipSpend")));
+            Click(player, "m_MinusBtn");
+            Assert.Equal(("1", "50%", "Money238"), (StartTests.Label(player, "m_UseNum"), StartTests.Label(player, "m_SuccessOdds"), StartTests.Label(player, "m_UpgradeEquipSpend")));
+            Click(player, "m_MoneyBtn");
+            Assert.Equal("Spend 238 Money on the upgrade?", StartTests.Label(player, "AlertYesNo/m_Text"));
+            Click(player, "m_Yes");
+            Assert.True(StartTests.RunUntil(player, () => player.Find("m_HeroEquipStatusArea[0]/0/m_LightOn") != null, 100));
+            C2M_SmithEquip2 smith = server.ReceivedOf<C2M_SmithEquip2>().Single();
+            Assert.Equal((501L, (byte)1, 705L, 1), (smith.lHeroUID, smith.cEquipType, smith.lUpgradeItemUIDs.Single(), smith.nUpgradeItemCounts.Single()));
+            Assert.Equal(1u, GData.PlayerParams.m_HeroDatas[501].uWReinATK);
+            Assert.Equal("51762", StartTests.Label(player, "MainScreen/m_Money"));
+        }
+    }
+
+    [Fact]
+    public void AnUpgradeWithNoMaterialsIsRefused()
+    {
+        using (ReplyServer server = Edited("C2M_LoadMainWndData", r => ((JArray)r["ItemDatas"]).Where(i => (int)i["uXID"] == 3001).ToList().ForEach(i => i.Remove())))
+        {
+            UnityPlayer player = WeaponUpgradeOpened(server);
+            Assert.True(Shows(player, "AlertWnd"));
+            Assert.Equal("You have no upgrade materials.", StartTests.Label(player, "AlertWnd/m_Text"));
+            Click(player, "m_MoneyBtn");
+            Assert.Null(player.Find("AlertYesNo"));
         }
     }
 }
