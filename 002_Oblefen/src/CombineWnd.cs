@@ -39,6 +39,11 @@ public class CombineWnd : GeneralWnd<CombineWnd>
 
 	private void Start()
 	{
+		// Each pane carries its window, which the panes' code reaches as that window's m_Self.
+		this.m_CombineMainScreen.GetComponent<CombineMainScreen>();
+		this.m_CombineItemView.GetComponent<CombineItemView>();
+		this.m_CombineAfterChoice.GetComponent<AfterChoice>();
+		this.m_CombineHeroView.GetComponent<CombineHeroView>();
 		this.m_CombineType = CombineWnd.CombineType.MAINSCREEN;
 		this.ChangeCombinType(this.m_CombineType);
 		MainScreen.self.ChangeTitleAndBg(8632u, "mainscreen_title_blue", "mainscreen_bg", "ui01");

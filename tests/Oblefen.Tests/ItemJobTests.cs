@@ -23,12 +23,20 @@ public class ItemJobTests
         return StartTests.RunUntil(player, () => player.Find(name) != null, 100);
     }
 
+    /// <summary>The sample replies, edited.</summary>
+    static ReplyServer Edited(Action<JObject> edit)
+    {
+        JObject all = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-replies.json")));
+        edit(all);
+        ReplyServer server = new ReplyServer(all, GameServer.Program.ShippedPort());
+        server.Start();
+        return server;
+    }
+
     /// <summary>The sample replies with one request's first reply edited.</summary>
     static ReplyServer Edited(string request, Action<JObject> edit)
     {
-        JArray replies = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-replies.json")))[request];
-        edit((JObject)replies[0]);
-        return StartTests.SampleServer(request, replies.ToString());
+        return Edited(all => edit((JObject)all[request][0]));
     }
 
     static ReplyServer WithSelf(string field, int value)
@@ -252,6 +260,71 @@ public class ItemJobTests
             Assert.Equal("You have no upgrade materials.", StartTests.Label(player, "AlertWnd/m_Text"));
             Click(player, "m_MoneyBtn");
             Assert.Null(player.Find("AlertYesNo"));
+        }
+    }
+
+    /// <summary>Opens crafting from the bag, picks the consumables, the Iron Sword recipe and,
+    /// through the hero view, Guan Yu, one of its favoured heroes.</summary>
+    static UnityPlayer RecipeWithHeroOpened(ReplyServer server)
+    {
+        UnityPlayer player = ItemOpened(server, 705, 3001);
+        Click(player, "m_BackgroundClick");
+        Click(player, "m_CombineBtn");
+        Click(player, "m_ItemBtns[0]");
+        Click(player, "m_ItemListArea/4001/m_Bg");
+        Assert.True(Shows(player, "CombineItemData/m_ItemName"));
+        Assert.Equal("Iron Sword", StartTests.Label(player, "CombineItemData/m_ItemName"));
+        Click(player, "CombineItemData/m_btn2");
+        Assert.True(Shows(player, "m_CombineAfterChoice/m_Grid/3001"));
+        Assert.Equal(("Owned 2", "x2", "50%", "100 money"), (StartTests.Label(player, "3001/m_ItemNum"), StartTests.Label(player, "3001/m_ItemNeedNum"), StartTests.Label(player, "m_CombineOdds"), StartTests.Label(player, "m_CostTotal")));
+        Click(player, "m_CloadChoiceHero");
+        Click(player, "CombineHeroObj#1/m_HeroBg");
+        Assert.True(Shows(player, "CombineHeroData/m_CombineOdd"));
+        Assert.Equal(("Guan Yu", "Odds 70%"), (StartTests.Label(player, "CombineHeroData/m_HeroName"), StartTests.Label(player, "CombineHeroData/m_CombineOdd")));
+        Click(player, "CombineHeroData/m_btn1");
+        Assert.True(Shows(player, "m_CombineAfterChoice/m_CombineOne"));
+        return player;
+    }
+
+    [Fact]
+    public void CraftingOnceSendsTheRecipeWithItsHero()
+    {
+        using (ReplyServer server = StartTests.SampleServer())
+        {
+            UnityPlayer player = RecipeWithHeroOpened(server);
+            Assert.Equal("70%", StartTests.Label(player, "m_CombineOdds"));
+            Click(player, "m_CombineOne");
+            Assert.True(StartTests.RunUntil(player, () => StartTests.Label(player, "MainScreen/m_Money") == "51900", 100));
+            C2M_CombineItem combined = server.ReceivedOf<C2M_CombineItem>().Single();
+            Assert.Equal((2u, 1002u, 1), (combined.ItemID, combined.HeroID, combined.Num));
+            Assert.Equal("Owned 0", StartTests.Label(player, "3001/m_ItemNum"));
+            Assert.Equal(1u, GData.PlayerParams.GetItemNum(4001));
+        }
+    }
+
+    [Fact]
+    public void CraftingTenTimesIsRefusedWithoutTheMaterials()
+    {
+        using (ReplyServer server = StartTests.SampleServer())
+        {
+            UnityPlayer player = RecipeWithHeroOpened(server);
+            Click(player, "m_CombineTen");
+            Assert.Equal("You lack the materials.", StartTests.Label(player, "AlertWnd/m_Text"));
+            Assert.Empty(server.ReceivedOf<C2M_CombineItem>());
+        }
+    }
+
+    [Fact]
+    public void CraftingIsClosedWhileItsSwitchIsOff()
+    {
+        using (ReplyServer server = Edited(all => all.Descendants().OfType<JObject>().Where(m => (string)m["ID"] == "M2C_SNSwitch").ToList()
+            .ForEach(m => m["lSwitchFlag"] = (long)m["lSwitchFlag"] & ~16777216L)))
+        {
+            UnityPlayer player = ItemOpened(server, 705, 3001);
+            Click(player, "m_BackgroundClick");
+            Click(player, "m_CombineBtn");
+            Assert.Equal("Crafting is closed.", StartTests.Label(player, "AlertWnd/m_Text"));
+            Assert.Null(player.Find("CombineWnd"));
         }
     }
 }
