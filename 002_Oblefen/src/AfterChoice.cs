@@ -305,7 +305,7 @@ public class AfterChoice : GeneralWnd<AfterChoice>
         m_Target = obj;
         m_ItemData.SetActive(true);
         //眾多改變資料的部分, 合併到afterchoiceitemdata控制
-        AfterChoiceItemData.m_Self.SetData(m_Target.m_ItemData);
+        m_ItemData.GetComponent<AfterChoiceItemData>().SetData(m_Target.m_ItemData);
     }
 
     public void UpdateItemData()

@@ -125,26 +125,27 @@ public class ItemJobTests
         }
     }
 
-    [Fact]
-    public void AStaminaItemIsRefusedAtFullStamina()
+    /// <summary>The item, a stack 710 in the bag, is refused: a box with the bag full, a hero with the
+    /// hero storage full, stamina at full stamina, a gift box without its ingredients, a bag
+    /// expansion (shop product 212, bought up to its limit 0) at its limit.</summary>
+    [Theory]
+    [InlineData(8005u, "nItemLimit", 10, "AlertWnd", "Your item bag is full.")]
+    [InlineData(8006u, "nHeroLimit", 4, "AlertYesNo", "Your hero storage is full. Go to the melting pot?")]
+    [InlineData(5001u, "nAP", 60, "AlertWnd", "Stamina is full.")]
+    [InlineData(8001u, "nAP", 45, "AlertWnd", "You lack the items it needs.")]
+    [InlineData(8007u, "nAddItemLimit", 0, "AlertWnd", "You have reached the limit.")]
+    public void UsingAnItemIsRefusedByItsRule(uint itemID, string field, int value, string alert, string note)
     {
-        using (ReplyServer server = WithSelf("nAP", 60))
+        using (ReplyServer server = Edited(all =>
         {
-            UnityPlayer player = ItemOpened(server, 703, 5001);
-            Click(player, "m_UseBtn");
-            Assert.Equal("Stamina is full.", StartTests.Label(player, "AlertWnd/m_Text"));
-            Assert.Empty(server.ReceivedOf<C2M_UseItem>());
-        }
-    }
-
-    [Fact]
-    public void AGiftBoxIsRefusedWithoutItsIngredients()
-    {
-        using (ReplyServer server = Edited("C2M_ReloadItemData", r => ((JArray)r["ItemDatas"]).Add(JObject.Parse("{\"lUniqID\": 710, \"uXID\": 8001, \"uNum\": 1}"))))
+            ((JArray)all["C2M_ReloadItemData"][0]["ItemDatas"]).Add(JObject.FromObject(new { lUniqID = 710, uXID = itemID, uNum = 1 }));
+            all["net_prt_role_list"][0]["Roles"][0][field] = value;
+            ((JArray)all["C2M_LoadMainWndData"][0]["ShopDatas"]).Add(JObject.FromObject(new { uShopProductID = 212, uShopItemID = 8007, uShopProductLimit = 0 }));
+        }))
         {
-            UnityPlayer player = ItemOpened(server, 710, 8001);
+            UnityPlayer player = ItemOpened(server, 710, itemID);
             Click(player, "m_UseBtn");
-            Assert.Equal("You lack the items it needs.", StartTests.Label(player, "AlertWnd/m_Text"));
+            Assert.Equal(note, StartTests.Label(player, alert + "/m_Text"));
             Assert.Empty(server.ReceivedOf<C2M_UseItem>());
         }
     }
