@@ -41,10 +41,10 @@ public class CalculationsDataTests
     }
 
     [Theory]
-    [InlineData(2u, true, 1004u, 2999, 50.4f)]   // limited recipe, its own hero: +20 and 0.2 per full 1000
-    [InlineData(2u, true, 1001u, 2999, 0f)]      // limited recipe, another hero
-    [InlineData(1u, false, 1002u, 999, 70f)]     // appointed hero adds 20
-    [InlineData(1u, false, 1005u, 1000, 50.2f)]  // any other hero: base and affinity only
+    [InlineData(1u, true, 1004u, 2999, 50.4f)]   // limited recipe, its own hero: +20 and 0.2 per full 1000
+    [InlineData(1u, true, 1001u, 2999, 0f)]      // limited recipe, another hero
+    [InlineData(2u, false, 1002u, 999, 70f)]     // appointed hero adds 20
+    [InlineData(2u, false, 1005u, 1000, 50.2f)]  // any other hero: base and affinity only
     public void CombineOdds(uint recipe, bool limit, uint heroID, int feel, float odds)
     {
         Assert.Equal(odds, CalculationsData.GetCombineOdds(_COMBINEDATA_.GetData(recipe), limit, heroID, feel), 3);
