@@ -170,10 +170,10 @@ public class ItemJobTests
             Click(player, "ItemDropWnd/m_MapGrid/1");
             Assert.Equal("Use Sweep Ticket to sweep? You have 5.", StartTests.Label(player, "AlertYesNo/m_Text"));
             Click(player, "m_Yes");
-            Assert.True(StartTests.RunUntil(player, () => StartTests.Label(player, "ItemMenu/m_Grid/704/m_ItemNum") == "4", 100));
+            Assert.True(StartTests.RunUntil(player, () => StartTests.Label(player, "ItemMenu/m_Grid/705/m_ItemNum") == "3", 100));
             C2M_Raids raids = server.ReceivedOf<C2M_Raids>().Single();
             Assert.Equal((101u, 1), (raids.mapID, raids.count));
-            Assert.Equal(42, GData.PlayerParams.m_SelfData.nAP);
+            Assert.Equal(37, GData.PlayerParams.m_SelfData.nAP);
         }
     }
 

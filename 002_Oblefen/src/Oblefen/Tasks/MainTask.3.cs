@@ -1309,6 +1309,7 @@ namespace Oblefen.Tasks
 			{
 				UpdateQuestList(GData.PlayerParams.m_AchievementDatas, recvparam.QuestData);
 				LoadRewardData(recvparam.AccResData, recvparam.PointsData, recvparam.ItemDatas, recvparam.HeroDatas);
+				UpdateQuestWnd();
 			}
 			else
 			{
@@ -1761,6 +1762,7 @@ namespace Oblefen.Tasks
         #endregion
 
         #region PvE
+        /// <summary>The PvE data is in: the map's PvE point (MapWnd2.ToNextArea) hands on to the PvE window, or the open one shows it.</summary>
         public void M2C_PvEData(ProtocolBase protocol)
         {
             M2C_PvEData msg = new M2C_PvEData();
@@ -1772,6 +1774,8 @@ namespace Oblefen.Tasks
             }
             if (GeneralWnd<PvEWnd>.m_Self != null)
                 GeneralWnd<PvEWnd>.m_Self.OpenPvEMainWnd();
+            else
+                MainScreen.self.OpenPvEWnd();
         }
 
         public void M2C_PvEChangeDef(ProtocolBase protocol)
