@@ -39,11 +39,6 @@ public class ItemJobTests
         return Edited(all => edit((JObject)all[request][0]));
     }
 
-    static ReplyServer WithSelf(string field, int value)
-    {
-        return Edited("net_prt_role_list", r => r["Roles"][0][field] = value);
-    }
-
     static UnityPlayer LoggedIn(ReplyServer server, string country = "FY")
     {
         MainWnd.m_bOpenAnnounceWnd = false; // the once-a-run announcement would cover the main window
@@ -118,7 +113,7 @@ public class ItemJobTests
     [Fact]
     public void InjectionStaysHiddenBelowVipThree()
     {
-        using (ReplyServer server = WithSelf("nVIPPoint", 500))
+        using (ReplyServer server = Edited("net_prt_role_list", r => r["Roles"][0]["nVIPPoint"] = 500))
         {
             UnityPlayer player = ItemOpened(server, 709, 6101, "TW");
             Assert.Null(player.Find("m_InjectionBtn"));
@@ -132,14 +127,15 @@ public class ItemJobTests
     [InlineData(8005u, "nItemLimit", 10, "AlertWnd", "Your item bag is full.")]
     [InlineData(8006u, "nHeroLimit", 4, "AlertYesNo", "Your hero storage is full. Go to the melting pot?")]
     [InlineData(5001u, "nAP", 60, "AlertWnd", "Stamina is full.")]
-    [InlineData(8001u, "nAP", 45, "AlertWnd", "You lack the items it needs.")]
+    [InlineData(8001u, null, 0, "AlertWnd", "You lack the items it needs.")]
     [InlineData(8007u, "nAddItemLimit", 0, "AlertWnd", "You have reached the limit.")]
     public void UsingAnItemIsRefusedByItsRule(uint itemID, string field, int value, string alert, string note)
     {
         using (ReplyServer server = Edited(all =>
         {
             ((JArray)all["C2M_ReloadItemData"][0]["ItemDatas"]).Add(JObject.FromObject(new { lUniqID = 710, uXID = itemID, uNum = 1 }));
-            all["net_prt_role_list"][0]["Roles"][0][field] = value;
+            if (field != null)
+                all["net_prt_role_list"][0]["Roles"][0][field] = value;
             ((JArray)all["C2M_LoadMainWndData"][0]["ShopDatas"]).Add(JObject.FromObject(new { uShopProductID = 212, uShopItemID = 8007, uShopProductLimit = 0 }));
         }))
         {
