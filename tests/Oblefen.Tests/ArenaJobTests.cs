@@ -59,4 +59,63 @@ public class ArenaJobTests
             Assert.Contains(start.defenderPvPData.sNameString, new[] { "Mengde", "Zhongmou", "Benchu" });
         }
     }
+
+    static UnityPlayer AtTower(ReplyServer server, int heroes)
+    {
+        UnityPlayer player = AtMapPoint(server, "99996");
+        Assert.True(RunUntil(player, () => player.Find("PointCollectionWnd/m_TotlePointLabel") != null, 100));
+        for (int i = 0; i < heroes; i++)
+        {
+            Click(player, "PointCollectionWnd/m_EditTemObjs[" + i + "]");
+            Click(player, "m_HeroBallBtn#" + i);
+        }
+        return player;
+    }
+
+    static string AlertText(UnityPlayer player)
+    {
+        Assert.True(RunUntil(player, () => player.Find("AlertWnd/m_Text") != null, 100));
+        return Label(player, "AlertWnd/m_Text");
+    }
+
+    [Fact]
+    public void TheTowerShowsPointsAndStaminaFindsOpponentsAndStartsABattle()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = AtTower(server, 4);
+            Assert.Equal("250", Label(player, "PointCollectionWnd/m_TotlePointLabel"));
+            Assert.StartsWith("00:59:", Label(player, "PointCollectionWnd/m_APTimeLabel"));
+            Assert.Equal("Team strength: 3808", Label(player, "PointCollectionWnd/m_StrengthLabel"));
+            Click(player, "m_GetDefBtn");
+            Assert.True(RunUntil(player, () => player.Find("m_DefStrengthLabel[2]") != null, 100));
+            Assert.Equal(new long[] { 501, 502, 503, 505 }, Assert.Single(server.ReceivedOf<C2M_GetPointCollectionDef>()).lHeroIDs);
+            Assert.Equal(("3 wins in a row", "Lv.180", "Lv.18"), (Label(player, "m_WinCountLabel"), Label(player, "m_DefStrengthLabel[2]"), Label(player, "m_ShowDefenderLvLabel[8]")));
+            Click(player, "m_DefBtn[1]");
+            Click(player, "m_StartBattleBtn");
+            Assert.True(RunUntil(player, () => MainScreen.self.m_BattleWnd != null, 200));
+            Assert.Equal(1, Assert.Single(server.ReceivedOf<C2M_PointCollectionCreateBattle>()).selete_id);
+        }
+    }
+
+    [Fact]
+    public void TheTowerBuysStaminaShowsTheRankingAndGivesATierReward()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = AtTower(server, 0);
+            Click(player, "m_GetAPBtn");
+            Assert.Equal("Buy stamina with Points*10?", Label(player, "AlertYesNo/m_Text"));
+            Click(player, "m_Yes");
+            Assert.True(RunUntil(player, () => Label(player, "m_APTimeLabel") == "00:00:00", 100));
+            Assert.Equal(90, GData.PlayerParams.GetPoints());
+            Click(player, "m_RankingBtn");
+            Assert.True(RunUntil(player, () => player.Find("m_MyRankLabel") != null && Label(player, "m_MyRankLabel") == "Your rank: 3", 100));
+            Click(player, "m_BonusBtn");
+            Click(player, "m_PointCollectionItemGrid/ActivityBonusItem");
+            Assert.Equal("You got Red Whetstone.", AlertText(player));
+            Assert.Equal(0, Assert.Single(server.ReceivedOf<C2M_GetPointCollectionAccItem>()).want_id);
+            Assert.Equal(1u, GData.PlayerParams.m_MyPointCollectionData.uGetFlag);
+        }
+    }
 }
