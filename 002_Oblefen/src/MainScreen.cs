@@ -809,6 +809,7 @@ public class MainScreen : MonoBehaviour
     public void OpenPVPWnd_ShortCut()
     {
         MapWnd2.m_NowPage = 1;
+        MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAP_PVP);
         self.OpenMapWndInner();
         MapWnd2.m_Self.ToNextArea();
     }
@@ -816,6 +817,7 @@ public class MainScreen : MonoBehaviour
     public void OpenPVPReviewWnd_ShortCut()
     {
         MapWnd2.m_NowPage = 1;
+        MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAP_PVP);
         self.OpenMapWndInner();
         // PvP is reached by moving the map to its next area. The review flag can only be set if
         // that step created PvPWnd.

@@ -16,15 +16,19 @@ public class ArenaJobTests
         player.Frames(2);
     }
 
+    /// <summary>The main window and its first announcement open after log-in and close the window
+    /// open before them, so the click is given again until its window stays.</summary>
+    static void Opened(UnityPlayer player, string click, string shown)
+    {
+        for (int i = 0; i < 4 && !RunUntil(player, () => player.Find(shown) != null, i == 0 ? 0 : 60); i++)
+            Click(player, click);
+        Assert.True(RunUntil(player, () => player.Find(shown) != null, 100), shown + player.Show());
+    }
+
     static UnityPlayer AtMapPoint(ReplyServer server, string point)
     {
         UnityPlayer player = LoggedIn(server);
-        // The main window's first announcement (once a run) may close a window opened before it.
-        for (int i = 0; i < 3 && player.Find("MapWnd_MK2") == null; i++)
-        {
-            Click(player, "m_MainMenu[1]");
-            RunUntil(player, () => player.Find("MapWnd_MK2") != null, 60);
-        }
+        Opened(player, "m_MainMenu[1]", "MapWnd_MK2");
         Click(player, "m_MapPointArea/" + point);
         return player;
     }
@@ -116,6 +120,57 @@ public class ArenaJobTests
             Assert.Equal("You got Red Whetstone.", AlertText(player));
             Assert.Equal(0, Assert.Single(server.ReceivedOf<C2M_GetPointCollectionAccItem>()).want_id);
             Assert.Equal(1u, GData.PlayerParams.m_MyPointCollectionData.uGetFlag);
+        }
+    }
+
+    [Fact]
+    public void ThePvEPointOpensTheExpeditionWhoseTeamSkipsTheFallenAndFights()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = AtMapPoint(server, "99994");
+            Assert.True(RunUntil(player, () => player.Find("PvEWnd/m_PvEPointLabel") != null, 100));
+            Assert.Single(server.ReceivedOf<C2M_PvEData>());
+            Assert.Equal("90", Label(player, "PvEWnd/m_PvEPointLabel"));
+            Click(player, "m_EditTeamBtn");
+            Assert.Equal(("2184/2184", "900/1964", "0/1770"), (Label(player, "m_HeroHp#0"), Label(player, "m_HeroHp#1"), Label(player, "m_HeroHp#2")));
+            Click(player, "m_HeroBallBtn#0");
+            Click(player, "m_HeroBallBtn#2");
+            Click(player, "m_HeroBallBtn#1");
+            Click(player, "m_BattleBtn");
+            Assert.True(RunUntil(player, () => MainScreen.self.m_BattleWnd != null, 200));
+            Assert.Equal(new long[] { 501, 502 }, Assert.Single(server.ReceivedOf<C2M_PvECreateBattle>()).lHeroIDs);
+        }
+    }
+
+    [Fact]
+    public void TheExpeditionHiresAGuildMemberAndResets()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = AtMapPoint(server, "99994");
+            Click(player, "m_HireBtn");
+            Assert.True(RunUntil(player, () => player.Find("m_InviteBtn") != null, 100));
+            Assert.Equal(("Zilong", "Hanshou"), (Label(player, "m_GuildMemberName#0"), Label(player, "m_GuildMemberName#1")));
+            Click(player, "m_InviteBtn");
+            Assert.True(RunUntil(player, () => player.Find("m_PvEMainWnd") != null, 100));
+            Assert.Equal(1002, Assert.Single(server.ReceivedOf<C2M_PvEEmploymentFriend>()).lAid);
+            Click(player, "m_ResetBtn");
+            Assert.True(RunUntil(player, () => GData.PlayerParams.GetPoints() == 80, 100));
+            Assert.Single(server.ReceivedOf<C2M_PvEReset>());
+        }
+    }
+
+    [Theory]
+    [InlineData("OpenPVPWnd_ShortCut", "PvPWnd/m_DefendersNameLabel[2]")]
+    [InlineData("OpenPVPReviewWnd_ShortCut", "PvPWnd/m_PvPReviewGrid/m_ShowReviewBtn")]
+    [InlineData("OpenPvEWnd", "PvEWnd/m_PvEPointLabel")]
+    public void TheMainScreensButtonMessagesOpenTheirWindows(string method, string shown)
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = LoggedIn(server);
+            Opened(player, "m_TopMenu " + method, shown);
         }
     }
 }

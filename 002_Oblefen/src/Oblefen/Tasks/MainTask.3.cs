@@ -1770,8 +1770,11 @@ namespace Oblefen.Tasks
                 SendNote(5216, null);
                 return;
             }
+            // The map's PvE point asks first; the window opens on the answer.
             if (GeneralWnd<PvEWnd>.m_Self != null)
                 GeneralWnd<PvEWnd>.m_Self.OpenPvEMainWnd();
+            else
+                MainScreen.self.OpenPvEWnd();
         }
 
         public void M2C_PvEChangeDef(ProtocolBase protocol)
