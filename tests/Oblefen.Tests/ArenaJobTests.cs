@@ -46,7 +46,7 @@ public class ArenaJobTests
         using (ReplyServer server = SampleServer())
         {
             UnityPlayer player = InArena(server);
-            Assert.Equal(("120", "300", "Interactions left: 0"), (Label(player, "PvPWnd/m_MyPvPRankLabel"), Label(player, "PvPWnd/m_PvPBonusPointLabel"), Label(player, "PvPWnd/m_SurplusCountLabel")));
+            Assert.Equal(("Rank: 120", "300", "Interactions left: 0"), (Label(player, "PvPWnd/m_MyPvPRankLabel"), Label(player, "PvPWnd/m_PvPBonusPointLabel"), Label(player, "PvPWnd/m_SurplusCountLabel")));
             Assert.Single(server.ReceivedOf<C2M_GetPvPBattleData>());
             Click(player, "m_BattleStart[0]");
             Assert.Equal("Buy an attempt for 20 points? (3 left)", Label(player, "AlertYesNo/m_Text"));
@@ -61,6 +61,41 @@ public class ArenaJobTests
             C2M_StartPvPBattle start = Assert.Single(server.ReceivedOf<C2M_StartPvPBattle>());
             Assert.Equal(501, Assert.Single(start.playerHeroData).lUniqID);
             Assert.Contains(start.defenderPvPData.sNameString, new[] { "Mengde", "Zhongmou", "Benchu" });
+        }
+    }
+
+    [Fact]
+    public void TheArenaSavesTheTeamTakesTheRewardAndShowsRankingShopAndReviews()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = InArena(server);
+            Click(player, "m_PvPEditBtn");
+            Click(player, "m_EditTemObjs[1]");
+            Click(player, "m_HeroBallBtn#1");
+            player.Execute("key Escape");
+            Assert.True(RunUntil(player, () => GData.PlayerParams.m_MyPvPBattleData.cHeroDatas.Length == 3, 100));
+            DB_HERO_DATA saved = Assert.Single(Assert.Single(server.ReceivedOf<C2M_SetPvPTeam>()).playerPvPData.cHeroDatas);
+            Assert.Equal((502L, 512u), (saved.lUniqID, saved.uFlag & 1920u));
+            Click(player, "m_GetRewardBtn");
+            Assert.Equal("Take the reward 2500/10000?", Label(player, "AlertYesNo/m_Text"));
+            Click(player, "m_Yes");
+            Assert.True(RunUntil(player, () => Label(player, "MainScreen/m_Money") == "54500", 100));
+            Click(player, "m_RankingBoardBtn");
+            Assert.True(RunUntil(player, () => player.Find("RankingBoardWnd/m_TopThreeObjs[0]/m_NameLabel") != null && Label(player, "RankingBoardWnd/m_TopThreeObjs[0]/m_NameLabel") == "Mengde", 100));
+            Assert.Equal("Rank: 120", Label(player, "RankingBoardWnd/m_MyRankLabel"));
+            player.Execute("key Escape");
+            Assert.True(RunUntil(player, () => player.Find("RankingBoardWnd") == null, 100));
+            Click(player, "m_GetBonusBtn");
+            Assert.True(RunUntil(player, () => player.Find("PvPShopWnd/ShopObj/m_ItemName") != null, 100));
+            Assert.Equal("Rank-up Scroll", Label(player, "PvPShopWnd/ShopObj/m_ItemName"));
+            player.Execute("key Escape");
+            Click(player, "m_BattleReveiwBtn");
+            Assert.True(RunUntil(player, () => player.Find("m_ShowReviewBtn#1") != null, 100));
+            Assert.Equal("Battle reviews", Label(player, "MainScreen/m_WndTitle"));
+            Click(player, "m_ShowReviewBtn");
+            Assert.True(RunUntil(player, () => MainScreen.self.m_BattleWnd != null, 200));
+            Assert.Single(server.ReceivedOf<C2M_SelectPvPReview>());
         }
     }
 
