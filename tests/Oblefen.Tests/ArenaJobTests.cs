@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using GameServer;
+using Newtonsoft.Json.Linq;
 using Player;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using UnityEngine;
@@ -25,17 +28,17 @@ public class ArenaJobTests
         Assert.True(RunUntil(player, () => player.Find(shown) != null, 100), shown + player.Show());
     }
 
-    static UnityPlayer AtMapPoint(ReplyServer server, string point)
+    static UnityPlayer AtMapPoint(ReplyServer server, string point, string shown)
     {
         UnityPlayer player = LoggedIn(server);
         Opened(player, "m_MainMenu[1]", "MapWnd_MK2");
-        Click(player, "m_MapPointArea/" + point);
+        Opened(player, "m_MapPointArea/" + point, shown);
         return player;
     }
 
     static UnityPlayer InArena(ReplyServer server)
     {
-        UnityPlayer player = AtMapPoint(server, "99997");
+        UnityPlayer player = AtMapPoint(server, "99997", "PvPWnd");
         Assert.True(RunUntil(player, () => player.Find("PvPWnd/m_DefendersNameLabel[2]") != null && Label(player, "PvPWnd/m_DefendersNameLabel[2]") != "", 100));
         return player;
     }
@@ -101,7 +104,7 @@ public class ArenaJobTests
 
     static UnityPlayer AtTower(ReplyServer server, int heroes)
     {
-        UnityPlayer player = AtMapPoint(server, "99996");
+        UnityPlayer player = AtMapPoint(server, "99996", "PointCollectionWnd");
         Assert.True(RunUntil(player, () => player.Find("PointCollectionWnd/m_TotlePointLabel") != null, 100));
         for (int i = 0; i < heroes; i++)
         {
@@ -163,8 +166,7 @@ public class ArenaJobTests
     {
         using (ReplyServer server = SampleServer())
         {
-            UnityPlayer player = AtMapPoint(server, "99994");
-            Assert.True(RunUntil(player, () => player.Find("PvEWnd/m_PvEPointLabel") != null, 100));
+            UnityPlayer player = AtMapPoint(server, "99994", "PvEWnd/m_PvEPointLabel");
             Assert.Single(server.ReceivedOf<C2M_PvEData>());
             Assert.Equal("90", Label(player, "PvEWnd/m_PvEPointLabel"));
             Click(player, "m_EditTeamBtn");
@@ -183,7 +185,7 @@ public class ArenaJobTests
     {
         using (ReplyServer server = SampleServer())
         {
-            UnityPlayer player = AtMapPoint(server, "99994");
+            UnityPlayer player = AtMapPoint(server, "99994", "PvEWnd");
             Click(player, "m_HireBtn");
             Assert.True(RunUntil(player, () => player.Find("m_InviteBtn") != null, 100));
             Assert.Equal(("Zilong", "Hanshou"), (Label(player, "m_GuildMemberName#0"), Label(player, "m_GuildMemberName#1")));
@@ -196,16 +198,173 @@ public class ArenaJobTests
         }
     }
 
-    [Theory]
-    [InlineData("OpenPVPWnd_ShortCut", "PvPWnd/m_DefendersNameLabel[2]")]
-    [InlineData("OpenPVPReviewWnd_ShortCut", "PvPWnd/m_PvPReviewGrid/m_ShowReviewBtn")]
-    [InlineData("OpenPvEWnd", "PvEWnd/m_PvEPointLabel")]
-    public void TheMainScreensButtonMessagesOpenTheirWindows(string method, string shown)
+    [Fact]
+    public void TheMainScreensButtonMessagesOpenTheArenaItsReviewsAndTheExpedition()
     {
         using (ReplyServer server = SampleServer())
         {
             UnityPlayer player = LoggedIn(server);
-            Opened(player, "m_TopMenu " + method, shown);
+            Opened(player, "m_TopMenu OpenPVPWnd_ShortCut", "PvPWnd/m_DefendersNameLabel[2]");
+            Assert.Null(player.Find("m_ShowReviewBtn"));
+            Opened(player, "m_TopMenu OpenPVPReviewWnd_ShortCut", "PvPWnd/m_PvPReviewGrid/m_ShowReviewBtn");
+            Opened(player, "m_TopMenu OpenPvEWnd", "PvEWnd/m_PvEPointLabel");
+            Assert.Null(player.Find("PvPWnd"));
+        }
+    }
+
+    /// <summary>The sample's replies to one request, with the value at each path set in each reply that has it.</summary>
+    static string SampleWith(string request, string path, int value, string path2 = null, int value2 = 0)
+    {
+        JArray replies = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-replies.json")))[request];
+        foreach (JToken reply in replies)
+        {
+            reply.SelectToken(path)?.Replace(value);
+            if (path2 != null)
+                reply.SelectToken(path2)?.Replace(value2);
+        }
+        return replies.ToString();
+    }
+
+    /// <summary>The teams a run's earlier tests left in the player's prefs.</summary>
+    static void ForgetTeams()
+    {
+        for (int i = 0; i < 4; i++)
+        {
+            PlayerPrefs.SetString("PvPAct" + (i + 1), string.Empty);
+            PlayerPrefs.SetString("PointCollection" + i, string.Empty);
+        }
+    }
+
+    static void Run(UnityPlayer player, string commands)
+    {
+        foreach (string command in commands.Split(';'))
+        {
+            if (command.StartsWith("click "))
+                Click(player, command.Substring(6));
+            else
+                player.Execute(command);
+            player.Frames(5);
+        }
+    }
+
+    /// <summary>The sample server with the replies to these requests swapped ("request", "replies", ...).</summary>
+    static ReplyServer SampleServerWith(params string[] swaps)
+    {
+        JObject all = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-replies.json")));
+        for (int i = 0; i < swaps.Length; i += 2)
+            all[swaps[i]] = JArray.Parse(swaps[i + 1]);
+        ReplyServer server = new ReplyServer(all, GameServer.Program.ShippedPort());
+        server.Start();
+        return server;
+    }
+
+    static void Refused(UnityPlayer player, string commands, string note)
+    {
+        Run(player, commands);
+        Assert.Equal(note, AlertText(player));
+        Click(player, "AlertWnd/m_OK");
+    }
+
+    [Fact]
+    public void TheArenaRefusesAnEmptyTeamToSaveOrToFight()
+    {
+        ForgetTeams();
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = InArena(server);
+            // The refusal also unwinds the back stack past the arena, to the map.
+            Refused(player, "click m_PvPEditBtn;key Escape", "Put at least one hero in the team.");
+            Assert.Null(player.Find("PvPWnd"));
+            Opened(player, "m_MapPointArea/99997", "PvPWnd/m_BattleStart[0]");
+            Run(player, "click m_BattleStart[0];click m_Yes");
+            Assert.True(RunUntil(player, () => Label(player, "PvPWnd/m_SurplusCountLabel") == "Interactions left: 1", 100));
+            Refused(player, "click m_BattleStart[0];click m_PvPBattleStartBtn", "Pick at least one hero to fight.");
+            Assert.Empty(server.ReceivedOf<C2M_SetPvPTeam>());
+            Assert.Empty(server.ReceivedOf<C2M_StartPvPBattle>());
+        }
+    }
+
+    [Fact]
+    public void TheArenaRefusesAMissingRewardAndAttemptsNoneCanBuy()
+    {
+        using (ReplyServer server = SampleServer("C2M_GetPvPBattleData", SampleWith("C2M_GetPvPBattleData", "playerPvPData.iPvPReward", 0, "playerPvPData.iCanBuy", 0)))
+        {
+            UnityPlayer player = InArena(server);
+            Refused(player, "click m_GetRewardBtn", "No reward to take.");
+            Refused(player, "click m_BattleStart[0]", "No attempts left to buy today.");
+            Assert.Empty(server.ReceivedOf<C2M_GetPvPReward>());
+            Assert.Empty(server.ReceivedOf<C2M_BuyPvPBattleCount>());
+        }
+    }
+
+    [Fact]
+    public void WithTenPointsTheArenaOpensTheChargeScreenAndTheTowerSellsNoStamina()
+    {
+        using (ReplyServer server = SampleServer("C2M_GetPvPAndPvEData", SampleWith("C2M_GetPvPAndPvEData", "iPoints", 10)))
+        {
+            UnityPlayer player = InArena(server);
+            Run(player, "click m_BattleStart[0];click m_Yes");
+            Assert.True(RunUntil(player, () => player.Find("BuyPointWnd") != null, 100));
+            Opened(player, "m_MainMenu[1]", "MapWnd_MK2");
+            Opened(player, "m_MapPointArea/99996", "PointCollectionWnd");
+            Refused(player, "click m_GetAPBtn;click m_Yes", "Not enough points.");
+            Assert.Empty(server.ReceivedOf<C2M_BuyPvPBattleCount>());
+            Assert.Empty(server.ReceivedOf<C2M_BuyPointCollectionAP>());
+        }
+    }
+
+    [Fact]
+    public void TheTowerRefusesASmallTeamNoOpponentAndAnUnreachedTier()
+    {
+        ForgetTeams();
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = AtTower(server, 3);
+            Refused(player, "click m_BonusBtn;click m_ChangeBonusTypeWnd/ActivityBonusItem", "Not enough points for this reward.");
+            Refused(player, "key Escape;click m_GetDefBtn", "Put four heroes in the team first.");
+            Run(player, "click PointCollectionWnd/m_EditTemObjs[3];click m_HeroBallBtn#3");
+            Refused(player, "click m_GetDefBtn;click m_StartBattleBtn", "Pick an opponent first.");
+            Assert.Single(server.ReceivedOf<C2M_GetPointCollectionDef>());
+            Assert.Empty(server.ReceivedOf<C2M_GetPointCollectionAccItem>());
+            Assert.Empty(server.ReceivedOf<C2M_PointCollectionCreateBattle>());
+        }
+    }
+
+    [Fact]
+    public void TheTowerShowsTheServersRefusals()
+    {
+        ForgetTeams();
+        using (ReplyServer server = SampleServerWith(
+            "C2M_GetPointCollectionDef", SampleWith("C2M_GetPointCollectionDef", "result", 1),
+            "C2M_BuyPointCollectionAP", SampleWith("C2M_BuyPointCollectionAP", "result", 1),
+            "C2M_GetPointCollectionAccItem", SampleWith("C2M_GetPointCollectionAccItem", "result", 1)))
+        {
+            UnityPlayer player = AtTower(server, 4);
+            Refused(player, "click m_GetDefBtn", "The request failed.");
+            Refused(player, "click m_GetAPBtn;click m_Yes", "Not enough points.");
+            Refused(player, "click m_BonusBtn;click m_PointCollectionItemGrid/ActivityBonusItem", "Not enough points for this reward.");
+            Assert.Equal((100, 0u), (GData.PlayerParams.GetPoints(), GData.PlayerParams.m_MyPointCollectionData.uGetFlag));
+        }
+    }
+
+    [Fact]
+    public void BelowLevel30TheMapHasNoPvEPoint()
+    {
+        using (ReplyServer server = SampleServer("net_prt_role_list", SampleWith("net_prt_role_list", "Roles[0].nLevel", 29)))
+        {
+            UnityPlayer player = AtMapPoint(server, "99997", "PvPWnd");
+            Assert.Null(player.Find("m_MapPointArea/99994"));
+        }
+    }
+
+    [Fact]
+    public void ARefusedPvEDataOpensNoWindow()
+    {
+        using (ReplyServer server = SampleServer("C2M_PvEData", SampleWith("C2M_PvEData", "result", 1)))
+        {
+            UnityPlayer player = AtMapPoint(server, "99994", "AlertWnd/m_Text");
+            Assert.Equal("The request failed.", AlertText(player));
+            Assert.Null(player.Find("PvEWnd"));
         }
     }
 }
