@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using GameServer;
 using Newtonsoft.Json.Linq;
 using Player;
@@ -50,7 +51,9 @@ public class ArenaJobTests
         {
             UnityPlayer player = InArena(server);
             Assert.Equal(("Rank: 120", "300", "Interactions left: 0"), (Label(player, "PvPWnd/m_MyPvPRankLabel"), Label(player, "PvPWnd/m_PvPBonusPointLabel"), Label(player, "PvPWnd/m_SurplusCountLabel")));
+            Click(player, "m_ChangeDefenderBtn");
             Assert.Single(server.ReceivedOf<C2M_GetPvPBattleData>());
+            Assert.Equal(new[] { "Benchu", "Mengde", "Zhongmou" }, new[] { 0, 1, 2 }.Select(i => Label(player, "m_DefendersNameLabel[" + i + "]")).OrderBy(n => n));
             Click(player, "m_BattleStart[0]");
             Assert.Equal("Buy an attempt for 20 points? (3 left)", Label(player, "AlertYesNo/m_Text"));
             Click(player, "m_Yes");
@@ -213,9 +216,14 @@ public class ArenaJobTests
     }
 
     /// <summary>The sample's replies to one request, with the value at each path set in each reply that has it.</summary>
+    static JArray SampleReplies(string request)
+    {
+        return (JArray)JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-replies.json")))[request];
+    }
+
     static string SampleWith(string request, string path, int value, string path2 = null, int value2 = 0)
     {
-        JArray replies = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-replies.json")))[request];
+        JArray replies = SampleReplies(request);
         foreach (JToken reply in replies)
         {
             reply.SelectToken(path)?.Replace(value);
@@ -285,15 +293,36 @@ public class ArenaJobTests
     }
 
     [Fact]
-    public void TheArenaRefusesAMissingRewardAndAttemptsNoneCanBuy()
+    public void AtLevel29TheMapHasNoPvEPointAndTheArenaRefusesAMissingRewardAndAttemptsNoneCanBuy()
     {
-        using (ReplyServer server = SampleServer("C2M_GetPvPBattleData", SampleWith("C2M_GetPvPBattleData", "playerPvPData.iPvPReward", 0, "playerPvPData.iCanBuy", 0)))
+        using (ReplyServer server = SampleServerWith(
+            "net_prt_role_list", SampleWith("net_prt_role_list", "Roles[0].nLevel", 29),
+            "C2M_GetPvPBattleData", SampleWith("C2M_GetPvPBattleData", "playerPvPData.iPvPReward", 0, "playerPvPData.iCanBuy", 0)))
         {
             UnityPlayer player = InArena(server);
+            Assert.Null(player.Find("m_MapPointArea/99994"));
             Refused(player, "click m_GetRewardBtn", "No reward to take.");
             Refused(player, "click m_BattleStart[0]", "No attempts left to buy today.");
             Assert.Empty(server.ReceivedOf<C2M_GetPvPReward>());
             Assert.Empty(server.ReceivedOf<C2M_BuyPvPBattleCount>());
+        }
+    }
+
+    [Fact]
+    public void InTheTIVersionTheArenaRefusesATeamWithTheSameHeroTwice()
+    {
+        JArray main = SampleReplies("C2M_LoadMainWndData");
+        ((JArray)main[0]["HeroDats"]).Add(JObject.Parse("{\"lUniqID\": 506, \"nLevel\": 11, \"lAccID\": 1001, \"uXID\": 10001, \"uWeapon\": 20001, \"uArmor\": 21001}"));
+        ForgetTeams();
+        using (ReplyServer server = SampleServer("C2M_LoadMainWndData", main.ToString()))
+        {
+            UnityPlayer player = LoggedIn(server, "TI");
+            Opened(player, "m_MainMenu[1]", "MapWnd_MK2");
+            Opened(player, "m_MapPointArea/99997", "PvPWnd/m_PvPEditBtn");
+            Run(player, "click m_PvPEditBtn;click m_EditTemObjs[0];click m_HeroBallBtn#0;click m_EditTemObjs[1];click m_HeroBallBtn#4");
+            Refused(player, "key Escape", "The team has the same hero twice.");
+            Assert.Empty(server.ReceivedOf<C2M_SetPvPTeam>());
+            Assert.NotNull(player.Find("m_PvPEditTeamArea"));
         }
     }
 
@@ -331,10 +360,11 @@ public class ArenaJobTests
     }
 
     [Fact]
-    public void TheTowerShowsTheServersRefusals()
+    public void TheTowerAndThePvEPointShowTheServersRefusals()
     {
         ForgetTeams();
         using (ReplyServer server = SampleServerWith(
+            "C2M_PvEData", SampleWith("C2M_PvEData", "result", 1),
             "C2M_GetPointCollectionDef", SampleWith("C2M_GetPointCollectionDef", "result", 1),
             "C2M_BuyPointCollectionAP", SampleWith("C2M_BuyPointCollectionAP", "result", 1),
             "C2M_GetPointCollectionAccItem", SampleWith("C2M_GetPointCollectionAccItem", "result", 1)))
@@ -344,25 +374,8 @@ public class ArenaJobTests
             Refused(player, "click m_GetAPBtn;click m_Yes", "Not enough points.");
             Refused(player, "click m_BonusBtn;click m_PointCollectionItemGrid/ActivityBonusItem", "Not enough points for this reward.");
             Assert.Equal((100, 0u), (GData.PlayerParams.GetPoints(), GData.PlayerParams.m_MyPointCollectionData.uGetFlag));
-        }
-    }
-
-    [Fact]
-    public void BelowLevel30TheMapHasNoPvEPoint()
-    {
-        using (ReplyServer server = SampleServer("net_prt_role_list", SampleWith("net_prt_role_list", "Roles[0].nLevel", 29)))
-        {
-            UnityPlayer player = AtMapPoint(server, "99997", "PvPWnd");
-            Assert.Null(player.Find("m_MapPointArea/99994"));
-        }
-    }
-
-    [Fact]
-    public void ARefusedPvEDataOpensNoWindow()
-    {
-        using (ReplyServer server = SampleServer("C2M_PvEData", SampleWith("C2M_PvEData", "result", 1)))
-        {
-            UnityPlayer player = AtMapPoint(server, "99994", "AlertWnd/m_Text");
+            Opened(player, "m_MainMenu[1]", "MapWnd_MK2");
+            Opened(player, "m_MapPointArea/99994", "AlertWnd/m_Text");
             Assert.Equal("The request failed.", AlertText(player));
             Assert.Null(player.Find("PvEWnd"));
         }
