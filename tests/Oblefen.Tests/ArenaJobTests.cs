@@ -274,10 +274,12 @@ public class ArenaJobTests
     }
 
     [Fact]
-    public void TheArenaRefusesAnEmptyTeamToSaveOrToFight()
+    public void TheArenaRefusesAnEmptyTeamToSaveOrToFightAndShowsTheServersRefusals()
     {
         ForgetTeams();
-        using (ReplyServer server = SampleServer())
+        using (ReplyServer server = SampleServerWith(
+            "C2M_SetPvPTeam", SampleWith("C2M_SetPvPTeam", "result", 1),
+            "C2M_GetPvPReward", SampleWith("C2M_GetPvPReward", "result", 1)))
         {
             UnityPlayer player = InArena(server);
             // The refusal also unwinds the back stack past the arena, to the map.
@@ -287,8 +289,12 @@ public class ArenaJobTests
             Run(player, "click m_BattleStart[0];click m_Yes");
             Assert.True(RunUntil(player, () => Label(player, "PvPWnd/m_SurplusCountLabel") == "Interactions left: 1", 100));
             Refused(player, "click m_BattleStart[0];click m_PvPBattleStartBtn", "Pick at least one hero to fight.");
-            Assert.Empty(server.ReceivedOf<C2M_SetPvPTeam>());
             Assert.Empty(server.ReceivedOf<C2M_StartPvPBattle>());
+            Refused(player, "click m_PvPEditBtn;click m_EditTemObjs[0];click m_HeroBallBtn#0;key Escape", "The request failed.");
+            Refused(player, "click m_GetRewardBtn;click m_Yes", "No reward to take.");
+            Assert.Single(server.ReceivedOf<C2M_SetPvPTeam>());
+            Assert.Single(server.ReceivedOf<C2M_GetPvPReward>());
+            Assert.Equal(2500, GData.PlayerParams.m_MyPvPBattleData.iPvPReward);
         }
     }
 
