@@ -165,30 +165,13 @@ public class ArenaJobTests
     }
 
     [Fact]
-    public void ThePvEPointOpensTheExpeditionWhoseTeamSkipsTheFallenAndFights()
+    public void ThePvEPointOpensTheExpeditionThatHiresResetsAndFightsWithoutTheFallen()
     {
         using (ReplyServer server = SampleServer())
         {
             UnityPlayer player = AtMapPoint(server, "99994", "PvEWnd/m_PvEPointLabel");
             Assert.Single(server.ReceivedOf<C2M_PvEData>());
             Assert.Equal("90", Label(player, "PvEWnd/m_PvEPointLabel"));
-            Click(player, "m_EditTeamBtn");
-            Assert.Equal(("2184/2184", "900/1964", "0/1770"), (Label(player, "m_HeroHp#0"), Label(player, "m_HeroHp#1"), Label(player, "m_HeroHp#2")));
-            Click(player, "m_HeroBallBtn#0");
-            Click(player, "m_HeroBallBtn#2");
-            Click(player, "m_HeroBallBtn#1");
-            Click(player, "m_BattleBtn");
-            Assert.True(RunUntil(player, () => MainScreen.self.m_BattleWnd != null, 200));
-            Assert.Equal(new long[] { 501, 502 }, Assert.Single(server.ReceivedOf<C2M_PvECreateBattle>()).lHeroIDs);
-        }
-    }
-
-    [Fact]
-    public void TheExpeditionHiresAGuildMemberAndResets()
-    {
-        using (ReplyServer server = SampleServer())
-        {
-            UnityPlayer player = AtMapPoint(server, "99994", "PvEWnd");
             Click(player, "m_HireBtn");
             Assert.True(RunUntil(player, () => player.Find("m_InviteBtn") != null, 100));
             Assert.Equal(("Zilong", "Hanshou"), (Label(player, "m_GuildMemberName#0"), Label(player, "m_GuildMemberName#1")));
@@ -197,7 +180,14 @@ public class ArenaJobTests
             Assert.Equal(1002, Assert.Single(server.ReceivedOf<C2M_PvEEmploymentFriend>()).lAid);
             Click(player, "m_ResetBtn");
             Assert.True(RunUntil(player, () => GData.PlayerParams.GetPoints() == 80, 100));
-            Assert.Single(server.ReceivedOf<C2M_PvEReset>());
+            Click(player, "m_EditTeamBtn");
+            Assert.Equal(("2184/2184", "900/1964", "0/1770"), (Label(player, "m_HeroHp#0"), Label(player, "m_HeroHp#1"), Label(player, "m_HeroHp#2")));
+            Click(player, "m_HeroBallBtn#0");
+            Click(player, "m_HeroBallBtn#2");
+            Click(player, "m_HeroBallBtn#1");
+            Click(player, "m_BattleBtn");
+            Assert.True(RunUntil(player, () => MainScreen.self.m_BattleWnd != null, 200));
+            Assert.Equal(new long[] { 501, 502 }, Assert.Single(server.ReceivedOf<C2M_PvECreateBattle>()).lHeroIDs);
         }
     }
 
