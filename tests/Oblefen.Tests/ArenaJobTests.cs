@@ -44,6 +44,82 @@ public class ArenaJobTests
         return player;
     }
 
+    static UnityPlayer AtTower(ReplyServer server, int heroes)
+    {
+        UnityPlayer player = AtMapPoint(server, "99996", "PointCollectionWnd");
+        Assert.True(RunUntil(player, () => player.Find("PointCollectionWnd/m_TotlePointLabel") != null, 100));
+        for (int i = 0; i < heroes; i++)
+        {
+            Click(player, "PointCollectionWnd/m_EditTemObjs[" + i + "]");
+            Click(player, "m_HeroBallBtn#" + i);
+        }
+        return player;
+    }
+
+    static string AlertText(UnityPlayer player)
+    {
+        Assert.True(RunUntil(player, () => player.Find("AlertWnd/m_Text") != null, 100));
+        return Label(player, "AlertWnd/m_Text");
+    }
+
+    static JArray SampleReplies(string request)
+    {
+        return (JArray)JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-replies.json")))[request];
+    }
+
+    /// <summary>The sample's replies to one request, with the value at each path set in each reply that has it.</summary>
+    static string SampleWith(string request, string path, int value, string path2 = null, int value2 = 0)
+    {
+        JArray replies = SampleReplies(request);
+        foreach (JToken reply in replies)
+        {
+            reply.SelectToken(path)?.Replace(value);
+            if (path2 != null)
+                reply.SelectToken(path2)?.Replace(value2);
+        }
+        return replies.ToString();
+    }
+
+    /// <summary>The teams a run's earlier tests left in the player's prefs.</summary>
+    static void ForgetTeams()
+    {
+        for (int i = 0; i < 4; i++)
+        {
+            PlayerPrefs.SetString("PvPAct" + (i + 1), string.Empty);
+            PlayerPrefs.SetString("PointCollection" + i, string.Empty);
+        }
+    }
+
+    static void Run(UnityPlayer player, string commands)
+    {
+        foreach (string command in commands.Split(';'))
+        {
+            if (command.StartsWith("click "))
+                Click(player, command.Substring(6));
+            else
+                player.Execute(command);
+            player.Frames(5);
+        }
+    }
+
+    /// <summary>The sample server with the replies to these requests swapped ("request", "replies", ...).</summary>
+    static ReplyServer SampleServerWith(params string[] swaps)
+    {
+        JObject all = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-replies.json")));
+        for (int i = 0; i < swaps.Length; i += 2)
+            all[swaps[i]] = JArray.Parse(swaps[i + 1]);
+        ReplyServer server = new ReplyServer(all, GameServer.Program.ShippedPort());
+        server.Start();
+        return server;
+    }
+
+    static void Refused(UnityPlayer player, string commands, string note)
+    {
+        Run(player, commands);
+        Assert.Equal(note, AlertText(player));
+        Click(player, "AlertWnd/m_OK");
+    }
+
     [Fact]
     public void TheArenaShowsOpponentsBuysAnAttemptAndStartsABattle()
     {
@@ -103,24 +179,6 @@ public class ArenaJobTests
             Assert.True(RunUntil(player, () => MainScreen.self.m_BattleWnd != null, 200));
             Assert.Single(server.ReceivedOf<C2M_SelectPvPReview>());
         }
-    }
-
-    static UnityPlayer AtTower(ReplyServer server, int heroes)
-    {
-        UnityPlayer player = AtMapPoint(server, "99996", "PointCollectionWnd");
-        Assert.True(RunUntil(player, () => player.Find("PointCollectionWnd/m_TotlePointLabel") != null, 100));
-        for (int i = 0; i < heroes; i++)
-        {
-            Click(player, "PointCollectionWnd/m_EditTemObjs[" + i + "]");
-            Click(player, "m_HeroBallBtn#" + i);
-        }
-        return player;
-    }
-
-    static string AlertText(UnityPlayer player)
-    {
-        Assert.True(RunUntil(player, () => player.Find("AlertWnd/m_Text") != null, 100));
-        return Label(player, "AlertWnd/m_Text");
     }
 
     [Fact]
@@ -203,64 +261,6 @@ public class ArenaJobTests
             Opened(player, "m_TopMenu OpenPvEWnd", "PvEWnd/m_PvEPointLabel");
             Assert.Null(player.Find("PvPWnd"));
         }
-    }
-
-    /// <summary>The sample's replies to one request, with the value at each path set in each reply that has it.</summary>
-    static JArray SampleReplies(string request)
-    {
-        return (JArray)JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-replies.json")))[request];
-    }
-
-    static string SampleWith(string request, string path, int value, string path2 = null, int value2 = 0)
-    {
-        JArray replies = SampleReplies(request);
-        foreach (JToken reply in replies)
-        {
-            reply.SelectToken(path)?.Replace(value);
-            if (path2 != null)
-                reply.SelectToken(path2)?.Replace(value2);
-        }
-        return replies.ToString();
-    }
-
-    /// <summary>The teams a run's earlier tests left in the player's prefs.</summary>
-    static void ForgetTeams()
-    {
-        for (int i = 0; i < 4; i++)
-        {
-            PlayerPrefs.SetString("PvPAct" + (i + 1), string.Empty);
-            PlayerPrefs.SetString("PointCollection" + i, string.Empty);
-        }
-    }
-
-    static void Run(UnityPlayer player, string commands)
-    {
-        foreach (string command in commands.Split(';'))
-        {
-            if (command.StartsWith("click "))
-                Click(player, command.Substring(6));
-            else
-                player.Execute(command);
-            player.Frames(5);
-        }
-    }
-
-    /// <summary>The sample server with the replies to these requests swapped ("request", "replies", ...).</summary>
-    static ReplyServer SampleServerWith(params string[] swaps)
-    {
-        JObject all = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-replies.json")));
-        for (int i = 0; i < swaps.Length; i += 2)
-            all[swaps[i]] = JArray.Parse(swaps[i + 1]);
-        ReplyServer server = new ReplyServer(all, GameServer.Program.ShippedPort());
-        server.Start();
-        return server;
-    }
-
-    static void Refused(UnityPlayer player, string commands, string note)
-    {
-        Run(player, commands);
-        Assert.Equal(note, AlertText(player));
-        Click(player, "AlertWnd/m_OK");
     }
 
     [Fact]
