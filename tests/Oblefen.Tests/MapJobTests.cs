@@ -83,7 +83,7 @@ public class MapJobTests
             UnityPlayer player = OnMap(server);
             Assert.True(RunUntil(player, () => server.ReceivedOf<C2M_LoadServerSet>().Count == 1, 60));
             // Zhuo County, the main point, is shown only in the tutorial.
-            Assert.Equal(new[] { "Tiger Pass", "Arena", "Tower", "Event Isle", "Border" },
+            Assert.Equal(new[] { "Tiger Pass", "Arena", "Tower", "Event Isle", "Expedition" },
                 Enumerable.Range(99994, 5).Reverse().Select(n => Label(player, "m_MapPointArea/" + n + "/m_MapPointName")));
             Click(player, "m_MapPointArea/99998");
             Click(player, "m_MapAreaGrid/99950");
@@ -354,7 +354,7 @@ public class MapJobTests
             Click(player, "m_MapGrid/101");
             Click(player, "m_InviteBtn");
             Click(player, "m_GoBattleBtn");
-            Assert.Equal("The same hero cannot join the team twice.", Alert(player));
+            Assert.Equal("The team has the same hero twice.", Alert(player));
             Assert.Empty(server.ReceivedOf<C2M_CreateBattle>());
         }
     }
