@@ -1,10 +1,11 @@
 using UnityEngine;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
+using TELRELIN.NetworkTasks;
 
 /// <summary>
 /// The guild's member list, or its list of applicants (RECRUIT): one row per member with name and
-/// main hero level.
+/// main hero level. Opening it asks for the list of its type; its leave button leaves the guild.
 /// </summary>
 public class GuildMemberWnd : GeneralWnd<GuildMemberWnd>
 {
@@ -19,9 +20,15 @@ public class GuildMemberWnd : GeneralWnd<GuildMemberWnd>
     public UILabel m_TitleLabel;
     public UILabel[] m_NameLabels;
     public UILabel[] m_LevelLabels;
+    public GameObject m_DropGuildBtn;
 
     public WNDTYPE m_WndType = WNDTYPE.MEMBER;
     MemberObj[] m_MemberObjs = new MemberObj[0];
+
+    void Start()
+    {
+        UIEventListener.Get(m_DropGuildBtn).onClick += OnDropGuild;
+    }
 
     public void ObjShow(bool bShow)
     {
@@ -31,6 +38,10 @@ public class GuildMemberWnd : GeneralWnd<GuildMemberWnd>
                 gameObject.SetActive(true);
             MainScreen.self.ChangeTitleAndBg(5401, "mainscreen_title_green", string.Empty, string.Empty);
             Init(m_MemberObjs, m_WndType);
+            // The reply's result tells the list it carries: 1 the members, 0 the applicants.
+            C2M_GetMemberList packet = new C2M_GetMemberList();
+            packet.aType = (byte)(m_WndType == WNDTYPE.MEMBER ? 1 : 0);
+            NetworkTask.PostPacket(packet);
         }
         else if (gameObject.activeSelf)
         {
@@ -51,5 +62,10 @@ public class GuildMemberWnd : GeneralWnd<GuildMemberWnd>
             m_NameLabels[i].text = bShow ? m_MemberObjs[i].pName : string.Empty;
             m_LevelLabels[i].text = bShow ? _STRINGDATA_.GetString(177) + m_MemberObjs[i].mainHeroDBData.nLevel : string.Empty;
         }
+    }
+
+    void OnDropGuild(GameObject obj)
+    {
+        NetworkTask.PostPacket(new C2M_DropGuild());
     }
 }

@@ -1,8 +1,11 @@
 using UnityEngine;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+using TELRELIN.NetworkTasks;
 
 /// <summary>
 /// Social screen. Its guild button leads to the player's guild, or to the guild list while the
-/// player has none. m_Cut is set when the screen was opened only to go straight into the guild.
+/// player has none or it is not known yet (the list's reply tells it). m_Cut is set when the screen
+/// was opened only to go straight into the guild.
 /// </summary>
 public class SocialWnd : MonoBehaviour
 {
@@ -37,7 +40,8 @@ public class SocialWnd : MonoBehaviour
     {
         if (GData.PlayerParams.m_GuildInfo != null && GData.PlayerParams.m_GuildInfo.lGid != 0)
         {
-            OpenGuildWnd(obj);
+            // The guild and the player's place in it load first; M2C_EnterGuild opens the guild.
+            NetworkTask.PostPacket(new C2M_EnterGuild());
             return;
         }
 
@@ -49,6 +53,7 @@ public class SocialWnd : MonoBehaviour
         }
         NGUITools.SetActive(m_GuildListWnd.gameObject, true);
         m_GuildListWnd.m_CreateGuildBtn.gameObject.SetActive(GData.PlayerParams.m_GuildInfo == null || GData.PlayerParams.m_GuildInfo.lGid == 0);
+        NetworkTask.PostPacket(new C2M_GetGuildList());
     }
 
     /// <summary>Opens the player's guild screen (it replaces this screen).</summary>

@@ -259,5 +259,14 @@ namespace TELRELIN.Network.Protocols
         C2M_DeleteMail,
         C2M_RandomName,
         C2M_CreateRole,
+        C2M_GetGuildList,
+        C2M_GuildAsk,
+        C2M_EnterGuild,
+        C2M_CreateGuild,
+        C2M_GetMemberList,
+        C2M_SendGuildMsg,
+        C2M_GetOldGuildMsg,
+        C2M_PlayMoneyTree,
+        C2M_DropGuild,
     }
 }

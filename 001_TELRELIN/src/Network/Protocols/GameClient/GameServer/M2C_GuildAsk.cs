@@ -2,7 +2,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {
     public class M2C_GuildAsk : ProtocolBase
     {
-        public M2C_GuildAsk() { ID = ProtocolID.M2C_GuildAsk; }
+        public M2C_GuildAsk() { ID = ProtocolID.net_prt_guild_ask; }
 
         public byte aResult;
         public GuildObj[] guildList = new GuildObj[0];
