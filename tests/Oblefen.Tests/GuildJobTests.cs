@@ -195,6 +195,43 @@ public class GuildJobTests
         }
     }
 
+    [Theory]
+    [InlineData(100, 2, "m_SetReserveLeaderBtn", "The reserve leader is set.", 100)]
+    [InlineData(100, -1, "m_RecallReserveLeaderBtn", "The reserve leader is recalled.", 100)]
+    [InlineData(100, 1, "m_ResetLeaderBtn", "The lead is handed over.", 0)]
+    [InlineData(0, -1, "m_UsurpBtn", "You took the lead of the guild.", 100)]
+    public void TheLeaderChangesSendTheirRequestAndTakeTheNewRanks(int myType, int row, string button, string note, int newType)
+    {
+        using (ReplyServer server = SampleServer("C2M_EnterGuild", EnterGuildWith(g => { }, me => me["cType"] = myType)))
+        {
+            UnityPlayer player = InGuild(server);
+            Click(player, "m_GuildMemberBtn");
+            Assert.True(RunUntil(player, () => player.Find("m_NameLabels[2]") != null, 300));
+            Assert.Null(player.Find(myType == 100 ? "m_UsurpBtn" : "m_ResetLeaderBtn"));
+            if (row >= 0)
+                Click(player, "m_NameLabels[" + row + "]");
+            Click(player, button);
+            Assert.Equal(note, Alert(player));
+            Assert.Equal(newType, GData.PlayerParams.m_GuildMyInfo.cType);
+            long[] targets = button == "m_SetReserveLeaderBtn" ? server.ReceivedOf<C2M_SetReserveLeader>().Select(m => m.lAid).ToArray()
+                : button == "m_ResetLeaderBtn" ? server.ReceivedOf<C2M_ResetLeader>().Select(m => m.lAid).ToArray() : new long[0];
+            Assert.Equal(row >= 0 ? new[] { 1001L + row } : new long[0], targets);
+        }
+    }
+
+    [Fact]
+    public void TakingTheLeadFromALeaderNotLongAwayIsRefused()
+    {
+        using (ReplyServer server = ServerWith(("C2M_EnterGuild", r => r[0]["guildMyInfo"]["cType"] = 0), ("C2M_DoUsurpTheThrone", r => r[0]["result"] = 4)))
+        {
+            UnityPlayer player = InGuild(server);
+            Click(player, "m_GuildMemberBtn");
+            Click(player, "m_UsurpBtn");
+            Assert.Equal("The leader must be away for 7 days first.", Alert(player));
+            Assert.Equal(0, GData.PlayerParams.m_GuildMyInfo.cType);
+        }
+    }
+
     [Fact]
     public void GuildChatShowsTheMessagesFetchesOlderOnesAndSendsANewOne()
     {

@@ -268,5 +268,9 @@ namespace TELRELIN.Network.Protocols
         C2M_GetOldGuildMsg,
         C2M_PlayMoneyTree,
         C2M_DropGuild,
+        C2M_DoUsurpTheThrone,
+        C2M_SetReserveLeader,
+        C2M_RecallReserveLeader,
+        C2M_ResetLeader,
     }
 }
