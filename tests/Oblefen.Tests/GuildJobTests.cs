@@ -232,6 +232,28 @@ public class GuildJobTests
         }
     }
 
+    [Theory]
+    [InlineData("C2M_EnterGuild", "M2C_EnterGuild", "aResult", 1, "", "You could not enter the guild.", "SocialWnd")]
+    [InlineData("C2M_DropGuild", "M2C_DropGuild", "aResult", 2, "m_GuildMemberBtn m_DropGuildBtn", "The guild request failed.", "GuildMemberWnd")]
+    [InlineData("C2M_SendGuildMsg", "net_prt_send_message", "aResult", 4, "m_GuildMessageBtn m_SendBtn", "The guild request failed.", "GuildMessageWnd")]
+    public void ARefusedGuildRequestOnlyNotes(string request, string reply, string field, int result, string clicks, string note, string window)
+    {
+        using (ReplyServer server = SampleServer(request, "[{\"ID\": \"" + reply + "\", \"" + field + "\": " + result + "}]"))
+        {
+            UnityPlayer player = Social(server);
+            Click(player, "m_MyGuildBtn");
+            foreach (string name in clicks.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+            {
+                if (name == "m_SendBtn")
+                    player.Execute("type m_MsgInput Hello");
+                Click(player, name);
+            }
+            Assert.Equal(note, Alert(player));
+            Assert.NotNull(player.Find(window));
+            Assert.NotEqual(0, GData.PlayerParams.m_GuildInfo.lGid);
+        }
+    }
+
     [Fact]
     public void GuildChatShowsTheMessagesFetchesOlderOnesAndSendsANewOne()
     {
