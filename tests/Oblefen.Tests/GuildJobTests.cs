@@ -406,7 +406,7 @@ public class GuildJobTests
     }
 
     [Fact]
-    public void TheMainScreensMissionShortcutOpensTheGuildMissions()
+    public void TheMainScreensMissionShortcutOpensTheGuildMissionsAndTheirRules()
     {
         using (ReplyServer server = SampleServer())
         {
@@ -415,7 +415,12 @@ public class GuildJobTests
             Assert.True(RunUntil(player, () => player.Find("GuildWnd_Ver2") == null, 300));
             Click(player, "m_TopMenu", "OpenGuildMission_ShortCut");
             Assert.True(RunUntil(player, () => player.Find("GuildMissionWnd/m_BattleTime") != null, 300));
-            Assert.Equal("Guild Missions", Label(player, "MainScreen/m_WndTitle"));
+            Assert.Equal(("Guild Missions", "Interactions left: 3"), (Label(player, "MainScreen/m_WndTitle"), Label(player, "m_BattleTime")));
+
+            Click(player, "m_GuildMissionRuleBtn");
+            Assert.Equal("Guild missions", Label(player, "RuleObj/m_Title"));
+            Click(player, "RuleObj/m_ConfirmBtn");
+            Assert.True(RunUntil(player, () => player.Find("RuleObj") == null, 300));
         }
     }
 }
