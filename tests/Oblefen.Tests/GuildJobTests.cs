@@ -34,6 +34,13 @@ public class GuildJobTests
         return server;
     }
 
+    /// <summary>The sample player with no guild: none at log-in, and the list's reply says so.</summary>
+    static ReplyServer NoGuildServer()
+    {
+        return ServerWith(("C2M_LoadMainWndData", r => r.First(m => (string)m["ID"] == "M2C_EnterGuild").Remove()),
+            ("C2M_GetGuildList", r => r[0]["myGuildInfo"] = new JObject()));
+    }
+
     static string EnterGuildWith(Action<JObject> guildInfo, Action<JObject> myInfo = null)
     {
         return Sample("C2M_EnterGuild", r =>
@@ -52,11 +59,17 @@ public class GuildJobTests
     }
 
     /// <summary>Logged in, the main screen up with its main window (or, once a process, the
-    /// announcement over it), and the Social tab open.</summary>
-    static UnityPlayer Social(ReplyServer server)
+    /// announcement over it).</summary>
+    static UnityPlayer AtMainScreen(ReplyServer server)
     {
         UnityPlayer player = LoggedIn(server);
         Assert.True(RunUntil(player, () => MainScreen.self != null && (MainScreen.self.m_AnnounceWnd != null || (!MainWnd.m_bOpenAnnounceWnd && player.Find("MainWndCn") != null)), 300));
+        return player;
+    }
+
+    static UnityPlayer Social(ReplyServer server)
+    {
+        UnityPlayer player = AtMainScreen(server);
         Click(player, "m_MainMenu[4]");
         Assert.True(RunUntil(player, () => player.Find("SocialWnd/m_MyGuildBtn") != null, 300));
         player.Frames(2);
@@ -84,7 +97,7 @@ public class GuildJobTests
         using (ReplyServer server = SampleServer())
         {
             UnityPlayer player = InGuild(server);
-            Assert.Single(server.ReceivedOf<C2M_GetGuildList>());
+            Assert.Empty(server.ReceivedOf<C2M_GetGuildList>());
             Assert.Single(server.ReceivedOf<C2M_EnterGuild>());
             Assert.Equal(("Peach Garden", "Hero Lv.5", "All are welcome.", "Raid at nine."),
                 (Label(player, "m_GuildName"), Label(player, "m_GuildLevel"), Label(player, "m_GuildRecruitLabel"), Label(player, "m_GuildBulletinLabel")));
@@ -97,8 +110,7 @@ public class GuildJobTests
     [Fact]
     public void APlayerWithNoGuildSeesTheGuildListAndAppliesToAGuild()
     {
-        string noGuild = Sample("C2M_GetGuildList", r => r[0]["myGuildInfo"] = new JObject());
-        using (ReplyServer server = SampleServer("C2M_GetGuildList", noGuild))
+        using (ReplyServer server = NoGuildServer())
         {
             UnityPlayer player = Social(server);
             Click(player, "m_MyGuildBtn");
@@ -126,8 +138,7 @@ public class GuildJobTests
     [InlineData("Oath;", "The text holds a character that cannot be used.")]
     public void CreatingAGuildSendsItsNameUnlessAWordIsRefused(string name, string alert)
     {
-        string noGuild = Sample("C2M_GetGuildList", r => r[0]["myGuildInfo"] = new JObject());
-        using (ReplyServer server = SampleServer("C2M_GetGuildList", noGuild))
+        using (ReplyServer server = NoGuildServer())
         {
             UnityPlayer player = Social(server);
             Click(player, "m_MyGuildBtn");
@@ -410,9 +421,7 @@ public class GuildJobTests
     {
         using (ReplyServer server = SampleServer())
         {
-            UnityPlayer player = InGuild(server);
-            Click(player, "m_MainMenu[0]");
-            Assert.True(RunUntil(player, () => player.Find("GuildWnd_Ver2") == null, 300));
+            UnityPlayer player = AtMainScreen(server);
             Click(player, "m_TopMenu", "OpenGuildMission_ShortCut");
             Assert.True(RunUntil(player, () => player.Find("GuildMissionWnd/m_BattleTime") != null, 300));
             Assert.Equal(("Guild Missions", "Interactions left: 3"), (Label(player, "MainScreen/m_WndTitle"), Label(player, "m_BattleTime")));
