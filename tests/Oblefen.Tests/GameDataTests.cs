@@ -130,7 +130,7 @@ public class GameDataTests
         long tuesdayNoon = new System.DateTime(2024, 1, 2, 12, 0, 0).Ticks;
         Assert.Equal(9001u, _MAPDATA_.GetGuildMapID(tuesdayNoon, 0));
         Assert.Equal(0u, _MAPDATA_.GetGuildMapID(tuesdayNoon + System.TimeSpan.TicksPerDay, 0));
-        Assert.Equal(0u, _MAPDATA_.GetGuildMapID(tuesdayNoon, 1));
+        Assert.Equal(0u, _MAPDATA_.GetGuildMapID(tuesdayNoon, 8));
     }
 
     [Fact]

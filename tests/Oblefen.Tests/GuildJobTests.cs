@@ -417,7 +417,7 @@ public class GuildJobTests
     }
 
     [Fact]
-    public void TheMainScreensMissionShortcutOpensTheGuildMissionsAndTheirRules()
+    public void TheMainScreensMissionShortcutOpensTheGuildMissionsTheirRulesAndStages()
     {
         using (ReplyServer server = SampleServer())
         {
@@ -430,6 +430,10 @@ public class GuildJobTests
             Assert.Equal("Guild missions", Label(player, "RuleObj/m_Title"));
             Click(player, "RuleObj/m_ConfirmBtn");
             Assert.True(RunUntil(player, () => player.Find("RuleObj") == null, 300));
+
+            // The eighth seal's stage, untouched yet.
+            Click(player, "m_SnakeHeadBtns[7]");
+            Assert.Equal(("Death Tomb", "100/100", "Stamina 20"), (Label(player, "m_MapStatusTitle"), Label(player, "m_SnakeSealPoint"), Label(player, "m_SnakeSealCosts[2]")));
         }
     }
 }
