@@ -60,25 +60,25 @@ public class GuildJobTests
 
     /// <summary>Logged in, the main screen up with its main window (or, once a process, the
     /// announcement over it).</summary>
-    static UnityPlayer AtMainScreen(ReplyServer server)
+    static UnityPlayer AtMainScreen(ReplyServer server, string country = "FY")
     {
-        UnityPlayer player = LoggedIn(server);
+        UnityPlayer player = LoggedIn(server, country);
         Assert.True(RunUntil(player, () => MainScreen.self != null && (MainScreen.self.m_AnnounceWnd != null || (!MainWnd.m_bOpenAnnounceWnd && player.Find("MainWndCn") != null)), 300));
         return player;
     }
 
-    static UnityPlayer Social(ReplyServer server)
+    static UnityPlayer Social(ReplyServer server, string country = "FY")
     {
-        UnityPlayer player = AtMainScreen(server);
+        UnityPlayer player = AtMainScreen(server, country);
         Click(player, "m_MainMenu[4]");
         Assert.True(RunUntil(player, () => player.Find("SocialWnd/m_MyGuildBtn") != null, 300));
         player.Frames(2);
         return player;
     }
 
-    static UnityPlayer InGuild(ReplyServer server)
+    static UnityPlayer InGuild(ReplyServer server, string country = "FY")
     {
-        UnityPlayer player = Social(server);
+        UnityPlayer player = Social(server, country);
         Click(player, "SocialWnd/m_MyGuildBtn");
         Assert.True(RunUntil(player, () => player.Find("GuildWnd_Ver2/m_GuildName") != null, 300));
         player.Frames(2);
@@ -387,6 +387,24 @@ public class GuildJobTests
             Assert.True(RunUntil(player, () => server.ReceivedOf<C2M_GuildCreateBattle>().Count == 1, 300));
             Assert.Single(server.ReceivedOf<C2M_AddGuildBattleCount>());
             Assert.Equal(1, GData.PlayerParams.m_GuildMyInfo.iGuildBattleCount);
+        }
+    }
+
+    [Fact]
+    public void InTIATeamHoldingOneHeroTwiceIsRefused()
+    {
+        Action<JArray> twin = r => ((JArray)r.First(m => (string)m["ID"] == "M2C_LoadMainWndData")["HeroDats"])
+            .Add(JObject.Parse("{\"lUniqID\": 506, \"nLevel\": 30, \"lAccID\": 1001, \"uXID\": 10001}"));
+        using (ReplyServer server = ServerWith(("C2M_LoadMainWndData", twin)))
+        {
+            UnityPlayer player = InGuild(server, "TI");
+            MissionTeam(player);
+            Click(player, "m_EditTeamObjs[1]");
+            Click(player, "m_HeroBallBtn#4");
+            Assert.True(RunUntil(player, () => player.Find("AlertHeroSelectWnd") == null, 300));
+            Click(player, "m_BattleStartBtn");
+            Assert.Equal("The team holds the same hero twice.", Alert(player));
+            Assert.Empty(server.ReceivedOf<C2M_GuildCreateBattle>());
         }
     }
 
