@@ -271,5 +271,18 @@ namespace TELRELIN.Network.Protocols
         C2M_Explode,
         C2M_RankUp,
         C2M_GivePresentToHero,
+        C2M_GetGuildList,
+        C2M_GuildAsk,
+        C2M_EnterGuild,
+        C2M_CreateGuild,
+        C2M_GetMemberList,
+        C2M_SendGuildMsg,
+        C2M_GetOldGuildMsg,
+        C2M_PlayMoneyTree,
+        C2M_DropGuild,
+        C2M_DoUsurpTheThrone,
+        C2M_SetReserveLeader,
+        C2M_RecallReserveLeader,
+        C2M_ResetLeader,
     }
 }
