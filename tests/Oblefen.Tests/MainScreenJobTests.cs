@@ -1,0 +1,179 @@
+using System;
+using System.IO;
+using System.Linq;
+using GameServer;
+using Newtonsoft.Json.Linq;
+using Player;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+using TELRELIN.Tasks.Base;
+using UnityEngine;
+using Xunit;
+using static StartTests;
+
+/// <summary>The main screen's jobs as the player runs them: status, renaming, main window, back key, mail, gift box, settings and the network session.</summary>
+[Collection("GameData")]
+public class MainScreenJobTests
+{
+    /// <summary>The sample's log-in reply with one field of the player's role swapped.</summary>
+    static string RoleWith(string field, JToken value)
+    {
+        JObject all = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-replies.json")));
+        JArray replies = (JArray)all["net_prt_role_list"];
+        replies[0]["Roles"][0][field] = value;
+        return replies.ToString();
+    }
+
+    /// <summary>The sample replies with several requests' replies swapped.</summary>
+    static ReplyServer Server(params (string request, string replies)[] swaps)
+    {
+        JObject all = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-replies.json")));
+        foreach ((string request, string replies) in swaps)
+            all[request] = JArray.Parse(replies);
+        ReplyServer server = new ReplyServer(all, GameServer.Program.ShippedPort());
+        server.Start();
+        return server;
+    }
+
+    static void Click(UnityPlayer player, string name, int maxFrames = 100)
+    {
+        Assert.True(RunUntil(player, () => player.Find(name.Split(' ')[0]) != null, maxFrames), name);
+        player.Frames(2);
+        player.Execute("click " + name);
+    }
+
+    static UnityPlayer AtMainWindow(ReplyServer server)
+    {
+        UnityPlayer player = LoggedIn(server);
+        Click(player, "m_MainMenu[0]");
+        Assert.True(RunUntil(player, () => player.Find("MainWndCn/m_MenuGrid/06") != null, 100));
+        return player;
+    }
+
+    [Fact]
+    public void TheMainScreenShowsTheStaminaWithItsCountdownAndTheLeadersFace()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = LoggedIn(server);
+            Assert.True(RunUntil(player, () => player.Find("MainScreen/m_AP") != null && Label(player, "MainScreen/m_AP") != "", 100));
+            Assert.Equal("45[-]/60", Label(player, "MainScreen/m_AP"));
+            Assert.Matches(@"^[0-3]:\d\d$", Label(player, "MainScreen/m_CountDownTime"));
+            Assert.Equal("1001", player.Find("MainScreen/m_LeaderFace").GetComponent<UISprite>().spriteName);
+            Assert.False(player.Find("MainScreen/m_Rename") != null);
+        }
+    }
+
+    [Fact]
+    public void AnAccountThatMustRenameRenamesFromTheMainScreen()
+    {
+        using (ReplyServer server = SampleServer("net_prt_role_list", RoleWith("lFlag", 0x2000000000000000L)))
+        {
+            UnityPlayer player = LoggedIn(server);
+            Click(player, "m_Rename OnRename");
+            Assert.True(RunUntil(player, () => player.Find("InputWnd") != null, 30));
+            player.Execute("type InputWnd/m_Input Yide");
+            Click(player, "InputWnd/m_OK");
+            Assert.True(RunUntil(player, () => Label(player, "MainScreen/m_PlayerName") == "Yide", 200));
+            Assert.Equal("Yide", server.ReceivedOf<C2M_Rename>().Single().new_name);
+            Assert.Null(player.Find("MainScreen/m_Rename"));
+            Assert.Null(player.Find("InputWnd"));
+            Assert.Equal(0L, GData.PlayerParams.m_SelfData.lFlag);
+        }
+    }
+
+    [Fact]
+    public void RenamingRefusesABadNameWithoutAskingTheServer()
+    {
+        using (ReplyServer server = SampleServer("net_prt_role_list", RoleWith("lFlag", 0x2000000000000000L)))
+        {
+            UnityPlayer player = LoggedIn(server);
+            Click(player, "m_Rename OnRename");
+            foreach ((string name, string note) in new[] { ("Yi;de", "52"), ("Xuandeyide", "55"), ("", "5605"), ("damn", "5605"), ("GMyide", "5605") })
+            {
+                player.Execute("type InputWnd/m_Input " + name);
+                Click(player, "InputWnd/m_OK");
+                Assert.True(RunUntil(player, () => player.Find("AlertWnd") != null, 30), name);
+                Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(uint.Parse(note)), Label(player, "AlertWnd/m_Text"));
+                Click(player, "AlertWnd/m_OK");
+                Assert.True(RunUntil(player, () => player.Find("AlertWnd") == null, 30));
+            }
+            Assert.Empty(server.ReceivedOf<C2M_Rename>());
+            Assert.NotNull(player.Find("MainScreen/m_Rename"));
+        }
+    }
+
+    [Theory]
+    [InlineData(1, 8)]
+    [InlineData(2, 5216)]
+    [InlineData(3, 5259)]
+    public void ARefusedRenameShowsItsNoteAndKeepsTheName(int result, uint note)
+    {
+        using (ReplyServer server = Server(("net_prt_role_list", RoleWith("lFlag", 0x2000000000000000L)),
+            ("C2M_Rename", "[{\"ID\": \"net_prt_rename\", \"result\": " + result + ", \"new_name\": \"Yide\"}]")))
+        {
+            UnityPlayer player = LoggedIn(server);
+            Click(player, "m_Rename OnRename");
+            player.Execute("type InputWnd/m_Input Yide");
+            Click(player, "InputWnd/m_OK");
+            Assert.True(RunUntil(player, () => player.Find("AlertWnd") != null, 100));
+            Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(note), Label(player, "AlertWnd/m_Text"));
+            Assert.Equal("Xuande", GData.PlayerParams.m_SelfData.pName);
+            Assert.NotNull(player.Find("MainScreen/m_Rename"));
+            Assert.NotNull(player.Find("InputWnd"));
+        }
+    }
+
+    [Fact]
+    public void ANamelessPlayerCreatesARoleFirst()
+    {
+        using (ReplyServer server = SampleServer("net_prt_role_list", RoleWith("pName", "")))
+        {
+            UnityPlayer player = LoggedIn(server);
+            Assert.True(RunUntil(player, () => player.Find("CreateRoleWnd/m_NameInput") != null
+                && player.Find("CreateRoleWnd/m_NameInput").GetComponent<UIInput>().text == "Mengde", 100));
+            Assert.Empty(server.ReceivedOf<C2M_LoadMainWndData>());
+            Click(player, "CreateRoleWnd/m_OKBtn");
+            Assert.True(RunUntil(player, () => player.Find("MainScreen/MainWndCn") != null, 100));
+            Assert.Equal("Mengde", server.ReceivedOf<C2M_CreateRole>().Single().pName);
+            Assert.Equal(("Mengde", "1"), (Label(player, "MainScreen/m_PlayerName"), Label(player, "MainScreen/m_Level")));
+            Assert.Null(player.Find("CreateRoleWnd"));
+        }
+    }
+
+    [Fact]
+    public void TheMainWindowListsItsButtonsWithTheMailBadgeAndOpensTheSettings()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = AtMainWindow(server);
+            string[] titles = Enumerable.Range(0, 7).Select(i => Label(player, "m_MenuGrid/0" + i + "/m_Title")).ToArray();
+            Assert.Equal(new[] { "Lord", "Items", "Quests", "Workshop", "Adventure", "Settings", "Events" }, titles);
+            Assert.True(RunUntil(player, () => player.Find("MainWndCn/m_MailCounterLabel") != null && Label(player, "MainWndCn/m_MailCounterLabel") == "2", 100));
+            Assert.NotEmpty(server.ReceivedOf<C2M_GetCountByBtnMenuWnd>());
+            Click(player, "m_MenuGrid/05");
+            Assert.True(RunUntil(player, () => player.Find("MainScreen/SettingList") != null, 100));
+            Assert.Null(player.Find("MainWndCn"));
+        }
+    }
+
+    [Fact]
+    public void SettingsSwitchTheMusicOffAndListTheHelp()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = AtMainWindow(server);
+            Click(player, "m_MenuGrid/05");
+            Click(player, "SettingList/m_SystemSettingBtn");
+            Assert.True(RunUntil(player, () => player.Find("SystemSettingWnd/m_BGMBtn/m_OffArea") != null, 100));
+            Click(player, "SystemSettingWnd/m_BGMBtn/m_OffArea");
+            Assert.Equal("OFF", player.Find("SystemSettingWnd/m_BGMBtn/m_Btn").GetComponent<UISprite>().spriteName);
+            Assert.Equal(0f, GData.soundManager.BgmVolume);
+            player.Execute("key Escape");
+            Assert.True(RunUntil(player, () => player.Find("SettingList") != null, 100));
+            Assert.Equal(0f, PlayerPrefs.GetFloat("BGMValue", 1));
+            Click(player, "SettingList/m_HelpBtn");
+            Assert.True(RunUntil(player, () => player.Find("HelpWnd/m_Table") != null, 100));
+            Assert.NotEmpty(Label(player, "HelpWnd/m_Table/001/m_Title"));
+        }
+    }
+}
