@@ -46,6 +46,7 @@ public class MainScreenJobTests
         UnityPlayer player = LoggedIn(server);
         Click(player, "m_MainMenu[0]");
         Assert.True(RunUntil(player, () => player.Find("MainWndCn/m_MenuGrid/06") != null, 100));
+        Assert.True(RunUntil(player, () => !MainScreen.m_bAnime, 100));
         return player;
     }
 
@@ -165,15 +166,112 @@ public class MainScreenJobTests
             Click(player, "m_MenuGrid/05");
             Click(player, "SettingList/m_SystemSettingBtn");
             Assert.True(RunUntil(player, () => player.Find("SystemSettingWnd/m_BGMBtn/m_OffArea") != null, 100));
-            Click(player, "SystemSettingWnd/m_BGMBtn/m_OffArea");
-            Assert.Equal("OFF", player.Find("SystemSettingWnd/m_BGMBtn/m_Btn").GetComponent<UISprite>().spriteName);
-            Assert.Equal(0f, GData.soundManager.BgmVolume);
+            try
+            {
+                Click(player, "SystemSettingWnd/m_BGMBtn/m_OffArea");
+                Assert.Equal("OFF", player.Find("SystemSettingWnd/m_BGMBtn/m_Btn").GetComponent<UISprite>().spriteName);
+                Assert.Equal(0f, GData.soundManager.BgmVolume);
+                player.Execute("key Escape");
+                Assert.True(RunUntil(player, () => player.Find("SettingList") != null, 100));
+                Assert.Equal(0f, PlayerPrefs.GetFloat("BGMValue", 1));
+                Click(player, "SettingList/m_HelpBtn");
+                Assert.True(RunUntil(player, () => player.Find("HelpWnd/m_Table") != null, 100));
+                Assert.Equal("Heroes", Label(player, "HelpWnd/m_Table/001/m_Title"));
+            }
+            finally
+            {
+                PlayerPrefs.SetFloat("BGMValue", 1);
+            }
+        }
+    }
+
+    static UnityPlayer ReadingTheGiftMail(ReplyServer server)
+    {
+        UnityPlayer player = AtMainWindow(server);
+        Click(player, "MainWndCn/m_MailBtn");
+        Assert.True(RunUntil(player, () => player.Find("MailObj#1") != null, 100));
+        Click(player, "MailObj");
+        Assert.True(RunUntil(player, () => player.Find("MailRead/m_Respond") != null, 100));
+        return player;
+    }
+
+    [Fact]
+    public void AMailIsReadItsGiftTakenAndItIsDeleted()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = ReadingTheGiftMail(server);
+            Assert.Equal(("Welcome gift", "A gift for a new lord.", "x1000"), (Label(player, "MailRead/m_Title"), Label(player, "MailRead/m_Content"), Label(player, "MailRead/m_Grid/GiftObj/m_Num")));
+            Assert.Equal(9002L, server.ReceivedOf<C2M_LoadMailData>().Single().lID);
+            Click(player, "MailRead/m_Respond");
+            Assert.True(RunUntil(player, () => Label(player, "MainScreen/m_Money") == "53000", 100));
+            Assert.Equal(9002L, server.ReceivedOf<C2M_GetMailGift>().Single().lID);
+            Assert.Equal(4u, GData.PlayerParams.FindItem(1012).uNum);
+            Assert.Null(player.Find("MailRead/m_Respond"));
+            Click(player, "MailRead/m_Delete");
+            Assert.True(RunUntil(player, () => player.Find("MailObj#1") == null, 100));
+            Assert.Equal(9002L, server.ReceivedOf<C2M_DeleteMail>().Single().lID);
+            Assert.Equal("Hello", Label(player, "MailObj/m_MailTitle"));
+        }
+    }
+
+    [Theory]
+    [InlineData(1, 5216)]
+    [InlineData(3, 4917)]
+    [InlineData(4, 4918)]
+    [InlineData(5, 5635)]
+    [InlineData(6, 4807)]
+    [InlineData(7, 5634)]
+    public void ARefusedMailGiftShowsItsNote(int result, uint note)
+    {
+        using (ReplyServer server = SampleServer("C2M_GetMailGift", "[{\"ID\": \"M2C_GetMailGift\", \"eResult\": " + result + "}]"))
+        {
+            UnityPlayer player = ReadingTheGiftMail(server);
+            Click(player, "MailRead/m_Respond");
+            string alert = result == 4 ? "AlertYesNo" : "AlertWnd";
+            Assert.True(RunUntil(player, () => player.Find(alert) != null, 100));
+            Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(note), Label(player, alert + "/m_Text"));
+            Assert.Equal(52000, GData.PlayerParams.m_SelfData.nMoney);
+            Assert.NotNull(player.Find("MailRead/m_Respond"));
+        }
+    }
+
+    [Fact]
+    public void TheGiftBoxOpensFromTheMainScreenAndShowsAGift()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = LoggedIn(server);
+            Click(player, "m_TopMenu CreateAndOpenGiftBoxWnd");
+            Assert.True(RunUntil(player, () => player.Find("GiftBoxWnd/m_GiftList/GiftBoxObj#19") != null, 100));
+            Click(player, "GiftBoxObj");
+            Assert.True(RunUntil(player, () => player.Find("GiftBoxWnd/GiftRead/m_Grid/GiftItem#11") != null, 100));
+        }
+    }
+
+    [Fact]
+    public void EscapeGoesBackToTheMainWindowThenAsksToQuit()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = AtMainWindow(server);
+            Click(player, "MainWndCn/m_MailBtn");
+            Assert.True(RunUntil(player, () => player.Find("MailWnd") != null, 100));
             player.Execute("key Escape");
-            Assert.True(RunUntil(player, () => player.Find("SettingList") != null, 100));
-            Assert.Equal(0f, PlayerPrefs.GetFloat("BGMValue", 1));
-            Click(player, "SettingList/m_HelpBtn");
-            Assert.True(RunUntil(player, () => player.Find("HelpWnd/m_Table") != null, 100));
-            Assert.NotEmpty(Label(player, "HelpWnd/m_Table/001/m_Title"));
+            Assert.True(RunUntil(player, () => player.Find("MainWndCn") != null && !MainScreen.m_bAnime, 100));
+            Assert.Null(player.Find("MailWnd"));
+            player.Execute("key Escape");
+            Assert.True(RunUntil(player, () => player.Find("AlertYesNo") != null, 100));
+            Assert.Equal("Quit the game?", Label(player, "AlertYesNo/m_Text"));
+            try
+            {
+                Click(player, "AlertYesNo/m_Yes");
+                Assert.True(Engine.QuitRequested);
+            }
+            finally
+            {
+                GameMainObject.m_DoQuitGame = false;
+            }
         }
     }
 }
