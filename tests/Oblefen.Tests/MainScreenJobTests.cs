@@ -256,10 +256,11 @@ public class MainScreenJobTests
         {
             UnityPlayer player = AtMainWindow(server);
             Click(player, "MainWndCn/m_MailBtn");
-            Assert.True(RunUntil(player, () => player.Find("MailWnd") != null, 100));
+            Assert.True(RunUntil(player, () => player.Find("MailObj") != null && TELRELIN.NetworkTasks.NetworkTask.m_Connecting == null, 100));
             player.Execute("key Escape");
             Assert.True(RunUntil(player, () => player.Find("MainWndCn") != null && !MainScreen.m_bAnime, 100));
             Assert.Null(player.Find("MailWnd"));
+            Assert.True(RunUntil(player, () => TELRELIN.NetworkTasks.NetworkTask.m_Connecting == null, 100));
             player.Execute("key Escape");
             Assert.True(RunUntil(player, () => player.Find("AlertYesNo") != null, 100));
             Assert.Equal("Quit the game?", Label(player, "AlertYesNo/m_Text"));
@@ -272,6 +273,55 @@ public class MainScreenJobTests
             {
                 GameMainObject.m_DoQuitGame = false;
             }
+        }
+    }
+
+    static Oblefen.Tasks.MainTask Main()
+    {
+        return (Oblefen.Tasks.MainTask)GData.GetTask(TaskType.MainTask);
+    }
+
+    [Fact]
+    public void ADroppedConnectionOffersTheResendWindowWhichLogsInAgain()
+    {
+        UnityPlayer player;
+        using (ReplyServer server = SampleServer())
+        {
+            player = LoggedIn(server);
+            Assert.True(RunUntil(player, () => player.Find("MainScreen/m_EXP") != null && Label(player, "MainScreen/m_EXP") != "" && TELRELIN.NetworkTasks.NetworkTask.m_Connecting == null, 100));
+        }
+        Assert.True(RunUntil(player, () => !Main().bConnected, 100));
+        Oblefen.Tasks.MainTask before = Main();
+        Click(player, "m_MainMenu[0]");
+        Assert.True(RunUntil(player, () => player.Find("RePostPacketWnd") != null, 300));
+        Assert.Null(GData.GetTask(TaskType.TitleTask));
+        using (ReplyServer server = SampleServer())
+        {
+            Click(player, "RePostPacketWnd/m_OK");
+            Assert.True(RunUntil(player, () => Main() != null && Main() != before && Main().bConnected, 300));
+            Assert.Single(server.ReceivedOf<C2M_MapLogin>());
+            Assert.Null(player.Find("RePostPacketWnd"));
+            Assert.True(RunUntil(player, () => player.Find("MainScreen/m_PlayerName") != null && Label(player, "MainScreen/m_PlayerName") == "Xuande", 300));
+        }
+    }
+
+    [Fact]
+    public void AnUnansweredRequestTimesOutAndTheNextOneReconnects()
+    {
+        using (ReplyServer server = SampleServer("C2M_LoadMailList", "[]"))
+        {
+            UnityPlayer player = AtMainWindow(server);
+            Assert.True(RunUntil(player, () => TELRELIN.NetworkTasks.NetworkTask.m_Connecting == null, 100));
+            Click(player, "MainWndCn/m_MailBtn");
+            Assert.True(RunUntil(player, () => player.Find("Connecting") != null, 30));
+            player.Execute("key Escape");
+            Assert.NotNull(player.Find("MailWnd"));
+            Oblefen.Tasks.MainTask before = Main();
+            Assert.True(RunUntil(player, () => player.Find("Connecting") == null, 300));
+            Assert.True(RunUntil(player, () => !before.bConnected, 100));
+            Click(player, "m_MainMenu[0]");
+            Assert.True(RunUntil(player, () => Main() != null && Main() != before && Main().bConnected, 300));
+            Assert.Equal(2, server.ReceivedOf<C2M_MapLogin>().Count);
         }
     }
 }
