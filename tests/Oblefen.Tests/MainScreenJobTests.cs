@@ -157,6 +157,20 @@ public class MainScreenJobTests
         }
     }
 
+    [Theory]
+    [InlineData(2, "Lord,Items,Quests,Settings,Events")]
+    [InlineData(4, "Lord,Items,Quests,Workshop,Settings,Events")]
+    public void TheMainWindowLeavesOutTheButtonsAboveThePlayersLevel(int level, string titles)
+    {
+        using (ReplyServer server = SampleServer("net_prt_role_list", RoleWith("nLevel", level)))
+        {
+            UnityPlayer player = LoggedIn(server);
+            Click(player, "m_MainMenu[0]");
+            Assert.True(RunUntil(player, () => player.Find("MainWndCn/m_MenuGrid/00") != null, 100));
+            Assert.Equal(titles, string.Join(",", Enumerable.Range(0, 7).Where(i => player.Find("m_MenuGrid/0" + i) != null).Select(i => Label(player, "m_MenuGrid/0" + i + "/m_Title"))));
+        }
+    }
+
     [Fact]
     public void SettingsSwitchTheMusicOffAndListTheHelp()
     {
@@ -322,6 +336,21 @@ public class MainScreenJobTests
             Click(player, "m_MainMenu[0]");
             Assert.True(RunUntil(player, () => Main() != null && Main() != before && Main().bConnected, 300));
             Assert.Equal(2, server.ReceivedOf<C2M_MapLogin>().Count);
+        }
+    }
+
+    [Fact]
+    public void TheServersDisconnectEndsTheSessionAndOkStartsAgain()
+    {
+        using (ReplyServer server = SampleServer("C2M_LoadMailList", "[{\"ID\": \"net_prt_disconnect\"}]"))
+        {
+            UnityPlayer player = AtMainWindow(server);
+            Click(player, "MainWndCn/m_MailBtn");
+            Assert.True(RunUntil(player, () => player.Find("AlertWndNoNetwork") != null, 100));
+            Assert.Null(GData.GetTask(TaskType.MainTask));
+            Click(player, "AlertWndNoNetwork/m_OK");
+            Assert.True(RunUntil(player, () => player.Find("StartBtn") != null, 300));
+            Assert.Null(player.Find("MainScreen"));
         }
     }
 }
