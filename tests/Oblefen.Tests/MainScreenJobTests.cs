@@ -306,7 +306,7 @@ public class MainScreenJobTests
         }
         Assert.True(RunUntil(player, () => !Main().bConnected, 100));
         Oblefen.Tasks.MainTask before = Main();
-        Click(player, "m_MainMenu[0]");
+        Click(player, "m_MainMenu[1]");
         Assert.True(RunUntil(player, () => player.Find("RePostPacketWnd") != null, 300));
         Assert.Null(GData.GetTask(TaskType.TitleTask));
         using (ReplyServer server = SampleServer())
