@@ -353,4 +353,26 @@ public class MainScreenJobTests
             Assert.Null(player.Find("MainScreen"));
         }
     }
+
+    [Fact]
+    public void AnUnsetGuideFlagRunsItsStepUntilTheServersSelfDataSetsIt()
+    {
+        // FIRST_PARTY_TITLE: the main window, shown after log-in, saves the party with its first place emptied and opens
+        // the team edit; the flag comes back set in the server's self data, as no client code sets it.
+        JObject self = (JObject)JArray.Parse(RoleWith("lNewHandFlag", -1L))[0]["Roles"][0];
+        string saved = "[{\"ID\": \"net_prt_save_party\", \"Party\": {\"lMain2\": 502, \"lMain3\": 503}}, {\"ID\": \"M2C_SelfData\", \"SelfData\": " + self + "}]";
+        using (ReplyServer server = Server(("net_prt_role_list", RoleWith("lNewHandFlag", -1L & ~32L)), ("C2M_SaveParty", saved)))
+        {
+            UnityPlayer player = LoggedIn(server);
+            Assert.True(RunUntil(player, () => player.Find("MainScreen/PartyWnd") != null, 100));
+            Assert.Equal(new long[] { 0, 502, 503, 0, 0, 0 }, server.ReceivedOf<C2M_SaveParty>().Single().HeroUniqIDs);
+            Assert.True(RunUntil(player, () => GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_PARTY_TITLE), 100));
+            Click(player, "m_MainMenu[0]");
+            // The main window goes on to what follows the guides (the announcements once a run, or its menu).
+            Assert.True(RunUntil(player, () => (player.Find("MainScreen/MainWndCn") ?? player.Find("MainScreen/AnnounceWnd")) != null && player.Find("MainScreen/PartyWnd") == null, 100));
+            player.Frames(10);
+            Assert.Single(server.ReceivedOf<C2M_SaveParty>(), p => p.HeroUniqIDs.SequenceEqual(new long[] { 0, 502, 503, 0, 0, 0 }));
+            Assert.Null(player.Find("MainScreen/PartyWnd"));
+        }
+    }
 }
