@@ -1,4 +1,5 @@
 using TELRELIN.Network.Protocols.GameClient.GameServer;
+using TELRELIN.NetworkTasks;
 using UnityEngine;
 
 /// <summary>The announcements: the pages the server last sent (M2C_LoadAnnounces), one link a line.</summary>
@@ -8,11 +9,15 @@ public class AnnounceWnd : MonoBehaviour
 
     public UILabel m_Content;
 
+    /// <summary>Showing shows the pages held and asks the server for the current ones.</summary>
     public void ObjShow(bool bShow)
     {
         gameObject.SetActive(bShow);
         if (bShow)
+        {
             UpdateData();
+            NetworkTask.PostPacket(new C2M_LoadAnnounces());
+        }
     }
 
     public void UpdateData()

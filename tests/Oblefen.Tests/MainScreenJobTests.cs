@@ -199,6 +199,21 @@ public class MainScreenJobTests
         }
     }
 
+    [Fact]
+    public void TheSettingsListOpensTheAnnouncementsTheServerSends()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = AtMainWindow(server);
+            int before = server.ReceivedOf<C2M_LoadAnnounces>().Count;
+            Click(player, "m_MenuGrid/05");
+            Click(player, "SettingList/m_AnnounceBtn");
+            Assert.True(RunUntil(player, () => player.Find("AnnounceWnd/m_Content") != null && Label(player, "AnnounceWnd/m_Content").EndsWith("maintenance.html"), 100));
+            Assert.Equal(before + 1, server.ReceivedOf<C2M_LoadAnnounces>().Count);
+            Assert.Null(player.Find("SettingList"));
+        }
+    }
+
     static UnityPlayer ReadingTheGiftMail(ReplyServer server)
     {
         UnityPlayer player = AtMainWindow(server);

@@ -259,5 +259,6 @@ namespace TELRELIN.Network.Protocols
         C2M_DeleteMail,
         C2M_RandomName,
         C2M_CreateRole,
+        C2M_LoadAnnounces,
     }
 }
