@@ -287,7 +287,10 @@ public class MainScreenJobTests
             Click(player, "MainWndCn/m_MailBtn");
             Assert.True(RunUntil(player, () => player.Find("MailObj") != null && TELRELIN.NetworkTasks.NetworkTask.m_Connecting == null, 100));
             player.Execute("key Escape");
+            Assert.True(MainScreen.m_bAnime);
+            player.Execute("key Escape"); // ignored while the menu slides in
             Assert.True(RunUntil(player, () => player.Find("MainWndCn") != null && !MainScreen.m_bAnime, 100));
+            Assert.Null(player.Find("AlertYesNo"));
             Assert.Null(player.Find("MailWnd"));
             Assert.True(RunUntil(player, () => TELRELIN.NetworkTasks.NetworkTask.m_Connecting == null, 100));
             player.Execute("key Escape");
