@@ -60,7 +60,7 @@ public class MainScreenJobTests
             Assert.Equal("45[-]/60", Label(player, "MainScreen/m_AP"));
             Assert.Matches(@"^[0-3]:\d\d$", Label(player, "MainScreen/m_CountDownTime"));
             Assert.Equal("1001", player.Find("MainScreen/m_LeaderFace").GetComponent<UISprite>().spriteName);
-            Assert.False(player.Find("MainScreen/m_Rename") != null);
+            Assert.Null(player.Find("MainScreen/m_Rename"));
         }
     }
 
