@@ -284,5 +284,6 @@ namespace TELRELIN.Network.Protocols
         C2M_SetReserveLeader,
         C2M_RecallReserveLeader,
         C2M_ResetLeader,
+        C2M_LoadAnnounces,
     }
 }
