@@ -34,13 +34,6 @@ public class MainScreenJobTests
         return server;
     }
 
-    static void Click(UnityPlayer player, string name, int maxFrames = 100)
-    {
-        Assert.True(RunUntil(player, () => player.Find(name.Split(' ')[0]) != null, maxFrames), name);
-        player.Frames(2);
-        player.Execute("click " + name);
-    }
-
     static UnityPlayer AtMainWindow(ReplyServer server)
     {
         UnityPlayer player = LoggedIn(server);

@@ -37,13 +37,6 @@ public class ShopJobTests
         return player;
     }
 
-    static void Click(UnityPlayer player, string name)
-    {
-        Assert.True(RunUntil(player, () => player.Find(name) != null, 100), name);
-        player.Frames(2);
-        player.Execute("click " + name);
-    }
-
     static string Note(UnityPlayer player)
     {
         Assert.True(RunUntil(player, () => player.Find("AlertWnd/m_Text") != null, 100));

@@ -51,9 +51,16 @@ public class StartTests
 
     internal static void ClickStart(UnityPlayer player)
     {
-        Assert.True(RunUntil(player, () => player.Find("StartBtn") != null, 300));
+        Click(player, "StartBtn", 300);
+    }
+
+    /// <summary>Waits for the object (the first word: a button message may follow), lets its window's
+    /// Start wire the button, and clicks it.</summary>
+    internal static void Click(UnityPlayer player, string name, int maxFrames = 100)
+    {
+        Assert.True(RunUntil(player, () => player.Find(name.Split(' ')[0]) != null, maxFrames), name);
         player.Frames(2);
-        player.Execute("click StartBtn");
+        player.Execute("click " + name);
     }
 
     [Fact]

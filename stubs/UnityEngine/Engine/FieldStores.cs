@@ -11,6 +11,7 @@ namespace UnityEngine
 {
     internal static class FieldStores
     {
+        /// <summary>The assemblies already looked at, read or not.</summary>
         static readonly HashSet<Assembly> s_Read = new HashSet<Assembly>();
         static readonly HashSet<FieldInfo> s_Stored = new HashSet<FieldInfo>();
         static Dictionary<short, OpCode> s_OpCodes;
@@ -21,8 +22,7 @@ namespace UnityEngine
             Assembly engine = typeof(Component).Assembly;
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
-                if (a == engine || s_Read.Contains(a) || !a.GetReferencedAssemblies().Any(n => n.Name == engine.GetName().Name)) continue;
-                s_Read.Add(a);
+                if (!s_Read.Add(a) || a == engine || !a.GetReferencedAssemblies().Any(n => n.Name == engine.GetName().Name)) continue;
                 Read(a);
             }
             return s_Stored.Contains(field.DeclaringType.IsGenericType ? field.Module.ResolveField(field.MetadataToken) : field);
