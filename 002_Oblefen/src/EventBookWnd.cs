@@ -1,12 +1,19 @@
+using System.Collections.Generic;
 using UnityEngine;
+using TELRELIN.GameData;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 /// <summary>
-/// Event book window of the quest list; m_MainDataWnd is its detail panel, which the back key
+/// Event book window of the quest list: it lists the player's event book rows
+/// (GData.PlayerParams.m_EventBookDatas) as QuestWnd lists quests; a finished row's button takes
+/// its reward with C2M_FinishEventBook. m_MainDataWnd is its detail panel, which the back key
 /// hides and shows on its own.
 /// </summary>
 public class EventBookWnd : MonoBehaviour
 {
     public GameObject m_MainDataWnd;
+    public UIGrid m_QuestGrid;
+    private List<QuestObj> m_QuestObjs = new List<QuestObj>();
 
     public void ObjShow(bool bShow)
     {
@@ -16,10 +23,33 @@ public class EventBookWnd : MonoBehaviour
             {
                 gameObject.SetActive(true);
             }
+            UpdateData();
         }
         else if (gameObject.activeSelf)
         {
             gameObject.SetActive(false);
         }
+    }
+
+    public void UpdateData()
+    {
+        foreach (QuestObj obj in m_QuestObjs)
+            Destroy(obj.gameObject);
+        m_QuestObjs.Clear();
+
+        foreach (DB_QUEST_DATA quest in GData.PlayerParams.m_EventBookDatas)
+        {
+            _QUESTDATA_ data = _QUESTDATA_.GetData(quest.uQuestID);
+            if (data == null)
+                continue;
+            QuestObj obj = GData.dataLoadManager.LoadObject("QuestObj", "ResGUI/QuestWnd/").GetComponent<QuestObj>();
+            obj.transform.parent = m_QuestGrid.transform;
+            obj.transform.localPosition = Vector3.zero;
+            obj.name = quest.uQuestID.ToString();
+            NGUITools.SetActive(obj.gameObject, true);
+            obj.SetData(data, quest, QuestObj.FinishType.EVENTBOOK);
+            m_QuestObjs.Add(obj);
+        }
+        m_QuestGrid.Reposition();
     }
 }

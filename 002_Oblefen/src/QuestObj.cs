@@ -5,26 +5,33 @@ using TELRELIN.NetworkTasks;
 
 /// <summary>
 /// One quest row of QuestWnd: name, comment and progress; a finished quest or achievement (step 1)
-/// shows the finish button, which asks the server for the reward.
+/// shows the finish button, which asks the server for the reward with the request of its list.
 /// </summary>
 public class QuestObj : MonoBehaviour
 {
+    public enum FinishType : byte
+    {
+        QUEST,
+        ACHIEVEMENT,
+        EVENTBOOK,
+    }
+
     public UILabel m_Name;
     public UILabel m_Comment;
     public UILabel m_Count;
     public GameObject m_FinishBtn;
     public uint m_uQuestID;
-    private bool m_bAchievement;
+    private FinishType m_FinishType;
 
     void Start()
     {
         UIEventListener.Get(m_FinishBtn).onClick = FinishQuest;
     }
 
-    public void SetData(_QUESTDATA_ data, DB_QUEST_DATA quest, bool bAchievement)
+    public void SetData(_QUESTDATA_ data, DB_QUEST_DATA quest, FinishType finishType)
     {
         m_uQuestID = quest.uQuestID;
-        m_bAchievement = bAchievement;
+        m_FinishType = finishType;
         m_Name.text = data.pName;
         m_Comment.text = data.pComment;
         m_Count.text = quest.cStep == 2 ? _STRINGDATA_.GetString(7643) : string.Format(_STRINGDATA_.GetString(7642), quest.uFinCnt1, data.uFinCnt1);
@@ -35,8 +42,10 @@ public class QuestObj : MonoBehaviour
     {
         if (!GData.PlayerParams.CanClickBtn())
             return;
-        if (m_bAchievement)
+        if (m_FinishType == FinishType.ACHIEVEMENT)
             NetworkTask.PostPacket(new C2M_FinishAchievement { uQuestIDs = new uint[] { m_uQuestID } });
+        else if (m_FinishType == FinishType.EVENTBOOK)
+            NetworkTask.PostPacket(new C2M_FinishEventBook { uQuestIDs = new uint[] { m_uQuestID } });
         else
             NetworkTask.PostPacket(new C2M_FinishQuest { uQuestIDs = new uint[] { m_uQuestID } });
     }

@@ -92,7 +92,7 @@ public class QuestWnd : MonoBehaviour
             obj.transform.localPosition = Vector3.zero;
             obj.name = quest.uQuestID.ToString();
             NGUITools.SetActive(obj.gameObject, true);
-            obj.SetData(data, quest, m_WndType == WndType.ACHIEVEMENT);
+            obj.SetData(data, quest, m_WndType == WndType.ACHIEVEMENT ? QuestObj.FinishType.ACHIEVEMENT : QuestObj.FinishType.QUEST);
             m_QuestObjs.Add(obj);
         }
         m_QuestGrid.Reposition();

@@ -189,7 +189,8 @@ public class ArenaJobTests
             UnityPlayer player = AtTower(server, 4);
             Assert.Equal("250", Label(player, "PointCollectionWnd/m_TotlePointLabel"));
             Assert.StartsWith("00:59:", Label(player, "PointCollectionWnd/m_APTimeLabel"));
-            Assert.Equal("Team strength: 3808", Label(player, "PointCollectionWnd/m_StrengthLabel"));
+            // The sample player's tech 1 (Drills) adds 5% HP to every hero.
+            Assert.Equal("Team strength: 3836", Label(player, "PointCollectionWnd/m_StrengthLabel"));
             Click(player, "m_GetDefBtn");
             Assert.True(RunUntil(player, () => player.Find("m_DefStrengthLabel[2]") != null, 100));
             Assert.Equal(new long[] { 501, 502, 503, 505 }, Assert.Single(server.ReceivedOf<C2M_GetPointCollectionDef>()).lHeroIDs);

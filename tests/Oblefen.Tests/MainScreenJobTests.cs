@@ -150,6 +150,35 @@ public class MainScreenJobTests
         }
     }
 
+    [Fact]
+    public void TheWorkshopResearchesATechWithAFreePointAndResetsThem()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = AtMainWindow(server);
+            Click(player, "m_MenuGrid/03");
+            Assert.True(RunUntil(player, () => player.Find("WorkShopWnd/m_PointLabel") != null, 100));
+            Assert.Equal(("Workshop", "Drills Lv.1", "Forge Lv.0", "Tech points: 2"), (Label(player, "MainScreen/m_WndTitle"), Label(player, "m_TechLabels[0]"), Label(player, "m_TechLabels[1]"), Label(player, "m_PointLabel")));
+            Click(player, "m_TechLabels[1]");
+            Click(player, "m_WorkShopMenu/m_ResearchBtn");
+            Assert.True(RunUntil(player, () => Label(player, "m_PointLabel") == "Tech points: 1", 100));
+            Assert.Equal(2u, server.ReceivedOf<C2M_TechResearch>().Single().uTechID);
+            Assert.Equal("Forge Lv.1", Label(player, "m_TechLabels[1]"));
+
+            // Drills is researched already: the server refuses and nothing changes.
+            Click(player, "m_TechLabels[0]");
+            Click(player, "m_WorkShopMenu/m_ResearchBtn");
+            Assert.True(RunUntil(player, () => player.Find("AlertWnd") != null, 100));
+            Assert.Equal("The request failed.", Label(player, "AlertWnd/m_Text"));
+            Assert.Equal("Tech points: 1", Label(player, "m_PointLabel"));
+            Click(player, "AlertWnd/m_OK");
+
+            Click(player, "WorkShopWnd/m_ResetBtn");
+            Assert.True(RunUntil(player, () => Label(player, "m_PointLabel") == "Tech points: 3", 100));
+            Assert.Equal(("Forge Lv.0", "80"), (Label(player, "m_TechLabels[1]"), Label(player, "MainScreen/m_Point")));
+        }
+    }
+
     [Theory]
     [InlineData(2, "Lord,Items,Quests,Settings,Events")]
     [InlineData(4, "Lord,Items,Quests,Workshop,Settings,Events")]

@@ -191,6 +191,24 @@ public class QuestJobTests
     }
 
     [Fact]
+    public void AFinishedEventBookRowIsTakenWithItsOwnRequest()
+    {
+        using (ReplyServer server = StartTests.SampleServer())
+        {
+            UnityPlayer player = Open(server, "02", "QuestWndList");
+            Click(player, "MenuBtn01#4");
+            Assert.True(RunUntil(player, () => player.Find("EventBookWnd/m_QuestGrid/60002") != null));
+            Assert.Equal(("Anniversary Visit", "1/1", "2/5"), (Label(player, "60001/m_Name"), Label(player, "60001/m_Count"), Label(player, "60002/m_Count")));
+            Assert.Null(player.Find("60002/m_FinishBtn"));
+            Click(player, "60001/m_FinishBtn");
+            Assert.True(RunUntil(player, () => Label(player, "60001/m_Count") == "Taken"));
+            Assert.Equal(new uint[] { 60001 }, Assert.Single(server.ReceivedOf<C2M_FinishEventBook>()).uQuestIDs);
+            Assert.Empty(server.ReceivedOf<C2M_FinishQuest>());
+            Assert.Equal(4u, GData.PlayerParams.FindItem(1012).uNum);
+        }
+    }
+
+    [Fact]
     public void AnEventRewardIsTakenAndAMissionJumpsToItsScreen()
     {
         using (ReplyServer server = StartTests.SampleServer())

@@ -1,6 +1,6 @@
 namespace TELRELIN.GameData
 {
-    /// <summary>A guild workshop tech: it adds fValue to the bonus of its effect type.</summary>
+    /// <summary>A workshop tech (the player's own or the guild's): it adds fValue to the bonus of its effect type.</summary>
     public class _WORKSHOPDATA_ : _GAMEDATA_<uint, _WORKSHOPDATA_>
     {
         /// <summary>Effect types (bonus indexes): HP, ATK and DEF rates of every hero, the

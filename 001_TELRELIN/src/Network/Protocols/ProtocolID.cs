@@ -285,5 +285,8 @@ namespace TELRELIN.Network.Protocols
         C2M_RecallReserveLeader,
         C2M_ResetLeader,
         C2M_LoadAnnounces,
+        C2M_TechResearch,
+        C2M_TechReset,
+        C2M_FinishEventBook,
     }
 }

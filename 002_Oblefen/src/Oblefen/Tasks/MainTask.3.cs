@@ -1292,6 +1292,7 @@ namespace Oblefen.Tasks
 			{
 				UpdateQuestList(GData.PlayerParams.m_EventBookDatas, recvparam.QuestData);
 				LoadRewardData(recvparam.AccResData, recvparam.PointsData, recvparam.ItemDatas, recvparam.HeroDatas);
+				UpdateQuestWnd();
 			}
 			else
 			{
@@ -1349,7 +1350,7 @@ namespace Oblefen.Tasks
 			ReFreshUIData();
 		}
 
-		/// <summary>Refreshes the quest badges and the open event and daily stamina windows.</summary>
+		/// <summary>Refreshes the quest badges and the open event, daily stamina, quest and event book windows.</summary>
 		void UpdateQuestWnd()
 		{
 			MainScreen.self.UpdateCounter(true, MainWndListObj.TYPE.QUEST);
@@ -1363,6 +1364,8 @@ namespace Oblefen.Tasks
 				btn.OpenCounterObj();
 			if (questWndList.m_QuestWnd != null && questWndList.m_QuestWnd.gameObject.activeInHierarchy)
 				questWndList.m_QuestWnd.UpdateData();
+			if (questWndList.m_EventBookWnd != null && questWndList.m_EventBookWnd.gameObject.activeInHierarchy)
+				questWndList.m_EventBookWnd.UpdateData();
 		}
 		#endregion
 
