@@ -188,7 +188,7 @@ public class HeroJobTests
             UnityPlayer player = HeroMenu(server, LU_BU);
             Click(player, "HeroMenuWnd/m_Btns[3]");
             Shows(player, "HeroRankUpAwakeningWnd/m_AwakeningTypeBtnLabel[0]", "Deified");
-            Assert.Equal(("X1", ":1", "Money5000"), (Label(player, "m_LabelNeedNum[0]"), Label(player, "m_LabelOwnNum[0]"), Label(player, "m_AcceptBtnCost")));
+            Assert.Equal(("X1", "Owned:1", "Money5000"), (Label(player, "m_LabelNeedNum[0]"), Label(player, "m_LabelOwnNum[0]"), Label(player, "m_AcceptBtnCost")));
             Click(player, "m_AwakeningAccept");
             Click(player, "AlertYesNo/m_Yes");
             Assert.True(RunUntil(player, () => GData.PlayerParams.GetHeroDataBylUniqID(505).uXID == 10007, 100));
