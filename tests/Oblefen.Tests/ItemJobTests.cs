@@ -64,7 +64,7 @@ public class ItemJobTests
     {
         using (ReplyServer server = StartTests.SampleServer())
         {
-            UnityPlayer player = ItemOpened(server, 703, 5001);
+            UnityPlayer player = ItemOpened(server, 709, 5001);
             Assert.Single(server.ReceivedOf<C2M_ReloadItemData>());
             Assert.Equal(("Rice Ball", "50", "250"), (StartTests.Label(player, "m_ItemName"), StartTests.Label(player, "m_PriceSingle"), StartTests.Label(player, "m_PriceTotle")));
             Click(player, "m_SellBtn");
@@ -72,9 +72,9 @@ public class ItemJobTests
             Click(player, "m_Yes");
             Assert.True(StartTests.RunUntil(player, () => player.Find("ItemDataWnd") == null, 100));
             C2M_SellItem sold = server.ReceivedOf<C2M_SellItem>().Single();
-            Assert.Equal((703L, 5u), (sold.lItemUniqueID, sold.uSellNum));
+            Assert.Equal((709L, 5u), (sold.lItemUniqueID, sold.uSellNum));
             Assert.Equal("52250", StartTests.Label(player, "MainScreen/m_Money"));
-            Assert.Null(player.Find("ItemMenu/m_Grid/703"));
+            Assert.Null(player.Find("ItemMenu/m_Grid/709"));
         }
     }
 
@@ -83,14 +83,14 @@ public class ItemJobTests
     {
         using (ReplyServer server = StartTests.SampleServer())
         {
-            UnityPlayer player = ItemOpened(server, 703, 5001);
+            UnityPlayer player = ItemOpened(server, 709, 5001);
             Click(player, "m_UseBtn");
             Assert.Equal("Stamina will go over its limit. Use it anyway?", StartTests.Label(player, "AlertYesNo/m_Text"));
             Click(player, "m_Yes");
             Assert.True(StartTests.RunUntil(player, () => StartTests.Label(player, "ItemDataWnd/m_SellNumLabel") == "4", 100));
-            Assert.Equal(703L, server.ReceivedOf<C2M_UseItem>().Single().lUniqID);
+            Assert.Equal(709L, server.ReceivedOf<C2M_UseItem>().Single().lUniqID);
             Assert.Equal(65, GData.PlayerParams.m_SelfData.nAP);
-            Assert.Equal("4", StartTests.Label(player, "ItemMenu/m_Grid/703/m_ItemNum"));
+            Assert.Equal("4", StartTests.Label(player, "ItemMenu/m_Grid/709/m_ItemNum"));
         }
     }
 
@@ -164,7 +164,7 @@ public class ItemJobTests
             Assert.Equal(2, player.Find("ItemDropWnd/m_MapGrid").transform.childCount);
             Assert.Null(player.Find("ItemDropWnd/m_NoDropHint"));
             Click(player, "ItemDropWnd/m_MapGrid/1");
-            Assert.Equal("Use Sweep Ticket to sweep? You have 5.", StartTests.Label(player, "AlertYesNo/m_Text"));
+            Assert.Equal("Use Sweep Ticket to sweep? You have 3.", StartTests.Label(player, "AlertYesNo/m_Text"));
             Click(player, "m_Yes");
             Assert.True(StartTests.RunUntil(player, () => StartTests.Label(player, "ItemMenu/m_Grid/705/m_ItemNum") == "3", 100));
             C2M_Raids raids = server.ReceivedOf<C2M_Raids>().Single();
@@ -204,7 +204,7 @@ public class ItemJobTests
             Assert.True(StartTests.RunUntil(player, () => player.Find("ItemAppointWnd") == null, 100));
             C2M_UseAppointItemBox used = server.ReceivedOf<C2M_UseAppointItemBox>().Single();
             Assert.Equal((8003u, 5001u), (used.AppointItemBoxID, used.ChoiceItemID));
-            Assert.Equal("6", StartTests.Label(player, "ItemMenu/m_Grid/703/m_ItemNum"));
+            Assert.Equal("6", StartTests.Label(player, "ItemMenu/m_Grid/709/m_ItemNum"));
             Assert.Null(player.Find("ItemMenu/m_Grid/707"));
         }
     }

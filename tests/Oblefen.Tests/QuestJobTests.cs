@@ -76,7 +76,7 @@ public class QuestJobTests
             Assert.True(RunUntil(player, () => Label(player, "m_AdvantureNum") == "1/2"));
             Assert.Equal(new byte[] { 1 }, Assert.Single(server.ReceivedOf<C2M_FinishAdvanture>()).cIndexs);
             Assert.Equal("Choose a stage", Label(player, "01/m_Title"));
-            Assert.True(GData.PlayerParams.m_ItemDatas.ContainsKey(703));
+            Assert.Equal(3u, GData.PlayerParams.m_ItemDatas[705].uNum);
         }
     }
 

@@ -91,7 +91,7 @@ public class ShopJobTests
             Assert.Equal("Zhang Fei", Label(player, "DrawCardAnim/m_HeroName"));
             Assert.Equal(15u, server.ReceivedOf<C2M_BuyShopItem>().Single().uShopID);
             Assert.NotNull(GData.PlayerParams.GetHeroDataBylUniqID(504));
-            Assert.Equal(30, GData.PlayerParams.GetPoints());
+            Assert.Equal(0, GData.PlayerParams.GetPoints());
         }
     }
 
