@@ -67,6 +67,11 @@ public class ItemJobTests
             UnityPlayer player = ItemOpened(server, 703, 5001);
             Assert.Single(server.ReceivedOf<C2M_ReloadItemData>());
             Assert.Equal(("Rice Ball", "50", "250"), (StartTests.Label(player, "m_ItemName"), StartTests.Label(player, "m_PriceSingle"), StartTests.Label(player, "m_PriceTotle")));
+            Click(player, "m_MinusBtn");
+            Click(player, "m_MinusBtn");
+            Assert.Equal(("3", "150"), (StartTests.Label(player, "m_SellNumLabel"), StartTests.Label(player, "m_PriceTotle")));
+            Click(player, "m_PlusBtn");
+            Click(player, "m_PlusBtn");
             Click(player, "m_SellBtn");
             Assert.Equal("Sell 5 Rice Ball for 250 money?", StartTests.Label(player, "AlertYesNo/m_Text"));
             Click(player, "m_Yes");
