@@ -45,7 +45,7 @@ public class ItemAppointWnd : GeneralWnd<ItemAppointWnd>
 
     void UseAppoitItemBox(GameObject obj)
     {
-        if (ItemDataWnd.m_Self.m_ItemID == 0)
+        if (m_ChoiceItemID == 0)
         {
             AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), GameData._STRINGDATA_.GetString(8707), null, false);
             return;
