@@ -92,6 +92,7 @@ public class PvEGuildObj : MonoBehaviour
 		}
 
 		m_GuildMemberName.text = m_GuildMemberObj.pName;
+		m_HeroBall.UpdateDataForFriend(m_GuildMemberObj.mainHeroDBData);
 
 		_HERODATA_ heroData = _GAMEDATA_<uint, _HERODATA_>.GetData(m_GuildMemberObj.mainHeroDBData.uXID);
         ProtoHero aProtoHero = new ProtoHero(m_GuildMemberObj.mainHeroDBData);

@@ -233,6 +233,7 @@ public class ArenaJobTests
             Click(player, "m_HireBtn");
             Assert.True(RunUntil(player, () => player.Find("m_InviteBtn") != null, 100));
             Assert.Equal(("Zilong", "Hanshou"), (Label(player, "m_GuildMemberName#0"), Label(player, "m_GuildMemberName#1")));
+            Assert.Equal(("Lv.15", "Lv.13"), (Label(player, "PvEGuildObj#0/m_HeroLv"), Label(player, "PvEGuildObj#1/m_HeroLv")));
             Click(player, "m_InviteBtn");
             Assert.True(RunUntil(player, () => player.Find("m_PvEMainWnd") != null, 100));
             Assert.Equal(1002, Assert.Single(server.ReceivedOf<C2M_PvEEmploymentFriend>()).lAid);
