@@ -169,7 +169,7 @@ public class ArenaJobTests
             player.Execute("key Escape");
             Assert.True(RunUntil(player, () => player.Find("RankingBoardWnd") == null, 100));
             Click(player, "m_GetBonusBtn");
-            Assert.True(RunUntil(player, () => player.Find("PvPShopWnd/ShopObj/m_ItemName") != null, 100));
+            Assert.True(RunUntil(player, () => player.Find("PvPWnd/m_PvPShopArea/PvPShopWnd/ShopObj/m_ItemName") != null, 100));
             Assert.Equal("Rank-up Scroll", Label(player, "PvPShopWnd/ShopObj/m_ItemName"));
             player.Execute("key Escape");
             Click(player, "m_BattleReveiwBtn");

@@ -644,16 +644,8 @@ namespace Oblefen.Tasks
 					GeneralWnd<PvPShopWnd>.m_Self.ObjShow(true, products);
 				else if (street != null)
 					street.OpenPVPShopWnd(products);
-				else
-				{
-					// Opened from the PvP window: the shop lies over it until the back key.
-					PvPShopWnd wnd = GeneralWnd<PvPShopWnd>.Create("PvPShopWnd", "ResGUI/MapWnd/");
-					wnd.transform.parent = MainScreen.self.transform;
-					wnd.transform.position = MainScreen.self.transform.position + new Vector3(0, 0, -100);
-					NGUITools.SetActive(wnd.gameObject, true);
-					wnd.ObjShow(true, products);
-					MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.PVP_WND, BackKeys.BackBtnType.PVP_WND_SHOP);
-				}
+				else if (GeneralWnd<PvPWnd>.m_Self != null)
+					GeneralWnd<PvPWnd>.m_Self.OnGetBonus(products); // in the arena's shop area, until the back key
 				break;
 			case PRODUCT_PVE:
 				if (GeneralWnd<PvEShopWnd>.m_Self != null)
