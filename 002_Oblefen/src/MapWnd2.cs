@@ -393,8 +393,8 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
                 {
                     if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_HELPER))
                         NewHandWnd.ShowNewHand(43, null);
-                    MainScreen.self.ChangeTitleAndBg(8201, "MapTitleBG", "mainscreen_bg", "ui01");
                     MainScreen.self.OpenPvPWnd();
+                    MainScreen.self.ChangeTitleAndBg(8201, "MapTitleBG", "mainscreen_bg", "ui01");
                 }
                 break;
             case _MAPPOINTDATA_.MAP_TYPE.MAP_PVE:

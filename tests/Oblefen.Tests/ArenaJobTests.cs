@@ -126,7 +126,7 @@ public class ArenaJobTests
         using (ReplyServer server = SampleServer())
         {
             UnityPlayer player = InArena(server);
-            Assert.Equal(("Rank: 120", "300", "Interactions left: 0"), (Label(player, "PvPWnd/m_MyPvPRankLabel"), Label(player, "PvPWnd/m_PvPBonusPointLabel"), Label(player, "PvPWnd/m_SurplusCountLabel")));
+            Assert.Equal(("Arena", "Rank: 120", "300", "Interactions left: 0"), (Label(player, "MainScreen/m_WndTitle"), Label(player, "PvPWnd/m_MyPvPRankLabel"), Label(player, "PvPWnd/m_PvPBonusPointLabel"), Label(player, "PvPWnd/m_SurplusCountLabel")));
             Click(player, "m_ChangeDefenderBtn");
             Assert.Single(server.ReceivedOf<C2M_GetPvPBattleData>());
             Assert.Equal(new[] { "Benchu", "Mengde", "Zhongmou" }, new[] { 0, 1, 2 }.Select(i => Label(player, "m_DefendersNameLabel[" + i + "]")).OrderBy(n => n));
