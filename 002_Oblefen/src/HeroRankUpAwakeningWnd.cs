@@ -477,6 +477,7 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
                 item = GData.PlayerParams.FindItem(1020u);
                 break;
         }
+        if (item != null) awakeItem = _GAMEDATA_<UInt32, _ITEMDATA_>.GetData(item.uXID).pName;
 
         string content = string.Empty;
         string money = string.Empty;

@@ -190,6 +190,7 @@ public class HeroJobTests
             Shows(player, "HeroRankUpAwakeningWnd/m_AwakeningTypeBtnLabel[0]", "Deified");
             Assert.Equal(("X1", ":1", "Money5000"), (Label(player, "m_LabelNeedNum[0]"), Label(player, "m_LabelOwnNum[0]"), Label(player, "m_AcceptBtnCost")));
             Click(player, "m_AwakeningAccept");
+            Assert.Equal("Awaken (Deified) with Challenge Token?\nChallenge Token held: 2\nUse it?", Label(player, "AlertYesNo/m_Text"));
             Click(player, "AlertYesNo/m_Yes");
             Assert.True(RunUntil(player, () => GData.PlayerParams.GetHeroDataBylUniqID(505).uXID == 10007, 100));
             Assert.Single(server.ReceivedOf<C2M_AwakeningRankUp>());
