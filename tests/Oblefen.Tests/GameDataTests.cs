@@ -129,7 +129,7 @@ public class GameDataTests
         Assert.False(_MAPDATA_.GetData(101).CheckGuildMapID(1));
         long tuesdayNoon = new System.DateTime(2024, 1, 2, 12, 0, 0).Ticks;
         Assert.Equal(9001u, _MAPDATA_.GetGuildMapID(tuesdayNoon, 0));
-        Assert.Equal(0u, _MAPDATA_.GetGuildMapID(tuesdayNoon + System.TimeSpan.TicksPerDay, 0));
+        Assert.Equal(9001u, _MAPDATA_.GetGuildMapID(tuesdayNoon + System.TimeSpan.TicksPerDay, 0)); // closed: the start button tells so
         Assert.Equal(0u, _MAPDATA_.GetGuildMapID(tuesdayNoon, 8));
     }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using GameServer;
 using Newtonsoft.Json.Linq;
 using Player;
+using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using UnityEngine;
 using Xunit;
@@ -348,13 +349,26 @@ public class GuildJobTests
         Assert.True(RunUntil(player, () => player.Find("AlertHeroSelectWnd") == null, 300));
     }
 
+    /// <summary>Sets the days on which the first guild stage's three difficulties are open.</summary>
+    static void SnakeDenWeek(uint week)
+    {
+        foreach (uint id in new uint[] { 9001, 9002, 9003 })
+            _MAPDATA_.GetData(id).uGuildWeek = week;
+    }
+
     [Fact]
     public void AGuildMissionStartsItsBattleWithTheTeamPicked()
     {
         using (ReplyServer server = SampleServer())
         {
             UnityPlayer player = InGuild(server);
+            SnakeDenWeek(0); // a day the stage is closed
             MissionTeam(player);
+            Click(player, "m_BattleStartBtn");
+            Assert.Equal("This stage is not open today.", Alert(player));
+            Assert.Empty(server.ReceivedOf<C2M_GuildCreateBattle>());
+            Click(player, "AlertWnd/m_OK");
+            SnakeDenWeek(127);
             Click(player, "m_BattleStartBtn");
             Assert.True(RunUntil(player, () => MainScreen.self.m_BattleWnd != null, 300));
             C2M_GuildCreateBattle sent = server.ReceivedOf<C2M_GuildCreateBattle>().Single();

@@ -57,12 +57,14 @@ namespace TELRELIN.GameData
 
         /// <summary>
         /// The first (easiest) map of guild stage slot nMapPos (0 based) open on the day of the
-        /// server time; the day turns at 03:00. 0 when none is open.
+        /// server time; the day turns at 03:00. When none is open, the slot's first map, so that
+        /// the start button's check tells the player it is closed (2426). 0 when the slot has none.
         /// </summary>
         public static uint GetGuildMapID(long lServerTicks, int nMapPos)
         {
             int nWave = (int)(new TimeSpan(lServerTicks) - new TimeSpan(3, 0, 0)).TotalDays;
-            _MAPDATA_ pData = GetDataList().Find(r => r.cGuildPos == nMapPos + 1 && r.CheckGuildMapID(nWave));
+            List<_MAPDATA_> slot = GetDataList().FindAll(r => r.cGuildPos == nMapPos + 1);
+            _MAPDATA_ pData = slot.Find(r => r.CheckGuildMapID(nWave)) ?? slot.FirstOrDefault();
             return pData != null ? pData.id : 0;
         }
     }
