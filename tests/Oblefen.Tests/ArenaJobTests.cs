@@ -126,7 +126,7 @@ public class ArenaJobTests
         using (ReplyServer server = SampleServer())
         {
             UnityPlayer player = InArena(server);
-            Assert.Equal(("Rank: 120", "300", "Interactions left: 0"), (Label(player, "PvPWnd/m_MyPvPRankLabel"), Label(player, "PvPWnd/m_PvPBonusPointLabel"), Label(player, "PvPWnd/m_SurplusCountLabel")));
+            Assert.Equal(("Arena", "Rank: 120", "300", "Interactions left: 0"), (Label(player, "MainScreen/m_WndTitle"), Label(player, "PvPWnd/m_MyPvPRankLabel"), Label(player, "PvPWnd/m_PvPBonusPointLabel"), Label(player, "PvPWnd/m_SurplusCountLabel")));
             Click(player, "m_ChangeDefenderBtn");
             Assert.Single(server.ReceivedOf<C2M_GetPvPBattleData>());
             Assert.Equal(new[] { "Benchu", "Mengde", "Zhongmou" }, new[] { 0, 1, 2 }.Select(i => Label(player, "m_DefendersNameLabel[" + i + "]")).OrderBy(n => n));
@@ -169,7 +169,7 @@ public class ArenaJobTests
             player.Execute("key Escape");
             Assert.True(RunUntil(player, () => player.Find("RankingBoardWnd") == null, 100));
             Click(player, "m_GetBonusBtn");
-            Assert.True(RunUntil(player, () => player.Find("PvPShopWnd/ShopObj/m_ItemName") != null, 100));
+            Assert.True(RunUntil(player, () => player.Find("PvPWnd/m_PvPShopArea/PvPShopWnd/ShopObj/m_ItemName") != null, 100));
             Assert.Equal("Rank-up Scroll", Label(player, "PvPShopWnd/ShopObj/m_ItemName"));
             player.Execute("key Escape");
             Click(player, "m_BattleReveiwBtn");
@@ -234,6 +234,7 @@ public class ArenaJobTests
             Click(player, "m_HireBtn");
             Assert.True(RunUntil(player, () => player.Find("m_InviteBtn") != null, 100));
             Assert.Equal(("Zilong", "Hanshou"), (Label(player, "m_GuildMemberName#0"), Label(player, "m_GuildMemberName#1")));
+            Assert.Equal(("Lv.15", "Lv.13"), (Label(player, "PvEGuildObj#0/m_HeroLv"), Label(player, "PvEGuildObj#1/m_HeroLv")));
             Click(player, "m_InviteBtn");
             Assert.True(RunUntil(player, () => player.Find("m_PvEMainWnd") != null, 100));
             Assert.Equal(1002, Assert.Single(server.ReceivedOf<C2M_PvEEmploymentFriend>()).lAid);
