@@ -1,6 +1,9 @@
 // Stand-in for the Unity engine (host): which fields the project's code stores into outside a
 // constructor, found by walking the compiled methods' instructions (stfld) of the assemblies that
-// use the engine. A prefab's own parts are the fields that no such code stores into.
+// use the engine. A prefab's own parts are the fields that no such code stores into. A field whose
+// object the code destroys (Destroy or DestroyImmediate of the field or of its gameObject, as
+// MainScreen.CloseWnd closes m_AfterChoice) counts as stored: a prefab's own part, once destroyed,
+// would never come back, so such a field holds what the code makes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +19,7 @@ namespace UnityEngine
         static readonly HashSet<FieldInfo> s_Stored = new HashSet<FieldInfo>();
         static Dictionary<short, OpCode> s_OpCodes;
 
-        /// <summary>True when a method of the project, other than a constructor, stores into the field.</summary>
+        /// <summary>True when a method of the project, other than a constructor, stores into the field or destroys its object.</summary>
         public static bool IsStored(FieldInfo field)
         {
             Assembly engine = typeof(Component).Assembly;
@@ -51,24 +54,55 @@ namespace UnityEngine
                     .Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
             }
             int i = 0;
+            FieldInfo loaded = null;
             while (i < il.Length)
             {
                 short value = il[i] == 0xFE && i + 1 < il.Length ? (short)(0xFE00 | il[++i]) : il[i];
                 i++;
                 if (!s_OpCodes.TryGetValue(value, out OpCode op)) return;
+                FieldInfo last = loaded;
+                loaded = null;
                 if (op == OpCodes.Stfld)
                 {
-                    try
-                    {
-                        FieldInfo f = m.Module.ResolveField(BitConverter.ToInt32(il, i),
-                            m.DeclaringType.IsGenericType ? m.DeclaringType.GetGenericArguments() : null,
-                            m.IsGenericMethod ? m.GetGenericArguments() : null);
-                        s_Stored.Add(f.DeclaringType.IsGenericType ? f.Module.ResolveField(f.MetadataToken) : f);
-                    }
-                    catch (ArgumentException) { }
+                    FieldInfo f = Field(m, il, i);
+                    if (f != null) s_Stored.Add(f);
+                }
+                else if (op == OpCodes.Ldfld)
+                {
+                    loaded = Field(m, il, i);
+                }
+                else if (last != null && (op == OpCodes.Call || op == OpCodes.Callvirt))
+                {
+                    // ldfld F; [callvirt get_gameObject;] call Object.Destroy/DestroyImmediate
+                    MethodBase called = Method(m, il, i);
+                    if (called != null && called.Name == "get_gameObject") loaded = last;
+                    else if (called != null && called.DeclaringType == typeof(Object) && called.Name.StartsWith("Destroy")) s_Stored.Add(last);
                 }
                 i += OperandSize(op.OperandType, il, i);
             }
+        }
+
+        static FieldInfo Field(MethodInfo m, byte[] il, int at)
+        {
+            try
+            {
+                FieldInfo f = m.Module.ResolveField(BitConverter.ToInt32(il, at),
+                    m.DeclaringType.IsGenericType ? m.DeclaringType.GetGenericArguments() : null,
+                    m.IsGenericMethod ? m.GetGenericArguments() : null);
+                return f.DeclaringType.IsGenericType ? f.Module.ResolveField(f.MetadataToken) : f;
+            }
+            catch (ArgumentException) { return null; }
+        }
+
+        static MethodBase Method(MethodInfo m, byte[] il, int at)
+        {
+            try
+            {
+                return m.Module.ResolveMethod(BitConverter.ToInt32(il, at),
+                    m.DeclaringType.IsGenericType ? m.DeclaringType.GetGenericArguments() : null,
+                    m.IsGenericMethod ? m.GetGenericArguments() : null);
+            }
+            catch (Exception) { return null; }
         }
 
         static int OperandSize(OperandType type, byte[] il, int at)
