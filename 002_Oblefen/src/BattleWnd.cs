@@ -1,18 +1,30 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using TELRELIN.Battle;
 using TELRELIN.GameData;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+using TELRELIN.NetworkTasks;
 
 /// <summary>
 /// The battle screen. It stands the player's heroes in the right BattleTeam and the defenders in
 /// the left one, each by its line-up position, and carries the battle kind (PvE, point collection,
 /// guild) that the menu and the quit request read. The menu button opens BattleMenu. The server
 /// decides the outcome; a lost battle waits in m_bLose while its alert (m_Alert) is up.
+/// The fight itself (units acting, skills, the waves' enemies) is not written, and no data names
+/// the enemies: this window plays a plain stand-in for it. The battle plays the map's waves (its
+/// _WAVEDATA_ rows) one after another, WAVE_SECONDS of game time each, with no units fighting (a
+/// battle with no waves in the data plays one); the time stands while the pause menu is up. A wave
+/// that bGetWaveDataItems marks drops its items. After the last wave the battle sends the verify
+/// request of its kind, and the reply closes it; a PvP battle, whose outcome came with it
+/// (bWinOrLose), closes won or shows the lost alert.
 /// </summary>
 public class BattleWnd : MonoBehaviour
 {
     /// <summary>String id of the text of the lost-battle alert.</summary>
     public const uint LOSE_STRING_ID = 5517;
+    /// <summary>Game time that each wave of the stand-in fight lasts.</summary>
+    public const float WAVE_SECONDS = 2f;
 
     public GameObject m_BGCloudFront;
     public GameObject m_BGCloudRear;
@@ -47,6 +59,15 @@ public class BattleWnd : MonoBehaviour
 
     private BattleTeam m_LeftTeam;
     private BattleTeam m_RightTeam;
+    /// <summary>The map's waves in order; one null entry for a battle with no waves in the data.</summary>
+    private List<_WAVEDATA_> m_Waves = new List<_WAVEDATA_>();
+    private int m_nWave;
+    private float m_fWaveTime;
+    private bool m_bPlaying;
+    private byte[] m_bGetWaveDataItems;
+    private List<uint> m_DropItems = new List<uint>();
+    private bool m_PvPBattle;
+    private bool m_bPvPWin;
 
     void Awake()
     {
@@ -85,12 +106,14 @@ public class BattleWnd : MonoBehaviour
     public void OpenBattle(CHeroData[] RightHeros, uint uMapID, float fDropRateBonus, uint[] uTechDataIDs, byte[] bGetWaveDataItems, int nSeed)
     {
         Begin(uMapID, nSeed, false, false, false);
+        m_bGetWaveDataItems = bGetWaveDataItems;
         AddHeros(m_RightTeam, RightHeros, uTechDataIDs, false);
     }
 
     public void OpenGuildBattle(CHero[] cPlayerHeros, uint uMapID, float fDropRateBonus, int nSeed, uint[] uPlayerTechDataIDs, byte[] bGetWaveDataItems)
     {
         Begin(uMapID, nSeed, false, false, true);
+        m_bGetWaveDataItems = bGetWaveDataItems;
         AddHeros(m_RightTeam, cPlayerHeros);
     }
 
@@ -113,6 +136,8 @@ public class BattleWnd : MonoBehaviour
         int nSeed, bool bWinOrLose, int iRank, bool bReview, Dictionary<byte, List<uint>> dPvPEventBuff)
     {
         Begin(0, nSeed, false, false, false);
+        m_PvPBattle = true;
+        m_bPvPWin = bWinOrLose;
         AddHeros(m_RightTeam, cPlayerHeros, uPlayerTechDataIDs, false);
         AddHeros(m_LeftTeam, cDefenderHeros, uDefenderTechDataIDs, true);
         if (dPvPEventBuff == null)
@@ -141,6 +166,71 @@ public class BattleWnd : MonoBehaviour
         m_RightTeam.Clear();
         if (m_BattleMenu != null)
             m_BattleMenu.ObjShow(false);
+        m_PvPBattle = false;
+        m_bGetWaveDataItems = null;
+        m_DropItems.Clear();
+        m_Waves.Clear();
+        for (uint n = 1; _GAMEDATA_<uint, _WAVEDATA_>.GetData(uMapID * 100 + n) != null; ++n)
+            m_Waves.Add(_GAMEDATA_<uint, _WAVEDATA_>.GetData(uMapID * 100 + n));
+        if (m_Waves.Count == 0)
+            m_Waves.Add(null);
+        m_nWave = 1;
+        m_fWaveTime = 0f;
+        m_bPlaying = true;
+    }
+
+    void Update()
+    {
+        if (!m_bPlaying || (m_BattleMenu != null && m_BattleMenu.gameObject.activeSelf))
+            return;
+        m_fWaveTime += Time.deltaTime;
+        if (m_fWaveTime < WAVE_SECONDS)
+            return;
+        _WAVEDATA_ wave = m_Waves[m_nWave - 1];
+        if (wave != null && m_bGetWaveDataItems != null && m_nWave <= m_bGetWaveDataItems.Length && m_bGetWaveDataItems[m_nWave - 1] != 0)
+            m_DropItems.AddRange(wave.uDropItems.Where(u => u != 0));
+        if (m_nWave < m_Waves.Count)
+        {
+            ++m_nWave;
+            m_fWaveTime = 0f;
+            ShowWave();
+            return;
+        }
+        m_bPlaying = false;
+        EndBattle();
+    }
+
+    /// <summary>The last wave is over: the verify request of the battle's kind goes out; its reply closes the battle.</summary>
+    void EndBattle()
+    {
+        if (m_PvPBattle)
+        {
+            if (m_bPvPWin)
+                CloseBattle(true);
+            else
+                BattleLose();
+        }
+        else if (m_PvEBattle)
+            NetworkTask.PostPacket(new C2M_PvEVerifyBattle { nSeed = m_nSeed });
+        else if (m_PointCollectionBattle)
+            NetworkTask.PostPacket(new C2M_PointCollectionVerifyBattle { nSeed = m_nSeed });
+        else if (m_GuildBattle)
+            NetworkTask.PostPacket(new C2M_GuildVerifyBattle { uMapID = m_uMapID, nSeed = m_nSeed, uDropItems = m_DropItems.ToArray() });
+        else
+        {
+            NetworkTask.PostPacket(new C2M_VerifyBattle { uMapID = m_uMapID, nSeed = m_nSeed, lBattleStartTime = lBattleStartTime,
+                uDropItems = m_DropItems.ToArray() });
+        }
+    }
+
+    /// <summary>The wave number in the menu's title; SetTitle reads the stage's map and area names, so battles without a stage keep the title.</summary>
+    void ShowWave()
+    {
+        if (m_BattleMenu != null && _GAMEDATA_<uint, _MAPDATA_>.GetData(m_uMapID) != null &&
+            (m_GuildBattle || _GAMEDATA_<uint, _AREADATA_>.GetData(m_uMapID / 100) != null))
+        {
+            m_BattleMenu.SetTitle(m_uMapID, m_nWave.ToString(), m_GuildBattle);
+        }
     }
 
     void AddHeros(BattleTeam team, CHeroData[] heros, uint[] uTechDataIDs, bool bEnemy)
@@ -174,12 +264,7 @@ public class BattleWnd : MonoBehaviour
             m_BattleMenu.transform.parent = transform;
             m_BattleMenu.transform.localPosition = new Vector3(0f, 0f, -500f);
         }
-        // SetTitle reads the stage's map and area names; battles without a stage keep the title.
-        if (_GAMEDATA_<uint, _MAPDATA_>.GetData(m_uMapID) != null &&
-            (m_GuildBattle || _GAMEDATA_<uint, _AREADATA_>.GetData(m_uMapID / 100) != null))
-        {
-            m_BattleMenu.SetTitle(m_uMapID, "1", m_GuildBattle);
-        }
+        ShowWave();
         m_BattleMenu.ObjShow(true);
         MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.NULL, BackKeys.BackBtnType.BATTLE_MENU);
     }
@@ -190,6 +275,7 @@ public class BattleWnd : MonoBehaviour
     /// </summary>
     public void BattleLose()
     {
+        m_bPlaying = false;
         m_bLose = true;
         m_Alert = AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1500f),
             _STRINGDATA_.GetString(LOSE_STRING_ID), OnLoseOK).gameObject;
@@ -207,7 +293,13 @@ public class BattleWnd : MonoBehaviour
         if (m_Alert != null)
             Destroy(m_Alert);
         if (bOpenMap)
+        {
+            // A battle resumed at log-in comes before any map page was opened: open the first, as
+            // MainScreen.OpenMapWnd does.
+            if (MapWnd2.m_NowPage == 0)
+                MapWnd2.m_NowPage = 1;
             MainScreen.self.OpenMapWndInner(true);
+        }
         else
             MainScreen.self.OpenMainWnd();
     }

@@ -183,12 +183,44 @@ public class MapJobTests
             Assert.Equal((5001u, SVR_DEFINE.LoginID2InviteID(1002), 0), (sent.uMapID, sent.FriendInviteID, sent.lPartyMembers.Length));
             Assert.Equal((4, 0), (player.Find("BattleWnd/RightTeam").transform.childCount, player.Find("BattleWnd/LeftTeam").transform.childCount));
             Click(player, "m_MenuBtn");
-            Assert.Equal(("Tiger Tower", "Tower 1"), (Label(player, "BattleMenu/m_AreaCh"), Label(player, "BattleMenu/m_AreaName")));
+            Assert.Equal(("Tiger Tower", "Tower 1", "1"), (Label(player, "BattleMenu/m_AreaCh"), Label(player, "BattleMenu/m_AreaName"), Label(player, "BattleMenu/m_WaveNum")));
             Click(player, "MenuBtn01#2");
             Assert.Equal("Leave the battle?", Label(player, "AlertYesNo/m_Text"));
             Click(player, "AlertYesNo/m_Yes");
             Assert.True(RunUntil(player, () => player.Find("MapWnd_MK2") != null && MainScreen.self.m_BattleWnd == null, 100));
             Assert.Equal(0, Assert.Single(server.ReceivedOf<C2M_QuitBattle>()).bType);
+        }
+    }
+
+    [Fact]
+    public void AfterItsWavesTheBattleIsVerifiedAndTheResultChangesMoneyAndExperienceBackOnTheMap()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = InParty(server);
+            Click(player, "m_GoBattleBtn");
+            Assert.True(RunUntil(player, () => player.Find("BattleWnd/RightTeam") != null, 200));
+            Assert.Equal(("52000", 4500L), (Label(player, "m_Money"), GData.PlayerParams.GetHeroDataBylUniqID(501).lExp));
+            Assert.True(RunUntil(player, () => player.Find("m_MapPointArea/99998") != null && MainScreen.self.m_BattleWnd == null, 200));
+            C2M_VerifyBattle sent = Assert.Single(server.ReceivedOf<C2M_VerifyBattle>());
+            Assert.Equal((5001u, 7), (sent.uMapID, sent.nSeed));
+            Assert.Equal(("52300", 4800L), (Label(player, "m_Money"), GData.PlayerParams.GetHeroDataBylUniqID(501).lExp));
+        }
+    }
+
+    [Fact]
+    public void ABattleTheServerRefusesIsLostAndTheAlertsOKReturnsToTheMap()
+    {
+        using (ReplyServer server = SampleServer("C2M_VerifyBattle", "[{\"ID\": \"M2C_BattleError\", \"result\": 1}]"))
+        {
+            UnityPlayer player = InParty(server);
+            Click(player, "m_GoBattleBtn");
+            Assert.True(RunUntil(player, () => player.Find("AlertWnd/m_Text") != null, 300));
+            Assert.Equal("The battle is lost.", Label(player, "AlertWnd/m_Text"));
+            Assert.True(MainScreen.self.m_BattleWnd.m_bLose);
+            Click(player, "AlertWnd/m_OK");
+            Assert.True(RunUntil(player, () => player.Find("m_MapPointArea/99998") != null && MainScreen.self.m_BattleWnd == null, 100));
+            Assert.Equal("52000", Label(player, "m_Money"));
         }
     }
 
@@ -246,6 +278,8 @@ public class MapJobTests
             Assert.Equal(5001u, MainScreen.self.m_BattleWnd.m_uMapID);
             Assert.Null(player.Find("MainWndCn"));
             Assert.Empty(server.ReceivedOf<C2M_CreateBattle>());
+            // Its end opens the map on its first page, though no map page was opened before.
+            Assert.True(RunUntil(player, () => player.Find("m_MapPointArea/99998") != null, 200));
         }
     }
 

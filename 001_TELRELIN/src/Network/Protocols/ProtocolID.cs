@@ -285,5 +285,9 @@ namespace TELRELIN.Network.Protocols
         C2M_RecallReserveLeader,
         C2M_ResetLeader,
         C2M_LoadAnnounces,
+        C2M_VerifyBattle,
+        C2M_PointCollectionVerifyBattle,
+        C2M_PvEVerifyBattle,
+        C2M_GuildVerifyBattle,
     }
 }

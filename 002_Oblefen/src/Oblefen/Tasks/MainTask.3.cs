@@ -1696,6 +1696,8 @@ namespace Oblefen.Tasks
             }
             LoadBattleResult(msg.mySelfData, msg.HeroDatas, msg.ItemDatas, msg.AccResData);
             GData.PlayerParams.m_MyPointCollectionData = msg.PointCollectionData;
+            if (MainScreen.self.m_BattleWnd != null)
+                MainScreen.self.m_BattleWnd.CloseBattle(true);
         }
 
         /// <summary>What a verified battle gives: own data, heroes, items and account resources.</summary>
@@ -1890,6 +1892,8 @@ namespace Oblefen.Tasks
                 return;
             }
             LoadBattleResult(msg.mySelfData, msg.HeroDatas, msg.ItemDatas, msg.AccResData);
+            if (MainScreen.self.m_BattleWnd != null)
+                MainScreen.self.m_BattleWnd.CloseBattle(true);
         }
         #endregion
 
@@ -1973,6 +1977,8 @@ namespace Oblefen.Tasks
                 return;
             }
             LoadBattleResult(msg.mySelfData, msg.HeroDatas, msg.ItemDatas, msg.AccResData);
+            if (MainScreen.self.m_BattleWnd != null)
+                MainScreen.self.m_BattleWnd.CloseBattle(true);
         }
         #endregion
 
