@@ -288,5 +288,9 @@ namespace TELRELIN.Network.Protocols
         C2M_TechResearch,
         C2M_TechReset,
         C2M_FinishEventBook,
+        C2M_VerifyBattle,
+        C2M_PointCollectionVerifyBattle,
+        C2M_PvEVerifyBattle,
+        C2M_GuildVerifyBattle,
     }
 }
