@@ -33,23 +33,6 @@ public class EventBookWnd : MonoBehaviour
 
     public void UpdateData()
     {
-        foreach (QuestObj obj in m_QuestObjs)
-            Destroy(obj.gameObject);
-        m_QuestObjs.Clear();
-
-        foreach (DB_QUEST_DATA quest in GData.PlayerParams.m_EventBookDatas)
-        {
-            _QUESTDATA_ data = _QUESTDATA_.GetData(quest.uQuestID);
-            if (data == null)
-                continue;
-            QuestObj obj = GData.dataLoadManager.LoadObject("QuestObj", "ResGUI/QuestWnd/").GetComponent<QuestObj>();
-            obj.transform.parent = m_QuestGrid.transform;
-            obj.transform.localPosition = Vector3.zero;
-            obj.name = quest.uQuestID.ToString();
-            NGUITools.SetActive(obj.gameObject, true);
-            obj.SetData(data, quest, QuestObj.FinishType.EVENTBOOK);
-            m_QuestObjs.Add(obj);
-        }
-        m_QuestGrid.Reposition();
+        QuestObj.ShowRows(m_QuestGrid, m_QuestObjs, GData.PlayerParams.m_EventBookDatas, QuestObj.FinishType.EVENTBOOK);
     }
 }

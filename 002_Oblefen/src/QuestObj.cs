@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
@@ -26,6 +27,28 @@ public class QuestObj : MonoBehaviour
     void Start()
     {
         UIEventListener.Get(m_FinishBtn).onClick = FinishQuest;
+    }
+
+    /// <summary>Replaces the rows in the grid with one row per quest that has quest data.</summary>
+    public static void ShowRows(UIGrid grid, List<QuestObj> rows, IEnumerable<DB_QUEST_DATA> quests, FinishType finishType)
+    {
+        foreach (QuestObj obj in rows)
+            Destroy(obj.gameObject);
+        rows.Clear();
+        foreach (DB_QUEST_DATA quest in quests)
+        {
+            _QUESTDATA_ data = _QUESTDATA_.GetData(quest.uQuestID);
+            if (data == null)
+                continue;
+            QuestObj obj = GData.dataLoadManager.LoadObject("QuestObj", "ResGUI/QuestWnd/").GetComponent<QuestObj>();
+            obj.transform.parent = grid.transform;
+            obj.transform.localPosition = Vector3.zero;
+            obj.name = quest.uQuestID.ToString();
+            NGUITools.SetActive(obj.gameObject, true);
+            obj.SetData(data, quest, finishType);
+            rows.Add(obj);
+        }
+        grid.Reposition();
     }
 
     public void SetData(_QUESTDATA_ data, DB_QUEST_DATA quest, FinishType finishType)

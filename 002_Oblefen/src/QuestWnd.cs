@@ -61,10 +61,6 @@ public class QuestWnd : MonoBehaviour
     /// </summary>
     public void UpdateData()
     {
-        foreach (QuestObj obj in m_QuestObjs)
-            Destroy(obj.gameObject);
-        m_QuestObjs.Clear();
-
         IEnumerable<DB_QUEST_DATA> quests;
         switch (m_WndType)
         {
@@ -82,19 +78,6 @@ public class QuestWnd : MonoBehaviour
                 break;
         }
 
-        foreach (DB_QUEST_DATA quest in quests)
-        {
-            _QUESTDATA_ data = _QUESTDATA_.GetData(quest.uQuestID);
-            if (data == null)
-                continue;
-            QuestObj obj = GData.dataLoadManager.LoadObject("QuestObj", "ResGUI/QuestWnd/").GetComponent<QuestObj>();
-            obj.transform.parent = m_QuestGrid.transform;
-            obj.transform.localPosition = Vector3.zero;
-            obj.name = quest.uQuestID.ToString();
-            NGUITools.SetActive(obj.gameObject, true);
-            obj.SetData(data, quest, m_WndType == WndType.ACHIEVEMENT ? QuestObj.FinishType.ACHIEVEMENT : QuestObj.FinishType.QUEST);
-            m_QuestObjs.Add(obj);
-        }
-        m_QuestGrid.Reposition();
+        QuestObj.ShowRows(m_QuestGrid, m_QuestObjs, quests, m_WndType == WndType.ACHIEVEMENT ? QuestObj.FinishType.ACHIEVEMENT : QuestObj.FinishType.QUEST);
     }
 }
