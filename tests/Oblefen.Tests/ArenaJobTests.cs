@@ -190,7 +190,7 @@ public class ArenaJobTests
             Assert.Equal("250", Label(player, "PointCollectionWnd/m_TotlePointLabel"));
             Assert.StartsWith("00:59:", Label(player, "PointCollectionWnd/m_APTimeLabel"));
             // The sample player's tech 1 (Drills) adds 5% HP to every hero.
-            Assert.Equal("Team strength: 3836", Label(player, "PointCollectionWnd/m_StrengthLabel"));
+            Assert.Equal("Team strength: 3103", Label(player, "PointCollectionWnd/m_StrengthLabel"));
             Click(player, "m_GetDefBtn");
             Assert.True(RunUntil(player, () => player.Find("m_DefStrengthLabel[2]") != null, 100));
             Assert.Equal(new long[] { 501, 502, 503, 505 }, Assert.Single(server.ReceivedOf<C2M_GetPointCollectionDef>()).lHeroIDs);

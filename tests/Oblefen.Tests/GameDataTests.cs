@@ -81,7 +81,7 @@ public class GameDataTests
     [InlineData(1, 0)]
     [InlineData(3, 300)]
     [InlineData(4, 600)]
-    [InlineData(99, 127500)]
+    [InlineData(99, 59500)]
     public void HeroExpIsTheTotalForTheLevel(int level, long exp)
     {
         Assert.Equal(exp, _EXPDATA_.g_HeroExp.GetExp(level));

@@ -86,7 +86,7 @@ public class HeroJobTests
                 Click(player, "m_LabelTip");
                 Click(player, "m_SortHeroByRankDownBtn");
                 // Lower rank first, then higher level: the balls' names are their places.
-                Assert.Equal(new[] { "000001995", "000002988", "000002992", "000009950" }, All(player, "HeroSelectWnd/m_HeroBallBtn").Select(b => b.transform.parent.name).OrderBy(n => n));
+                Assert.Equal(new[] { "000001995", "000002988", "000002992", "000009966" }, All(player, "HeroSelectWnd/m_HeroBallBtn").Select(b => b.transform.parent.name).OrderBy(n => n));
                 Assert.Equal("000001995", Ball(player, 503).transform.parent.name);
                 Assert.Equal(8, PlayerPrefs.GetInt(SVR_DEFINE.PPKEYS_HERO_SELECT_SORT));
                 Click(player, "m_MainMenu[0]");

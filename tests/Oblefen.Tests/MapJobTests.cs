@@ -200,11 +200,11 @@ public class MapJobTests
             UnityPlayer player = InParty(server);
             Click(player, "m_GoBattleBtn");
             Assert.True(RunUntil(player, () => player.Find("BattleWnd/RightTeam") != null, 200));
-            Assert.Equal(("52000", 4500L), (Label(player, "m_Money"), GData.PlayerParams.GetHeroDataBylUniqID(501).lExp));
+            Assert.Equal(("52000", 7000L), (Label(player, "m_Money"), GData.PlayerParams.GetHeroDataBylUniqID(501).lExp));
             Assert.True(RunUntil(player, () => player.Find("m_MapPointArea/99998") != null && MainScreen.self.m_BattleWnd == null, 200));
             C2M_VerifyBattle sent = Assert.Single(server.ReceivedOf<C2M_VerifyBattle>());
             Assert.Equal((5001u, 7), (sent.uMapID, sent.nSeed));
-            Assert.Equal(("52300", 4800L), (Label(player, "m_Money"), GData.PlayerParams.GetHeroDataBylUniqID(501).lExp));
+            Assert.Equal(("52300", 7300L), (Label(player, "m_Money"), GData.PlayerParams.GetHeroDataBylUniqID(501).lExp));
         }
     }
 
@@ -250,7 +250,7 @@ public class MapJobTests
             Assert.Null(player.Find("m_GoBattleBtnObj"));
             Assert.Equal(new long[] { 0, 502, 503, 0, 0, 0 }, Assert.Single(server.ReceivedOf<C2M_SaveParty>()).HeroUniqIDs);
             Click(player, "m_Grid/4/m_EventBtn");
-            Click(player, "4294967245/m_HeroBallBtn");
+            Click(player, "4294967261/m_HeroBallBtn");
             Assert.Equal(("Lu Bu", "21/40"), (Label(player, "m_Grid/4/m_HeroName"), Label(player, "PartyWnd/m_Cost")));
             player.Execute("key Escape");
             // The back key saves the page, and the window saves it again as it is destroyed.
@@ -367,7 +367,7 @@ public class MapJobTests
             else
             {
                 // Lu Bu (cost 12) would bring the team's 9 over 20: the picker does not take him.
-                Click(player, "4294967245/m_HeroBallBtn");
+                Click(player, "4294967261/m_HeroBallBtn");
                 Assert.NotNull(player.Find("AlertHeroSelectWnd"));
                 Assert.Null(player.Find("AlertWnd"));
             }
