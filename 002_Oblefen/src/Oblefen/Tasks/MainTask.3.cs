@@ -929,13 +929,7 @@ namespace Oblefen.Tasks
                 SendNote(5216u, null);
                 return;
             }
-            GData.PlayerParams.LoadSelfData(msg.mySelfData);
-            GData.PlayerParams.UpdateHeroData(msg.HeroDatas);
-            GData.PlayerParams.LoadItemData(msg.ItemDatas);
-            GData.PlayerParams.SetAccResData(msg.AccResData);
-            ReFreshUIData();
-            if (MainScreen.self.m_BattleWnd != null)
-                MainScreen.self.m_BattleWnd.CloseBattle(true);
+            LoadBattleResult(msg.mySelfData, msg.HeroDatas, msg.ItemDatas, msg.AccResData);
         }
 
         /// <summary>The server refused the battle going on: it counts as lost.</summary>
@@ -1689,13 +1683,11 @@ namespace Oblefen.Tasks
                 SendNote(5216, null);
                 return;
             }
-            LoadBattleResult(msg.mySelfData, msg.HeroDatas, msg.ItemDatas, msg.AccResData);
             GData.PlayerParams.m_MyPointCollectionData = msg.PointCollectionData;
-            if (MainScreen.self.m_BattleWnd != null)
-                MainScreen.self.m_BattleWnd.CloseBattle(true);
+            LoadBattleResult(msg.mySelfData, msg.HeroDatas, msg.ItemDatas, msg.AccResData);
         }
 
-        /// <summary>What a verified battle gives: own data, heroes, items and account resources.</summary>
+        /// <summary>What a verified battle gives: own data, heroes, items and account resources; the battle then closes to the map.</summary>
         void LoadBattleResult(M2C_SelfData selfData, DB_HERO_DATA[] heroDatas, DB_ITEM_DATA[] itemDatas, M2C_AccResData accResData)
         {
             GData.PlayerParams.LoadSelfData(selfData);
@@ -1703,6 +1695,8 @@ namespace Oblefen.Tasks
             GData.PlayerParams.LoadItemData(itemDatas);
             GData.PlayerParams.SetAccResData(accResData);
             ReFreshUIData();
+            if (MainScreen.self.m_BattleWnd != null)
+                MainScreen.self.m_BattleWnd.CloseBattle(true);
         }
 
         public void M2C_BuyPointCollectionAP(ProtocolBase protocol)
@@ -1887,8 +1881,6 @@ namespace Oblefen.Tasks
                 return;
             }
             LoadBattleResult(msg.mySelfData, msg.HeroDatas, msg.ItemDatas, msg.AccResData);
-            if (MainScreen.self.m_BattleWnd != null)
-                MainScreen.self.m_BattleWnd.CloseBattle(true);
         }
         #endregion
 
@@ -1972,8 +1964,6 @@ namespace Oblefen.Tasks
                 return;
             }
             LoadBattleResult(msg.mySelfData, msg.HeroDatas, msg.ItemDatas, msg.AccResData);
-            if (MainScreen.self.m_BattleWnd != null)
-                MainScreen.self.m_BattleWnd.CloseBattle(true);
         }
         #endregion
 
