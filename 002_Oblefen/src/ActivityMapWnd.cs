@@ -129,9 +129,8 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
                 }
             }
             _ITEMDATA_ item = _ITEMDATA_.GetData(ItemID);
-            // A missing item stops the loop, so the medals after it keep the icons they had
-            // before.
-            if (item == null) return;
+            // A missing item skips that medal, so it keeps the icon it had before.
+            if (item == null) continue;
             m_PlaqueItemsPic[i].LoadAndSetIconExbyItemIcon(item.pIcon, item.pPath);
         }
 
