@@ -648,7 +648,7 @@ public class AdvantureObj : MonoBehaviour
 				SetGoBtn();
 			}
 			
-			if(MainScreen.self.m_AdvantureWnd.m_SelectMapObjWnd != null)
+			if(MainScreen.self.m_AdvantureWnd.m_SelectHeroWnd != null)
 			{
 				Destroy(MainScreen.self.m_AdvantureWnd.m_SelectHeroWnd.gameObject);
 			}
