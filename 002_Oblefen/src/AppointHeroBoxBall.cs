@@ -62,6 +62,7 @@ public class AppointHeroBoxBall : GeneralWnd<AppointHeroBoxBall>
         wnd.m_HeroHpBar = src.m_HeroHpBar;
         wnd.m_HeroLv = src.m_HeroLv;
         wnd.m_Star = src.m_Star;
+        wnd.m_HeroBallBtn = src.m_HeroBallBtn;
 
         wnd.m_HeroDBData = heroDBData;
         wnd.m_Center = localPos;
