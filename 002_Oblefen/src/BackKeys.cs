@@ -370,7 +370,7 @@ public class BackKeys : MonoBehaviour {
                 {
                     MainScreen.self.OpenMainWnd(null);
                 }
-                else
+                else if (MainScreen.self.m_MainWnd != null)
                 {
                     MainScreen.self.m_MainWnd.ObjShow(bShow);
                 }             
@@ -1495,6 +1495,8 @@ public class BackKeys : MonoBehaviour {
                 // PARTY_WND runs in both directions and always destroys the party window. If a
                 // friend invite is pending, the invite screen for the same map opens. Otherwise
                 // the current party is saved first.
+                if (GeneralWnd<PartyWnd>.m_Self == null)
+                    break;
                 if (GeneralWnd<PartyWnd>.m_Self.m_SendNeedData.send.FriendInviteID != 0 )
                 {
                     MainScreen.self.OpenInviteFriendBattleWnd(GeneralWnd<PartyWnd>.m_Self.m_SendNeedData.send.uMapID);
