@@ -94,6 +94,7 @@ public class BuyShopHeroObj : GeneralWnd<BuyShopHeroObj>
         ani.namePrefix = pData.uSDPicID + "w-";
         ani.framesPerSecond = 8;
         ani.loop = true;
+        ani.enabled = true;
         NGUITools.SetActive(ani.gameObject,true);
     }
 }
