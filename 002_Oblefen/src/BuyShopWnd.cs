@@ -91,7 +91,8 @@ public class BuyShopWnd : GeneralWnd<BuyShopWnd>
     private void CreateAnnounceObj()
     {
         // Keeps only the announcements whose pUrl is BUYPOINT, ACCCHARGE or DRAWFORSHOP.
-        // aAnnouncesData is never cleared, so each call appends more.
+        // aAnnouncesData is cleared first, so each call rebuilds it.
+        aAnnouncesData.Clear();
         foreach (var announceData in GData.PlayerParams.m_Announces.ToArray())
         {
             if(announceData.pUrl == "BUYPOINT" || announceData.pUrl == "ACCCHARGE" || announceData.pUrl == "DRAWFORSHOP")
@@ -154,7 +155,7 @@ public class BuyShopWnd : GeneralWnd<BuyShopWnd>
     IEnumerator DetailNextPageEffect(GameObject Obj,GameObject FrontObj, Vector3 StartPos,Vector3 FrontStartPos, UIPanel Panel, UIPanel FrontPanel)
     {
         // Movement here uses world position, whereas the layout above used local position.
-        Vector3 MovDis = new Vector3(720, 368, 0);
+        Vector3 MovDis = new Vector3(720, 0, 0);
         float fStartTime = Time.time;
         while ((Time.time - fStartTime) < m_fMoveSpeed)
         {
