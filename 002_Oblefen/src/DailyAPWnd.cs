@@ -62,6 +62,9 @@ public class DailyAPWnd : GeneralWnd<DailyAPWnd> {
 					}else if(questData.cStep == 1){
 						m_Items[i].m_Lable.text = qData.pName.ToString();
 						m_Items[i].m_bTake = false;
+						m_Items[i].m_Lable.gameObject.SetActive(true);
+						m_Items[i].m_Btn.gameObject.SetActive(true);
+						m_Items[i].m_BtnB.gameObject.SetActive(false);
 					}else if(questData.cStep == 2){
 						m_Items[i].m_TakeLable.text = _STRINGDATA_.GetString(7902);
 						m_Items[i].m_bGet = true;
