@@ -118,8 +118,8 @@ public class GameMainObject : MonoBehaviour
 
         // The native size is read once, before SetResolution may shrink the screen, so the low
         // setting is always derived from the full size and never from an already shrunk one.
-        m_FullScreenWidth = Screen.width;
-        m_FullScreenHeight = Screen.height;
+        m_FullScreenWidth = Screen.currentResolution.width;
+        m_FullScreenHeight = Screen.currentResolution.height;
         // A stored value of 1 means low resolution. Any other value, including the default 0 when
         // the key is missing, selects full resolution.
         SetResolution(PlayerPrefs.GetInt("Resoulution_VALUE", 0) != 1);
