@@ -24,7 +24,13 @@ public class GiftRead : MonoBehaviour
     {
         m_Grid.transform.localPosition = new Vector3(-180, m_Content.transform.localPosition.y - m_Content.relativeSize.y * m_Content.transform.localScale.y - 80, 0);
 
-        // Each call adds 12 more items without removing earlier ones.
+        // Each call replaces earlier items with 12 new ones.
+        foreach (GiftItem t_OldItem in m_ItemObjList)
+        {
+            Destroy(t_OldItem.gameObject);
+        }
+        m_ItemObjList.Clear();
+
         for (int i = 0; i < 12; i++)
         {
             GiftItem t_GiftItem = GiftItem.Create(m_Grid.transform, new Vector3(0, 0, -1));

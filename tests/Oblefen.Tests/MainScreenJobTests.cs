@@ -297,6 +297,9 @@ public class MainScreenJobTests
             Assert.True(RunUntil(player, () => player.Find("GiftBoxWnd/m_GiftList/GiftBoxObj#19") != null, 100));
             Click(player, "GiftBoxObj");
             Assert.True(RunUntil(player, () => player.Find("GiftBoxWnd/GiftRead/m_Grid/GiftItem#11") != null, 100));
+            // Read again, the gift lays out its items anew instead of adding to them.
+            Click(player, "GiftBoxObj");
+            Assert.Null(player.Find("GiftBoxWnd/GiftRead/m_Grid/GiftItem#12"));
         }
     }
 
