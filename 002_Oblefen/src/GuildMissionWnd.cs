@@ -265,7 +265,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
 
         // Reuses an open item tip if there is one, otherwise creates it. Type 2 items use the
         // equipment layout.
-        if (ItemDataWnd.m_Self == null)
+        if (ItemTipWnd.m_Self == null)
         {
             ItemTipWnd.Create(this.transform, new UnityEngine.Vector3(0, 0, -300), true);
             if (ItemData.cType != 2)
