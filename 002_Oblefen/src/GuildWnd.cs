@@ -108,8 +108,9 @@ public class GuildWnd : GeneralWnd<GuildWnd>
             m_bInit = true;
         }
 
-        // This sits outside the m_bInit guard, so each Init call adds OnGetMoney again; calling
-        // Init twice posts two commission packets per click.
+        // This sits outside the m_bInit guard, so OnGetMoney is removed before it is added again,
+        // leaving one commission packet per click however often Init is called.
+        UIEventListener.Get(m_GetMoneyBtn).onClick -= OnGetMoney;
         UIEventListener.Get(m_GetMoneyBtn).onClick += OnGetMoney;
 
         {
