@@ -145,11 +145,14 @@ public static HeroDetailWnd Create(Transform parentTrans, Vector3 localPos, long
 
 public static HeroDetailWnd Create(Transform parentTrans, Vector3 localPos, DB_HERO_DATA heroDBData, bool bDestroyOnClick, bool bVoice = true, bool bShowFake = false)
 {
+    if (heroDBData == null)
+        return null;
+
     // This call is expected to set m_Self. Every line below reads it.
     Create("HeroDetailWnd", "ResGUI/HeroWnd/");
             
-    // protoHero is built from heroDBData even when that is null, and its XmlData is read for the
-    // background before the null checks further down.
+    // protoHero is built from heroDBData, and its XmlData is read for the background before the
+    // null checks further down.
     ProtoHero protoHero = new ProtoHero(heroDBData);
 
 #region DEITY/ENCHANTED_BG
@@ -510,8 +513,7 @@ void UpdateData(GameObject go)
 
     long tNeedExp = _EXPDATA_.g_HeroExp.GetExp(maxLevelProtoHero.nLevel) - m_HeroDBData.lExp;
 
-    // At the cap both levels are equal, so tAllExp is 0. The bar below then divides a float by
-    // zero, which gives an infinity or NaN fill instead of an exception.
+    // At the cap both levels are equal, so tAllExp is 0. The bar below then shows as full.
     long tAllExp = _EXPDATA_.g_HeroExp.GetExp(maxLevelProtoHero.nLevel) - _EXPDATA_.g_HeroExp.GetExp(notUpgradeProtoHero.nLevel);
 
     int thp = 0;
@@ -578,7 +580,7 @@ void UpdateData(GameObject go)
 
     // The fill is the fraction of this level's span already earned. For example, with a span of
     // 100 and 30 still needed, the fill is 0.7.
-    m_ExpBar.fillAmount = 1 - (float)tNeedExp / (float)tAllExp;
+    m_ExpBar.fillAmount = tAllExp > 0 ? 1 - (float)tNeedExp / (float)tAllExp : 1;
     m_ExpNum.text = (m_HeroDBData.lExp - _EXPDATA_.g_HeroExp.GetExp(notUpgradeProtoHero.nLevel)) + "/" + tAllExp;
 
     WWWResLoader.LoadResBack tCallBack = SetIconCallBack;
