@@ -705,8 +705,7 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 
     /// <summary>
     /// Toggles between the normal item list and the special item, then recomputes the lack flag
-    /// from special-item ownership; when both rank-ups exist the RankUp3 check runs last and
-    /// decides the flag.
+    /// for the selected type and the current mode through SetData.
     /// </summary>
     void ChangeItem(GameObject obj)
     {
@@ -749,6 +748,7 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
                 this.m_bItemLack = true;
             }
         }
+        SetData(null);
     }
 
     private DB_HERO_DATA CreateFakeHero(UInt32 uHeroID, int nLevel)

@@ -189,6 +189,9 @@ public class HeroJobTests
             Click(player, "HeroMenuWnd/m_Btns[3]");
             Shows(player, "HeroRankUpAwakeningWnd/m_AwakeningTypeBtnLabel[0]", "Deified");
             Assert.Equal(("X1", "Owned:1", "Money5000"), (Label(player, "m_LabelNeedNum[0]"), Label(player, "m_LabelOwnNum[0]"), Label(player, "m_AcceptBtnCost")));
+            // To the special item, which the player lacks, and back: the items held count again.
+            Click(player, "m_ChangeBtn");
+            Click(player, "m_ChangeBtn");
             Click(player, "m_AwakeningAccept");
             Assert.Equal("Awaken (Deified) with Challenge Token?\nChallenge Token held: 2\nUse it?", Label(player, "AlertYesNo/m_Text"));
             Click(player, "AlertYesNo/m_Yes");
