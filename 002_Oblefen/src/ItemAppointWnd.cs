@@ -95,11 +95,12 @@ public class ItemAppointWnd : GeneralWnd<ItemAppointWnd>
             var obj = ItemAppointObj.Create(m_Grid.transform, new Vector3(-232, 108, -1), (uint)item, ClickItem);
             m_ItemObjList.Add(obj);
 
-            // The first nonzero item is highlighted and described. m_ChoiceItemID is still only
-            // set by ClickItem, so it stays 0 until the player clicks.
+            // The first nonzero item is highlighted and described. m_ChoiceItemID is set to it
+            // here, and ClickItem changes it when the player clicks.
             if (count == 1)
             {
                 m_Target = obj;
+                m_ChoiceItemID = m_Target.m_ItemID;
                 m_Target.Select();
                 var itemData1 = GameData._ITEMDATA_.GetData(m_Target.m_ItemID);
                 m_ItemName.text = itemData1.pName;

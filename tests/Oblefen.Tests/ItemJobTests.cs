@@ -204,9 +204,8 @@ public class ItemJobTests
             Click(player, "m_UseBtn");
             Assert.True(Shows(player, "ItemAppointWnd/m_Grid/3001"));
             Assert.Equal("Rice Ball", StartTests.Label(player, "ItemAppointWnd/m_ItemName"));
-            Click(player, "m_ReceiveButton");
-            Assert.Equal("Choose one first.", StartTests.Label(player, "AlertWnd/m_Text"));
-            Click(player, "AlertWnd/m_OK");
+            // The item shown chosen, the box's first, is the choice before any click.
+            Assert.Equal(5001u, player.Find("ItemAppointWnd").GetComponent<ItemAppointWnd>().m_ChoiceItemID);
             Click(player, "ItemAppointWnd/m_Grid/5001/m_Bg");
             Click(player, "m_ReceiveButton");
             Assert.True(StartTests.RunUntil(player, () => player.Find("ItemAppointWnd") == null, 100));
