@@ -82,6 +82,7 @@ public class MailRead : MailShow
 
         if (aMail.cType == 0)
         {
+            m_CanGetGift = false;
             m_RespondLable.text = _STRINGDATA_.GetString(5629);
             m_Respond.SetActive(true);
             m_GiftList.SetActive(false);

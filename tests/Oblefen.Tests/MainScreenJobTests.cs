@@ -254,6 +254,17 @@ public class MainScreenJobTests
             UnityPlayer player = ReadingTheGiftMail(server);
             Assert.Equal(("Welcome gift", "A gift for a new lord.", "x1000"), (Label(player, "MailRead/m_Title"), Label(player, "MailRead/m_Content"), Label(player, "MailRead/m_Grid/GiftObj/m_Num")));
             Assert.Equal(9002L, server.ReceivedOf<C2M_LoadMailData>().Single().lID);
+            // A player's mail read next, with the gift still untaken, is answered, not claimed.
+            MailWnd mailbox = player.Find("MailWnd").GetComponent<MailWnd>();
+            Assert.True(RunUntil(player, () => !mailbox.m_bPlayAnim, 100));
+            Click(player, "MailObj#1");
+            Assert.True(RunUntil(player, () => Label(player, "MailRead/m_Title") == "Hello", 100));
+            Click(player, "MailRead/m_Respond");
+            Assert.True(RunUntil(player, () => player.Find("MailWrite/m_Receiver") != null && Label(player, "MailWrite/m_Receiver") == "Yunchang", 100));
+            Assert.Empty(server.ReceivedOf<C2M_GetMailGift>());
+            Assert.True(RunUntil(player, () => !mailbox.m_bPlayAnim, 100));
+            Click(player, "MailObj");
+            Assert.True(RunUntil(player, () => player.Find("MailRead/m_Title") != null && Label(player, "MailRead/m_Title") == "Welcome gift", 100));
             Click(player, "MailRead/m_Respond");
             Assert.True(RunUntil(player, () => Label(player, "MainScreen/m_Money") == "53000", 100));
             Assert.Equal(9002L, server.ReceivedOf<C2M_GetMailGift>().Single().lID);
