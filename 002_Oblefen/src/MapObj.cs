@@ -159,7 +159,7 @@ public class MapObj: MonoBehaviour
     }
 
     /// <summary>
-    /// Without a long-press handler, a long press acts as a normal click but skips the AP, storage
+    /// Without a long-press handler, a long press acts as a normal click, with the same AP, storage
     /// and cost checks.
     /// </summary>
     private void OnPressLong()
@@ -182,7 +182,7 @@ public class MapObj: MonoBehaviour
             }
             else
             {
-                m_OnClickMapObj( this );
+                OnClickEvt();
             }
         }
     }
