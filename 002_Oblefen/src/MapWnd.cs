@@ -849,10 +849,12 @@ public class MapWnd : GeneralWnd<MapWnd>
         List<uint> uAnnPicIds = new List<uint>();
         for (int i = 0; i < recvparam.aSPMapDatas.Length; i++)
         {
-            list.Add(_GAMEDATA_<uint, _AREADATA_>.GetData(recvparam.aSPMapDatas[i].uMapID));
+            _AREADATA_ spArea = _GAMEDATA_<uint, _AREADATA_>.GetData(recvparam.aSPMapDatas[i].uMapID);
+            list.Add(spArea);
             // uAnnPicIds keeps first-seen order, so the notice pages rotate in that order.
-            if (!uAnnPicIds.Contains(recvparam.aSPMapDatas[i].uAnnPicID)
-                && GData.PlayerParams.GetMapRate(_GAMEDATA_<uint, _AREADATA_>.GetData(recvparam.aSPMapDatas[i].uMapID).uPreMap) == 1)
+            if (spArea != null
+                && !uAnnPicIds.Contains(recvparam.aSPMapDatas[i].uAnnPicID)
+                && GData.PlayerParams.GetMapRate(spArea.uPreMap) == 1)
             {
                 uAnnPicIds.Add(recvparam.aSPMapDatas[i].uAnnPicID);
             }
@@ -1460,6 +1462,7 @@ public class MapWnd : GeneralWnd<MapWnd>
     }
 
     private uint m_RaidsMapID;
+    private byte m_RaidsCount = 10;
 
     private void OnSendRaids(MapObj Obj)
     {
@@ -1505,10 +1508,12 @@ public class MapWnd : GeneralWnd<MapWnd>
 
         // The count is also limited by how many runs the AP pays for. For 25 tickets, 50 AP and
         // cost 8: 50 / 8 = 6, so count = 6.
-        if (db.uNum > Utility.ToUInt(nPlayerAp / nCostAP))
+        if (nCostAP > 0 && db.uNum > Utility.ToUInt(nPlayerAp / nCostAP))
         {
             count = (Utility.ToUInt(nPlayerAp / nCostAP) > 10) ? 10 : Utility.ToUInt(nPlayerAp / nCostAP);
         }
+
+        m_RaidsCount = (byte)count;
 
         // With exactly one run possible, only the single-sweep choice is offered.
         if (count != 1)
@@ -1556,7 +1561,7 @@ public class MapWnd : GeneralWnd<MapWnd>
         {
             TELRELIN.Network.Protocols.GameClient.GameServer.C2M_Raids r = new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_Raids();
             r.mapID = m_RaidsMapID;
-            r.count = 10;
+            r.count = m_RaidsCount;
             NetworkTask.PostPacket(r);
         }
     }
