@@ -775,9 +775,9 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
         m_MapAreaBtns.Sort((x, y) => int.Parse(x.name).CompareTo(int.Parse(y.name)));
         m_MapAreaGrid.Reposition();
 
+        StopAllCoroutines();
         if (GData.CheckCountry_JP() && m_NowMapType == MapType.MainQuest)
             StartCoroutine("FocusMap");
-        StopAllCoroutines();
         if (!m_bIsSetting)
             StartCoroutine("FocusMapPointByAreaAnime");
         m_bIsSetting = true;
@@ -1277,7 +1277,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
     private void OnCheckRaids(GameObject go)
     {
         uint[] areaMaps = _MAPDATA_.GetAreaMaps(m_uAreaID);
-        if (GData.CheckCountry_CH() && GData.PlayerParams.GetMapRate(areaMaps[areaMaps.Length - 1]) <= 0)
+        if (!m_bRaids && GData.CheckCountry_CH() && GData.PlayerParams.GetMapRate(areaMaps[areaMaps.Length - 1]) <= 0)
         {
             AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500.0f), _STRINGDATA_.GetString(5043), null, false);
             return;
@@ -1346,7 +1346,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
         }
         // For example, with 20 items, stamina of 45 and a cost of 10, the count drops from 10 to
         // 4, and the second button offers 4.
-        if (raids.uNum > (uint)(nowAP / reducedAP))
+        if (reducedAP > 0 && raids.uNum > (uint)(nowAP / reducedAP))
             num = ((nowAP / reducedAP) > 10) ? 10 : (uint)(nowAP / reducedAP);
 
         // With only one sweep possible, the dialog shows a single button.

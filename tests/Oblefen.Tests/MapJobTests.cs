@@ -351,6 +351,22 @@ public class MapJobTests
         }
     }
 
+    [Fact]
+    public void InTheCHCountrySweepingLeftOnTurnsOffInAnAreaNotYetCleared()
+    {
+        using (ReplyServer server = SampleServer())
+        {
+            UnityPlayer player = OnMap(server, "CH");
+            PlayerPrefs.SetInt("Raids", 1);
+            Click(player, "m_MapPointArea/99998");
+            Click(player, "m_MapAreaGrid/99950");
+            Assert.True(RunUntil(player, () => player.Find("m_RaidsCheck") != null && player.Find("m_MapGrid").transform.childCount == 1, 100));
+            Click(player, "m_RaidsButton");
+            Assert.True(RunUntil(player, () => player.Find("m_MapGrid/101") != null, 60));
+            Assert.Null(player.Find("m_RaidsCheck"));
+        }
+    }
+
     [Theory]
     [InlineData(40, "3", "Three of your own heroes already stand in the main slots.")]
     [InlineData(20, "4", null)]
