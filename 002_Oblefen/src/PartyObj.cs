@@ -235,18 +235,17 @@ public class PartyObj : MonoBehaviour {
             if (dbData != null)
             {
                 _HERODATA_ herodata = _GAMEDATA_<uint, _HERODATA_>.GetData(dbData.uXID);
-                // The sum leaves out the picked hero and friend heroes. Only the other party
-                // members are counted, so the picked hero's own cost never takes part in the limit
-                // check below.
-                if (herodata != null && dbData.lUniqID != heroList[0].lUniqID && !m_PartyHeroObjs[i].m_FriendMark.activeInHierarchy)
+                // The sum counts the picked hero once, in the chosen slot, and leaves out friend
+                // heroes and any other slot still holding the picked hero.
+                if (herodata != null && (i == m_cPosNum || (dbData.lUniqID != heroList[0].lUniqID && !m_PartyHeroObjs[i].m_FriendMark.activeInHierarchy)))
                 {
                     uLittleTotalCost += herodata.uCost;
                 }
             }
         }
         
-	    // The check uses ">", so a total equal to the limit passes; for example, others summing to
-	    // 40 against a limit of 40 are accepted.
+	    // The check uses ">", so a total equal to the limit passes; for example, a party summing to
+	    // 40 against a limit of 40 is accepted.
 	    if (uLittleTotalCost > iCostLimit)
 	    {
             AlertWnd.Create(transform, new Vector3(0f, 0f, -500f),_STRINGDATA_.GetString(4627u), null);
@@ -338,8 +337,8 @@ public class PartyObj : MonoBehaviour {
                 }
             }
 
-            // The total counts every slot, support slots included, unlike the limit check in
-            // GetSelectHero.
+            // The total counts every slot, support slots included, as the limit check in
+            // GetSelectHero does.
             GeneralWnd<PartyWnd>.m_Self.m_nNowCost = iCost;
             GeneralWnd<PartyWnd>.m_Self.m_Cost.text = iCost.ToString() + "/" + GData.PlayerParams.GetCostLimit();
             // Every cost change also rebuilds the linked skills, so callers of ResetCost need not
@@ -425,12 +424,10 @@ public class PartyObj : MonoBehaviour {
                         break;
                 }
 
-                if (HeroSkill == null)
+                if (HeroSkill != null)
                 {
-                    continue;
+                    heroObj.m_LinkSkills.Add(HeroSkill);
                 }
-
-                heroObj.m_LinkSkills.Add(HeroSkill);
                 foreach (CSkill skill in heroObj.m_LinkSkills)
                 {
                     if (skill == null || skill.SkillData == null)
