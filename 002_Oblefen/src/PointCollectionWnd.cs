@@ -919,7 +919,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
                 if (heroData == null) continue;
                 heroGroupData = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(heroData.uPicid);
                 if (heroGroupData == null) continue;
-                m_ShowDefenderHeroFace[i * 4 + j].transform.localScale = new UnityEngine.Vector3(0, -heroGroupData.nOffsetY - 68, -3);
+                m_ShowDefenderHeroFace[i * 4 + j].transform.localPosition = new UnityEngine.Vector3(0, -heroGroupData.nOffsetY - 68, -3);
                 m_ShowDefenderHeroFace[i * 4 + j].LoadAndSetIconEx(heroGroupData.uSDPicID + "w-00", heroGroupData.pPicPath, "ResDATA/MERC_PIC/" + heroGroupData.pPicPath + "/", false, true);
                 m_ShowDefenderRankSprite[i * 4 + j].spriteName = _HERODATA_.GetPicName(heroData.cRank, GData.GetCountryString());
             }

@@ -195,6 +195,8 @@ public class ArenaJobTests
             Assert.True(RunUntil(player, () => player.Find("m_DefStrengthLabel[2]") != null, 100));
             Assert.Equal(new long[] { 501, 502, 503, 505 }, Assert.Single(server.ReceivedOf<C2M_GetPointCollectionDef>()).lHeroIDs);
             Assert.Equal(("3 wins in a row", "Lv.180", "Lv.18"), (Label(player, "m_WinCountLabel"), Label(player, "m_DefStrengthLabel[2]"), Label(player, "m_ShowDefenderLvLabel[8]")));
+            // A defender's face is moved by its group's offset and keeps its size.
+            Assert.Equal(1f, player.Find("m_ShowDefenderHeroFace[8]").transform.localScale.x);
             Click(player, "m_DefBtn[1]");
             Click(player, "m_StartBattleBtn");
             Assert.True(RunUntil(player, () => MainScreen.self.m_BattleWnd != null, 200));
