@@ -148,7 +148,7 @@ public class PrincessQuestWnd : GeneralWnd<PrincessQuestWnd>
         {
             return;
         }
-        if (null == ItemDataWnd.m_Self)
+        if (null == ItemTipWnd.m_Self)
         {
             ItemTipWnd.Create(transform, new Vector3(0, 0, -150));
 
@@ -190,7 +190,7 @@ public class PrincessQuestWnd : GeneralWnd<PrincessQuestWnd>
         {
             return;
         }
-        if (null == ItemDataWnd.m_Self)
+        if (null == ItemTipWnd.m_Self)
         {
             ItemTipWnd.Create(transform, new Vector3(0, 0, -150));
 
