@@ -1483,11 +1483,12 @@ namespace TELRELIN.NetworkTasks
             list.Add(new WWWResLoader.WWWRes("ResDATA/ATLAS/uiHeroBall", "ResDATA/ATLAS/uiHeroBall"));
             list.Add(new WWWResLoader.WWWRes("ResDATA/ATLAS/workpic", "ResDATA/ATLAS/workpic"));
             list.Add(new WWWResLoader.WWWRes("ResDATA/ATLAS/uiWordForJP", "ResDATA/ATLAS/uiWordForJP"));
+            // TI uses the CH word art too (EditPvPTeamObj's HP and SP labels) beside its own.
             if (GData.CheckCountry_CH() || GData.CheckCountry_TI())
             {
                 list.Add(new WWWResLoader.WWWRes("ResDATA/ATLAS/uiWordForCH", "ResDATA/ATLAS/uiWordForCH"));
             }
-            else if (GData.CheckCountry_TI())
+            if (GData.CheckCountry_TI())
             {
                 list.Add(new WWWResLoader.WWWRes("ResDATA/ATLAS/uiWordForTI", "ResDATA/ATLAS/uiWordForTI"));
             }
