@@ -22,6 +22,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
     public _ITEMDATA_ m_ItemData;
 
     private uint m_RaidsMapID;
+    private uint m_RaidsCount = 10;
 
     // Use this for initialization
     void Start()
@@ -239,10 +240,11 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
 
         // With fewer stamina-affordable runs than tickets, the count is limited by stamina. For
         // example, 30 AP at cost 10 gives 3.
-        if (item.uNum > TELRELIN.Utility.ToUInt(ap / _costAp))
+        if (_costAp > 0 && item.uNum > TELRELIN.Utility.ToUInt(ap / _costAp))
         {
             count = TELRELIN.Utility.ToUInt(ap / _costAp) > 10u ? 10u : TELRELIN.Utility.ToUInt(ap / _costAp);
         }
+        m_RaidsCount = count;
 
         // The multi-run option is offered only when more than one run is possible.
         if (count != 1)
@@ -289,7 +291,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
 
         C2M_Raids raidsPro = new C2M_Raids();
         raidsPro.mapID = m_RaidsMapID;
-        raidsPro.count = (int)10;
+        raidsPro.count = (int)m_RaidsCount;
         NetworkTask.PostPacket(raidsPro);
     }
 

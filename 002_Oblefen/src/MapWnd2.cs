@@ -90,6 +90,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
     /// is 0.
     /// </summary>
     private uint m_RaidsMapID = 0;
+    private uint m_RaidsCount = 10;
     private bool bInit = false;
 
     [HideInInspector]
@@ -1348,6 +1349,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
         // 4, and the second button offers 4.
         if (reducedAP > 0 && raids.uNum > (uint)(nowAP / reducedAP))
             num = ((nowAP / reducedAP) > 10) ? 10 : (uint)(nowAP / reducedAP);
+        m_RaidsCount = num;
 
         // With only one sweep possible, the dialog shows a single button.
         if (num != 1)
@@ -1388,8 +1390,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
         {
             C2M_Raids raids = new C2M_Raids();
             raids.mapID = m_RaidsMapID;
-            raids.count = 10;
-            // This always sends a count of 10, whatever number the dialog button showed.
+            raids.count = (int)m_RaidsCount;
             NetworkTasks.NetworkTask.PostPacket(raids);
         }
     }

@@ -145,6 +145,13 @@ public class MapJobTests
             C2M_Raids raids = Assert.Single(server.ReceivedOf<C2M_Raids>());
             Assert.Equal((5001u, 1u), (raids.mapID, (uint)raids.count));
             Assert.Equal(35, GData.PlayerParams.m_SelfData.nLevel);
+            // A second later, the second button sweeps as often as it offers: the two tickets left.
+            player.Frames(30);
+            Click(player, "m_MapGrid/102");
+            Assert.Equal("Sweep x2", Label(player, "AlertYesNo/m_NoLabel"));
+            Click(player, "AlertYesNo/m_No");
+            Assert.True(RunUntil(player, () => server.ReceivedOf<C2M_Raids>().Count() == 2, 100));
+            Assert.Equal(2, server.ReceivedOf<C2M_Raids>().Last().count);
         }
     }
 
