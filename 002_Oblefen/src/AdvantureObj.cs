@@ -219,7 +219,7 @@ public class AdvantureObj : MonoBehaviour
 			return;
 		}
 		
-		if(GeneralWnd<ItemDataWnd>.m_Self == null)
+		if(GeneralWnd<ItemTipWnd>.m_Self == null)
 		{
 			ItemTipWnd.Create(MainScreen.self.gameObject.transform,new Vector3(0.0f,0.0f,-150.0f),true);
 			

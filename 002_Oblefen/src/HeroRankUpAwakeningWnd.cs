@@ -559,7 +559,7 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
             {
                 return;
             }
-            if (GeneralWnd<ItemDataWnd>.m_Self == null)
+            if (GeneralWnd<ItemTipWnd>.m_Self == null)
             {
                 ItemTipWnd.Create(base.transform, new Vector3(0, 0, -150), true);
                 if (Item.cType != (byte)eITEM_TYPE.eIT_JEWELRY)
@@ -592,7 +592,7 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
             {
                 return;
             }
-            if (GeneralWnd<ItemDataWnd>.m_Self == null)
+            if (GeneralWnd<ItemTipWnd>.m_Self == null)
             {
                 ItemTipWnd.Create(base.transform, new Vector3(0, 0, -150), true);
                 if (Item.cType != (byte)eITEM_TYPE.eIT_JEWELRY)
@@ -631,7 +631,7 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
         }
         // Either branch ends with the tip window showing the item, as item data or, for jewelry,
         // as equipment data, and pushes it onto the back-key stack so the back button closes it.
-        if (GeneralWnd<ItemDataWnd>.m_Self == null)
+        if (GeneralWnd<ItemTipWnd>.m_Self == null)
         {
             ItemTipWnd.Create(base.transform, new Vector3(0, 0, -150), true);
             if (Item.cType != (byte)eITEM_TYPE.eIT_JEWELRY)
