@@ -106,12 +106,12 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
         m_ChangeBonusTypeWnd.SetActive(false);
 
         //初始化布局y坐标
-        float m_Posy = -306.0f;
+        float fPosY = -306.0f;
 
         // Without RANK data the method returns here, so the layout and texts below keep their
         // earlier state.
-        _ACTIVITYDATA_ obj = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.RANK);
-        if (obj == null) return;
+        _ACTIVITYDATA_ rankData = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.RANK);
+        if (rankData == null) return;
 
         //奖牌1-4
         for (int i = 0; i < m_PlaqueItemsPic.Count(); ++i)
@@ -119,12 +119,12 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
             UInt32 ItemID = 0;
             // Rank i+1 takes the bonus of the first target at or after it. With targets {1,3,10},
             // rank 1 gets bonus[0], ranks 2 and 3 get bonus[1], and rank 4 gets bonus[2].
-            for (int j = 0; j < obj.iTargets.Count(); ++j)
+            for (int j = 0; j < rankData.iTargets.Count(); ++j)
             {
                 //名次列表里的名次排在当前名次之后
-                if (obj.iTargets[j] >= i + 1)
+                if (rankData.iTargets[j] >= i + 1)
                 {
-                    ItemID = (UInt32)obj.iBonus[j];
+                    ItemID = (UInt32)rankData.iBonus[j];
                     break;
                 }
             }
@@ -136,35 +136,35 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
 
         //排名奖励
         m_RankingBonusLabel.text = string.Empty;
-        for (int i = 0; i < obj.iTargets.Count(); ++i)
+        for (int i = 0; i < rankData.iTargets.Count(); ++i)
         {
             //获得物品
-            _ITEMDATA_ item = _ITEMDATA_.GetData((UInt32)obj.iBonus[i]);
+            _ITEMDATA_ item = _ITEMDATA_.GetData((UInt32)rankData.iBonus[i]);
             // The first missing item ends the list, so later bands are not shown.
             if (item == null) break;
 
             if (i == 0)
             {
-                m_RankingBonusLabel.text += string.Format(_STRINGDATA_.GetString(8916), obj.iTargets[i], item.pName);
+                m_RankingBonusLabel.text += string.Format(_STRINGDATA_.GetString(8916), rankData.iTargets[i], item.pName);
                 continue;
             }
             m_RankingBonusLabel.text += "\n";
 
             // Targets are upper bounds of rank bands, so each line covers previous target + 1 up
             // to this target. With targets {1,3,5,6}, the lines read 1, 2–3, 4–5 and 6.
-            if ((obj.iTargets[i - 1] + 1) == obj.iTargets[i])
+            if ((rankData.iTargets[i - 1] + 1) == rankData.iTargets[i])
             {
-                m_RankingBonusLabel.text += string.Format(_STRINGDATA_.GetString(8916), obj.iTargets[i], item.pName);
+                m_RankingBonusLabel.text += string.Format(_STRINGDATA_.GetString(8916), rankData.iTargets[i], item.pName);
             }
             else
             {
-                m_RankingBonusLabel.text += string.Format(_STRINGDATA_.GetString(8917), obj.iTargets[i - 1] + 1, obj.iTargets[i], item.pName);
+                m_RankingBonusLabel.text += string.Format(_STRINGDATA_.GetString(8917), rankData.iTargets[i - 1] + 1, rankData.iTargets[i], item.pName);
             }
         }
         
         //重新定位
-        m_Posy -= (m_RankingBonusLabel.relativeSize.y) * m_RankingBonusLabel.transform.localScale.y;
-        m_LimitHeroObj.transform.localPosition = new Vector3(0, m_Posy, 0);
+        fPosY -= (m_RankingBonusLabel.relativeSize.y) * m_RankingBonusLabel.transform.localScale.y;
+        m_LimitHeroObj.transform.localPosition = new Vector3(0, fPosY, 0);
 
         //限定英雄
         List<UInt32> Heros = _HEROGROUPDATA_.GetHeroActivity(m_ActivityID);
@@ -172,9 +172,9 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
         //destroy the gameobject
         if (m_ActivityHeroObjList.Count != 0)
         {
-            foreach (ActivityHeroObj i in m_ActivityHeroObjList)
+            foreach (ActivityHeroObj heroObj in m_ActivityHeroObjList)
             {
-                UnityEngine.Object.DestroyObject(i.gameObject);
+                UnityEngine.Object.DestroyObject(heroObj.gameObject);
             }
             // Unity's Destroy takes effect only at the end of the frame. Detaching first keeps the
             // dying heroes out of the Reposition call below.
@@ -185,11 +185,11 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
         if (m_LimitHeroObj)
         {
             m_LimitHeroObj.SetActive(true);
-            foreach (UInt32 i in Heros)
+            foreach (UInt32 heroID in Heros)
             {
                 // A hero id of 0 is treated as an empty slot.
-                if (i == 0) continue;
-                ActivityHeroObj hero = ActivityHeroObj.Create(m_ActivityHeroGrid.transform, Vector3.zero, i);
+                if (heroID == 0) continue;
+                ActivityHeroObj hero = ActivityHeroObj.Create(m_ActivityHeroGrid.transform, Vector3.zero, heroID);
                 m_ActivityHeroObjList.Add(hero);
             }
             //重新排序
@@ -200,13 +200,13 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
             int Rows = Convert.ToInt32(Math.Ceiling(m_ActivityHeroObjList.Count / 5.0f));
             m_LimitHeroBG.transform.localScale = new Vector3(606.0f, 144.0f + (Rows - 1) * 100.0f, 1);
             //重新定位
-            m_Posy -= (170 + (Rows - 1) * 100);
+            fPosY -= (170 + (Rows - 1) * 100);
         }
         else
         {
             m_LimitHeroObj.SetActive(false);
         }
-        m_RuleObj.transform.localPosition = new Vector3(0, m_Posy, 0);
+        m_RuleObj.transform.localPosition = new Vector3(0, fPosY, 0);
 
         //活动说明
         m_RuleLabel.text = _STRINGDATA_.GetString(8920);
@@ -299,18 +299,18 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
                 if (ActivityAreaData.type == _AREADATA_.Type.EVENT ||
                     ActivityAreaData.type == _AREADATA_.Type.ACTIVITY)
                 {
-                    foreach (ServerSet i in MainScreen.self.m_ServerSet)
+                    foreach (ServerSet serverSet in MainScreen.self.m_ServerSet)
                     {
-                        if (i.uArea == ActivityAreaData.id)
+                        if (serverSet.uArea == ActivityAreaData.id)
                         {
                             // A start or end time of 0 means that side of the window is open. The
                             // first matching entry whose window covers the server time sets the
                             // text and ends the search.
-                            if (i.lST == 0 || i.lST < GData.PlayerParams.GetServerTimeTicks())
+                            if (serverSet.lST == 0 || serverSet.lST < GData.PlayerParams.GetServerTimeTicks())
                             {
-                                if (i.lED == 0 || i.lED >= GData.PlayerParams.GetServerTimeTicks())
+                                if (serverSet.lED == 0 || serverSet.lED >= GData.PlayerParams.GetServerTimeTicks())
                                 {
-                                    switch (i.uType)
+                                    switch (serverSet.uType)
                                     {
                                         case 4: { newMenuBtn.m_ActiveInfo.text = _STRINGDATA_.GetString(4709); break; }
                                         case 3: { newMenuBtn.m_ActiveInfo.text = _STRINGDATA_.GetString(4707); break; }
@@ -320,9 +320,9 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
                                     }
                                     // When there is no end time, there is nothing to count down
                                     // to, so the timer text is blanked.
-                                    if (i.lED != 0)
+                                    if (serverSet.lED != 0)
                                     {
-                                        newMenuBtn.m_EDTime = i.lED;
+                                        newMenuBtn.m_EDTime = serverSet.lED;
                                     }
                                     else
                                     {
@@ -415,16 +415,16 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
         m_uAreaID = uAreaID;
         UInt32[] Childs = _MAPDATA_.GetAreaMaps(uAreaID);
         int Index = 1;
-        foreach (uint i in Childs)
+        foreach (uint mapID in Childs)
         {
-            UInt32 MapIndex = _MAPDATA_.MapIndex(i);
-            // A stage after the first is skipped unless the map with id i - 1 has a rate. This
+            UInt32 MapIndex = _MAPDATA_.MapIndex(mapID);
+            // A stage after the first is skipped unless the map with id mapID - 1 has a rate. This
             // assumes the maps of an area have consecutive ids.
-            if (MapIndex > 1 && GData.PlayerParams.GetMapRate(i - 1) == 0)
+            if (MapIndex > 1 && GData.PlayerParams.GetMapRate(mapID - 1) == 0)
             {
                 continue;
             }
-            uint iRate = GData.PlayerParams.GetMapRate(i);
+            uint iRate = GData.PlayerParams.GetMapRate(mapID);
             // Only maps that already have a nonzero rate get an object.
             if (iRate <= 0)
             {
@@ -439,7 +439,7 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
             newMapObj.transform.eulerAngles = Vector3.zero;
             newMapObj.transform.localScale = Vector3.one;
             NGUITools.SetActive(newMapObj.gameObject, true);
-            newMapObj.SetMap(i);
+            newMapObj.SetMap(mapID);
             newMapObj.SetStatus(iRate != 0);
             newMapObj.m_OnClickMapObj = OpenInviteFriendWnd;
             newMapObj.m_OnClickLongMapObj = OpenItemDropListWnd;
@@ -449,20 +449,20 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
 
         //起始关卡在最下，把所有按钮反过来排，保证关卡解锁动画时最新解锁的动画播放正确
         int Count = m_MapObjList.Count;
-        foreach (MapObj i in m_MapObjList)
+        foreach (MapObj mapObj in m_MapObjList)
         {
             // Index is reused here as the parse target, so its counting value from the loop above
             // is lost.
-            if (int.TryParse(i.name, out Index))
+            if (int.TryParse(mapObj.name, out Index))
             {
                 Index = Count - Index;
                 if (Index % 2 == 0)
                 {
-                    i.name = (Index + 102).ToString();
+                    mapObj.name = (Index + 102).ToString();
                 }
                 else
                 {
-                    i.name = (Index + 100).ToString();
+                    mapObj.name = (Index + 100).ToString();
                 }
             }
         }
@@ -483,15 +483,15 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
     {
         if (Obj != null)
         {
-            _MAPDATA_ TmpMapData = _GAMEDATA_<UInt32, _MAPDATA_>.GetData(Obj.m_uMapID);
-            if (TmpMapData != null && TmpMapData.cDropItem != null)
+            _MAPDATA_ mapData = _GAMEDATA_<UInt32, _MAPDATA_>.GetData(Obj.m_uMapID);
+            if (mapData != null && mapData.cDropItem != null)
             {
                 Vector3 ItemListWndPos = gameObject.transform.localPosition;
                 ItemListWndPos.z -= 250;
                 ItemListWnd win = ItemListWnd.Create(transform.parent, ItemListWndPos);
                 GeneralWnd<ItemListWnd>.m_Self.ObjShow(true);
-                GeneralWnd<ItemListWnd>.m_Self.SetData(TmpMapData.cDropItem);
-                GeneralWnd<ItemListWnd>.m_Self.SetTitleLabel(TmpMapData.pName);
+                GeneralWnd<ItemListWnd>.m_Self.SetData(mapData.cDropItem);
+                GeneralWnd<ItemListWnd>.m_Self.SetTitleLabel(mapData.pName);
 
                 MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.NULL, BackKeys.BackBtnType.MAP_ITEMLIST_WND);
             }
@@ -507,15 +507,15 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
         m_MapAreaBtns.Clear();
 
         // This also removes any leftover children of the area grid that are not in m_MapAreaBtns.
-        foreach (Transform k in m_MapAreaGrid.transform)
+        foreach (Transform child in m_MapAreaGrid.transform)
         {
-            UnityEngine.Object.DestroyImmediate(k.gameObject);
+            UnityEngine.Object.DestroyImmediate(child.gameObject);
         }
-        foreach (MapObj i in m_MapObjList)
+        foreach (MapObj mapObj in m_MapObjList)
         {
-            if (i != null)
+            if (mapObj != null)
             {
-                UnityEngine.Object.DestroyImmediate(i.gameObject);
+                UnityEngine.Object.DestroyImmediate(mapObj.gameObject);
             }
         }
         m_MapObjList.Clear();
@@ -570,18 +570,18 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
         Range.y = 0;
         m_RankingReset.panel.clipRange = Range;
         m_RankingReset.gameObject.transform.localPosition = new Vector3(0, -35, 0);
-        SpringPanel ComponentOfSring = m_RankingReset.gameObject.GetComponent<SpringPanel>();
-        if (ComponentOfSring != null)
+        SpringPanel springPanel = m_RankingReset.gameObject.GetComponent<SpringPanel>();
+        if (springPanel != null)
         {
-            Destroy(ComponentOfSring);
+            Destroy(springPanel);
         }               
 
         //移除排行信息
         if (m_RankingObjList.Count != 0)
         {
-            foreach (RankingObj i in m_RankingObjList)
+            foreach (RankingObj rankingObj in m_RankingObjList)
             {
-                UnityEngine.Object.DestroyObject(i.gameObject);
+                UnityEngine.Object.DestroyObject(rankingObj.gameObject);
             }            
             m_RankingObjList.Clear();
         }
@@ -632,11 +632,11 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
 
         foreach (RankingObj UpdateObj in m_RankingObjList)
         {
-            bool Status = UpdateObj.enabled;
+            bool bWasEnabled = UpdateObj.enabled;
             UpdateObj.enabled = (UpdateObj.m_Center.x >= Obj_PanelLX) && (UpdateObj.m_Center.x <= Obj_PanelRX) && (UpdateObj.m_Center.y >= Obj_PanelDY) && (UpdateObj.m_Center.y <= Obj_PanelUY);
 
             //刷新显示当前数据
-            if (!Status && UpdateObj.enabled)
+            if (!bWasEnabled && UpdateObj.enabled)
             {
                 UpdateObj.SetData();
             }
@@ -665,28 +665,28 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
             m_ActivityBonusItemList.Clear();
         }        
 
-        _ACTIVITYDATA_ obj = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.POINT);
-        if (obj == null) return;
+        _ACTIVITYDATA_ pointData = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.POINT);
+        if (pointData == null) return;
 
         // Targets are walked from last to first. The first item created, the highest index, goes
         // to a fixed spot outside the grid, and the rest go into the grid.
-        for (int i = obj.iTargets.Count() - 1; i >= 0; i--)
+        for (int i = pointData.iTargets.Count() - 1; i >= 0; i--)
         {            
             // A target of 0 is treated as an unused slot.
-            if (obj.iTargets[i] == 0) continue;
+            if (pointData.iTargets[i] == 0) continue;
             // Bit i of flag marks pack i as claimed. For i = 3 the mask is 8.
             UInt32 iGetFlag = Convert.ToUInt32(Math.Pow(2.0f, i));
             //排序
             if (m_ActivityBonusItemList.Count <= 0)
             {
                 ActivityBonusItem item = ActivityBonusItem.Create(m_ChangeBonusTypeWnd.transform, new Vector3(-220, 100, -10),
-                    i, (UInt32)obj.iBonus[i], obj.iTargets[i], ((m_MyActivityData.flag & iGetFlag) != 0), OnGetItemData);
+                    i, (UInt32)pointData.iBonus[i], pointData.iTargets[i], ((m_MyActivityData.flag & iGetFlag) != 0), OnGetItemData);
                 m_ActivityBonusItemList.Add(item);
             }
             else
             {                                
                 ActivityBonusItem item = ActivityBonusItem.Create(m_ActivityBonusItemGrid.transform, Vector3.zero,
-                    i, (UInt32)obj.iBonus[i], obj.iTargets[i], ((m_MyActivityData.flag & iGetFlag) != 0), OnGetItemData);
+                    i, (UInt32)pointData.iBonus[i], pointData.iTargets[i], ((m_MyActivityData.flag & iGetFlag) != 0), OnGetItemData);
                 m_ActivityBonusItemList.Add(item);
             }
         }
@@ -697,18 +697,18 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
 
     void OnGetItemData(int iGetValue)
     {
-        _ACTIVITYDATA_ obj = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.POINT);
-        if (obj == null) return;
+        _ACTIVITYDATA_ pointData = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.POINT);
+        if (pointData == null) return;
 
         // A pack is requested only if it has a positive target and bonus and the player's total
         // points reach the target. iGetValue must be a valid index into both arrays.
-        if (obj.iTargets[iGetValue] <= 0 ||
-            obj.iBonus[iGetValue] <= 0)
+        if (pointData.iTargets[iGetValue] <= 0 ||
+            pointData.iBonus[iGetValue] <= 0)
         {
             return;
         }
 
-        if (obj.iTargets[iGetValue] > m_MyActivityData.totalpoints)
+        if (pointData.iTargets[iGetValue] > m_MyActivityData.totalpoints)
         {
             return;
         }
@@ -789,20 +789,20 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
 
         //根据ID设置名字、等级、Vip
         m_MyPlaceLabel.text = _STRINGDATA_.GetString(8107);
-        foreach (RANKING_DATA i in lRankingDatas)
+        foreach (RANKING_DATA rankingData in lRankingDatas)
         {
             // The level prefix is added to the objects that were passed in, so passing the same
             // list again adds the prefix a second time.
-            i.sLevelString = _STRINGDATA_.GetString(172) + i.sLevelString;
+            rankingData.sLevelString = _STRINGDATA_.GetString(172) + rankingData.sLevelString;
 
             // The player's own place is found by matching names. If no name matches, the default
             // text from 8107 stays.
-            if (i.sNameString == GData.PlayerParams.m_SelfData.pName)
+            if (rankingData.sNameString == GData.PlayerParams.m_SelfData.pName)
             {
-                m_MyPlaceLabel.text = _STRINGDATA_.GetString(8106) + i.iRankingInt.ToString();
+                m_MyPlaceLabel.text = _STRINGDATA_.GetString(8106) + rankingData.iRankingInt.ToString();
             }
             
-            i.sConditionString = _STRINGDATA_.GetString(8921);
+            rankingData.sConditionString = _STRINGDATA_.GetString(8921);
         }
 
         // The list is kept by reference, and the ranking rows read from it later.
@@ -834,8 +834,8 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
         }
         
         // 3)读取提示文字
-        _ITEMDATA_ item0 = _GAMEDATA_<UInt32, _ITEMDATA_>.GetData(item_id);
-        AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), string.Format(_STRINGDATA_.GetString(8928), item0.pName));
+        _ITEMDATA_ itemData = _GAMEDATA_<UInt32, _ITEMDATA_>.GetData(item_id);
+        AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), string.Format(_STRINGDATA_.GetString(8928), itemData.pName));
     }
 
     public void CloseShowAllTypeWnd()

@@ -53,10 +53,10 @@ public class AdvantureWnd : MonoBehaviour
     /// The confirm dialog builds this packet and AllGo sends it. It is cleared after sending, so a
     /// second confirm cannot resend the same packet.
     /// </summary>
-    C2M_StartAdvanture AllGoUse = null;
+    C2M_StartAdvanture m_AllGoPacket = null;
     private void IsAllGo(GameObject Obj)
     {
-        AllGoUse = new C2M_StartAdvanture();
+        m_AllGoPacket = new C2M_StartAdvanture();
         List<byte> indexs = new List<byte>();
         List<long> uniqIDs = new List<long>();
         List<int> groupIDs = new List<int>();
@@ -91,14 +91,14 @@ public class AdvantureWnd : MonoBehaviour
         if (costHero == 0 && costMac == 0)
             return;
 
-        AllGoUse.cIndexs = indexs.ToArray();
-        AllGoUse.lHeroUniqIDs = uniqIDs.ToArray();
-        AllGoUse.nGroupIDs = groupIDs.ToArray();
+        m_AllGoPacket.cIndexs = indexs.ToArray();
+        m_AllGoPacket.lHeroUniqIDs = uniqIDs.ToArray();
+        m_AllGoPacket.nGroupIDs = groupIDs.ToArray();
 
         string dymondName = _GAMEDATA_<uint, _ITEMDATA_>.GetData(1012u).pName;
         DB_ITEM_DATA haveMac = null;
         string cost = "";
-        string kind = string.Empty;
+        string pConfirmText = string.Empty;
         if (costHero > 0)
         {
             cost += !GData.CheckCountry_JP() ?
@@ -113,13 +113,13 @@ public class AdvantureWnd : MonoBehaviour
         // haveMac is looked up only when there is a Money cost, so with a Currency-only cost the
         // shorter message is always shown.
         if (haveMac == null || haveMac.uNum <= 0)
-            kind = string.Format(_STRINGDATA_.GetString(4325), cost);
+            pConfirmText = string.Format(_STRINGDATA_.GetString(4325), cost);
         else
-            kind = string.Format(_STRINGDATA_.GetString(4325), cost) + "\n" + string.Format(_STRINGDATA_.GetString(5499), dymondName, haveMac.uNum.ToString() + _STRINGDATA_.GetString(4905)) + "\n" + _STRINGDATA_.GetString(4930);
+            pConfirmText = string.Format(_STRINGDATA_.GetString(4325), cost) + "\n" + string.Format(_STRINGDATA_.GetString(5499), dymondName, haveMac.uNum.ToString() + _STRINGDATA_.GetString(4905)) + "\n" + _STRINGDATA_.GetString(4930);
         AlertYesNo.Create(
             GData.m_MainPanel.transform,
             new Vector3(0, 0, -1300),
-            kind,
+            pConfirmText,
             AllGo);
     }
 
@@ -252,10 +252,10 @@ public class AdvantureWnd : MonoBehaviour
 
     private void AllGo()
     {
-        if (AllGoUse != null)
+        if (m_AllGoPacket != null)
         {
-            NetworkTask.PostPacket(AllGoUse);
-            AllGoUse = null;  
+            NetworkTask.PostPacket(m_AllGoPacket);
+            m_AllGoPacket = null;  
         }  
     }
 

@@ -43,7 +43,7 @@ public class BuyShopWnd : GeneralWnd<BuyShopWnd>
     public GameObject m_AnnounceArea;
 
     private int m_nindex;
-    private int m_nextindex;
+    private int m_nOutgoingIndex;
     /// <summary>
     /// 角色移动状态
     /// </summary>
@@ -68,9 +68,9 @@ public class BuyShopWnd : GeneralWnd<BuyShopWnd>
     /// </summary>
     private List<ShopBannerObj> m_ShopBannerObjList = new List<ShopBannerObj>();
     /// <summary>
-    /// 角色移动速度
+    /// 角色移动时间（秒）
     /// </summary>
-    private float m_fMoveSpeed = 0.3f;
+    private float m_fMoveTime = 0.3f;
 
 	void Start ()
     {
@@ -120,17 +120,16 @@ public class BuyShopWnd : GeneralWnd<BuyShopWnd>
             // Every banner records the same start position, so all banners come to rest on the
             // same spot.
             m_ObjStartPos.Add(new Vector3(-80,368,-120));
-            ShopBannerObj ItemObj = null;
-            ItemObj = GData.dataLoadManager.LoadObject("ShopBannerObj", "ResGUI/ShopWnd/").GetComponent<ShopBannerObj>();
-            NGUITools.SetActive(ItemObj.gameObject, true);
-            ItemObj.transform.parent = m_AnnounceArea.transform;
+            ShopBannerObj bannerObj = GData.dataLoadManager.LoadObject("ShopBannerObj", "ResGUI/ShopWnd/").GetComponent<ShopBannerObj>();
+            NGUITools.SetActive(bannerObj.gameObject, true);
+            bannerObj.transform.parent = m_AnnounceArea.transform;
             // Banners are laid out 720 apart on x: 0, 720, 1440 and so on.
-            ItemObj.transform.localPosition = new Vector3(startpos, 0, 0);
-            ItemObj.m_AnnounceData = AnnounceData;
-            ItemObj.SetData(AnnounceData);
-            ItemObj.name = AnnounceData.pUrl;
-            m_ShopBannerObjList.Add(ItemObj);
-            m_CharaPanelList.Add(ItemObj.gameObject.GetComponent<UIPanel>());
+            bannerObj.transform.localPosition = new Vector3(startpos, 0, 0);
+            bannerObj.m_AnnounceData = AnnounceData;
+            bannerObj.SetData(AnnounceData);
+            bannerObj.name = AnnounceData.pUrl;
+            m_ShopBannerObjList.Add(bannerObj);
+            m_CharaPanelList.Add(bannerObj.gameObject.GetComponent<UIPanel>());
             startpos = startpos + m_nMovePos;
         }
         m_nindex = 0;
@@ -157,11 +156,11 @@ public class BuyShopWnd : GeneralWnd<BuyShopWnd>
         // Movement here uses world position, whereas the layout above used local position.
         Vector3 MovDis = new Vector3(720, 0, 0);
         float fStartTime = Time.time;
-        while ((Time.time - fStartTime) < m_fMoveSpeed)
+        while ((Time.time - fStartTime) < m_fMoveTime)
         {
-            // fFactor rises from 0 to 1 over m_fMoveSpeed (0.3 s). At 0.15 s it is 0.5: the
+            // fFactor rises from 0 to 1 over m_fMoveTime (0.3 s). At 0.15 s it is 0.5: the
             // incoming banner is half faded in and the outgoing one half faded out.
-            float fFactor = (Time.time - fStartTime) / m_fMoveSpeed;
+            float fFactor = (Time.time - fStartTime) / m_fMoveTime;
             Obj.transform.position = StartPos + MovDis * (1.0f - fFactor);
             FrontObj.transform.position = FrontStartPos - MovDis * fFactor;
             Panel.SetAlphaRecursive(1.0f * fFactor, false);
@@ -185,20 +184,20 @@ public class BuyShopWnd : GeneralWnd<BuyShopWnd>
     {
         if (!m_bIsMoving)
         {
-            // m_nextindex is the banner leaving the screen, the one before the new index; at the
-            // wrap it is the last banner, so the order loops: last goes out, first comes in.
+            // The outgoing banner is the one before the new index; at the wrap it is the last
+            // banner, so the order loops: last goes out, first comes in.
             m_nindex++;
-            m_nextindex = m_nindex - 1;
+            m_nOutgoingIndex = m_nindex - 1;
             if (m_nindex >= m_ShopBannerObjList.Count)
             {
                 m_nindex = 0;
-                m_nextindex = m_ShopBannerObjList.Count - 1;
+                m_nOutgoingIndex = m_ShopBannerObjList.Count - 1;
             }
             m_bIsMoving = true;
             m_ShopBannerObjList[m_nindex].gameObject.SetActive(true);
             // Stops any pending TimeMove so only one slide runs at a time.
             StopAllCoroutines();
-            StartCoroutine(DetailNextPageEffect(m_CharaPanelList[m_nindex].gameObject, m_CharaPanelList[m_nextindex].gameObject, m_ObjStartPos[m_nindex],m_ObjStartPos[m_nextindex],m_CharaPanelList[m_nindex],m_CharaPanelList[m_nextindex]));
+            StartCoroutine(DetailNextPageEffect(m_CharaPanelList[m_nindex].gameObject, m_CharaPanelList[m_nOutgoingIndex].gameObject, m_ObjStartPos[m_nindex],m_ObjStartPos[m_nOutgoingIndex],m_CharaPanelList[m_nindex],m_CharaPanelList[m_nOutgoingIndex]));
         }
     }
 

@@ -542,12 +542,12 @@ public class GameMainObject : MonoBehaviour
         GData.AddTask(new TELRELIN.NetworkTasks.NetworkTask(50));
         GData.AddTask(new TitleTask(50));
 
-        GameObject TempObj = GData.dataLoadManager.LoadObject("FrontBG", "ResGUI/MainScreen/");
-        if( m_MainPanel != null && TempObj != null)
+        GameObject frontBg = GData.dataLoadManager.LoadObject("FrontBG", "ResGUI/MainScreen/");
+        if( m_MainPanel != null && frontBg != null)
         {
-            TempObj.transform.parent = GData.m_MainPanel.transform;
-            TempObj.transform.localPosition = new Vector3(0f, 0f, -1599f);
-            NGUITools.SetActive(TempObj, true);
+            frontBg.transform.parent = GData.m_MainPanel.transform;
+            frontBg.transform.localPosition = new Vector3(0f, 0f, -1599f);
+            NGUITools.SetActive(frontBg, true);
         }
 
         // Reaching WayToGo switches on the scheduler ticks in Update, LateUpdate and FixedUpdate.
@@ -588,20 +588,20 @@ public class GameMainObject : MonoBehaviour
         GData.g_NeedUnload = false;
     }
 
-    public void onQueryInventoryFinished(string p)
+    public void onQueryInventoryFinished(string purchases)
     {
         // Entries alternate between purchase JSON and signature, for example "j1;s1;j2;s2". A
         // trailing unpaired entry is ignored, and fewer than two entries makes the method do
         // nothing.
-        string[] str = p.Split(new char[]{';'}, System.StringSplitOptions.RemoveEmptyEntries);
-        if (str.Length < 2) return;
-        for (int i = 0; i + 1 < str.Length; i += 2)
+        string[] entries = purchases.Split(new char[]{';'}, System.StringSplitOptions.RemoveEmptyEntries);
+        if (entries.Length < 2) return;
+        for (int i = 0; i + 1 < entries.Length; i += 2)
         {
             BuyPointWnd.InAppBilling iab = new BuyPointWnd.InAppBilling();
-            iab.pJson = str[i];
-            iab.pSignature = str[i + 1];
+            iab.pJson = entries[i];
+            iab.pSignature = entries[i + 1];
             // A string that is not valid JSON makes Parse throw and stops the loop.
-            Newtonsoft.Json.Linq.JObject obj = Newtonsoft.Json.Linq.JObject.Parse(str[i]);
+            Newtonsoft.Json.Linq.JObject obj = Newtonsoft.Json.Linq.JObject.Parse(entries[i]);
             Newtonsoft.Json.Linq.JToken token = null;
             if (obj.TryGetValue("productId", out token))
             {

@@ -31,31 +31,31 @@ public class HelpObj : MonoBehaviour
         m_Title.text = helpData.pTitle;
         m_Content.text = helpData.pContent;
 
-        // The 64 is added back below, so empty content ends with DefaultContentSize = 244 and
+        // The 64 is added back below, so empty content ends with fFrameHeight = 244 and
         // SizeValue = 180.
-        float DefaultContentSize = 244;
-        float SizeValue = DefaultContentSize - 64;
+        float fFrameHeight = 244;
+        float SizeValue = fFrameHeight - 64;
 
         if(!string.IsNullOrEmpty(m_Content.text))
         {
             // Estimates the number of lines from the label's relative height. The count is
             // truncated to an int.
-            int Count = (int)((m_Content.relativeSize.y * m_Content.font.bmFont.charSize) / (m_Content.font.bmFont.charSize + m_Content.m_Gap.y));
+            int nLineCount = (int)((m_Content.relativeSize.y * m_Content.font.bmFont.charSize) / (m_Content.font.bmFont.charSize + m_Content.m_Gap.y));
             // For example, 5 lines with scale y 20 and gap 4 give 5 * 24 + 60 = 180.
-            SizeValue = Count * (m_Content.transform.localScale.y + m_Content.m_Gap.y) + 60;
+            SizeValue = nLineCount * (m_Content.transform.localScale.y + m_Content.m_Gap.y) + 60;
         }
         
-        DefaultContentSize = SizeValue + 64;
+        fFrameHeight = SizeValue + 64;
 
-        m_TextCheckerParent[1].transform.localPosition = new Vector3(m_TextCheckerParent[1].transform.localPosition.x, -(DefaultContentSize), m_TextCheckerParent[1].transform.localPosition.z);
-        m_TextCheckerParent[3].transform.localPosition = new Vector3(m_TextCheckerParent[3].transform.localPosition.x, -(DefaultContentSize), m_TextCheckerParent[3].transform.localPosition.z);
+        m_TextCheckerParent[1].transform.localPosition = new Vector3(m_TextCheckerParent[1].transform.localPosition.x, -(fFrameHeight), m_TextCheckerParent[1].transform.localPosition.z);
+        m_TextCheckerParent[3].transform.localPosition = new Vector3(m_TextCheckerParent[3].transform.localPosition.x, -(fFrameHeight), m_TextCheckerParent[3].transform.localPosition.z);
 
         // The frame pieces are scaled to half the total height. This assumes the pieces are built
         // around that scale.
-        m_TextChecker[0].transform.localScale = new Vector3(m_TextChecker[0].transform.localScale.x, DefaultContentSize / 2, 1);
-        m_TextChecker[1].transform.localScale = new Vector3(m_TextChecker[1].transform.localScale.x, DefaultContentSize / 2, 1);
-        m_TextChecker[2].transform.localScale = new Vector3(m_TextChecker[2].transform.localScale.x, DefaultContentSize / 2, 1);
-        m_TextChecker[3].transform.localScale = new Vector3(m_TextChecker[3].transform.localScale.x, DefaultContentSize / 2, 1);       
+        m_TextChecker[0].transform.localScale = new Vector3(m_TextChecker[0].transform.localScale.x, fFrameHeight / 2, 1);
+        m_TextChecker[1].transform.localScale = new Vector3(m_TextChecker[1].transform.localScale.x, fFrameHeight / 2, 1);
+        m_TextChecker[2].transform.localScale = new Vector3(m_TextChecker[2].transform.localScale.x, fFrameHeight / 2, 1);
+        m_TextChecker[3].transform.localScale = new Vector3(m_TextChecker[3].transform.localScale.x, fFrameHeight / 2, 1);       
         m_BgBlack.transform.localScale = new Vector3(m_BgBlack.transform.localScale.x, SizeValue, 1);
     }
 }

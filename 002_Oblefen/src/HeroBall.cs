@@ -237,7 +237,7 @@ public class HeroBall : MonoBehaviour
 		return name;		
 	}
 	
-	void OnDragEvt(GameObject go, Vector2 v2)
+	void OnDragEvt(GameObject go, Vector2 delta)
 	{
 		// Dragging cancels both the long press and the click in OnPressEvtCo.
 		m_bPressState = false;
@@ -301,10 +301,10 @@ public class HeroBall : MonoBehaviour
 						// players' heroes keep the passed data.
 						if(m_HeroDBData.lAccID == GData.PlayerParams.m_SelfData.login_id)
 						{
-							DB_HERO_DATA tempData=  GData.PlayerParams.GetHeroDataBylUniqID(m_HeroDBData.lUniqID);
+							DB_HERO_DATA latestData=  GData.PlayerParams.GetHeroDataBylUniqID(m_HeroDBData.lUniqID);
 							
-							if(tempData != null)
-								m_HeroDBData = tempData;
+							if(latestData != null)
+								m_HeroDBData = latestData;
 						}
 						
 						HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0, 0, -1350), m_HeroDBData, true, true, false);
@@ -685,10 +685,10 @@ public class HeroBall : MonoBehaviour
 		{
 			if(m_HeroDBData.lAccID == GData.PlayerParams.m_SelfData.login_id)
 			{
-				DB_HERO_DATA tempData=  GData.PlayerParams.GetHeroDataBylUniqID(m_HeroDBData.lUniqID);
+				DB_HERO_DATA latestData=  GData.PlayerParams.GetHeroDataBylUniqID(m_HeroDBData.lUniqID);
 				
-				if(tempData != null)
-					m_HeroDBData = tempData;
+				if(latestData != null)
+					m_HeroDBData = latestData;
 			}
 			
 			HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0, 0, -1350), m_HeroDBData, true, true, false);

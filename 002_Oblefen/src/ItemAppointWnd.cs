@@ -102,9 +102,9 @@ public class ItemAppointWnd : GeneralWnd<ItemAppointWnd>
                 m_Target = obj;
                 m_ChoiceItemID = m_Target.m_ItemID;
                 m_Target.Select();
-                var itemData1 = GameData._ITEMDATA_.GetData(m_Target.m_ItemID);
-                m_ItemName.text = itemData1.pName;
-                m_ItemDetail.text = itemData1.pComment;
+                var choiceData = GameData._ITEMDATA_.GetData(m_Target.m_ItemID);
+                m_ItemName.text = choiceData.pName;
+                m_ItemDetail.text = choiceData.pComment;
             }
 
             count++;

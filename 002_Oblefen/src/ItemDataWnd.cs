@@ -403,9 +403,9 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
 		// The preview total is clamped to the melting pot's maximum experience.
 		int currentExp = (GData.PlayerParams.m_SelfData.nMeltingPotExp + experience) > Convert.ToInt32(GData.PlayerParams.GetMaxMelitingPotExp())? 
 			Convert.ToInt32(GData.PlayerParams.GetMaxMelitingPotExp()) : GData.PlayerParams.m_SelfData.nMeltingPotExp + experience;
-		string exp = string.Format(TELRELIN.GameData._STRINGDATA_.GetString(4933), m_nSellNum, m_ItemData.pName, experience,
+		string pConfirmText = string.Format(TELRELIN.GameData._STRINGDATA_.GetString(4933), m_nSellNum, m_ItemData.pName, experience,
 			GData.PlayerParams.m_SelfData.nMeltingPotExp, GData.PlayerParams.GetMaxMelitingPotExp(), currentExp);
-		AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1500f), exp, InjectionItem, null, string.Empty, string.Empty, false, false, false, true);
+		AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1500f), pConfirmText, InjectionItem, null, string.Empty, string.Empty, false, false, false, true);
 	}
 
 	void InjectionItem()

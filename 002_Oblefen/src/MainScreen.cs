@@ -778,10 +778,10 @@ public class MainScreen : MonoBehaviour
         MapWnd2.m_NowPage = 1;
         // A map point id saved in PlayerPrefs opens the map locked on that point. An id of 0 means
         // none is saved.
-        int temp = PlayerPrefs.GetInt("ESTSMapPointDataID");
-        if (temp != 0)
+        int savedMapPointID = PlayerPrefs.GetInt("ESTSMapPointDataID");
+        if (savedMapPointID != 0)
         {
-            _MAPPOINTDATA_ mapdata = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetData((uint)temp);
+            _MAPPOINTDATA_ mapdata = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetData((uint)savedMapPointID);
             m_MapPointPos = new Vector2(mapdata.aBuildPlace[0], mapdata.aBuildPlace[1]);
             OpenMapWndInner(true);
         }
@@ -1278,12 +1278,12 @@ public class MainScreen : MonoBehaviour
         var data = obj as OpenPvPBattleData;
         if (data != null)
         {
-            OpenPvPattleWnd(data.cPlayerHeros, data.cDefenderHeros, data.uPlayerTechDataIDs, data.uDefenderTechDataIDs,
+            OpenPvPBattleWnd(data.cPlayerHeros, data.cDefenderHeros, data.uPlayerTechDataIDs, data.uDefenderTechDataIDs,
                 data.nSeed, data.bWinOrLose, data.iRank, data.bReview, data.dPvPEventBuff);
         }
     }
 
-    void OpenPvPattleWnd(CHeroData[] cPlayerHeros, CHeroData[] cDefenderHeros, uint[] uPlayerTechDataIDs, uint[] uDefenderTechDataIDs,
+    void OpenPvPBattleWnd(CHeroData[] cPlayerHeros, CHeroData[] cDefenderHeros, uint[] uPlayerTechDataIDs, uint[] uDefenderTechDataIDs,
         int nSeed, bool bWinOrLose, int iRank, bool bReview, Dictionary<byte, List<uint>> dPvPEventBuff)
     {
         if (m_BattleWnd == null)
@@ -2197,26 +2197,26 @@ public class MainScreen : MonoBehaviour
     }
 
     #region ShowMenu
-    public void ShowMenu(GameObject parent, Transform[] trans, Vector3[] v3vel, bool bPushOut = true, bool bCloseGameObj = false, CallBack callFunc = null,
+    public void ShowMenu(GameObject parent, Transform[] trans, Vector3[] slideOffsets, bool bPushOut = true, bool bCloseGameObj = false, CallBack callFunc = null,
         params object[] callObjs)
     {
         // The coroutine runs on this component, so the StopAllCoroutines in CloseWnd cancels any
         // tween still in progress.
-        StartCoroutine(ShowMenuAll(parent, trans, v3vel, TWEEN_TIME, DELAY_TIME, bPushOut, bCloseGameObj, callFunc, callObjs));
+        StartCoroutine(ShowMenuAll(parent, trans, slideOffsets, TWEEN_TIME, DELAY_TIME, bPushOut, bCloseGameObj, callFunc, callObjs));
     }
 
     /// <summary>
     /// Slides each transform in turn with a sine ease-out and raises m_bAnime for the whole tween.
-    /// While m_bAnime is set, the Escape handler in Update ignores the key. trans and v3vel must be
-    /// the same length, and neither may be null.
+    /// While m_bAnime is set, the Escape handler in Update ignores the key. trans and slideOffsets
+    /// must be the same length, and neither may be null.
     /// </summary>
-    public IEnumerator ShowMenuAll(GameObject parent, Transform[] trans, Vector3[] v3vel, float fPlayTime, float fTimeInterval, bool bPushOut, bool bCloseGameObj, CallBack callFunc,
+    public IEnumerator ShowMenuAll(GameObject parent, Transform[] trans, Vector3[] slideOffsets, float fPlayTime, float fTimeInterval, bool bPushOut, bool bCloseGameObj, CallBack callFunc,
         object[] callObjs)
     {
         m_bAnime = true;
         // This exit comes after m_bAnime is already set to true, and nothing here clears it before
         // returning.
-        if (trans == null || v3vel == null || trans.Length != v3vel.Length)
+        if (trans == null || slideOffsets == null || trans.Length != slideOffsets.Length)
         {
             yield break;
         }
@@ -2232,10 +2232,10 @@ public class MainScreen : MonoBehaviour
             {
                 trans[i].gameObject.SetActive(false);
             }
-            BoxCollider[] bc = trans[i].GetComponentsInChildren<BoxCollider>();
-            foreach (BoxCollider b in bc)
+            BoxCollider[] colliders = trans[i].GetComponentsInChildren<BoxCollider>();
+            foreach (BoxCollider boxCollider in colliders)
             {
-                b.enabled = false;
+                boxCollider.enabled = false;
             }
         }
 
@@ -2247,9 +2247,9 @@ public class MainScreen : MonoBehaviour
         {
             if (bPushOut && trans[i] != null)
             {
-                // For a push-out, each object starts one v3vel away and slides back to where it
+                // For a push-out, each object starts one offset away and slides back to where it
                 // was.
-                trans[i].position = originPos[i] - v3vel[i];
+                trans[i].position = originPos[i] - slideOffsets[i];
                 trans[i].gameObject.SetActive(true);
             }
         }
@@ -2283,11 +2283,11 @@ public class MainScreen : MonoBehaviour
                 {
                     // sin(0.5 * PI * t) runs from 0 to 1 and slows near the end. At t = 0.5 it is
                     // about 0.707, so the object has covered about 71% of its path.
-                    trans[i].position = originPos[i] - v3vel[i] + v3vel[i] * Mathf.Sin(0.5f * Mathf.PI * t);
+                    trans[i].position = originPos[i] - slideOffsets[i] + slideOffsets[i] * Mathf.Sin(0.5f * Mathf.PI * t);
                 }
                 else
                 {
-                    trans[i].position = originPos[i] + v3vel[i] * Mathf.Sin(0.5f * Mathf.PI * t);
+                    trans[i].position = originPos[i] + slideOffsets[i] * Mathf.Sin(0.5f * Mathf.PI * t);
                 }
             }
             yield return null;
@@ -2301,12 +2301,12 @@ public class MainScreen : MonoBehaviour
             {
                 continue;
             }
-            trans[i].position = bPushOut ? originPos[i] : originPos[i] + v3vel[i];
+            trans[i].position = bPushOut ? originPos[i] : originPos[i] + slideOffsets[i];
 
-            BoxCollider[] bc = trans[i].GetComponentsInChildren<BoxCollider>();
-            foreach (BoxCollider b in bc)
+            BoxCollider[] colliders = trans[i].GetComponentsInChildren<BoxCollider>();
+            foreach (BoxCollider boxCollider in colliders)
             {
-                b.enabled = true;
+                boxCollider.enabled = true;
             }
         }
 
@@ -2553,9 +2553,9 @@ public class MainScreen : MonoBehaviour
 
     void GetProductData(byte cProductType)
     {
-        C2M_GetShopProduct p = new C2M_GetShopProduct();
-        p.ProductType = cProductType;
-        NetworkTask.PostPacket(p);
+        C2M_GetShopProduct packet = new C2M_GetShopProduct();
+        packet.ProductType = cProductType;
+        NetworkTask.PostPacket(packet);
     }
     #endregion
     #region UpdateCounter & GDUpdate
@@ -2587,16 +2587,16 @@ public class MainScreen : MonoBehaviour
         }
     }
 
-    public void UpdateGDData(MainWndListObj.TYPE m_Type)
+    public void UpdateGDData(MainWndListObj.TYPE type)
     {
-        switch (m_Type)
+        switch (type)
         {
             case MainWndListObj.TYPE.QUEST:
                 C2M_UpdateQuest pPacket = new C2M_UpdateQuest();
                 // update_type 5 is the value this screen sends. The counters refresh only after
                 // the server reply.
                 pPacket.update_type = 5;
-                NetworkTask.PostPacket(pPacket, new NetworkTask.PostPacketCallBack(self.UpdateCounter), m_Type);
+                NetworkTask.PostPacket(pPacket, new NetworkTask.PostPacketCallBack(self.UpdateCounter), type);
                 break;
             default:
                 break;

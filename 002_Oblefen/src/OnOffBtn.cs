@@ -190,14 +190,14 @@ public class OnOffBtn : MonoBehaviour
                     BGRandomCloud[] CloudObjsFront = MainScreen.self.m_BattleWnd.m_BGCloudFront.GetComponentsInChildren<BGRandomCloud>(true);
                     BGRandomCloud[] CloudObjsBack = MainScreen.self.m_BattleWnd.m_BGCloudRear.GetComponentsInChildren<BGRandomCloud>(true);
 
-                    foreach (var p in CloudObjsFront)
+                    foreach (var cloud in CloudObjsFront)
                     {
-                        p.m_CloudSP.gameObject.SetActive(m_NowType == ON_OR_OFF.ON);
+                        cloud.m_CloudSP.gameObject.SetActive(m_NowType == ON_OR_OFF.ON);
                     }
 
-                    foreach (var p in CloudObjsBack)
+                    foreach (var cloud in CloudObjsBack)
                     {
-                        p.m_CloudSP.gameObject.SetActive(m_NowType == ON_OR_OFF.ON);
+                        cloud.m_CloudSP.gameObject.SetActive(m_NowType == ON_OR_OFF.ON);
                     }
                 }
                 break;

@@ -87,7 +87,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
     private _HEROGROUPDATA_ m_ChampionHeroGroupData;
     private bool m_IsRankingBoardOpen = false;
     private bool m_IsRankingBoardOpenFinish = true;
-    private int m_WhitchIChoose = -1;
+    private int m_nChosenDefTeam = -1;
 
     void Awake()
     {
@@ -158,19 +158,19 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
         m_RankingBoardTypeWnd.SetActive(false);
         m_ChangeBonusTypeWnd.SetActive(false);
         float buttomY = -266;
-        _POINTCOLLECTIONDATA_ temp = m_PointCollectionDataList.Find(r => r.eType == _POINTCOLLECTIONDATA_.Type.RULE);
-        if (temp == null) return;
+        _POINTCOLLECTIONDATA_ ruleData = m_PointCollectionDataList.Find(r => r.eType == _POINTCOLLECTIONDATA_.Type.RULE);
+        if (ruleData == null) return;
         for (int i = 0; i < m_PlaqueItemsPic.Count(); i++)
         {
             uint item_id = 0;
-            for (int j = 0; j < temp.iTargets.Count(); j++)
+            for (int j = 0; j < ruleData.iTargets.Count(); j++)
             {
                 // iTargets is read as ascending rank cut-offs. Plaque i, for rank i + 1, takes the
                 // bonus of the first tier whose cut-off covers that rank. If no tier matches,
                 // item_id stays 0.
-                if (temp.iTargets[j] >= i + 1)
+                if (ruleData.iTargets[j] >= i + 1)
                 {
-                    item_id = (uint)temp.iBonus[j];
+                    item_id = (uint)ruleData.iBonus[j];
                     break;
                 }
             }
@@ -182,13 +182,13 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
             m_PlaqueItemsPic[i].LoadAndSetIconExbyItemIcon(data.pIcon, data.pPath);
         }
         m_RankingBonusLabel.text = string.Empty;
-        for (int i = 0; i < temp.iTargets.Count(); i++)
+        for (int i = 0; i < ruleData.iTargets.Count(); i++)
         {
-            _ITEMDATA_ temp_item = _GAMEDATA_<uint, _ITEMDATA_>.GetData((uint)temp.iBonus[i]);
+            _ITEMDATA_ temp_item = _GAMEDATA_<uint, _ITEMDATA_>.GetData((uint)ruleData.iBonus[i]);
             if (temp_item == null) break;
             if (i == 0)
             {
-                m_RankingBonusLabel.text += string.Format(_STRINGDATA_.GetString((uint)STRING_INDEX.RANKING_BONUS), temp.iTargets[i], temp_item.pName);
+                m_RankingBonusLabel.text += string.Format(_STRINGDATA_.GetString((uint)STRING_INDEX.RANKING_BONUS), ruleData.iTargets[i], temp_item.pName);
             }
             else
             {
@@ -196,13 +196,13 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
                 // A tier that starts right after the previous one is a single rank and uses the
                 // one-value format. Otherwise the range format is used, from the previous cut-off
                 // + 1 to this one. For example, cut-offs 3 and 10 give "4-10".
-                if (temp.iTargets[i - 1] + 1 == temp.iTargets[i])
+                if (ruleData.iTargets[i - 1] + 1 == ruleData.iTargets[i])
                 {
-                    m_RankingBonusLabel.text += string.Format(_STRINGDATA_.GetString((uint)STRING_INDEX.RANKING_BONUS), temp.iTargets[i], temp_item.pName);
+                    m_RankingBonusLabel.text += string.Format(_STRINGDATA_.GetString((uint)STRING_INDEX.RANKING_BONUS), ruleData.iTargets[i], temp_item.pName);
                 }
                 else
                 {
-                    m_RankingBonusLabel.text += string.Format(_STRINGDATA_.GetString((uint)STRING_INDEX.RANKING_BONUS2), temp.iTargets[i - 1] + 1, temp.iTargets[i], temp_item.pName);
+                    m_RankingBonusLabel.text += string.Format(_STRINGDATA_.GetString((uint)STRING_INDEX.RANKING_BONUS2), ruleData.iTargets[i - 1] + 1, ruleData.iTargets[i], temp_item.pName);
                 }
             }
         }
@@ -237,10 +237,10 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
         // over from a drag is removed so it cannot move the panel away from this reset position.
         m_RankingReset.panel.clipRange = new UnityEngine.Vector4(0, 0, m_RankingReset.panel.clipRange.z, m_RankingReset.panel.clipRange.w);
         m_RankingReset.gameObject.transform.localPosition = new UnityEngine.Vector3(0, -35, 0);
-        SpringPanel m_sp = m_RankingReset.gameObject.GetComponent<SpringPanel>();
-        if (m_sp != null)
+        SpringPanel springPanel = m_RankingReset.gameObject.GetComponent<SpringPanel>();
+        if (springPanel != null)
         {
-            UnityEngine.Object.Destroy(m_sp);
+            UnityEngine.Object.Destroy(springPanel);
         }
         if (m_RankingObjList.Count != 0)
         {
@@ -332,25 +332,25 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
             m_PointCollectionItemGrid.gameObject.transform.DetachChildren();
             m_PointCollectionItemList.Clear();
         }
-        _POINTCOLLECTIONDATA_ temp = m_PointCollectionDataList.Find(r => r.eType == _POINTCOLLECTIONDATA_.Type.BONUS);
-        if (temp == null) return;        
+        _POINTCOLLECTIONDATA_ bonusData = m_PointCollectionDataList.Find(r => r.eType == _POINTCOLLECTIONDATA_.Type.BONUS);
+        if (bonusData == null) return;        
         // Goes from the highest tier down. The first tier created is placed on its own outside the
         // grid, and all the others are placed in the grid. Tiers with a target of 0 are skipped.
-        for (int i = temp.iTargets.Count() - 1; i >= 0; i--)
+        for (int i = bonusData.iTargets.Count() - 1; i >= 0; i--)
         {
-            if (temp.iTargets[i] == 0) continue;
+            if (bonusData.iTargets[i] == 0) continue;
             // Claim state is one bit per tier index in uGetFlag. Tier 3, for example, tests bit 8.
             uint getFlag = Convert.ToUInt32(Math.Pow(2, i));
             if (m_PointCollectionItemList.Count <= 0)
             {
-                ActivityBonusItem item = ActivityBonusItem.Create(m_ChangeBonusTypeWnd.transform, new UnityEngine.Vector3(-220, 100, -10), i, (uint)temp.iBonus[i], temp.iTargets[i],
+                ActivityBonusItem item = ActivityBonusItem.Create(m_ChangeBonusTypeWnd.transform, new UnityEngine.Vector3(-220, 100, -10), i, (uint)bonusData.iBonus[i], bonusData.iTargets[i],
                                                                             (GData.PlayerParams.m_MyPointCollectionData.uGetFlag & getFlag) != 0,
                                                                             new ActivityBonusItem.GetItemDataDelegate(OnGetItemData));
                 m_PointCollectionItemList.Add(item);
             }
             else
             {
-                ActivityBonusItem item = ActivityBonusItem.Create(m_PointCollectionItemGrid.transform, UnityEngine.Vector3.zero, i, (uint)temp.iBonus[i], temp.iTargets[i],
+                ActivityBonusItem item = ActivityBonusItem.Create(m_PointCollectionItemGrid.transform, UnityEngine.Vector3.zero, i, (uint)bonusData.iBonus[i], bonusData.iTargets[i],
                                                                             (GData.PlayerParams.m_MyPointCollectionData.uGetFlag & getFlag) != 0,
                                                                             new ActivityBonusItem.GetItemDataDelegate(OnGetItemData));
                 m_PointCollectionItemList.Add(item);
@@ -362,12 +362,12 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
 
     void OnGetItemData(int iGetValue)
     {
-        _POINTCOLLECTIONDATA_ temp = m_PointCollectionDataList.Find(r => r.eType == _POINTCOLLECTIONDATA_.Type.BONUS);
-        if (temp == null) return;
+        _POINTCOLLECTIONDATA_ bonusData = m_PointCollectionDataList.Find(r => r.eType == _POINTCOLLECTIONDATA_.Type.BONUS);
+        if (bonusData == null) return;
         // Ignores empty tiers. When the player has too few points, a message is shown locally and
         // no request is sent. The server reply later calls ReSetChangeBonusTypeWnd.
-        if (temp.iTargets[iGetValue] <= 0 || temp.iBonus[iGetValue] <= 0) return;
-        if (temp.iTargets[iGetValue] > GData.PlayerParams.m_MyPointCollectionData.iPoint)
+        if (bonusData.iTargets[iGetValue] <= 0 || bonusData.iBonus[iGetValue] <= 0) return;
+        if (bonusData.iTargets[iGetValue] > GData.PlayerParams.m_MyPointCollectionData.iPoint)
         {
             AlertWnd.Create(GData.m_MainPanel.transform, new UnityEngine.Vector3(0, 0, -1500), _STRINGDATA_.GetString((uint)STRING_INDEX.POINTCOLLECTION_NOWPINT_NOTENOUGH),
                 null);
@@ -406,20 +406,20 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
     /// </summary>
     public void OnGetAPBtn(UnityEngine.GameObject obj)
     {
-        string item = string.Empty;
+        string pCost = string.Empty;
         _ITEMDATA_ getItemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData((uint)SpecialItem.POINTCOLLECTION_AP);
         uint priceValue = GData.PlayerParams.GetSpecialProduct((uint)GData.SpecialProductID.USE_MONEY_BUY_POINTCOLLECTION_AP).uShopProductPrice;
         DB_ITEM_DATA item_data = GData.PlayerParams.FindItem((uint)SpecialItem.POINTCOLLECTION_AP);
         if (item_data != null && item_data.uNum > 0)
         {
-            item = getItemData.pName + "*1";
+            pCost = getItemData.pName + "*1";
         }
         else
         {
-            item = _STRINGDATA_.GetString((uint)STRING_INDEX.POINT) + "*" + priceValue;
+            pCost = _STRINGDATA_.GetString((uint)STRING_INDEX.POINT) + "*" + priceValue;
         }
         AlertYesNo.Create(GData.m_MainPanel.transform, new UnityEngine.Vector3(0, 0, -1500),
-            string.Format(_STRINGDATA_.GetString((uint)STRING_INDEX.POINTCOLLECTION_BUYAP), item),
+            string.Format(_STRINGDATA_.GetString((uint)STRING_INDEX.POINTCOLLECTION_BUYAP), pCost),
             new AlertYesNo.OnCallBack(BuyAP));
     }
 
@@ -429,20 +429,20 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
     /// </summary>
     public void OnGetAPBtn()
     {
-        string item = string.Empty;
+        string pCost = string.Empty;
         _ITEMDATA_ getItemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData((uint)SpecialItem.POINTCOLLECTION_AP);
         uint priceValue = GData.PlayerParams.GetSpecialProduct((uint)GData.SpecialProductID.USE_MONEY_BUY_POINTCOLLECTION_AP).uShopProductPrice;
         DB_ITEM_DATA item_data = GData.PlayerParams.FindItem((uint)SpecialItem.POINTCOLLECTION_AP);
         if (item_data != null && item_data.uNum > 0)
         {
-            item = getItemData.pName + "*1";
+            pCost = getItemData.pName + "*1";
         }
         else
         {
-            item = _STRINGDATA_.GetString((uint)STRING_INDEX.POINT) + "*" + priceValue;
+            pCost = _STRINGDATA_.GetString((uint)STRING_INDEX.POINT) + "*" + priceValue;
         }
         AlertYesNo.Create(GData.m_MainPanel.transform, new UnityEngine.Vector3(0, 0, -1500),
-            string.Format(_STRINGDATA_.GetString((uint)STRING_INDEX.POINTCOLLECTION_BUYAP2), item),
+            string.Format(_STRINGDATA_.GetString((uint)STRING_INDEX.POINTCOLLECTION_BUYAP2), pCost),
             new AlertYesNo.OnCallBack(BuyAP));
     }
 
@@ -467,20 +467,20 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
     {
         // The choice must be one of the three rival teams, 0 to 2. SetReadyWnd resets it to -1, so
         // a fresh selection is needed every time.
-        if (m_WhitchIChoose < 0 || m_WhitchIChoose > 2)
+        if (m_nChosenDefTeam < 0 || m_nChosenDefTeam > 2)
         {
             AlertWnd.Create(GData.m_MainPanel.transform, new UnityEngine.Vector3(0, 0, -1500), _STRINGDATA_.GetString((uint)STRING_INDEX.POINTCOLLECTION_NOSELECTTEAM), null);
             return;
         }
-        NetworkTask.PostPacket(new C2M_PointCollectionCreateBattle { selete_id = m_WhitchIChoose });
+        NetworkTask.PostPacket(new C2M_PointCollectionCreateBattle { selete_id = m_nChosenDefTeam });
     }
 
     void OnEditTeamHero(UnityEngine.GameObject obj)
     {
-        EditPvPTeamObj temp = obj.GetComponent<EditPvPTeamObj>();
+        EditPvPTeamObj teamObj = obj.GetComponent<EditPvPTeamObj>();
         // If the object is not in the array, IndexOf returns -1. Cast to byte this becomes 255,
         // which fails the range check in ClickEditObj.
-        ClickEditObj((byte)Array.IndexOf(m_EditTemObjs, temp));
+        ClickEditObj((byte)Array.IndexOf(m_EditTemObjs, teamObj));
     }
 
     void ClickEditObj(byte cPosNum)
@@ -503,15 +503,15 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
         ClickDefObj(Array.IndexOf(m_DefBtn, obj));
     }
 
-    void ClickDefObj(int cPosNum)
+    void ClickDefObj(int nDefIndex)
     {
-        if (cPosNum >= m_DefBtn.Length)
+        if (nDefIndex >= m_DefBtn.Length)
         {
             return;
         }
         for (int i = 0; i < m_DefBG.Count(); i++)
         {
-            if (i == cPosNum)
+            if (i == nDefIndex)
             {
                 m_DefBG[i].spriteName = "Def_on";
             }
@@ -520,7 +520,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
                 m_DefBG[i].spriteName = "Def_off";
             }
         }
-        m_WhitchIChoose = cPosNum;
+        m_nChosenDefTeam = nDefIndex;
     }
 
     void GetSelectHero(List<DB_HERO_DATA> heroList)
@@ -538,8 +538,8 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
         {
             // If the chosen hero is already in another slot, the two slots swap. That slot takes
             // this slot's previous hero, so no hero appears twice.
-            DB_HERO_DATA temp = (i != m_cPosNum) ? m_EditTemObjs[i].m_HeroDBData : heroList[0];
-            if (i != m_cPosNum && temp != null && temp.lUniqID == heroList[0].lUniqID)
+            DB_HERO_DATA slotHero = (i != m_cPosNum) ? m_EditTemObjs[i].m_HeroDBData : heroList[0];
+            if (i != m_cPosNum && slotHero != null && slotHero.lUniqID == heroList[0].lUniqID)
             {
                 exchangeHero = m_EditTemObjs[m_cPosNum].m_HeroDBData;
                 exchangeNum = i;
@@ -589,10 +589,10 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
             m_ChampionHeroPic.transform.localPosition = new UnityEngine.Vector3(-202, -519, 0) + new UnityEngine.Vector3(m_ChampionHeroGroupData.nCenterX, m_ChampionHeroGroupData.nCenterY, 0);
             // The hero's resting x is saved first. The picture then starts off-screen at x -1400
             // and slides in to that position.
-            float x = m_ChampionHeroPic.transform.localPosition.x;
+            float fRestX = m_ChampionHeroPic.transform.localPosition.x;
             m_ChampionHeroPic.transform.localPosition = new UnityEngine.Vector3(-1400, m_ChampionHeroPic.transform.localPosition.y, m_ChampionHeroPic.transform.localPosition.z); ;
             m_ChampionHeroTween.from = new UnityEngine.Vector3(-1400, m_ChampionHeroPic.transform.localPosition.y, m_ChampionHeroPic.transform.localPosition.z);
-            m_ChampionHeroTween.to = new UnityEngine.Vector3(x, m_ChampionHeroPic.transform.localPosition.y, m_ChampionHeroPic.transform.localPosition.z);
+            m_ChampionHeroTween.to = new UnityEngine.Vector3(fRestX, m_ChampionHeroPic.transform.localPosition.y, m_ChampionHeroPic.transform.localPosition.z);
             m_ChampionName.text = m_RankingDatas[0].sNameString;
             m_ChampionPoint.text = m_RankingDatas[0].sConditionValueString;
         }
@@ -614,10 +614,10 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
             }
             m_ChampionHeroPic.pivot = UIWidget.Pivot.TopLeft;
             m_ChampionHeroPic.transform.localPosition = new UnityEngine.Vector3(-202, -519, 0) + new UnityEngine.Vector3(m_ChampionHeroGroupData.nCenterX, m_ChampionHeroGroupData.nCenterY, 0);
-            float x = m_ChampionHeroPic.transform.localPosition.x;
+            float fRestX = m_ChampionHeroPic.transform.localPosition.x;
             m_ChampionHeroPic.transform.localPosition = new UnityEngine.Vector3(-1400, m_ChampionHeroPic.transform.localPosition.y, m_ChampionHeroPic.transform.localPosition.z); ;
             m_ChampionHeroTween.from = new UnityEngine.Vector3(-1400, m_ChampionHeroPic.transform.localPosition.y, m_ChampionHeroPic.transform.localPosition.z);
-            m_ChampionHeroTween.to = new UnityEngine.Vector3(x, m_ChampionHeroPic.transform.localPosition.y, m_ChampionHeroPic.transform.localPosition.z);
+            m_ChampionHeroTween.to = new UnityEngine.Vector3(fRestX, m_ChampionHeroPic.transform.localPosition.y, m_ChampionHeroPic.transform.localPosition.z);
             m_ChampionPoint.text = "???";
         }
         // Slots 0 and 1 show ranks 2 and 3, and are hidden when those ranks do not exist.
@@ -669,13 +669,13 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
                     m_EditTemObjs[i].Reset();
                     continue;
                 }
-                DB_HERO_DATA temp = GData.PlayerParams.GetHeroDataBylUniqID(Convert.ToInt64(HeroID));
-                if (temp == null)
+                DB_HERO_DATA savedHero = GData.PlayerParams.GetHeroDataBylUniqID(Convert.ToInt64(HeroID));
+                if (savedHero == null)
                 {
                     m_EditTemObjs[i].Reset();
                     continue;
                 }
-                m_EditTemObjs[i].UpdateData(temp);
+                m_EditTemObjs[i].UpdateData(savedHero);
             }
             SetStrength();
         }
@@ -718,10 +718,10 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
             m_ClearHeroPic.transform.localPosition = new UnityEngine.Vector3(132, -773, -5) + new UnityEngine.Vector3(m_ChampionHeroGroupData.nCenterX, m_ChampionHeroGroupData.nCenterY, 0);
             m_ClearPicSprite.transform.localPosition = new UnityEngine.Vector3(0, -m_ChampionHeroGroupData.nOffsetY - 68, -3);
             m_ClearPicSprite.LoadAndSetIconEx(m_ChampionHeroGroupData.uSDPicID + "w-00", m_ChampionHeroGroupData.pPicPath, "ResDATA/MERC_PIC/" + m_ChampionHeroGroupData.pPicPath + "/", false, true);
-            float x = m_ClearHeroPic.transform.localPosition.x;
+            float fRestX = m_ClearHeroPic.transform.localPosition.x;
             m_ClearHeroPic.transform.localPosition = new UnityEngine.Vector3(370, m_ClearHeroPic.transform.localPosition.y, -5); ;
             m_ClearHeroTween.from = new UnityEngine.Vector3(370, m_ClearHeroPic.transform.localPosition.y, -5);
-            m_ClearHeroTween.to = new UnityEngine.Vector3(x, m_ClearHeroPic.transform.localPosition.y, -5);
+            m_ClearHeroTween.to = new UnityEngine.Vector3(fRestX, m_ClearHeroPic.transform.localPosition.y, -5);
             m_ClearPaperTween.Play(true);
             m_ClearHeroTween.Play(true);
         }
@@ -738,12 +738,12 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
 
     public List<long> GetSelectedHeroUID()
     {
-        List<long> temp = new List<long>();
+        List<long> heroUIDs = new List<long>();
         for (int i = 0; i < m_EditTemObjs.Length; ++i)
         {
-            temp.Add(m_EditTemObjs[i].GetHeroUID());
+            heroUIDs.Add(m_EditTemObjs[i].GetHeroUID());
         }
-        return temp;
+        return heroUIDs;
     }
 
     public void ShowWnd(byte type)
@@ -862,7 +862,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
     public void SetReadyWnd(DB_POINT_COLLECTION_HERO[] defHero)
     {
         ShowWnd(1);
-        m_WhitchIChoose = -1;
+        m_nChosenDefTeam = -1;
         foreach (var item in m_DefBG)
         {
             item.spriteName = "Def_off";
@@ -942,7 +942,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
             uint getFlag = Convert.ToUInt32(Math.Pow(2, item.m_ReturnValue));
             item.m_IsGetItemPic.SetActive((GData.PlayerParams.m_MyPointCollectionData.uGetFlag & getFlag) != 0);
         }
-        _ITEMDATA_ temp = _GAMEDATA_<uint, _ITEMDATA_>.GetData(item_id);
-        AlertWnd.Create(GData.m_MainPanel.transform, new UnityEngine.Vector3(0, 0, -1300), string.Format(_STRINGDATA_.GetString((uint)STRING_INDEX.POINTCOLLECTION_GETITEM), temp.pName), null);
+        _ITEMDATA_ itemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(item_id);
+        AlertWnd.Create(GData.m_MainPanel.transform, new UnityEngine.Vector3(0, 0, -1300), string.Format(_STRINGDATA_.GetString((uint)STRING_INDEX.POINTCOLLECTION_GETITEM), itemData.pName), null);
     }
 }

@@ -75,21 +75,21 @@ public class PrincessWnd : GeneralWnd<PrincessWnd>
             return;
         }
         m_PrincessDBData = heroDBData;
-        ProtoHero mer = new ProtoHero(m_PrincessDBData);
+        ProtoHero protoHero = new ProtoHero(m_PrincessDBData);
 
         _HERODATA_ xmlHeroData = _GAMEDATA_<uint, _HERODATA_>.GetData(m_PrincessDBData.uXID);
         _HEROGROUPDATA_ xmlHeroGroupData = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(xmlHeroData.uPicid);
         // With no affection record, a default DB_HERO_FEELING is used, so the value shows as 0.0%.
-        DB_HERO_FEELING type = new DB_HERO_FEELING();
-        if (GData.PlayerParams.m_HeroFeelings.ContainsKey(mer.XmlData.uPicid))
+        DB_HERO_FEELING feeling = new DB_HERO_FEELING();
+        if (GData.PlayerParams.m_HeroFeelings.ContainsKey(protoHero.XmlData.uPicid))
         {
-            type = GData.PlayerParams.m_HeroFeelings[mer.XmlData.uPicid];
+            feeling = GData.PlayerParams.m_HeroFeelings[protoHero.XmlData.uPicid];
         }
 
         // Affection is stored in tenths of a percent. For example, 1000 gives 100.0%, which is the
         // only value tinted pink.
-        double iFee = type.iFavorability / 10d;
-        m_LikePoint.text = iFee == 100 ? "[ff8080]" + iFee.ToString("#0.0") + "%" : iFee.ToString("#0.0") + "%";
+        double dFavorPercent = feeling.iFavorability / 10d;
+        m_LikePoint.text = dFavorPercent == 100 ? "[ff8080]" + dFavorPercent.ToString("#0.0") + "%" : dFavorPercent.ToString("#0.0") + "%";
         if (null == m_MapHeroObj)
         {
             m_MapHeroObj = GData.dataLoadManager.LoadObject("MapHeroObj", "ResGUI/MapWnd/").GetComponent<MapHeroObj>();
@@ -171,8 +171,8 @@ public class PrincessWnd : GeneralWnd<PrincessWnd>
         _HEROGROUPDATA_ xmlHeroGroupData = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(xmlHeroData.uPicid);
         // Button 0 opens the quest; buttons 1 to 6 send an interaction. The order in m_GotoBtns
         // decides which action each button sends.
-        int textIndex = System.Array.IndexOf(m_GotoBtns, go);
-        if (textIndex == 0)
+        int btnIndex = System.Array.IndexOf(m_GotoBtns, go);
+        if (btnIndex == 0)
         {
             if (xmlHeroGroupData.uHeroQuestID == 0)
             {
@@ -222,7 +222,7 @@ public class PrincessWnd : GeneralWnd<PrincessWnd>
             else
             {
                 C2M_PrincessMaker pmC2M = new C2M_PrincessMaker();
-                switch (textIndex)
+                switch (btnIndex)
                 {
                     case 1:
                         pmC2M.bAction = (byte)_Producer_Method_type.Method_love;

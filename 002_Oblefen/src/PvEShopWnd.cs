@@ -89,10 +89,10 @@ public class PvEShopWnd : GeneralWnd<PvEShopWnd>
 		
 		m_ShopObjList.Clear();
 
-		foreach (DB_SHOP_ITEM_DATA aTmp in aPvEProductData)
+		foreach (DB_SHOP_ITEM_DATA productData in aPvEProductData)
 		{
 			// Dictionary.Add throws if two products share a uShopProductID.
-			m_ShopObjList.Add(aTmp.uShopProductID, ShopObj.Create(mGrid.transform, aTmp, m_SelectNumWnd.SetData, 6, 0));
+			m_ShopObjList.Add(productData.uShopProductID, ShopObj.Create(mGrid.transform, productData, m_SelectNumWnd.SetData, 6, 0));
 		}
 
 		m_DragPanel.ResetPosition();

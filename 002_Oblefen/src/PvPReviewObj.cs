@@ -52,15 +52,15 @@ public class PvPReviewObj : MonoBehaviour
     {
         // pBattle is expected as "index,kind"; anything without exactly two parts is ignored, so
         // no request is sent.
-        string[] array = this.m_ReviewData.pBattle.Split(new char[] { ',' });
-        if (array.Count<string>() != 2)
+        string[] battleParts = this.m_ReviewData.pBattle.Split(new char[] { ',' });
+        if (battleParts.Count<string>() != 2)
         {
             return;
         }
         // Convert.ToInt32 throws if the first part is not a number.
         NetworkTask.PostPacket(new C2M_SelectPvPReview
                                {
-                                   index = Convert.ToInt32(array[0])
+                                   index = Convert.ToInt32(battleParts[0])
                                });
     }
     public void Init()
@@ -121,18 +121,18 @@ public class PvPReviewObj : MonoBehaviour
                 this.m_ResultSprite.LoadAndSetIconExbyAtlas("LoseTip", "ui09", true);
             }
         }
-        string[] array = this.m_ReviewData.pBattle.Split(new char[] { ',' });
-        if (array.Count<string>() == 2)
+        string[] battleParts = this.m_ReviewData.pBattle.Split(new char[] { ',' });
+        if (battleParts.Count<string>() == 2)
         {
             // The battle kind sprite is named by the second pBattle part, with a "_ti" suffix and
             // another atlas for that country.
             if (GData.CheckCountry_TI())
             {
-                this.m_StatusSprite.LoadAndSetIconExbyAtlas(array[1] + "_ti", "uiWordForTI", true);
+                this.m_StatusSprite.LoadAndSetIconExbyAtlas(battleParts[1] + "_ti", "uiWordForTI", true);
             }
             else
             {
-                this.m_StatusSprite.LoadAndSetIconExbyAtlas(array[1], "ui09", true);
+                this.m_StatusSprite.LoadAndSetIconExbyAtlas(battleParts[1], "ui09", true);
             }
         }
         _HERODATA_ herodata = _GAMEDATA_<uint, _HERODATA_>.GetData(this.m_ReviewData.uMainHeroID);

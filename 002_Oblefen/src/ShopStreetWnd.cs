@@ -153,11 +153,11 @@ public class ShopStreetWnd : GeneralWnd<ShopStreetWnd> {
         // and the shop is refused.
         if (GData.PlayerParams.m_DBShopFlag.lGetFlag == 31)
         {
-            string strBuyPointNeedLevel = string.Format(_STRINGDATA_.GetString(3705u), _STRINGDATA_.GetString(3701u));
+            string strAllPacksClaimed = string.Format(_STRINGDATA_.GetString(3705u), _STRINGDATA_.GetString(3701u));
             // The singleton is cleared before creating the alert so that Create builds a new one
             // rather than reusing a previous one.
             AlertWnd.m_Self = null;
-            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), strBuyPointNeedLevel, MainScreen.self.OpenMainWnd, false);
+            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), strAllPacksClaimed, MainScreen.self.OpenMainWnd, false);
             return;
         }
 

@@ -323,24 +323,24 @@ namespace Oblefen.Tasks
 				break;
 				
 			case 1: //关卡战斗
-				M2C_CreateBattle recvparam2 = new M2C_CreateBattle();
+				M2C_CreateBattle resumedBattle = new M2C_CreateBattle();
 				// A stored stage battle is replayed only when it parses and names a nonzero map; a
 				// battle with uMapID 0 is dropped silently and no main window is opened for it.
-				if(recvparam2.Parse(recvparam.sNotFinishedBattle) && recvparam2.uMapID != 0)
+				if(resumedBattle.Parse(recvparam.sNotFinishedBattle) && resumedBattle.uMapID != 0)
 				{
-					((ProtocolBase)recvparam2).Pack();
-					M2C_CreateBattle(recvparam2);
+					((ProtocolBase)resumedBattle).Pack();
+					M2C_CreateBattle(resumedBattle);
 				}
 				break;
 
 			case 2: //积分战斗
-				M2C_PointCollectionCreateBattle recvparam3 = new M2C_PointCollectionCreateBattle();
+				M2C_PointCollectionCreateBattle resumedPointBattle = new M2C_PointCollectionCreateBattle();
 				// Unlike case 1, this has no map ID check; any successful parse resumes the points
 				// battle.
-				if(recvparam3.Parse(recvparam.sNotFinishedBattle))
+				if(resumedPointBattle.Parse(recvparam.sNotFinishedBattle))
 				{
-					((ProtocolBase)recvparam3).Pack();
-					M2C_PointCollectionCreateBattle(recvparam3);
+					((ProtocolBase)resumedPointBattle).Pack();
+					M2C_PointCollectionCreateBattle(resumedPointBattle);
 				}
 				break;
 				
