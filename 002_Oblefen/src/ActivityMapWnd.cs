@@ -383,8 +383,7 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
 
         // The callback expects the area id boxed as UInt32. Any other boxed type makes this cast
         // throw.
-        UInt32 uAreaID = (UInt32)callObjs[0];
-        OpenMap(uAreaID);
+        OpenMap((UInt32)callObjs[0]);
     }
 
     void OpenMap(UInt32 uAreaID, bool bAddPage2BackKey = false)
@@ -488,7 +487,7 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
             {
                 Vector3 ItemListWndPos = gameObject.transform.localPosition;
                 ItemListWndPos.z -= 250;
-                ItemListWnd win = ItemListWnd.Create(transform.parent, ItemListWndPos);
+                ItemListWnd.Create(transform.parent, ItemListWndPos);
                 GeneralWnd<ItemListWnd>.m_Self.ObjShow(true);
                 GeneralWnd<ItemListWnd>.m_Self.SetData(mapData.cDropItem);
                 GeneralWnd<ItemListWnd>.m_Self.SetTitleLabel(mapData.pName);
@@ -721,8 +720,7 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
     {
         // The picture is named after its id as a .jpg under AnnouncePic. On a download error, the
         // old texture stays.
-        string m_PicURL = GData.wwwResLoader.URL + "AnnouncePic/" + m_BackgroundPicID.ToString() + ".jpg";
-        WWW www = new WWW(m_PicURL);
+        WWW www = new WWW(GData.wwwResLoader.URL + "AnnouncePic/" + m_BackgroundPicID.ToString() + ".jpg");
         yield return www;
         if (www.error == null)
         {

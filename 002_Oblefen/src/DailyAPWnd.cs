@@ -103,10 +103,7 @@ public class DailyAPWnd : GeneralWnd<DailyAPWnd> {
 	}
 
 	void ClickItem(GameObject obj) {
-		var tar = obj.GetComponent<TakeBtnObj>();
-		var nIndex = System.Array.IndexOf (m_Items, tar);
-
-		ClickItem (nIndex);
+		ClickItem (System.Array.IndexOf (m_Items, obj.GetComponent<TakeBtnObj>()));
 	}
 
 	void ClickItem(int i) {

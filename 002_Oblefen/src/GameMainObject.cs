@@ -127,7 +127,7 @@ public class GameMainObject : MonoBehaviour
         // Only TI regions keep the screen from dimming.
         if (GData.CheckCountry_TI() == true)
         {
-            Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
         }
     }
 

@@ -293,8 +293,7 @@ public class GuildWnd : GeneralWnd<GuildWnd>
     /// </summary>
     void ClickMoneyTreeWnd(GameObject obj)
     {
-        TELRELIN.Network.Protocols.GameClient.GameServer.C2M_EnablePlayMoneyTree tPacket = new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_EnablePlayMoneyTree();
-        TELRELIN.NetworkTasks.NetworkTask.PostPacket(tPacket);
+        TELRELIN.NetworkTasks.NetworkTask.PostPacket(new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_EnablePlayMoneyTree());
     }
 
     public void OpenMoneyTree()
@@ -422,7 +421,6 @@ public class GuildWnd : GeneralWnd<GuildWnd>
     /// </summary>
     void OnGetMoney(GameObject obj)
     {
-        C2M_GetGuildCommission packet = new C2M_GetGuildCommission();
-        NetworkTask.PostPacket(packet);
+        NetworkTask.PostPacket(new C2M_GetGuildCommission());
     }
 }

@@ -358,9 +358,7 @@ public class HeroBall : MonoBehaviour
 	{
 		// This overload always loads the plain prefab, so bRankEffect only reaches UpdateData. It
 		// also activates the object before filling it, while the other overloads do not.
-		GameObject heroBallgo = GData.dataLoadManager.LoadObject("HeroBall",  "ResGUI/HeroWnd/");
-		
-		HeroBall heroBall = heroBallgo.GetComponent<HeroBall>();
+		HeroBall heroBall = GData.dataLoadManager.LoadObject("HeroBall",  "ResGUI/HeroWnd/").GetComponent<HeroBall>();
 		
 		NGUITools.SetActive(heroBall.gameObject, true);
 		
@@ -395,9 +393,7 @@ public class HeroBall : MonoBehaviour
 	
 	public static HeroBall CreateByFriendObj(Transform parentTrans, Vector3 localPos, DB_HERO_DATA heroDBData, HeroSelectWnd.FilterResult state)
 	{
-		GameObject heroBallgo = GData.dataLoadManager.LoadObject("HeroBall",  "ResGUI/HeroWnd/");
-		
-		HeroBall heroBall = heroBallgo.GetComponent<HeroBall>();
+		HeroBall heroBall = GData.dataLoadManager.LoadObject("HeroBall",  "ResGUI/HeroWnd/").GetComponent<HeroBall>();
 		
 		heroBall.transform.parent = parentTrans;
 

@@ -92,7 +92,7 @@ public class ItemAppointWnd : GeneralWnd<ItemAppointWnd>
                 continue;
             }
 
-            var obj = ItemAppointObj.Create(m_Grid.transform, new Vector3(-232, 108, -1), (uint)item, ClickItem);
+            var obj = ItemAppointObj.Create(m_Grid.transform, new Vector3(-232, 108, -1), item, ClickItem);
             m_ItemObjList.Add(obj);
 
             // The first nonzero item is highlighted and described. m_ChoiceItemID is set to it

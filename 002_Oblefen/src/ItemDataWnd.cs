@@ -331,11 +331,11 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
                 {
                     continue;
                 }
-                if (!ReqItemDict.ContainsKey((uint)item))
+                if (!ReqItemDict.ContainsKey(item))
                 {
-                    ReqItemDict.Add((uint)item, 0);
+                    ReqItemDict.Add(item, 0);
                 }
-                ReqItemDict[(uint)item]++;
+                ReqItemDict[item]++;
             }
             if (ReqItemDict.Count == 0)
             {
@@ -360,8 +360,8 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
             }
 
             // Shop items 202 and 212 are refused once their purchase limit is reached.
-            if ((m_ItemData.nSPVal == (int)202 && GData.PlayerParams.GetItemAddHeroLimit() >= shopData.uShopProductLimit) ||
-                (m_ItemData.nSPVal == (int)212 && GData.PlayerParams.GetItemAddItemLimit() >= shopData.uShopProductLimit))
+            if ((m_ItemData.nSPVal == 202 && GData.PlayerParams.GetItemAddHeroLimit() >= shopData.uShopProductLimit) ||
+                (m_ItemData.nSPVal == 212 && GData.PlayerParams.GetItemAddItemLimit() >= shopData.uShopProductLimit))
             {
                 AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1500f), _STRINGDATA_.GetString(3006u));
                 return;

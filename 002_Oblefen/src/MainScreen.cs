@@ -892,8 +892,7 @@ public class MainScreen : MonoBehaviour
         EquipWnd.m_Self.transform.localPosition = new Vector3(0, 0, -100);
 
         EquipWnd.m_Self.ObjShow(true);
-        DB_HERO_DATA hero = GData.PlayerParams.GetHeroDataBylUniqID(heroDBData.lUniqID);
-        EquipWnd.m_Self.Init(hero);
+        EquipWnd.m_Self.Init(GData.PlayerParams.GetHeroDataBylUniqID(heroDBData.lUniqID));
         self.ShowMenu(EquipWnd.m_Self.gameObject, new Transform[1] { EquipWnd.m_Self.transform }, Enumerable.ToArray(Enumerable.Repeat(new Vector3(700, 0, 0), 1)), true, false, null, null);
     }
 
@@ -1824,9 +1823,8 @@ public class MainScreen : MonoBehaviour
         // is already open.
         if (m_ItemMenu == null)
         {
-            C2M_ReloadItemData pkt = new C2M_ReloadItemData();
             NetworkTask.PostPacket(
-              pkt,
+              new C2M_ReloadItemData(),
               new NetworkTask.PostPacketCallBack(OpenItemMenuWndAfterReloadItem),
               null);
         }
@@ -2468,8 +2466,7 @@ public class MainScreen : MonoBehaviour
 
     public void CheckDropRate()
     {
-        C2M_CheckDropRate packet = new C2M_CheckDropRate();
-        NetworkTask.PostPacket(packet);
+        NetworkTask.PostPacket(new C2M_CheckDropRate());
     }
     #endregion
 
@@ -2676,7 +2673,7 @@ public class MainScreen : MonoBehaviour
 
     public void SetHeroParticle(_HERODATA_ heroData, Transform parent, Vector3 pos)
     {
-        var obj = SetHeroParticleObj(heroData, parent, pos);
+        SetHeroParticleObj(heroData, parent, pos);
     }
     #endregion
 }

@@ -47,7 +47,7 @@ public class PvEGuildObj : MonoBehaviour
 		pvEGuildObj.transform.parent = Parent;
 		pvEGuildObj.transform.localPosition = Pos;
 		pvEGuildObj.m_ChooseMember = Func;
-		pvEGuildObj.m_HeroBall = HeroBall.CreateByFriendObj(pvEGuildObj.transform, new Vector3(-261.5f, 0.5f, -3f), aMemberObj.mainHeroDBData, HeroSelectWnd.FilterResult.NONE) as HeroBall;
+		pvEGuildObj.m_HeroBall = HeroBall.CreateByFriendObj(pvEGuildObj.transform, new Vector3(-261.5f, 0.5f, -3f), aMemberObj.mainHeroDBData, HeroSelectWnd.FilterResult.NONE);
 		pvEGuildObj.m_HeroBall.gameObject.AddComponent<UIDragPanelContents>();
 
 		NGUITools.SetActive(pvEGuildObj.gameObject, true);

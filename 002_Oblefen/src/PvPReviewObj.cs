@@ -33,8 +33,7 @@ public class PvPReviewObj : MonoBehaviour
     {
         // The loaded object is used directly and not instantiated here, so this relies on
         // LoadObject returning a fresh instance for each entry.
-        GameObject original = GData.dataLoadManager.LoadObject("PvPReviewObj", "ResGUI/MapWnd/");
-        PvPReviewObj component = original.GetComponent<PvPReviewObj>();
+        PvPReviewObj component = GData.dataLoadManager.LoadObject("PvPReviewObj", "ResGUI/MapWnd/").GetComponent<PvPReviewObj>();
         component.transform.parent = parent;
         component.transform.localPosition = pos;
         component.m_ReviewData = cReviewData;
@@ -43,8 +42,7 @@ public class PvPReviewObj : MonoBehaviour
         NGUITools.SetActive(component.gameObject, true);
         // The object name is long.MaxValue minus the battle time, so sorting names puts the newest
         // battle first; for example a time of 100 gives a name ending in ...707.
-        long num = long.MaxValue - cReviewData.lTime;
-        component.name = num.ToString();
+        component.name = (long.MaxValue - cReviewData.lTime).ToString();
         component.Init();
         return component;
     }

@@ -42,8 +42,8 @@ public class ShopStreetWnd : GeneralWnd<ShopStreetWnd> {
         m_CharmShopBtn.SetActive((GData.CheckCountry_CH()) || (!GData.CheckCountry_CH() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.fCharmShop)));
         // The PvP shop needs its switch and level 10 or higher. The PvE shop below needs level 30
         // or higher.
-        m_PVPShopBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.fPvPStore) && !(GData.PlayerParams.m_SelfData.nLevel < (uint)10));
-        m_PVEShopBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.fPvEStore) && !(GData.PlayerParams.m_SelfData.nLevel < (uint)30));
+        m_PVPShopBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.fPvPStore) && !(GData.PlayerParams.m_SelfData.nLevel < 10));
+        m_PVEShopBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.fPvEStore) && !(GData.PlayerParams.m_SelfData.nLevel < 30));
         // The random shop button stays visible while the server time has not yet passed the shop's
         // close time.
         m_RandomShopBtn.SetActive(GData.PlayerParams.m_DBShopFlag.lCloseTime >= GData.PlayerParams.GetServerTimeTicks());

@@ -315,8 +315,7 @@ namespace Oblefen.Tasks
 			if(MainScreen.self.m_NewHandWnd != null) GameObject.DestroyImmediate(MainScreen.self.m_NewHandWnd.gameObject);
             
 			//Send C2M_CreateBattle or C2M_PointCollectionCreateBattle
-			int _type = recvparam.bNotFinishedBattleType;
-			switch(_type)
+			switch(recvparam.bNotFinishedBattleType)
 			{
 			case 0: //没有未完成的战斗，主界面
 				MainScreen.self.OpenMainWnd();
@@ -328,7 +327,7 @@ namespace Oblefen.Tasks
 				// battle with uMapID 0 is dropped silently and no main window is opened for it.
 				if(resumedBattle.Parse(recvparam.sNotFinishedBattle) && resumedBattle.uMapID != 0)
 				{
-					((ProtocolBase)resumedBattle).Pack();
+					resumedBattle.Pack();
 					M2C_CreateBattle(resumedBattle);
 				}
 				break;
@@ -339,7 +338,7 @@ namespace Oblefen.Tasks
 				// battle.
 				if(resumedPointBattle.Parse(recvparam.sNotFinishedBattle))
 				{
-					((ProtocolBase)resumedPointBattle).Pack();
+					resumedPointBattle.Pack();
 					M2C_PointCollectionCreateBattle(resumedPointBattle);
 				}
 				break;
