@@ -154,7 +154,7 @@ public class BuyShopWnd : GeneralWnd<BuyShopWnd>
     IEnumerator DetailNextPageEffect(GameObject Obj,GameObject FrontObj, Vector3 StartPos,Vector3 FrontStartPos, UIPanel Panel, UIPanel FrontPanel)
     {
         // Movement here uses world position, whereas the layout above used local position.
-        Vector3 MovDis = new Vector3(720, 0, 0);
+        Vector3 MovDis = new Vector3(m_nMovePos, 0, 0);
         float fStartTime = Time.time;
         while ((Time.time - fStartTime) < m_fMoveTime)
         {

@@ -22,8 +22,8 @@ public class DrawHeroMenuWnd : MonoBehaviour
     public static DrawHeroMenuWnd Create(Transform parentTrans, Vector3 localPos, byte type)
     {
         DrawHeroMenuWnd lobjectRet = null;
-        // In JP, type 1 loads a separate prefab that has its own link odds page.
-        if (GData.CheckCountry_JP() && type == 1) //일본은 링크 확률 페이지가 별도로 있으므로 검사해서 처리.
+        // In JP, the E_Link type loads a separate prefab that has its own link odds page.
+        if (GData.CheckCountry_JP() && type == (byte)TELRELIN.Network.Protocols.GameClient.GameServer.E_DrawCardType.E_Link) //일본은 링크 확률 페이지가 별도로 있으므로 검사해서 처리.
         {
             lobjectRet = GData.dataLoadManager.LoadObject("DrawHeroMenuWnd_JP", "ResGUI/HeroWnd/").GetComponent<DrawHeroMenuWnd>();
         }

@@ -398,8 +398,8 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
 	// 注入经验
 	void InjectionExp(GameObject obj)
 	{
-		// Experience = iInjectExp × count × (1 + tech bonus 9). For example, 10 × 3 × 1.2 = 36.
-		int experience = Convert.ToInt32(m_ItemData.iInjectExp * m_nSellNum * (1 + GData.PlayerParams.GetTechAdd(9))) ;
+		// Experience = iInjectExp × count × (1 + tech bonus TECH_INJECT_EXP). For example, 10 × 3 × 1.2 = 36.
+		int experience = Convert.ToInt32(m_ItemData.iInjectExp * m_nSellNum * (1 + GData.PlayerParams.GetTechAdd(_WORKSHOPDATA_.TECH_INJECT_EXP))) ;
 		// The preview total is clamped to the melting pot's maximum experience.
 		int currentExp = (GData.PlayerParams.m_SelfData.nMeltingPotExp + experience) > Convert.ToInt32(GData.PlayerParams.GetMaxMelitingPotExp())? 
 			Convert.ToInt32(GData.PlayerParams.GetMaxMelitingPotExp()) : GData.PlayerParams.m_SelfData.nMeltingPotExp + experience;

@@ -122,7 +122,7 @@ public class OnOffBtn : MonoBehaviour
         }
 
         // Any stored value other than 0 counts as on, and a missing key defaults to on.
-        m_NowType = (ON_OR_OFF)(PlayerPrefs.GetFloat(m_Key.ToString(), 1) == 0 ? 0 : 1);
+        m_NowType = PlayerPrefs.GetFloat(m_Key.ToString(), 1) == 0 ? ON_OR_OFF.OFF : ON_OR_OFF.ON;
 
 		UIEventListener.Get(m_OnArea).onClick = ChangeOn;
 		UIEventListener.Get(m_OffArea).onClick = ChangeOff;

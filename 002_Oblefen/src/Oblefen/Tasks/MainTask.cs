@@ -506,7 +506,7 @@ namespace Oblefen.Tasks
 					// Clears only the single bit 0x2000000000000000 in lFlag and leaves every
 					// other flag bit as it was; this runs only outside the JP and TW branch, which
 					// updates the name without touching lFlag.
-					GData.PlayerParams.m_SelfData.lFlag &= ~0x2000000000000000L;
+					GData.PlayerParams.m_SelfData.lFlag &= ~(long)PlayerDBData.ACCOUNT_FLAG.NEED_RENAME_TO_CHANGE;
 					
 					MainScreen.self.m_Rename.SetActive(false);
 					MainScreen.self.m_PlayerName.text = recvparam.new_name;
