@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using UnityEngine;
-using S = TELRELIN.GameData._STRINGDATA_;
 
 #region Character
 
@@ -63,7 +62,7 @@ public class AfterChoice : GeneralWnd<AfterChoice>
     {
         if (CombineWnd.m_Self.m_ChoiceItemID == 0)
         {
-            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), S.GetString(8707));
+            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), _STRINGDATA_.GetString(8707));
             return;
         }
 
@@ -132,7 +131,7 @@ public class AfterChoice : GeneralWnd<AfterChoice>
         }
         else
         {
-            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), S.GetString(8648));
+            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), _STRINGDATA_.GetString(8648));
             return;
         }
     }
@@ -152,7 +151,7 @@ public class AfterChoice : GeneralWnd<AfterChoice>
         }
         else
         {
-            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), S.GetString(8648));
+            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), _STRINGDATA_.GetString(8648));
             return;
         }
     }
@@ -182,8 +181,8 @@ public class AfterChoice : GeneralWnd<AfterChoice>
             return;
         }
 
-        _HEROGROUPDATA_ SHOWICO = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(Convert.ToUInt32(PicObj.gameObject.name));
-        AniObj.namePrefix = SHOWICO.uSDPicID + "w-";
+        _HEROGROUPDATA_ heroGroupData = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(Convert.ToUInt32(PicObj.gameObject.name));
+        AniObj.namePrefix = heroGroupData.uSDPicID + "w-";
         AniObj.framesPerSecond = 8;
         AniObj.transform.localPosition = new Vector3(90, -394, 0);
         AniObj.loop = true;
@@ -200,8 +199,8 @@ public class AfterChoice : GeneralWnd<AfterChoice>
             return;
         }
 
-        _HEROGROUPDATA_ SHOWICO = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(Convert.ToUInt32(PicObj.gameObject.name));
-        AniObj.namePrefix = SHOWICO.uSDPicID + "w-";
+        _HEROGROUPDATA_ heroGroupData = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(Convert.ToUInt32(PicObj.gameObject.name));
+        AniObj.namePrefix = heroGroupData.uSDPicID + "w-";
         AniObj.framesPerSecond = 8;
         AniObj.transform.localPosition = new Vector3(554, -394, 0);
         AniObj.loop = true;
@@ -249,7 +248,7 @@ public class AfterChoice : GeneralWnd<AfterChoice>
     {
         if (CombineWnd.m_Self.m_ChoiceHeroID == 0)
         {
-            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), S.GetString(8707));
+            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), _STRINGDATA_.GetString(8707));
             return;
         }
 
@@ -338,7 +337,7 @@ public class AfterChoice : GeneralWnd<AfterChoice>
         // material list before the alert appears.
         if (CombineWnd.m_Self.m_ChoiceItemID == 0)
         {
-            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), S.GetString(8707));
+            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), _STRINGDATA_.GetString(8707));
             return;
         }
 
@@ -353,17 +352,17 @@ public class AfterChoice : GeneralWnd<AfterChoice>
         //以下方代表有被選擇要進行抉擇(choicetype)
         if (m_ChoiceType == ChoiceType.CHOICEHERO)
         {
-            m_Dialog.text = S.GetString(8619);
+            m_Dialog.text = _STRINGDATA_.GetString(8619);
         }
         else
         {
             //以下是指由合成觸發，然後跳出的抉擇介面中，先抉擇角色，然後進行合成動作最後出現要抉擇獲得物品
-            m_Dialog.text = S.GetString(8630);
+            m_Dialog.text = _STRINGDATA_.GetString(8630);
             // In the after-choice flow a hero must already be chosen. The grid has already been
             // cleared at this point, so returning here leaves no materials on screen.
             if (CombineWnd.m_Self.m_ChoiceHeroID == 0)
             {
-                AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), S.GetString(8707));
+                AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), _STRINGDATA_.GetString(8707));
                 return;
             }
         }
@@ -409,12 +408,12 @@ public class AfterChoice : GeneralWnd<AfterChoice>
 
             _HERODATA_ LimitHeroData = _GAMEDATA_<uint, _HERODATA_>.GetData(LimitData.uHeroXID);
 
-            m_ItemComment.text = S.GetString(8636) + LimitHeroData.pName + "\n" + combineItemData.pComment;
+            m_ItemComment.text = _STRINGDATA_.GetString(8636) + LimitHeroData.pName + "\n" + combineItemData.pComment;
         }
 
         if (!CombineWnd.m_Self.m_LimitItem && m_CombineItemData.uAppointCharID != null)
         {
-            m_ItemComment.text = S.GetString(8637);
+            m_ItemComment.text = _STRINGDATA_.GetString(8637);
             // Each appointed name is followed by "、", so the last name also ends with one before
             // the line break.
             foreach (uint CharID in m_CombineItemData.uAppointCharID)
@@ -426,7 +425,7 @@ public class AfterChoice : GeneralWnd<AfterChoice>
                 m_ItemComment.text = m_ItemComment.text + LimitHeroData.pName + "、";
             }
 
-            m_ItemComment.text = m_ItemComment.text + "\n" + combineItemData.pComment + "\n" + S.GetString(8635);
+            m_ItemComment.text = m_ItemComment.text + "\n" + combineItemData.pComment + "\n" + _STRINGDATA_.GetString(8635);
         }
 
         // The odds are cast to int before display, so a value of 37.8 shows as "37%". Val stays 0
@@ -438,7 +437,7 @@ public class AfterChoice : GeneralWnd<AfterChoice>
         //計算消耗硬幣/糖果
         if (m_CombineItemData.uConsumeType == 0)
         {
-            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), S.GetString(8707));
+            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), _STRINGDATA_.GetString(8707));
             return;
         }
         // uConsumeType 1 formats the cost with string 8621, and any other non-zero type uses 8622.
@@ -446,27 +445,27 @@ public class AfterChoice : GeneralWnd<AfterChoice>
         // place.
         if (m_CombineItemData.uConsumeType == 1)
         {
-            m_CostTotal.text = string.Format(S.GetString(8621), m_CombineItemData.nConsumeTatal);
-            m_CostTotal10.text = string.Format(S.GetString(8621), m_CombineItemData.nConsumeTatal * 10);
+            m_CostTotal.text = string.Format(_STRINGDATA_.GetString(8621), m_CombineItemData.nConsumeTatal);
+            m_CostTotal10.text = string.Format(_STRINGDATA_.GetString(8621), m_CombineItemData.nConsumeTatal * 10);
         }
         else
         {
-            m_CostTotal.text = string.Format(S.GetString(8622), m_CombineItemData.nConsumeTatal);
-            m_CostTotal10.text = string.Format(S.GetString(8622), m_CombineItemData.nConsumeTatal * 10);
+            m_CostTotal.text = string.Format(_STRINGDATA_.GetString(8622), m_CombineItemData.nConsumeTatal);
+            m_CostTotal10.text = string.Format(_STRINGDATA_.GetString(8622), m_CombineItemData.nConsumeTatal * 10);
         }
 
         //装载itemObj的格子
-        int i4 = 0;
-        // uItemID and nNums are parallel arrays that share the index i4. Zero entries are skipped,
-        // but i4 still advances so each quantity stays with its item.
+        int itemIndex = 0;
+        // uItemID and nNums are parallel arrays that share the index itemIndex. Zero entries are skipped,
+        // but itemIndex still advances so each quantity stays with its item.
         foreach (uint itemID in m_CombineItemData.uItemID)
         {
-            if (m_CombineItemData.uItemID[i4] != 0)
+            if (m_CombineItemData.uItemID[itemIndex] != 0)
             {
-                CombineItemObj Obj = CombineItemObj.Create(this.m_Grid.transform, new Vector3(-232f, 108f, -1f), itemID, m_CombineItemData.nNums[i4], this.ClickItem);
+                CombineItemObj Obj = CombineItemObj.Create(this.m_Grid.transform, new Vector3(-232f, 108f, -1f), itemID, m_CombineItemData.nNums[itemIndex], this.ClickItem);
                 m_ItemObjList.Add(itemID);
             }
-            i4++;
+            itemIndex++;
         }
 
         this.m_Grid.sorted = true;
@@ -515,7 +514,7 @@ public class AfterChoiceItemData : GeneralWnd<AfterChoiceItemData>
         // object is not assigned.
         if (AfterChoice.m_Self.m_ItemData == null)
         {
-            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), S.GetString(8707));
+            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), _STRINGDATA_.GetString(8707));
             return;
         }
 
@@ -605,7 +604,7 @@ public class CombineHeroData : GeneralWnd<CombineHeroData>
         // odds line.
         if (CombineWnd.m_Self.m_ChoiceItemID == 0)
         {
-            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), S.GetString(8707));
+            AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), _STRINGDATA_.GetString(8707));
             return;
         }
 
@@ -640,7 +639,7 @@ public class CombineHeroData : GeneralWnd<CombineHeroData>
                 }
             }
         }
-        m_CombineOdd.text = S.GetString(8641) + CalculationsData.GetCombineOdds(combineHeroData, CombineWnd.m_Self.m_LimitItem, CombineWnd.m_Self.m_ChoiceHeroID, Val).ToString() + "%";
+        m_CombineOdd.text = _STRINGDATA_.GetString(8641) + CalculationsData.GetCombineOdds(combineHeroData, CombineWnd.m_Self.m_LimitItem, CombineWnd.m_Self.m_ChoiceHeroID, Val).ToString() + "%";
     }
 
     void OnHeroClick(GameObject obj)
@@ -666,8 +665,8 @@ public class CombineHeroData : GeneralWnd<CombineHeroData>
             return;
         }
 
-        _HEROGROUPDATA_ SHOWICO = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(Convert.ToUInt32(PicObj.gameObject.name));
-        AniObj.namePrefix = SHOWICO.uSDPicID + "w-";
+        _HEROGROUPDATA_ heroGroupData = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(Convert.ToUInt32(PicObj.gameObject.name));
+        AniObj.namePrefix = heroGroupData.uSDPicID + "w-";
         AniObj.framesPerSecond = 8;
         AniObj.loop = true;
         NGUITools.SetActive(AniObj.gameObject, true);

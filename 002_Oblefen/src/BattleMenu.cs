@@ -199,10 +199,10 @@ public class BattleMenu : MonoBehaviour
         if(!bIsGuildBattle)
         {
             // Area ids are map ids divided by 100, e.g. map 1203 belongs to area 12.
-            string AreaChTemp = _GAMEDATA_<uint, _AREADATA_>.GetData(uXID / 100).pName;
+            string areaName = _GAMEDATA_<uint, _AREADATA_>.GetData(uXID / 100).pName;
             // A name that starts with "[" loses its first 8 characters. A shorter name starting
             // with "[" would throw here.
-            m_AreaCh.text = AreaChTemp.Substring(0, 1) == "[" ? AreaChTemp.Remove(0, 8) : AreaChTemp;
+            m_AreaCh.text = areaName.Substring(0, 1) == "[" ? areaName.Remove(0, 8) : areaName;
         }
     }
 
@@ -212,18 +212,18 @@ public class BattleMenu : MonoBehaviour
     /// </summary>
     void QuitBattle()
     {
-        C2M_QuitBattle qb = new C2M_QuitBattle();
+        C2M_QuitBattle quitPacket = new C2M_QuitBattle();
 
         if (MainScreen.self.m_BattleWnd.m_PointCollectionBattle == true)
         {
-            qb.bType = 1;
+            quitPacket.bType = 1;
         }
         else
         {
-            qb.bType = 0;
+            quitPacket.bType = 0;
         }
 
-        NetworkTask.PostPacket(qb);
+        NetworkTask.PostPacket(quitPacket);
 
         MainScreen.self.m_BattleWnd.CloseBattle(true);
     }

@@ -24,26 +24,26 @@ public class CombineItemObj : GeneralWnd<CombineItemObj>
     /// caller must set both true before making tiles, and one short ingredient clears them.
     /// Example: owned 20, Num 3 allows one craft but not ten, which needs 30.
     /// </summary>
-    public static CombineItemObj Create(Transform parent, Vector3 pos, uint combineItemData, int Num, ClickItem ClickItem)
+    public static CombineItemObj Create(Transform parent, Vector3 pos, uint itemID, int Num, ClickItem ClickItem)
     {
         GameObject go = GData.dataLoadManager.LoadObject("CombineItemObj", "ResGUI/CombineWnd/");
         CombineItemObj wnd = go.GetComponent<CombineItemObj>();
         wnd.transform.parent = parent;
         wnd.transform.localPosition = pos;
         wnd.m_ClickItem = ClickItem;
-        wnd.m_ItemIDData = combineItemData;
+        wnd.m_ItemIDData = itemID;
         NGUITools.SetActive(wnd.gameObject, true);
-        wnd.m_ItemData = _ITEMDATA_.GetData(combineItemData);
+        wnd.m_ItemData = _ITEMDATA_.GetData(itemID);
         wnd.m_ItemNum.text = string.Format(_STRINGDATA_.GetString(8618),
-            GData.PlayerParams.GetItemNum(combineItemData));
+            GData.PlayerParams.GetItemNum(itemID));
         wnd.m_ItemNeedNum.text = "x" + Num.ToString();
         wnd.m_Icon.LoadAndSetIconExbyItemIcon(wnd.m_ItemData.pIcon, wnd.m_ItemData.pPath);
-        wnd.gameObject.name = combineItemData.ToString();
-        if (GData.PlayerParams.GetItemNum(combineItemData) < Num)
+        wnd.gameObject.name = itemID.ToString();
+        if (GData.PlayerParams.GetItemNum(itemID) < Num)
         {
             GeneralWnd<CombineWnd>.m_Self.m_CanDoOne = false;
         }
-        if (GData.PlayerParams.GetItemNum(combineItemData) < Num * 10)
+        if (GData.PlayerParams.GetItemNum(itemID) < Num * 10)
         {
             GeneralWnd<CombineWnd>.m_Self.m_CanDoTen = false;
         }

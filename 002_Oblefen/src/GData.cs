@@ -204,18 +204,18 @@ public static class GData
     /// </summary>
     public static GameObject CreateListObject(GameObject parentObj, Vector3 objVector, Vector4 clipRange, UIGrid.Arrangement arrangement, int nMaxPerLine)
     {
-        Vector2 cellSize;
+        Vector2 clipSoftness;
         Vector3 scale;
         // Horizontal softens clipping only on y and locks dragging to the y axis; the other
         // arrangement does the same on x.
         if (arrangement == UIGrid.Arrangement.Horizontal)
         {
-            cellSize = new Vector2(0, 10);
+            clipSoftness = new Vector2(0, 10);
             scale = new Vector3(0, 1, 0);
         }
         else
         {
-            cellSize = new Vector2(10, 0);
+            clipSoftness = new Vector2(10, 0);
             scale = new Vector3(1, 0, 0);
         }
 
@@ -232,7 +232,7 @@ public static class GData
         UIPanel UIdrgPanel = UIDraggablePanelObj.AddComponent<UIPanel>();
         UIdrgPanel.clipping = UIDrawCall.Clipping.SoftClip;
         UIdrgPanel.clipRange = clipRange;
-        UIdrgPanel.clipSoftness = cellSize;
+        UIdrgPanel.clipSoftness = clipSoftness;
 
         UIDraggablePanel UIdrgDragPanel = UIDraggablePanelObj.AddComponent<UIDraggablePanel>();
         UIdrgDragPanel.scale = scale;

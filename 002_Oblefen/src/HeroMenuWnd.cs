@@ -135,13 +135,13 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 				break;
 			case 1:           
 				m_HeroMenuBG.LoadAndSetIconExbyAtlas("Deified_MenuBG", "ui14", false);
-                foreach(UISprite hero in m_HeroMenuWindow)
-                    hero.LoadAndSetIconExbyAtlas("Deified_Window", "ui14", false);
+                foreach(UISprite window in m_HeroMenuWindow)
+                    window.LoadAndSetIconExbyAtlas("Deified_Window", "ui14", false);
 				break;
 			case 2:            
 				m_HeroMenuBG.LoadAndSetIconExbyAtlas("Enchanted_MenuBG", "ui14", false);
-                foreach(UISprite hero in m_HeroMenuWindow)
-                    hero.LoadAndSetIconExbyAtlas("Enchanted_Window", "ui14", false);
+                foreach(UISprite window in m_HeroMenuWindow)
+                    window.LoadAndSetIconExbyAtlas("Enchanted_Window", "ui14", false);
                 break;
 			}
 		}

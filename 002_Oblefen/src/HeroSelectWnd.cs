@@ -404,10 +404,10 @@ public class HeroSelectWnd : MonoBehaviour
         }
     }
 
-    private List<long> m_LongList = new List<long>();
+    private List<long> m_TeamHeroUIDs = new List<long>();
     /// <summary>
     /// Caches the caller's team UIDs and cost limit before filtering. If the caller window is
-    /// absent, it returns early and the previous m_LongList is kept.
+    /// absent, it returns early and the previous m_TeamHeroUIDs is kept.
     /// </summary>
     private void PrepareFilterParam()
     {
@@ -415,18 +415,18 @@ public class HeroSelectWnd : MonoBehaviour
         {
             case FilterType.EDIT_TEAM:
                 if (GeneralWnd<EditTeamWnd>.m_Self == null) return;
-                m_LongList = GeneralWnd<EditTeamWnd>.m_Self.GetSelectedHeroUID();
+                m_TeamHeroUIDs = GeneralWnd<EditTeamWnd>.m_Self.GetSelectedHeroUID();
                 // m_nMaxCost is set only for EDIT_TEAM and PARTY_EDIT_TEAM, the only filters that
                 // check cost.
                 m_nMaxCost = GData.PlayerParams.GetCostLimit();
                 break;
             case FilterType.PVP_EDIT_TEAM:
                 if (GeneralWnd<PvPWnd>.m_Self == null) { return; }
-                m_LongList = GeneralWnd<PvPWnd>.m_Self.GetSelectedHeroUID();
+                m_TeamHeroUIDs = GeneralWnd<PvPWnd>.m_Self.GetSelectedHeroUID();
                 break;
             case FilterType.PC_EDIT_TEAM:
                 if (GeneralWnd<PointCollectionWnd>.m_Self == null) { return; }
-                m_LongList = GeneralWnd<PointCollectionWnd>.m_Self.GetSelectedHeroUID();
+                m_TeamHeroUIDs = GeneralWnd<PointCollectionWnd>.m_Self.GetSelectedHeroUID();
                 break;
             case FilterType.R_ONLY:
             case FilterType.G_ONLY:
@@ -436,11 +436,11 @@ public class HeroSelectWnd : MonoBehaviour
             case FilterType.INDIA_ONLY:
             case FilterType.GUILD_EDIT_TEAM:
                 if (GeneralWnd<GuildMissionWnd>.m_Self == null) { return; }
-                m_LongList = GeneralWnd<GuildMissionWnd>.m_Self.GetSelectedHeroUID();
+                m_TeamHeroUIDs = GeneralWnd<GuildMissionWnd>.m_Self.GetSelectedHeroUID();
                 break;
             case FilterType.PARTY_EDIT_TEAM:
                 if (GeneralWnd<PartyWnd>.m_Self == null) return;
-                m_LongList = GeneralWnd<PartyWnd>.m_Self.m_PartyObj.GetSelectedHeroUID();
+                m_TeamHeroUIDs = GeneralWnd<PartyWnd>.m_Self.m_PartyObj.GetSelectedHeroUID();
                 m_nMaxCost = GData.PlayerParams.GetCostLimit();
                 break;
         }
@@ -549,12 +549,12 @@ public class HeroSelectWnd : MonoBehaviour
             case FilterType.EDIT_TEAM:
                 if (GeneralWnd<EditTeamWnd>.m_Self == null || _HERODATA_.CanInTeam(heroDBData.uXID) == false) { return FilterResult.PASS; }
                 int posNum = GeneralWnd<EditTeamWnd>.m_Self.GetPosNum();
-                if (null != m_LongList)
+                if (null != m_TeamHeroUIDs)
                 {
                     // The position in the team list is compared with the slot being edited. The
                     // hero already in that slot shows as selected; a hero in any other slot shows
                     // as already in the team.
-                    int index = m_LongList.IndexOf(heroDBData.lUniqID);
+                    int index = m_TeamHeroUIDs.IndexOf(heroDBData.lUniqID);
                     if (index != -1)
                     {
                         if (index != posNum)
@@ -586,9 +586,9 @@ public class HeroSelectWnd : MonoBehaviour
             case FilterType.PARTY_EDIT_TEAM:
                 if (GeneralWnd<PartyWnd>.m_Self == null || _HERODATA_.CanInTeam(heroDBData.uXID) == false) { return FilterResult.PASS; }
                 int team_pos = GeneralWnd<PartyWnd>.m_Self.m_PartyObj.GetPosNum();
-                if (null != m_LongList)
+                if (null != m_TeamHeroUIDs)
                 {
-                    int index = m_LongList.IndexOf(heroDBData.lUniqID);
+                    int index = m_TeamHeroUIDs.IndexOf(heroDBData.lUniqID);
                     if (index != -1)
                     {
                         if (index != team_pos)
@@ -601,13 +601,13 @@ public class HeroSelectWnd : MonoBehaviour
                         }
                     }
                 }
-                _HERODATA_ cdata = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(heroDBData.uXID);
-                if (null == cdata) { return FilterResult.PASS; }
-                _HERODATA_ cheroData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(GeneralWnd<PartyWnd>.m_Self.m_PartyObj.m_PartyHeroObjs[team_pos].GetHeroXID());
+                _HERODATA_ partyCandidateData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(heroDBData.uXID);
+                if (null == partyCandidateData) { return FilterResult.PASS; }
+                _HERODATA_ partySlotHeroData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(GeneralWnd<PartyWnd>.m_Self.m_PartyObj.m_PartyHeroObjs[team_pos].GetHeroXID());
                 // This is the same replacement-cost rule as the team editor, but for the party
                 // slot.
-                int ccurrentCost = GeneralWnd<PartyWnd>.m_Self.GetNowCost() - (int)(cheroData != null ? cheroData.uCost : 0);
-                if (ccurrentCost + (long)cdata.uCost > m_nMaxCost)
+                int partyCurrentCost = GeneralWnd<PartyWnd>.m_Self.GetNowCost() - (int)(partySlotHeroData != null ? partySlotHeroData.uCost : 0);
+                if (partyCurrentCost + (long)partyCandidateData.uCost > m_nMaxCost)
                 {
                     return FilterResult.COST_NOT_ENOUGH;
                 }
@@ -648,9 +648,9 @@ public class HeroSelectWnd : MonoBehaviour
             case FilterType.PVP_EDIT_TEAM:
                 if (GeneralWnd<PvPWnd>.m_Self == null || _HERODATA_.CanInTeam(heroDBData.uXID) == false) { return FilterResult.PASS; }
                 int pvpPosNum = GeneralWnd<PvPWnd>.m_Self.GetPosNum();
-                if (null != m_LongList)
+                if (null != m_TeamHeroUIDs)
                 {
-                    int index = m_LongList.IndexOf(heroDBData.lUniqID);
+                    int index = m_TeamHeroUIDs.IndexOf(heroDBData.lUniqID);
                     if (index != -1)
                     {
                         if (index != pvpPosNum)
@@ -667,9 +667,9 @@ public class HeroSelectWnd : MonoBehaviour
             case FilterType.PC_EDIT_TEAM:
                 if (GeneralWnd<PointCollectionWnd>.m_Self == null || _HERODATA_.CanInTeam(heroDBData.uXID) == false) { return FilterResult.PASS; }
                 int pcPosNum = GeneralWnd<PointCollectionWnd>.m_Self.GetPosNum();
-                if (null != m_LongList)
+                if (null != m_TeamHeroUIDs)
                 {
-                    int index = m_LongList.IndexOf(heroDBData.lUniqID);
+                    int index = m_TeamHeroUIDs.IndexOf(heroDBData.lUniqID);
                     if (index != -1)
                     {
                         if (index != pcPosNum)
@@ -692,9 +692,9 @@ public class HeroSelectWnd : MonoBehaviour
                 if (r_heroData.cAttrib != 1) { return FilterResult.PASS; }
 
                 int r_posNum = GeneralWnd<GuildMissionWnd>.m_Self.GetPosNum();
-                if (null != m_LongList)
+                if (null != m_TeamHeroUIDs)
                 {
-                    int index = m_LongList.IndexOf(heroDBData.lUniqID);
+                    int index = m_TeamHeroUIDs.IndexOf(heroDBData.lUniqID);
                     if (index != -1)
                     {
                         if (index != r_posNum)
@@ -715,9 +715,9 @@ public class HeroSelectWnd : MonoBehaviour
                 if (g_heroData.cAttrib != 2) { return FilterResult.PASS; }
 
                 int g_posNum = GeneralWnd<GuildMissionWnd>.m_Self.GetPosNum();
-                if (null != m_LongList)
+                if (null != m_TeamHeroUIDs)
                 {
-                    int index = m_LongList.IndexOf(heroDBData.lUniqID);
+                    int index = m_TeamHeroUIDs.IndexOf(heroDBData.lUniqID);
                     if (index != -1)
                     {
                         if (index != g_posNum)
@@ -738,9 +738,9 @@ public class HeroSelectWnd : MonoBehaviour
                 if (b_heroData.cAttrib != 3) { return FilterResult.PASS; }
 
                 int b_posNum = GeneralWnd<GuildMissionWnd>.m_Self.GetPosNum();
-                if (null != m_LongList)
+                if (null != m_TeamHeroUIDs)
                 {
-                    int index = m_LongList.IndexOf(heroDBData.lUniqID);
+                    int index = m_TeamHeroUIDs.IndexOf(heroDBData.lUniqID);
                     if (index != -1)
                     {
                         if (index != b_posNum)
@@ -764,9 +764,9 @@ public class HeroSelectWnd : MonoBehaviour
                 if (c_heroGroupData.cGroup != 3) { return FilterResult.PASS; }
 
                 int c_posNum = GeneralWnd<GuildMissionWnd>.m_Self.GetPosNum();
-                if (null != m_LongList)
+                if (null != m_TeamHeroUIDs)
                 {
-                    int index = m_LongList.IndexOf(heroDBData.lUniqID);
+                    int index = m_TeamHeroUIDs.IndexOf(heroDBData.lUniqID);
                     if (index != -1)
                     {
                         if (index != c_posNum)
@@ -787,9 +787,9 @@ public class HeroSelectWnd : MonoBehaviour
                 if (j_heroGroupData.cGroup != 2) { return FilterResult.PASS; }
 
                 int j_posNum = GeneralWnd<GuildMissionWnd>.m_Self.GetPosNum();
-                if (null != m_LongList)
+                if (null != m_TeamHeroUIDs)
                 {
-                    int index = m_LongList.IndexOf(heroDBData.lUniqID);
+                    int index = m_TeamHeroUIDs.IndexOf(heroDBData.lUniqID);
                     if (index != -1)
                     {
                         if (index != j_posNum)
@@ -810,9 +810,9 @@ public class HeroSelectWnd : MonoBehaviour
                 if (d_heroGroupData.cGroup != 1) { return FilterResult.PASS; }
 
                 int d_posNum = GeneralWnd<GuildMissionWnd>.m_Self.GetPosNum();
-                if (null != m_LongList)
+                if (null != m_TeamHeroUIDs)
                 {
-                    int index = m_LongList.IndexOf(heroDBData.lUniqID);
+                    int index = m_TeamHeroUIDs.IndexOf(heroDBData.lUniqID);
                     if (index != -1)
                     {
                         if (index != d_posNum)
@@ -829,9 +829,9 @@ public class HeroSelectWnd : MonoBehaviour
             case FilterType.GUILD_EDIT_TEAM:
                 if (GeneralWnd<GuildMissionWnd>.m_Self == null || _HERODATA_.CanInTeam(heroDBData.uXID) == false) { return FilterResult.PASS; }
                 int guild_posNum = GeneralWnd<GuildMissionWnd>.m_Self.GetPosNum();
-                if (null != m_LongList)
+                if (null != m_TeamHeroUIDs)
                 {
-                    int index = m_LongList.IndexOf(heroDBData.lUniqID);
+                    int index = m_TeamHeroUIDs.IndexOf(heroDBData.lUniqID);
                     if (index != -1)
                     {
                         if (index != guild_posNum)
@@ -1186,9 +1186,9 @@ public class HeroSelectWnd : MonoBehaviour
 
     public void DeselectAll()
     {
-        foreach (HeroBall x in m_DragMenuBtns)
+        foreach (HeroBall heroBall in m_DragMenuBtns)
         {
-            x.ChangeSelectType(false);
+            heroBall.ChangeSelectType(false);
         }
         m_SelectedData.Clear();
         UpdateHeroNum();

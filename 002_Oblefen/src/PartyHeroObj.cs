@@ -55,7 +55,7 @@ public class PartyHeroObj : MonoBehaviour
     /// <summary>
     /// Dragging cancels the pending long-press or tap and makes the portrait follow the pointer.
     /// </summary>
-    void OnDragEvt(GameObject go, Vector2 v2)
+    void OnDragEvt(GameObject go, Vector2 delta)
     {
         m_bPressState = false;
         m_bDragState = true;

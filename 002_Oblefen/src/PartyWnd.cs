@@ -226,14 +226,14 @@ public class PartyWnd : GeneralWnd<PartyWnd>
         // the friend mark are left out of this check.
         if (GData.CheckCountry_TI())
         {
-            List<uint> pHeroPicIDS = new List<uint>();
+            List<uint> heroXIDs = new List<uint>();
             foreach (PartyHeroObj pPartyHeroObj in m_PartyObj.m_PartyHeroObjs)
             {//驗證用將庫
-                if (pPartyHeroObj.m_FriendMark.activeSelf == false) pHeroPicIDS.Add(pPartyHeroObj.GetHeroXID());
+                if (pPartyHeroObj.m_FriendMark.activeSelf == false) heroXIDs.Add(pPartyHeroObj.GetHeroXID());
             }
 
             List<uint> pChPicIDs = new List<uint>();
-            foreach (uint uHeroID in pHeroPicIDS)
+            foreach (uint uHeroID in heroXIDs)
             {//換取武將圖鑑ID
                 _HERODATA_ pHeroData = _GAMEDATA_<uint, _HERODATA_>.GetData(uHeroID);
                 if (pHeroData != null)
@@ -443,24 +443,24 @@ public class PartyWnd : GeneralWnd<PartyWnd>
         //計算連結技能
         foreach (PartyHeroObj pPartyHeroObj in aPartyHeroObjs)
         {
-            foreach (PartyHeroObj pPartyHeroObj1 in aPartyHeroObjs)
+            foreach (PartyHeroObj pOtherHeroObj in aPartyHeroObjs)
             {
-                if (pPartyHeroObj.m_HeroDBData == null || pPartyHeroObj1.m_HeroDBData == null) continue;
+                if (pPartyHeroObj.m_HeroDBData == null || pOtherHeroObj.m_HeroDBData == null) continue;
 
                 ProtoHero pHero = new ProtoHero(pPartyHeroObj.m_HeroDBData);
-                ProtoHero pHero1 = new ProtoHero(pPartyHeroObj1.m_HeroDBData);
+                ProtoHero pOtherHero = new ProtoHero(pOtherHeroObj.m_HeroDBData);
 
-                if (pHero == pHero1) continue;
+                if (pHero == pOtherHero) continue;
 
                 uint id = 0;
                 // A result of 0 from GetHGSkill means the pair has no combined skill.
-                if ((id = pHero.GroupData.GetHGSkill(pHero1.GroupData.id)) > 0)
+                if ((id = pHero.GroupData.GetHGSkill(pOtherHero.GroupData.id)) > 0)
                 {
                     CSkill pSkill = new CSkill(id);
-                    pLinkSkills += string.Format(_STRINGDATA_.GetString(1181), pHero.XmlData.pName, pHero1.XmlData.pName);
+                    pLinkSkills += string.Format(_STRINGDATA_.GetString(1181), pHero.XmlData.pName, pOtherHero.XmlData.pName);
                     pLinkSkills += string.Format(_STRINGDATA_.GetString(1182), pSkill.SkillData.pName, TransData.GetSkillTip(pSkill, pHero.nATK, GData.GetCountryString()));
                     pPartyHeroObj.m_LinkSkills.Add(pSkill);
-                    pPartyHeroObj1.m_LinkSkills.Add(pSkill);
+                    pOtherHeroObj.m_LinkSkills.Add(pSkill);
                 }
             }
         }
@@ -574,17 +574,17 @@ public class PartyWnd : GeneralWnd<PartyWnd>
         buff = _GAMEDATA_<uint, _BUFFDATA_>.GetData(skill.SkillData.uBuff2);
         if (buff != null)
             buffDatas.Add(buff);
-        foreach (var bd in buffDatas)
+        foreach (var buffData in buffDatas)
         {
-            if (bd.cBuffType == (int)_BUFFDATA_.BuffType.RECO_SOUL)
+            if (buffData.cBuffType == (int)_BUFFDATA_.BuffType.RECO_SOUL)
             {
                 // Soul-recovery buffs add to a running total, with fBuffAdd truncated toward zero;
                 // for example, 2.7 adds 2. They do not light an icon.
-                heroObj.m_RecoSoulPoint += (int)(bd.fBuffAdd);
+                heroObj.m_RecoSoulPoint += (int)(buffData.fBuffAdd);
                 continue;
             }
             GameObject spritePic;
-            if (heroObj.m_BuffPicDic.TryGetValue((_BUFFDATA_.BuffType)bd.cBuffType, out spritePic))
+            if (heroObj.m_BuffPicDic.TryGetValue((_BUFFDATA_.BuffType)buffData.cBuffType, out spritePic))
             {
                 (spritePic.GetComponent<UISprite>()).color = Color.white;
             }
@@ -638,12 +638,12 @@ public class PartyWnd : GeneralWnd<PartyWnd>
         if (m_FriendData != null) return false;
 
         List<long> lHeroUniqIDs = new List<long>();
-        List<uint> loriginalHeroUniqIDs = new List<uint>();
-        foreach (PartyHeroObj PartyHeroObj in m_PartyObj.m_PartyHeroObjs)
+        List<uint> heroXIDs = new List<uint>();
+        foreach (PartyHeroObj partyHeroObj in m_PartyObj.m_PartyHeroObjs)
         {
-            long id = PartyHeroObj.GetHeroUID();
+            long id = partyHeroObj.GetHeroUID();
             lHeroUniqIDs.Add(id);
-            loriginalHeroUniqIDs.Add(PartyHeroObj.GetHeroXID());
+            heroXIDs.Add(partyHeroObj.GetHeroXID());
         }
 
         // This is the same illustration-ID duplicate rule as in GoBattle, but friend-marked heroes
@@ -651,7 +651,7 @@ public class PartyWnd : GeneralWnd<PartyWnd>
         if (GData.CheckCountry_TI())
         {
             List<uint> pHeroPicIDS = new List<uint>();
-            foreach (uint uHeroID in loriginalHeroUniqIDs)
+            foreach (uint uHeroID in heroXIDs)
             {//換取武將圖鑑ID
                 _HERODATA_ pHeroData = _GAMEDATA_<uint, _HERODATA_>.GetData(uHeroID);
                 if (pHeroData != null)

@@ -269,51 +269,50 @@ public class PrincessQuestWnd : GeneralWnd<PrincessQuestWnd>
                 break;
             case (byte)ConditionType.HeroLevel100:  //当前Pic对应英雄的最高等级达到要求，改变调用窗口，不需要进行操作
                 ChangeWndType(1);
-                // Despite the name, this holds the highest level among the owned heroes of the
-                // target group. It stays 0 when none are owned.
-                int nMinLv = 0; //比较后，对应英雄中的最高等级
+                // This stays 0 when no hero of the target group is owned.
+                int nMaxLv = 0; //比较后，对应英雄中的最高等级
                 foreach (DB_HERO_DATA hDBData in GData.PlayerParams.m_HeroDatas.Values)
                 {
                     _HERODATA_ xmlData = _GAMEDATA_<uint, _HERODATA_>.GetData(hDBData.uXID);
                     if (xmlData.uPicid == m_QuestData.uFinTar1)
                     {
-                        if (nMinLv < hDBData.nLevel)
+                        if (nMaxLv < hDBData.nLevel)
                         {
-                            nMinLv = hDBData.nLevel;
+                            nMaxLv = hDBData.nLevel;
                         }
                     }
                 }
-                isCanGet = (uint)nMinLv >= m_QuestData.uFinCnt1;
-                numStr = isCanGet ? nMinLv.ToString() : "[ff0000]" + nMinLv + "[-]";
+                isCanGet = (uint)nMaxLv >= m_QuestData.uFinCnt1;
+                numStr = isCanGet ? nMaxLv.ToString() : "[ff0000]" + nMaxLv + "[-]";
                 m_CostLabel.text = _STRINGDATA_.GetString(3820) + m_QuestData.uFinCnt1 + "\n" + _STRINGDATA_.GetString(3821) + numStr;
                 break;
             case (byte)ConditionType.HpLevel:
                 ChangeWndType(1);
-                int temp = 0;
+                int nStatValue = 0;
                 // uFinTar1 from 1 to 5 picks one of the five feeling stats; any other value leaves
-                // temp at 0.
+                // nStatValue at 0.
                 if (m_QuestData.uFinTar1 == 1)
                 {
-                    temp = m_HeroFeeling.iNumericalA;
+                    nStatValue = m_HeroFeeling.iNumericalA;
                 }
                 else if (m_QuestData.uFinTar1 == 2)
                 {
-                    temp = m_HeroFeeling.iNumericalB;
+                    nStatValue = m_HeroFeeling.iNumericalB;
                 }
                 else if (m_QuestData.uFinTar1 == 3)
                 {
-                    temp = m_HeroFeeling.iNumericalC;
+                    nStatValue = m_HeroFeeling.iNumericalC;
                 }
                 else if (m_QuestData.uFinTar1 == 4)
                 {
-                    temp = m_HeroFeeling.iNumericalD;
+                    nStatValue = m_HeroFeeling.iNumericalD;
                 }
                 else if (m_QuestData.uFinTar1 == 5)
                 {
-                    temp = m_HeroFeeling.iNumericalE;
+                    nStatValue = m_HeroFeeling.iNumericalE;
                 }
-                isCanGet = (uint)temp >= m_QuestData.uFinCnt1;
-                numStr = isCanGet ? temp.ToString() : "[ff0000]" + temp + "[-]";
+                isCanGet = (uint)nStatValue >= m_QuestData.uFinCnt1;
+                numStr = isCanGet ? nStatValue.ToString() : "[ff0000]" + nStatValue + "[-]";
                 m_CostLabel.text = _STRINGDATA_.GetString(3822) + m_QuestData.uFinCnt1 + "\n" + _STRINGDATA_.GetString(3823) + numStr;
                 break;
             case (byte)ConditionType.InteractiveCount:

@@ -68,9 +68,9 @@ public class PvPShopWnd : GeneralWnd<PvPShopWnd>
         // The dictionary is keyed by product id, so a duplicate uShopProductID in the data throws
         // on Add.
         m_ShopObjList.Clear();
-        foreach (DB_SHOP_ITEM_DATA db_SHOP_ITEM_DATA in this.aPvPProductData)
+        foreach (DB_SHOP_ITEM_DATA product in this.aPvPProductData)
         {
-            this.m_ShopObjList.Add(db_SHOP_ITEM_DATA.uShopProductID, ShopObj.Create(this.mGrid.transform, db_SHOP_ITEM_DATA, new ShopObj.OpenSelectNumWnd(this.m_SelectNumWnd.SetData), SHOP_TYPE.SHOP_PVP, 0u));
+            this.m_ShopObjList.Add(product.uShopProductID, ShopObj.Create(this.mGrid.transform, product, new ShopObj.OpenSelectNumWnd(this.m_SelectNumWnd.SetData), SHOP_TYPE.SHOP_PVP, 0u));
         }
         this.m_DragPanel.ResetPosition();
         this.mGrid.repositionNow = true;

@@ -242,11 +242,11 @@ public class PvPWnd : GeneralWnd<PvPWnd>
                         i--; continue;
                     }
                 }                
-                PVP_BATTLE_DATA Defender11 = GData.PlayerParams.m_PvPBattleDefenders[iNum1];
-                PVP_BATTLE_DATA Defender12 = GData.PlayerParams.m_PvPBattleDefenders[iNum2];
-                PVP_BATTLE_DATA Defender13 = GData.PlayerParams.m_PvPBattleDefenders[iNum3];
+                PVP_BATTLE_DATA defender1 = GData.PlayerParams.m_PvPBattleDefenders[iNum1];
+                PVP_BATTLE_DATA defender2 = GData.PlayerParams.m_PvPBattleDefenders[iNum2];
+                PVP_BATTLE_DATA defender3 = GData.PlayerParams.m_PvPBattleDefenders[iNum3];
 
-                m_NowDefenders = new PVP_BATTLE_DATA[3] { Defender11 ,Defender12,Defender13 };
+                m_NowDefenders = new PVP_BATTLE_DATA[3] { defender1 ,defender2,defender3 };
                 m_PvPDefendersObj[0].SetActive(true);
                 m_PvPDefendersObj[1].SetActive(true);
                 m_PvPDefendersObj[2].SetActive(true);
@@ -272,15 +272,15 @@ public class PvPWnd : GeneralWnd<PvPWnd>
             }
             // The suggested strength shown is the highest hero level in that opponent's team, e.g.
             // levels 30, 45 and 38 give 45; an empty team gives 0.
-            int iFited = 0;
+            int iMaxLevel = 0;
             foreach (var xHeroDB in m_NowDefenders[i].cHeroDatas)
             {
-                if (xHeroDB.nLevel > iFited)
+                if (xHeroDB.nLevel > iMaxLevel)
                 {
-                    iFited = xHeroDB.nLevel;
+                    iMaxLevel = xHeroDB.nLevel;
                 }
             }
-            m_AdviceLvLabel[i].text = iFited.ToString();
+            m_AdviceLvLabel[i].text = iMaxLevel.ToString();
         }
 
         SetLable();
@@ -594,8 +594,8 @@ public class PvPWnd : GeneralWnd<PvPWnd>
             m_HeroParticleObj.Clear();
         }
 
-        _HERODATA_ xxData;
-        _HEROGROUPDATA_ xxGroupData;
+        _HERODATA_ heroData;
+        _HEROGROUPDATA_ heroGroupData;
         for (int i = 0; i < 4; i++)
         {
             // Slots beyond the opponent's team size are hidden; slots whose hero or group data is
@@ -608,22 +608,22 @@ public class PvPWnd : GeneralWnd<PvPWnd>
             {
                 m_DefenderTeamHerobj[i].SetActive(true);
 
-                xxData = _GAMEDATA_<uint, _HERODATA_>.GetData(m_NowDefenders[iTeamNum].cHeroDatas[i].uXID);
-                if (xxData == null)
+                heroData = _GAMEDATA_<uint, _HERODATA_>.GetData(m_NowDefenders[iTeamNum].cHeroDatas[i].uXID);
+                if (heroData == null)
                     continue;
 
-                xxGroupData = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(xxData.uPicid);
-                if (xxGroupData == null)
+                heroGroupData = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(heroData.uPicid);
+                if (heroGroupData == null)
                     continue;
 
                 // The z scale of -3 and the y offset from group data appear to be arguments
                 // consumed by LoadAndSetIconEx rather than a real scale.
-                m_ShowDefenderHeroFace[i].transform.localScale = new Vector3(0, -xxGroupData.nOffsetY - 68, -3);
-                m_ShowDefenderHeroFace[i].LoadAndSetIconEx(xxGroupData.uSDPicID + "w-00", xxGroupData.pPicPath, "ResDATA/MERC_PIC/" + xxGroupData.pPicPath + "/", false, true);
-                m_HeroParticleObj.Add(MainScreen.self.SetHeroParticleObj(xxData, m_ShowDefenderHeroFace[i].transform.parent, m_ShowDefenderHeroFace[i].transform.localPosition - new Vector3(0, 20, 0)));
+                m_ShowDefenderHeroFace[i].transform.localScale = new Vector3(0, -heroGroupData.nOffsetY - 68, -3);
+                m_ShowDefenderHeroFace[i].LoadAndSetIconEx(heroGroupData.uSDPicID + "w-00", heroGroupData.pPicPath, "ResDATA/MERC_PIC/" + heroGroupData.pPicPath + "/", false, true);
+                m_HeroParticleObj.Add(MainScreen.self.SetHeroParticleObj(heroData, m_ShowDefenderHeroFace[i].transform.parent, m_ShowDefenderHeroFace[i].transform.localPosition - new Vector3(0, 20, 0)));
                 
                 m_ShowDefenderLvLabel[i].text = m_NowDefenders[iTeamNum].cHeroDatas[i].nLevel.ToString();
-                m_ShowDefenderRankSprite[i].spriteName = _HERODATA_.GetPicName(xxData.cRank, GData.GetCountryString());
+                m_ShowDefenderRankSprite[i].spriteName = _HERODATA_.GetPicName(heroData.cRank, GData.GetCountryString());
             }
         }
 
@@ -876,30 +876,30 @@ public class PvPWnd : GeneralWnd<PvPWnd>
 
         foreach (DB_HERO_DATA xHeroDB in playerHeroList)
 	    {
-            string tmpString = string.Empty;
+            string prefsKey = string.Empty;
             
             // The flag-to-key mapping matches the slot mapping in OnPvPEdit: POS1_1 is slot 3 and
             // POS1_2 slot 2.
             if ((xHeroDB.uFlag & MyDefine._BATTLE_POS1_) != 0)
             {
-                tmpString = "PvPAct1";
+                prefsKey = "PvPAct1";
             }
             else if ((xHeroDB.uFlag & MyDefine._BATTLE_POS1_1_) != 0)
             {
-                tmpString = "PvPAct3";
+                prefsKey = "PvPAct3";
             }
             else if ((xHeroDB.uFlag & MyDefine._BATTLE_POS1_2_) != 0)
             {
-                tmpString = "PvPAct2";
+                prefsKey = "PvPAct2";
             }
             else if ((xHeroDB.uFlag & MyDefine._BATTLE_POS1_3_) != 0)
             {
-                tmpString = "PvPAct4";
+                prefsKey = "PvPAct4";
             }
 
-            if (tmpString != string.Empty)
+            if (prefsKey != string.Empty)
             {
-                PlayerPrefs.SetString(tmpString, xHeroDB.lUniqID.ToString());
+                PlayerPrefs.SetString(prefsKey, xHeroDB.lUniqID.ToString());
             }            
 	    }
 
@@ -935,8 +935,8 @@ public class PvPWnd : GeneralWnd<PvPWnd>
             return;
         }
 
-        DB_HERO_DATA DBdata = new DB_HERO_DATA();
-        int tmpCPosNum = -1;
+        DB_HERO_DATA swapHeroData = new DB_HERO_DATA();
+        int swapPosNum = -1;
 
         // If the picked hero already sits in another slot, the two swap: the other slot gets this
         // slot's previous hero, which may be null.
@@ -947,8 +947,8 @@ public class PvPWnd : GeneralWnd<PvPWnd>
             if (i != m_cPosNum && pData != null 
                 && pData.lUniqID == heroList[0].lUniqID)
             {
-                DBdata = m_EditTemObjs[m_cPosNum].m_HeroDBData;
-                tmpCPosNum = i;
+                swapHeroData = m_EditTemObjs[m_cPosNum].m_HeroDBData;
+                swapPosNum = i;
             }
         }
 
@@ -958,9 +958,9 @@ public class PvPWnd : GeneralWnd<PvPWnd>
 
         m_EditTemObjs[m_cPosNum].UpdateData(heroList[0]);
 
-        if (tmpCPosNum != -1)
+        if (swapPosNum != -1)
         {
-            m_EditTemObjs[tmpCPosNum].UpdateData(DBdata);
+            m_EditTemObjs[swapPosNum].UpdateData(swapHeroData);
         }
     }
 
