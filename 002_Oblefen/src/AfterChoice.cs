@@ -341,8 +341,7 @@ public class AfterChoice : GeneralWnd<AfterChoice>
             return;
         }
 
-        _COMBINEDATA_ ChoiceItemData = _GAMEDATA_<uint, _COMBINEDATA_>.GetData(CombineWnd.m_Self.m_ChoiceItemID);
-        m_CombineItemData = ChoiceItemData;
+        m_CombineItemData = _GAMEDATA_<uint, _COMBINEDATA_>.GetData(CombineWnd.m_Self.m_ChoiceItemID);
 
         _ITEMDATA_ combineItemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(m_CombineItemData.uCombineItemID);
 
@@ -462,7 +461,7 @@ public class AfterChoice : GeneralWnd<AfterChoice>
         {
             if (m_CombineItemData.uItemID[itemIndex] != 0)
             {
-                CombineItemObj Obj = CombineItemObj.Create(this.m_Grid.transform, new Vector3(-232f, 108f, -1f), itemID, m_CombineItemData.nNums[itemIndex], this.ClickItem);
+                CombineItemObj.Create(this.m_Grid.transform, new Vector3(-232f, 108f, -1f), itemID, m_CombineItemData.nNums[itemIndex], this.ClickItem);
                 m_ItemObjList.Add(itemID);
             }
             itemIndex++;

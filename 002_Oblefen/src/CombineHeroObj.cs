@@ -27,8 +27,7 @@ public class CombineHeroObj : MonoBehaviour
     public static CombineHeroObj Create(Transform parentTrans, Vector3 localPos,
         _HEROGROUPDATA_ heroDBData, ClickHero clickHero)
     {
-        GameObject go = GData.dataLoadManager.LoadObject("CombineHeroObj", "ResGUI/CombineWnd/");
-        CombineHeroObj wnd = go.GetComponent<CombineHeroObj>();
+        CombineHeroObj wnd = GData.dataLoadManager.LoadObject("CombineHeroObj", "ResGUI/CombineWnd/").GetComponent<CombineHeroObj>();
         wnd.transform.parent = parentTrans;
         wnd.transform.localPosition = localPos;
         wnd.m_HeroDBData = heroDBData;

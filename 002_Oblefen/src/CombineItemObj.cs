@@ -26,8 +26,7 @@ public class CombineItemObj : GeneralWnd<CombineItemObj>
     /// </summary>
     public static CombineItemObj Create(Transform parent, Vector3 pos, uint itemID, int Num, ClickItem ClickItem)
     {
-        GameObject go = GData.dataLoadManager.LoadObject("CombineItemObj", "ResGUI/CombineWnd/");
-        CombineItemObj wnd = go.GetComponent<CombineItemObj>();
+        CombineItemObj wnd = GData.dataLoadManager.LoadObject("CombineItemObj", "ResGUI/CombineWnd/").GetComponent<CombineItemObj>();
         wnd.transform.parent = parent;
         wnd.transform.localPosition = pos;
         wnd.m_ClickItem = ClickItem;

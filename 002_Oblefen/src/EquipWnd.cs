@@ -88,9 +88,7 @@ public class EquipWnd : GeneralWnd<EquipWnd>
             {
                 // Fetches the hero again by its ID so the window shows current data. If the hero
                 // is no longer found, Init hides the window.
-                DB_HERO_DATA heroDBData = GData.PlayerParams.GetHeroDataBylUniqID(m_HeroDBData.lUniqID);
-
-                Init(heroDBData);
+                Init(GData.PlayerParams.GetHeroDataBylUniqID(m_HeroDBData.lUniqID));
             }
         }
         else

@@ -473,7 +473,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 
 		GData.PlayerParams.m_HeroDatas.TryGetValue(m_HeroDBData.lUniqID, out heroDBData);
 
-		ObjShow(bShow, heroDBData as DB_HERO_DATA);
+		ObjShow(bShow, heroDBData);
 	}
 
 	public void ObjShow(bool bShow, DB_HERO_DATA heroDBData)

@@ -361,7 +361,7 @@ public class HeroSelectWnd : MonoBehaviour
         m_cSortNum = (byte)PlayerPrefs.GetInt(SVR_DEFINE.PPKEYS_HERO_SELECT_SORT, 0);
         if (NewHandWnd.m_Self != null)
         {
-            m_cSortNum = (byte)0;
+            m_cSortNum = 0;
         }
         // The order of this array must match the SortByDefine values passed by the sort buttons
         // and the order of m_SortDelegateTipID. Otherwise a button would apply one sort while
@@ -1040,7 +1040,7 @@ public class HeroSelectWnd : MonoBehaviour
         foreach (HeroBall heroBall in m_DragMenuBtns)
         {
             // This one picture id is folded into another, so those heroes sort together.
-            uint heroPicId = (uint)(heroBall.m_HeroData.uPicid == 5100202 ? 51002 : heroBall.m_HeroData.uPicid);
+            uint heroPicId = heroBall.m_HeroData.uPicid == 5100202 ? 51002 : heroBall.m_HeroData.uPicid;
             // The key is picId*1000 + (1000 - rank*100) + (100 - level). Heroes are grouped by
             // picture, and within a picture higher rank and higher level come first.
             heroBall.name = (heroPicId * 1000 + (1000 - heroBall.m_HeroData.cRank * 100) + (100 - heroBall.m_HeroDBData.nLevel)).ToString("00000000#");

@@ -777,7 +777,7 @@ public class PartyWnd : GeneralWnd<PartyWnd>
     {
         // The current page is saved when the window is destroyed. Nothing is saved when a friend
         // is attached.
-        bool bSave = SaveParty(null);//结束时储存编队
+        SaveParty(null);//结束时储存编队
     }
 }
 

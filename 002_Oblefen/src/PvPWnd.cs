@@ -518,8 +518,7 @@ public class PvPWnd : GeneralWnd<PvPWnd>
         m_PvPBattleStartBtn.SetActive(false);
         m_PvPReviewArea.SetActive(true);
         
-        C2M_GetPvPReview NewPvPReview = new C2M_GetPvPReview();
-        NetworkTask.PostPacket(NewPvPReview);
+        NetworkTask.PostPacket(new C2M_GetPvPReview());
     }
 
     public void ShowBattleReveiw(List<PVP_REVIEW_DATA> cPvPReviewDatas)
