@@ -133,15 +133,15 @@ public class ChangeMainHeroWnd : MonoBehaviour
 
             // Only rank 10 heroes with rank type 2 get an outlined face; every other rank and type
             // keeps the sprite as it is.
-            if (mainData.XmlData.cRank == 10)
+            if (mainData.XmlData.cRank == (byte)TELRELIN.Network.Protocols.GameClient.GameServer.HERO_DATA.CHG_RANK.AWAKENING)
             {
                 switch (mainData.XmlData.cRankType)
                 {
-                    case 0:
+                    case (byte)TELRELIN.Network.Protocols.GameClient.GameServer.TRANSFORM_RANK_VARIA.NORMAL:
                         break;
-                    case 1:
+                    case (byte)TELRELIN.Network.Protocols.GameClient.GameServer.TRANSFORM_RANK_VARIA.DEITY:
                         break;
-                    case 2:
+                    case (byte)TELRELIN.Network.Protocols.GameClient.GameServer.TRANSFORM_RANK_VARIA.HARD:
                         m_HeroFace.effectStyle = UISprite.Effect.Outline;
                         m_HeroFace.effectDistance = new Vector2(3, 3);
                         break;

@@ -117,28 +117,28 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 
 		// Rank 10 heroes get the awakening title text and, in the block below, a themed background
 		// chosen by cRankType; type 0 keeps the default look.
-		m_HeroRankUpTitle.text = heroNow.XmlData.cRank == 10 ? _STRINGDATA_.GetString(1511) : _STRINGDATA_.GetString(1109);
+		m_HeroRankUpTitle.text = heroNow.XmlData.cRank == (byte)HERO_DATA.CHG_RANK.AWAKENING ? _STRINGDATA_.GetString(1511) : _STRINGDATA_.GetString(1109);
 		m_HeroLv.text = string.Format(_STRINGDATA_.GetString(179), heroNow.nLevel);
 		m_HeroName.text = heroNow.XmlData.pName;
-		m_HeroCost.text = _STRINGDATA_.GetString(178) + ":" + heroNow.XmlData.uCost;
+		m_HeroCost.text = _STRINGDATA_.GetString((uint)eSTRING_XID.HERO_COST_TEXT) + ":" + heroNow.XmlData.uCost;
 		// The face starts at zero scale and only becomes visible once SetHeroIcon rescales it
 		// after the icon has loaded.
 		m_HeroFace.transform.localScale = new Vector3(0.0f, 0.0f, 1.0f);
 		m_HeroFace.LoadAndSetIconEx(heroNow.GroupData.uSDPicID + "w-00", heroNow.GroupData.pPicPath, "ResDATA/MERC_PIC/" + heroNow.GroupData.pPicPath + "/", SetHeroIcon, heroNow);
 
 
-		if(heroNow.XmlData.cRank == 10)
+		if(heroNow.XmlData.cRank == (byte)HERO_DATA.CHG_RANK.AWAKENING)
 		{
 			switch(heroNow.XmlData.cRankType)
 			{
-			case 0:
+			case (byte)TRANSFORM_RANK_VARIA.NORMAL:
 				break;
-			case 1:           
+			case (byte)TRANSFORM_RANK_VARIA.DEITY:           
 				m_HeroMenuBG.LoadAndSetIconExbyAtlas("Deified_MenuBG", "ui14", false);
                 foreach(UISprite window in m_HeroMenuWindow)
                     window.LoadAndSetIconExbyAtlas("Deified_Window", "ui14", false);
 				break;
-			case 2:            
+			case (byte)TRANSFORM_RANK_VARIA.HARD:            
 				m_HeroMenuBG.LoadAndSetIconExbyAtlas("Enchanted_MenuBG", "ui14", false);
                 foreach(UISprite window in m_HeroMenuWindow)
                     window.LoadAndSetIconExbyAtlas("Enchanted_Window", "ui14", false);
@@ -156,9 +156,9 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
         }
 		switch(heroNow.XmlData.cAttrib)
 		{
-		case 1:		m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_R", "ui_common01", true);	break;
-		case 2:		m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_G", "ui_common01", true);	break;
-		case 3:		m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_B", "ui_common01", true);	break;
+		case (byte)_HERODATA_.JOBBING_ATTRIBUTE.ATTACK:		m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_R", "ui_common01", true);	break;
+		case (byte)_HERODATA_.JOBBING_ATTRIBUTE.DEFENCE:		m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_G", "ui_common01", true);	break;
+		case (byte)_HERODATA_.JOBBING_ATTRIBUTE.MAGIC:		m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_B", "ui_common01", true);	break;
 		}
 		
 		if(weaponData == null)
@@ -296,7 +296,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 		// rank-up is possible.
 		if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SNSF_HERORANKUP_LIMIT))
 		{
-            if (heroNow.XmlData.cRank >= 10)
+            if (heroNow.XmlData.cRank >= (byte)HERO_DATA.CHG_RANK.AWAKENING)
             {
                 if (heroNow.XmlData.uRankUp2 != 0 || heroNow.XmlData.uRankUp3 != 0)
                 {

@@ -689,7 +689,7 @@ public class HeroSelectWnd : MonoBehaviour
                 // filter's value are kept.
                 _HERODATA_ r_heroData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(heroDBData.uXID);
                 if (GeneralWnd<GuildMissionWnd>.m_Self == null || _HERODATA_.CanInTeam(heroDBData.uXID) == false) { return FilterResult.PASS; }
-                if (r_heroData.cAttrib != 1) { return FilterResult.PASS; }
+                if (r_heroData.cAttrib != (byte)_HERODATA_.JOBBING_ATTRIBUTE.ATTACK) { return FilterResult.PASS; }
 
                 int r_posNum = GeneralWnd<GuildMissionWnd>.m_Self.GetPosNum();
                 if (null != m_TeamHeroUIDs)
@@ -712,7 +712,7 @@ public class HeroSelectWnd : MonoBehaviour
 
                 _HERODATA_ g_heroData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(heroDBData.uXID);
                 if (GeneralWnd<GuildMissionWnd>.m_Self == null || _HERODATA_.CanInTeam(heroDBData.uXID) == false) { return FilterResult.PASS; }
-                if (g_heroData.cAttrib != 2) { return FilterResult.PASS; }
+                if (g_heroData.cAttrib != (byte)_HERODATA_.JOBBING_ATTRIBUTE.DEFENCE) { return FilterResult.PASS; }
 
                 int g_posNum = GeneralWnd<GuildMissionWnd>.m_Self.GetPosNum();
                 if (null != m_TeamHeroUIDs)
@@ -735,7 +735,7 @@ public class HeroSelectWnd : MonoBehaviour
 
                 _HERODATA_ b_heroData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(heroDBData.uXID);
                 if (GeneralWnd<GuildMissionWnd>.m_Self == null || _HERODATA_.CanInTeam(heroDBData.uXID) == false) { return FilterResult.PASS; }
-                if (b_heroData.cAttrib != 3) { return FilterResult.PASS; }
+                if (b_heroData.cAttrib != (byte)_HERODATA_.JOBBING_ATTRIBUTE.MAGIC) { return FilterResult.PASS; }
 
                 int b_posNum = GeneralWnd<GuildMissionWnd>.m_Self.GetPosNum();
                 if (null != m_TeamHeroUIDs)

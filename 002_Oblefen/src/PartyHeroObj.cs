@@ -174,7 +174,7 @@ public class PartyHeroObj : MonoBehaviour
         m_HeroLv.text = String.Format(_STRINGDATA_.GetString(179), m_ProtoHero.nLevel);
         m_HeroName.text = m_ProtoHero.XmlData.pName;
 
-        m_HeroCost.text = _STRINGDATA_.GetString(178) + ":" + m_ProtoHero.XmlData.uCost;
+        m_HeroCost.text = _STRINGDATA_.GetString((uint)eSTRING_XID.HERO_COST_TEXT) + ":" + m_ProtoHero.XmlData.uCost;
 
         m_HeroPic.LoadAndSetIconEx(m_ProtoHero.GroupData.uSDPicID + "w-00", m_ProtoHero.GroupData.pPicPath, "ResDATA/MERC_PIC/" + m_ProtoHero.GroupData.pPicPath + "/", SetHeroIcon, m_ProtoHero, false, true);
         

@@ -457,8 +457,8 @@ public class PartyWnd : GeneralWnd<PartyWnd>
                 if ((id = pHero.GroupData.GetHGSkill(pOtherHero.GroupData.id)) > 0)
                 {
                     CSkill pSkill = new CSkill(id);
-                    pLinkSkills += string.Format(_STRINGDATA_.GetString(1181), pHero.XmlData.pName, pOtherHero.XmlData.pName);
-                    pLinkSkills += string.Format(_STRINGDATA_.GetString(1182), pSkill.SkillData.pName, TransData.GetSkillTip(pSkill, pHero.nATK, GData.GetCountryString()));
+                    pLinkSkills += string.Format(_STRINGDATA_.GetString((uint)Cross.CMainTask.Attr_Text.LINKTIP_1), pHero.XmlData.pName, pOtherHero.XmlData.pName);
+                    pLinkSkills += string.Format(_STRINGDATA_.GetString((uint)Cross.CMainTask.Attr_Text.LINKTIP_2), pSkill.SkillData.pName, TransData.GetSkillTip(pSkill, pHero.nATK, GData.GetCountryString()));
                     pPartyHeroObj.m_LinkSkills.Add(pSkill);
                     pOtherHeroObj.m_LinkSkills.Add(pSkill);
                 }

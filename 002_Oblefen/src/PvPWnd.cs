@@ -393,9 +393,9 @@ public class PvPWnd : GeneralWnd<PvPWnd>
         }
 
         MainScreen.self.ChangeTitleAndBg(8201);
-        // 1920 is 0x780, the mask of the four position bits; XOR with uint.MaxValue gives its
+        // PVP_TEAM is 0x780, the mask of the four position bits; XOR with uint.MaxValue gives its
         // complement, so the AND below clears any old position before the new one is set.
-        const uint uClearFlag = 1920u;
+        const uint uClearFlag = (uint)DB_HERO_DATA.FLAG.PVP_TEAM;
         const uint uClearFlagQuery= uClearFlag ^ uint.MaxValue;
 
         List<DB_HERO_DATA> playerHeroList = new List<DB_HERO_DATA>();
@@ -807,7 +807,7 @@ public class PvPWnd : GeneralWnd<PvPWnd>
             return;
         }
 
-        const uint uClearFlag = 1920u;
+        const uint uClearFlag = (uint)DB_HERO_DATA.FLAG.PVP_TEAM;
         const uint uClearFlagQuery = uClearFlag ^ uint.MaxValue;
 
         // 將陣上傭兵清除flag
@@ -982,7 +982,7 @@ public class PvPWnd : GeneralWnd<PvPWnd>
         // Heroes are ordered by their position bits, and a second hero with the same bits,
         // including none, is dropped, so at most one hero per position is shown.
         SortedList<uint, DB_HERO_DATA> sortData = new SortedList<uint, DB_HERO_DATA>();
-        uint uMask = 1920u;
+        uint uMask = (uint)DB_HERO_DATA.FLAG.PVP_TEAM;
 
         foreach (DB_HERO_DATA pData in dbHeros)
         {

@@ -80,7 +80,7 @@ public class RandomShopObj : MonoBehaviour {
             m_PriceObj.SetActive(false);
         }
 
-        if (ShopData.cShopProductType == (byte)1)
+        if (ShopData.cShopProductType == (byte)ShopProductTypeID.SHOP_PRODUCT_ITEM)
         {
             GameData._ITEMDATA_ uItemData = GameData._GAMEDATA_<uint, GameData._ITEMDATA_>.GetData(ShopData.uShopItemID);
             // When no data row exists for the item, SetData returns here and the sold-out check
@@ -141,7 +141,7 @@ public class RandomShopObj : MonoBehaviour {
         {
             // Products other than type 1 are bought as exactly one unit after a yes/no confirm.
             // Type-1 items go to the quantity picker.
-            if (m_ShopData.cShopProductType != (byte)1)
+            if (m_ShopData.cShopProductType != (byte)ShopProductTypeID.SHOP_PRODUCT_ITEM)
             {
                 AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300),
                     string.Format(GameData._STRINGDATA_.GetString(4923),
