@@ -104,7 +104,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd> {
 		for (int i = 0; i < m_BtnIcon.Length; ++i) {
 			// Stays true only when the reward quest is neither claimable (step 1) nor claimed
 			// (step 2); then the "_B" button art is used.
-			bool bShowManager = true;
+			bool bUnavailable = true;
 			var qData = _GAMEDATA_<uint, _QUESTDATA_>.GetData ((uint)(80011 + i));
 			if (qData != null) {
 				m_BtnText [i].text = qData.pName;
@@ -116,25 +116,25 @@ public class ActivityWnd : GeneralWnd<ActivityWnd> {
 				// mid-pulse.
 				if(questData.cStep == 2){
 					m_BtnText[i].text = _STRINGDATA_.GetString(7643);
-					var ts = m_BtnText[i].gameObject.GetComponent<TweenScale>();				
-					if(ts != null){	
-						m_BtnText[i].transform.localScale = ts.from;
-						Destroy(ts);
+					var pulseTween = m_BtnText[i].gameObject.GetComponent<TweenScale>();				
+					if(pulseTween != null){	
+						m_BtnText[i].transform.localScale = pulseTween.from;
+						Destroy(pulseTween);
 					}
-					bShowManager = false;
+					bUnavailable = false;
 				}else if(questData.cStep == 1){
-					var ts = m_BtnText[i].gameObject.GetComponent<TweenScale>();				
+					var pulseTween = m_BtnText[i].gameObject.GetComponent<TweenScale>();				
 					// Step 1 means claimable: the pulse tween is added only once, so repeated
 					// refreshes do not stack tweens or capture an already scaled size as the
 					// start.
-					if(ts == null){	
-						ts = m_BtnText[i].gameObject.AddComponent<TweenScale>();
-						ts.duration = 0.5f;
-						ts.from = m_BtnText[i].transform.localScale;
-						ts.to = m_BtnText[i].transform.localScale * 1.1f;
-						ts.style = UITweener.Style.PingPong;
+					if(pulseTween == null){	
+						pulseTween = m_BtnText[i].gameObject.AddComponent<TweenScale>();
+						pulseTween.duration = 0.5f;
+						pulseTween.from = m_BtnText[i].transform.localScale;
+						pulseTween.to = m_BtnText[i].transform.localScale * 1.1f;
+						pulseTween.style = UITweener.Style.PingPong;
 					}
-					bShowManager = false;
+					bUnavailable = false;
 				}				
 			}
 
@@ -143,7 +143,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd> {
 			// regions.
 			if(GData.CheckCountry_CH() || GData.CheckCountry_TI())
 			{
-				m_BtnIcon[i].LoadAndSetIconExbyAtlas("ActBtnReel" + (bShowManager ? "_B" : ""), "ui07", true);
+				m_BtnIcon[i].LoadAndSetIconExbyAtlas("ActBtnReel" + (bUnavailable ? "_B" : ""), "ui07", true);
 				m_GiftPic[i].LoadAndSetIconExbyAtlas("ActGiftReel", "ui07", true);
 				// Gift sprites are lifted per art type so the different images line up on the
 				// button.
@@ -153,22 +153,22 @@ public class ActivityWnd : GeneralWnd<ActivityWnd> {
 				switch(i)
 				{
 					case 0:
-						m_BtnIcon[i].LoadAndSetIconExbyAtlas("ActBtnMoney" + (bShowManager ? "_B" : ""), "ui07", true);
+						m_BtnIcon[i].LoadAndSetIconExbyAtlas("ActBtnMoney" + (bUnavailable ? "_B" : ""), "ui07", true);
 						m_GiftPic[i].LoadAndSetIconExbyAtlas("ActGiftMoney", "ui07", true);
 						m_GiftPic[i].gameObject.transform.localPosition = new Vector3(m_GiftPic[i].gameObject.transform.localPosition.x, -1, m_GiftPic[i].gameObject.transform.localPosition.z);
 						break;
 					case 1:
-						m_BtnIcon[i].LoadAndSetIconExbyAtlas("ActBtnLottery" + (bShowManager ? "_B" : ""), "ui07", true);
+						m_BtnIcon[i].LoadAndSetIconExbyAtlas("ActBtnLottery" + (bUnavailable ? "_B" : ""), "ui07", true);
 						m_GiftPic[i].LoadAndSetIconExbyAtlas("ActGiftLottery", "ui07", true);
 						m_GiftPic[i].gameObject.transform.localPosition = new Vector3(m_GiftPic[i].gameObject.transform.localPosition.x, 4, m_GiftPic[i].gameObject.transform.localPosition.z);
 						break;
 					case 2:
-						m_BtnIcon[i].LoadAndSetIconExbyAtlas("ActBtnAP" + (bShowManager ? "_B" : ""), "ui07", true);
+						m_BtnIcon[i].LoadAndSetIconExbyAtlas("ActBtnAP" + (bUnavailable ? "_B" : ""), "ui07", true);
 						m_GiftPic[i].LoadAndSetIconExbyAtlas("ActGiftAP", "ui07", true);
 						m_GiftPic[i].gameObject.transform.localPosition = new Vector3(m_GiftPic[i].gameObject.transform.localPosition.x, -1, m_GiftPic[i].gameObject.transform.localPosition.z);
 						break;
 					case 3:
-						m_BtnIcon[i].LoadAndSetIconExbyAtlas("ActBtnPoint" + (bShowManager ? "_B" : ""), "ui07", true);
+						m_BtnIcon[i].LoadAndSetIconExbyAtlas("ActBtnPoint" + (bUnavailable ? "_B" : ""), "ui07", true);
 						m_GiftPic[i].LoadAndSetIconExbyAtlas("ActGiftPoint", "ui07", true);
 						m_GiftPic[i].gameObject.transform.localPosition = new Vector3(m_GiftPic[i].gameObject.transform.localPosition.x, 0, m_GiftPic[i].gameObject.transform.localPosition.z);
 						break;
@@ -178,17 +178,17 @@ public class ActivityWnd : GeneralWnd<ActivityWnd> {
 				{
 					case 0:
 					case 1:
-						m_BtnIcon[i].LoadAndSetIconExbyAtlas("ActBtnReel" + (bShowManager ? "_B" : ""), "ui07", true);
+						m_BtnIcon[i].LoadAndSetIconExbyAtlas("ActBtnReel" + (bUnavailable ? "_B" : ""), "ui07", true);
 						m_GiftPic[i].LoadAndSetIconExbyAtlas("ActGiftReel", "ui07", true);
 						m_GiftPic[i].gameObject.transform.localPosition = new Vector3(m_GiftPic[i].gameObject.transform.localPosition.x, 4, m_GiftPic[i].gameObject.transform.localPosition.z);
 						break;
 					case 2:
-						m_BtnIcon[i].LoadAndSetIconExbyAtlas("ActBtnLottery" + (bShowManager ? "_B" : ""), "ui07", true);
+						m_BtnIcon[i].LoadAndSetIconExbyAtlas("ActBtnLottery" + (bUnavailable ? "_B" : ""), "ui07", true);
 						m_GiftPic[i].LoadAndSetIconExbyAtlas("ActGiftLottery", "ui07", true);
 						m_GiftPic[i].gameObject.transform.localPosition = new Vector3(m_GiftPic[i].gameObject.transform.localPosition.x, 4, m_GiftPic[i].gameObject.transform.localPosition.z);
 						break;
 					case 3:
-						m_BtnIcon[i].LoadAndSetIconExbyAtlas("ActBtnPoint" + (bShowManager ? "_B" : ""), "ui07", true);
+						m_BtnIcon[i].LoadAndSetIconExbyAtlas("ActBtnPoint" + (bUnavailable ? "_B" : ""), "ui07", true);
 						m_GiftPic[i].LoadAndSetIconExbyAtlas("ActGiftPoint", "ui07", true);
 						m_GiftPic[i].gameObject.transform.localPosition = new Vector3(m_GiftPic[i].gameObject.transform.localPosition.x, 0, m_GiftPic[i].gameObject.transform.localPosition.z);
 						break;

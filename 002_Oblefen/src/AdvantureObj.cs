@@ -263,12 +263,12 @@ public class AdvantureObj : MonoBehaviour
 	#endregion
 	
 	#region 內部實作
-	private string GetTimeShow(System.DateTime Time)
+	private string GetTimeShow(System.DateTime clock)
 	{
 		// Pads each field to two digits, so 5 hours 3 minutes 7 seconds gives "05:03:07".
-		string Hour = Time.Hour < 10 ? "0" + Time.Hour : Time.Hour.ToString();
-		string Minute = Time.Minute < 10 ? "0" + Time.Minute : Time.Minute.ToString();
-		string Second = Time.Second < 10 ? "0" + Time.Second : Time.Second.ToString();
+		string Hour = clock.Hour < 10 ? "0" + clock.Hour : clock.Hour.ToString();
+		string Minute = clock.Minute < 10 ? "0" + clock.Minute : clock.Minute.ToString();
+		string Second = clock.Second < 10 ? "0" + clock.Second : clock.Second.ToString();
 		
 		return Hour + ":" + Minute + ":" + Second;
 	}
@@ -284,9 +284,9 @@ public class AdvantureObj : MonoBehaviour
 		
 		if(nTime > 0)
 		{
-			System.DateTime Time = new System.DateTime(nTime);
+			System.DateTime clock = new System.DateTime(nTime);
 			
-			m_Time.text = GetTimeShow(Time);
+			m_Time.text = GetTimeShow(clock);
 		}
 		else
 		{

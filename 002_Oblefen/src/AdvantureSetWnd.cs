@@ -87,13 +87,13 @@ public class AdvantureSetWnd : GeneralWnd<AdvantureSetWnd>
         if (HeroDBDatas.Count > 0)
         {
             m_HeroDBData = HeroDBDatas[0];
-            _HERODATA_ data = _HERODATA_.GetData(m_HeroDBData.uXID);
+            _HERODATA_ heroData = _HERODATA_.GetData(m_HeroDBData.uXID);
             // If the hero has no table row, m_HeroDBData has already been replaced, but the icon
             // and rewards still show the previous hero.
-            if (data == null)
+            if (heroData == null)
                 return;
-            _HEROGROUPDATA_ HeroData = _HEROGROUPDATA_.GetData(data.uPicid);
-            if (HeroData == null)
+            _HEROGROUPDATA_ heroGroupData = _HEROGROUPDATA_.GetData(heroData.uPicid);
+            if (heroGroupData == null)
                 return;
 
             if (m_MapHeroObj == null)
@@ -105,7 +105,7 @@ public class AdvantureSetWnd : GeneralWnd<AdvantureSetWnd>
                 m_MapHeroObj.transform.localScale = Vector3.one;
                 m_MapHeroObj.m_UIAni.gameObject.SetActive(false);
             }
-            m_MapHeroObj.m_UIAni.targetSprite.LoadAndSetIconEx(HeroData.uSDPicID + "w-00", HeroData.pPicPath, "ResDATA/MERC_PIC/" + HeroData.pPicPath + "/", ModifyHeroWaitObj, m_MapHeroObj.gameObject, true, true);
+            m_MapHeroObj.m_UIAni.targetSprite.LoadAndSetIconEx(heroGroupData.uSDPicID + "w-00", heroGroupData.pPicPath, "ResDATA/MERC_PIC/" + heroGroupData.pPicPath + "/", ModifyHeroWaitObj, m_MapHeroObj.gameObject, true, true);
 
             // A group ID of zero means no stage has been chosen yet, so rewards can only be worked
             // out once both hero and stage are set.
@@ -115,7 +115,7 @@ public class AdvantureSetWnd : GeneralWnd<AdvantureSetWnd>
             if (MainScreen.self.m_AdvantureWnd.m_SelectHeroWnd != null)
                 Destroy(MainScreen.self.m_AdvantureWnd.m_SelectHeroWnd.gameObject);
 
-            GData.soundManager.PlayVoice("search01", data.uPicid.ToString(), true);
+            GData.soundManager.PlayVoice("search01", heroData.uPicid.ToString(), true);
         }
     }
 
@@ -135,10 +135,10 @@ public class AdvantureSetWnd : GeneralWnd<AdvantureSetWnd>
         if (m_Target.m_HeroDBData != null)
         {
             m_HeroDBData = m_Target.m_HeroDBData;
-            _HERODATA_ data = _HERODATA_.GetData(m_HeroDBData.uXID);
+            _HERODATA_ heroData = _HERODATA_.GetData(m_HeroDBData.uXID);
             // Unlike SetHero, these lookups are not null-checked, so a hero with no table row
             // throws here.
-            _HEROGROUPDATA_ HeroData = _HEROGROUPDATA_.GetData(data.uPicid);
+            _HEROGROUPDATA_ heroGroupData = _HEROGROUPDATA_.GetData(heroData.uPicid);
 
             if (m_MapHeroObj == null)
             {
@@ -149,14 +149,14 @@ public class AdvantureSetWnd : GeneralWnd<AdvantureSetWnd>
                 m_MapHeroObj.transform.localScale = Vector3.one;
                 m_MapHeroObj.m_UIAni.gameObject.SetActive(false);
             }
-            m_MapHeroObj.m_UIAni.targetSprite.LoadAndSetIconEx(HeroData.uSDPicID + "w-00", HeroData.pPicPath, "ResDATA/MERC_PIC/" + HeroData.pPicPath + "/", ModifyHeroWaitObj, m_MapHeroObj.gameObject, true, true);
+            m_MapHeroObj.m_UIAni.targetSprite.LoadAndSetIconEx(heroGroupData.uSDPicID + "w-00", heroGroupData.pPicPath, "ResDATA/MERC_PIC/" + heroGroupData.pPicPath + "/", ModifyHeroWaitObj, m_MapHeroObj.gameObject, true, true);
             BothSetData();
         }
         else
         {
             // With no hero assigned, a fixed hero picture is shown tinted black as a silhouette
             // placeholder, with its animation disabled.
-            _HEROGROUPDATA_ HeroData = _HEROGROUPDATA_.GetData(31013);
+            _HEROGROUPDATA_ heroGroupData = _HEROGROUPDATA_.GetData(31013);
             if (m_MapHeroObj == null)
             {
                 m_MapHeroObj = GData.dataLoadManager.LoadObject("MapHeroObj", "ResGUI/MapWnd/").GetComponent<MapHeroObj>();
@@ -166,10 +166,10 @@ public class AdvantureSetWnd : GeneralWnd<AdvantureSetWnd>
                 m_MapHeroObj.transform.localScale = Vector3.one;
                 m_MapHeroObj.m_UIAni.gameObject.SetActive(false);
             }
-            m_MapHeroObj.m_UIAni.targetSprite.LoadAndSetIconEx(HeroData.uSDPicID + "w-00", HeroData.pPicPath, "ResDATA/MERC_PIC/" + HeroData.pPicPath + "/", null, null, true, true);
+            m_MapHeroObj.m_UIAni.targetSprite.LoadAndSetIconEx(heroGroupData.uSDPicID + "w-00", heroGroupData.pPicPath, "ResDATA/MERC_PIC/" + heroGroupData.pPicPath + "/", null, null, true, true);
             // The same offset formula is used in ModifyHeroWaitObj, so the placeholder and the
             // real hero stand at the same height.
-            m_MapHeroObj.m_UIAni.transform.localPosition = new Vector3(m_MapHeroObj.m_UIAni.targetSprite.transform.localPosition.x, -HeroData.nOffsetY - 88, 0);
+            m_MapHeroObj.m_UIAni.transform.localPosition = new Vector3(m_MapHeroObj.m_UIAni.targetSprite.transform.localPosition.x, -heroGroupData.nOffsetY - 88, 0);
             m_MapHeroObj.m_UIAni.enabled = false;
             NGUITools.SetActive(m_MapHeroObj.gameObject, true);
             m_MapHeroObj.m_UIAni.targetSprite.color = Color.black;
@@ -277,12 +277,12 @@ public class AdvantureSetWnd : GeneralWnd<AdvantureSetWnd>
         return MapGroup;
     }
 
-    private string GetTimeShow(DateTime Time)
+    private string GetTimeShow(DateTime clock)
     {
         // Pads each field to two digits. For example, 9h 5m 0s gives "09:05:00".
-        string hour = Time.Hour < 10 ? "0" + Time.Hour : "" + Time.Hour;
-        string minute = Time.Minute < 10 ? "0" + Time.Minute : "" + Time.Minute;
-        string second = Time.Second < 10 ? "0" + Time.Second : "" + Time.Second;
+        string hour = clock.Hour < 10 ? "0" + clock.Hour : "" + clock.Hour;
+        string minute = clock.Minute < 10 ? "0" + clock.Minute : "" + clock.Minute;
+        string second = clock.Second < 10 ? "0" + clock.Second : "" + clock.Second;
         return (hour + ":" + minute + ":" + second);
     }
 
@@ -292,20 +292,20 @@ public class AdvantureSetWnd : GeneralWnd<AdvantureSetWnd>
     /// </summary>
     void ModifyHeroWaitObj(System.Object obj)
     {
-        _HERODATA_ data = _HERODATA_.GetData(m_HeroDBData.uXID);
-        if (data == null)
+        _HERODATA_ heroData = _HERODATA_.GetData(m_HeroDBData.uXID);
+        if (heroData == null)
             return;
 
-        _HEROGROUPDATA_ HeroData = _HEROGROUPDATA_.GetData(data.uPicid);
-        if (HeroData == null)
+        _HEROGROUPDATA_ heroGroupData = _HEROGROUPDATA_.GetData(heroData.uPicid);
+        if (heroGroupData == null)
             return;
 
-        if (HeroData != null)
+        if (heroGroupData != null)
         {
             m_MapHeroObj.m_UIAni.targetSprite.color = Color.white;
-            m_MapHeroObj.m_UIAni.namePrefix = HeroData.uSDPicID + "w-";
+            m_MapHeroObj.m_UIAni.namePrefix = heroGroupData.uSDPicID + "w-";
             m_MapHeroObj.m_UIAni.framesPerSecond = 8;
-            m_MapHeroObj.m_UIAni.transform.localPosition = new Vector3(m_MapHeroObj.m_UIAni.targetSprite.transform.localPosition.x, -HeroData.nOffsetY - 88, 0);
+            m_MapHeroObj.m_UIAni.transform.localPosition = new Vector3(m_MapHeroObj.m_UIAni.targetSprite.transform.localPosition.x, -heroGroupData.nOffsetY - 88, 0);
             m_MapHeroObj.m_UIAni.loop = true;
             m_MapHeroObj.m_UIAni.enabled = true;
             NGUITools.SetActive(m_MapHeroObj.gameObject, true);

@@ -78,52 +78,52 @@ public class AlertWnd : GeneralWnd<AlertWnd>
 			this.SetBgWH();
 		}
 		this.OnOkBack = tOnOKBack;
-		UIImageButton component = this.m_OK.GetComponent<UIImageButton>();
-		if (component != null)
+		UIImageButton okButton = this.m_OK.GetComponent<UIImageButton>();
+		if (okButton != null)
 		{
 			if (bCancel)
 			{
-				component.normalSprite = "BtnBlack";
-				component.hoverSprite = "BtnBlack";
-				component.pressedSprite = "BtnBlack";
+				okButton.normalSprite = "BtnBlack";
+				okButton.hoverSprite = "BtnBlack";
+				okButton.pressedSprite = "BtnBlack";
 			}
 			else if (!bNoFrameChange)
 			{
-				component.normalSprite = "BtnRed";
-				component.hoverSprite = "BtnRed";
-				component.pressedSprite = "BtnRed";
+				okButton.normalSprite = "BtnRed";
+				okButton.hoverSprite = "BtnRed";
+				okButton.pressedSprite = "BtnRed";
 			}
-			component.target.spriteName = component.normalSprite;
-			component.target.MakePixelPerfect();
+			okButton.target.spriteName = okButton.normalSprite;
+			okButton.target.MakePixelPerfect();
 		}
 	}
 
 	public void SetBgWH()
 	{
-		Transform transform = this.m_CommentBg.transform;
-		Transform transform2 = this.m_Text.transform;
-		Vector3 localScale = transform2.localScale;
-		Vector3 vector = this.m_Text.relativeSize;
+		Transform bgTransform = this.m_CommentBg.transform;
+		Transform textTransform = this.m_Text.transform;
+		Vector3 textScale = textTransform.localScale;
+		Vector3 bgScale = this.m_Text.relativeSize;
 		// Text of two lines or fewer keeps the prefab's background size.
-		if (vector.y <= 2f)
+		if (bgScale.y <= 2f)
 		{
 			return;
 		}
-		vector.x = transform.localScale.x;
-		// num is the extra height beyond two lines. For example, 4 lines at a scale of 20 gives
-		// 40, and the up and down objects each move 20 outward.
-		float num = (vector.y - 2f) * localScale.y;
-		vector.y *= localScale.y;
-		vector.y += this.m_CommentBg.border.y + this.m_CommentBg.border.w;
-		vector.z = 1f;
-		transform.localScale = vector;
+		bgScale.x = bgTransform.localScale.x;
+		// For example, 4 lines at a scale of 20 give an extraHeight of 40, and the up and down
+		// objects each move 20 outward.
+		float extraHeight = (bgScale.y - 2f) * textScale.y;
+		bgScale.y *= textScale.y;
+		bgScale.y += this.m_CommentBg.border.y + this.m_CommentBg.border.w;
+		bgScale.z = 1f;
+		bgTransform.localScale = bgScale;
 		if (this.m_MoveUpObj != null)
 		{
-			this.m_MoveUpObj.transform.localPosition = new Vector3(0f, num / 2f, 0f);
+			this.m_MoveUpObj.transform.localPosition = new Vector3(0f, extraHeight / 2f, 0f);
 		}
 		if (this.m_MoveDownObj != null)
 		{
-			this.m_MoveDownObj.transform.localPosition = new Vector3(0f, -num / 2f, 0f);
+			this.m_MoveDownObj.transform.localPosition = new Vector3(0f, -extraHeight / 2f, 0f);
 		}
 	}
 

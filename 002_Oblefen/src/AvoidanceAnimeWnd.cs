@@ -162,8 +162,8 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
 	/// </summary>
 	IEnumerator GetActionScript()
 	{
-		Vector3 vSPos = Vector3.zero;
-		Vector3 vTPos = Vector3.zero;
+		Vector3 vDartOffset = Vector3.zero;
+		Vector3 vTargetOffset = Vector3.zero;
 		
 		yield return new WaitForSeconds(0.1f);
 		m_CharUnit.ShowAmaze(false);
@@ -175,31 +175,31 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
 		// Walks run as separate coroutines, so darts below are thrown while the hero is moving.
 		StartCoroutine(this.SetObjWalk<GameObject>(((Component)m_CharUnit).gameObject.transform, 0.5f, new Vector3(-210, 10), null));
 		
-		vSPos = Vector3.zero;
-		vTPos = Vector3.zero;
-		vSPos.x += 80;
-		vSPos.y -= 150;
-		vTPos.y -= 60;
-		vTPos.y += 150;
+		vDartOffset = Vector3.zero;
+		vTargetOffset = Vector3.zero;
+		vDartOffset.x += 80;
+		vDartOffset.y -= 150;
+		vTargetOffset.y -= 60;
+		vTargetOffset.y += 150;
 		
-		AddDart(vSPos, vTPos);
+		AddDart(vDartOffset, vTargetOffset);
 		
-		vSPos = Vector3.zero;
-		vTPos = Vector3.zero;
-		vSPos.x -= 120;
-		vSPos.y += 100;
-		vTPos.y += 60;
+		vDartOffset = Vector3.zero;
+		vTargetOffset = Vector3.zero;
+		vDartOffset.x -= 120;
+		vDartOffset.y += 100;
+		vTargetOffset.y += 60;
 		
-		AddDart(vSPos, vTPos);
+		AddDart(vDartOffset, vTargetOffset);
 		
-		vSPos = Vector3.zero;
-		vTPos = Vector3.zero;
-		vSPos.x -= 24;
-		vSPos.y -= 150;
-		vTPos.y += 40;
-		vTPos.y += 150;
+		vDartOffset = Vector3.zero;
+		vTargetOffset = Vector3.zero;
+		vDartOffset.x -= 24;
+		vDartOffset.y -= 150;
+		vTargetOffset.y += 40;
+		vTargetOffset.y += 150;
 		
-		AddDart(vSPos, vTPos);
+		AddDart(vDartOffset, vTargetOffset);
 
 		yield return new WaitForSeconds(0.7f);
 		m_CharUnit.SetFaceto(MapHeroObj.HERO_Faceto.FACETO_RIGHT);
@@ -207,24 +207,24 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
 		StartCoroutine(this.SetObjWalk<GameObject>(((Component)m_CharUnit).gameObject.transform, 0.5f, new Vector3(355, 10), null));
 		
 		yield return new WaitForSeconds(0.1f);
-		vSPos = Vector3.zero;
-		vTPos = Vector3.zero;
-		vSPos.x -= 243;
-		vSPos.y -= 150;
-		vTPos.y += 40;
-		vTPos.y += 150;
+		vDartOffset = Vector3.zero;
+		vTargetOffset = Vector3.zero;
+		vDartOffset.x -= 243;
+		vDartOffset.y -= 150;
+		vTargetOffset.y += 40;
+		vTargetOffset.y += 150;
 		
-		AddDart(vSPos, vTPos);
+		AddDart(vDartOffset, vTargetOffset);
 		
 		yield return new WaitForSeconds(0.1f);
-		vSPos = Vector3.zero;
-		vTPos = Vector3.zero;
-		vSPos.x -= 74;
-		vSPos.y -= 150;
-		vTPos.y += 40;
-		vTPos.y += 150;
+		vDartOffset = Vector3.zero;
+		vTargetOffset = Vector3.zero;
+		vDartOffset.x -= 74;
+		vDartOffset.y -= 150;
+		vTargetOffset.y += 40;
+		vTargetOffset.y += 150;
 		
-		AddDart(vSPos, vTPos);
+		AddDart(vDartOffset, vTargetOffset);
 		
 		yield return new WaitForSeconds(0.5f);
 		m_CharUnit.SetFaceto(MapHeroObj.HERO_Faceto.FACETO_LEFT);
@@ -232,33 +232,33 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
 		StartCoroutine(this.SetObjWalk<GameObject>(((Component)m_CharUnit).gameObject.transform, 0.5f, new Vector3(-255, 10), null));
 
 		yield return new WaitForSeconds(0.2f);
-		vSPos = Vector3.zero;
-		vTPos = Vector3.zero;
-		vSPos.x -= 149;
-		vSPos.y -= 150;
-		vTPos.y += 40;
-		vTPos.y += 150;
+		vDartOffset = Vector3.zero;
+		vTargetOffset = Vector3.zero;
+		vDartOffset.x -= 149;
+		vDartOffset.y -= 150;
+		vTargetOffset.y += 40;
+		vTargetOffset.y += 150;
 		
-		AddDart(vSPos, vTPos);
+		AddDart(vDartOffset, vTargetOffset);
 		
 		yield return new WaitForSeconds(0.1f);
-		vSPos = Vector3.zero;
-		vTPos = Vector3.zero;
-		vSPos.x += 210;
-		vSPos.y -= 150;
-		vTPos.y += 40;
-		vTPos.y += 150;
+		vDartOffset = Vector3.zero;
+		vTargetOffset = Vector3.zero;
+		vDartOffset.x += 210;
+		vDartOffset.y -= 150;
+		vTargetOffset.y += 40;
+		vTargetOffset.y += 150;
 		
-		AddDart(vSPos, vTPos);
+		AddDart(vDartOffset, vTargetOffset);
 
-		vSPos = Vector3.zero;
-		vTPos = Vector3.zero;
-		vSPos.x -= 173;
-		vSPos.y -= 150;
-		vTPos.y += 40;
-		vTPos.y += 150;
+		vDartOffset = Vector3.zero;
+		vTargetOffset = Vector3.zero;
+		vDartOffset.x -= 173;
+		vDartOffset.y -= 150;
+		vTargetOffset.y += 40;
+		vTargetOffset.y += 150;
 
-		AddDart(vSPos, vTPos);
+		AddDart(vDartOffset, vTargetOffset);
 
 		// 最後一支後面兩支飛鏢飛的案了
 		yield return new WaitForSeconds(0.4f);
@@ -270,31 +270,31 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
 		if (bSuccess)
 		{
 			yield return new WaitForSeconds(0.2f);
-			vSPos = Vector3.zero;
-			vTPos = Vector3.zero;
-			vSPos.x -= 149;
-			vSPos.y -= 150;
-			vTPos.y += 40;
-			vTPos.y += 150;
+			vDartOffset = Vector3.zero;
+			vTargetOffset = Vector3.zero;
+			vDartOffset.x -= 149;
+			vDartOffset.y -= 150;
+			vTargetOffset.y += 40;
+			vTargetOffset.y += 150;
 			
-			AddDart(vSPos, vTPos);
+			AddDart(vDartOffset, vTargetOffset);
 			
-			vSPos = Vector3.zero;
-			vTPos = Vector3.zero;
-			vSPos.x -= 283;
-			vSPos.y -= 150;
-			vTPos.y += 40;
-			vTPos.y += 150;
+			vDartOffset = Vector3.zero;
+			vTargetOffset = Vector3.zero;
+			vDartOffset.x -= 283;
+			vDartOffset.y -= 150;
+			vTargetOffset.y += 40;
+			vTargetOffset.y += 150;
 			
-			AddDart(vSPos, vTPos);
+			AddDart(vDartOffset, vTargetOffset);
 
-			vSPos = Vector3.zero;
-			vTPos = Vector3.zero;
-			vSPos.x -= 173;
-			vSPos.y += 29;
-			vTPos.y += 40;
+			vDartOffset = Vector3.zero;
+			vTargetOffset = Vector3.zero;
+			vDartOffset.x -= 173;
+			vDartOffset.y += 29;
+			vTargetOffset.y += 40;
 
-			AddDart(vSPos, vTPos);
+			AddDart(vDartOffset, vTargetOffset);
 			
 			yield return new WaitForSeconds(0.1f);
 			m_CharUnit.SetAction(MapHeroObj.HERO_Action.TYPE_RUN);
@@ -319,32 +319,32 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
 		else
 		{
 			yield return new WaitForSeconds(0.2f);
-			vSPos = Vector3.zero;
-			vTPos = Vector3.zero;
-			vSPos.x -= 149;
-			vSPos.y -= 150;
-			vTPos.y -= 5;
-			vTPos.y += 150;
+			vDartOffset = Vector3.zero;
+			vTargetOffset = Vector3.zero;
+			vDartOffset.x -= 149;
+			vDartOffset.y -= 150;
+			vTargetOffset.y -= 5;
+			vTargetOffset.y += 150;
 			
 			// Only these two darts hit; the third still flies past.
-			AddDart(vSPos, vTPos, true);
+			AddDart(vDartOffset, vTargetOffset, true);
 			
-			vSPos = Vector3.zero;
-			vTPos = Vector3.zero;
-			vSPos.x -= 173;
-			vSPos.y += 29;
-			vTPos.y += 40;
+			vDartOffset = Vector3.zero;
+			vTargetOffset = Vector3.zero;
+			vDartOffset.x -= 173;
+			vDartOffset.y += 29;
+			vTargetOffset.y += 40;
 
-			AddDart(vSPos, vTPos, true);
+			AddDart(vDartOffset, vTargetOffset, true);
 			
-			vSPos = Vector3.zero;
-			vTPos = Vector3.zero;
-			vSPos.x -= 283;
-			vSPos.y -= 150;
-			vTPos.y += 40;
-			vTPos.y += 150;
+			vDartOffset = Vector3.zero;
+			vTargetOffset = Vector3.zero;
+			vDartOffset.x -= 283;
+			vDartOffset.y -= 150;
+			vTargetOffset.y += 40;
+			vTargetOffset.y += 150;
 			
-			AddDart(vSPos, vTPos);
+			AddDart(vDartOffset, vTargetOffset);
 			
 			yield return new WaitForSeconds(0.1f);
 			StartCoroutine(this.SetObjWalk<GameObject>(((Component)m_CharUnit).gameObject.transform, 0.28f, new Vector3(-120, 10), null));
@@ -477,10 +477,10 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
 			Particle.gameObject.transform.parent = parent;
             Particle.gameObject.transform.localPosition= tPos;
 			
-			Animator am = Particle.GetComponent<Animator>();
+			Animator animator = Particle.GetComponent<Animator>();
 
-            if (am != null)
-                am.enabled = true;
+            if (animator != null)
+                animator.enabled = true;
 
             Particle.gameObject.SetActive(true);
         }
@@ -508,7 +508,7 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
     	{
     		StartCoroutine(this.SetObjWalk(dDarts.transform, 0.4f, vDartPos, (x) =>
 	        {
-       			DartTit(x);
+       			DartHit(x);
 	        },dDarts));
     	}
     	else
@@ -521,11 +521,11 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
     }
     
     // 命中特效
-    void DartTit(GameObject gSample)
+    void DartHit(GameObject gSample)
     {
-    	GameObject tit = CreateClone(m_DartsHitFrame, gSample.gameObject.transform.parent, gSample.gameObject.transform.localPosition);
-    	tit.gameObject.transform.localScale = gSample.gameObject.transform.localScale;
-    	tit.gameObject.SetActive(true);
+    	GameObject hitEffect = CreateClone(m_DartsHitFrame, gSample.gameObject.transform.parent, gSample.gameObject.transform.localPosition);
+    	hitEffect.gameObject.transform.localScale = gSample.gameObject.transform.localScale;
+    	hitEffect.gameObject.SetActive(true);
     	
     	DestroyClone(gSample);
     }
@@ -533,7 +533,7 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
     // 放煙火
     IEnumerator SetFireWorks(GameObject tragetObj, float fPassTime = 0.6f)
     {
-    	Vector3 fPos = Vector3.zero;
+    	Vector3 vFirePos = Vector3.zero;
     	string sFireName = string.Empty;
     	int nFire = 0;
 
@@ -564,14 +564,14 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
 				}
 				
 				nFire++;
-		    	fPos.x = Random.Range(-360, 360);
-		    	fPos.y = Random.Range(-300, 0);
+		    	vFirePos.x = Random.Range(-360, 360);
+		    	vFirePos.y = Random.Range(-300, 0);
 		    	// Scale 0.25 to 1.74, since the int upper bound is excluded.
 		    	float fScale = Random.Range(25, 175)/100f;
 		    	
 		    	GameObject gFireworks = AddParticle(sFireName, tragetObj.gameObject.transform);
 		    	// Placement is within the effect frame's local space: x -360..359, y -300..-1.
-		    	gFireworks.gameObject.transform.localPosition = fPos;
+		    	gFireworks.gameObject.transform.localPosition = vFirePos;
 		    	gFireworks.gameObject.transform.localScale = new Vector3(fScale, fScale, 1f);
 		        ParticleScaler.AddParticleScaler(gFireworks);
 

@@ -67,13 +67,13 @@ public class BuyShopheroData : GeneralWnd<BuyShopheroData>
         m_OnePrice.text = itemdbdata.uShopProductPrice.ToString();
         m_TatalPrice.text = itemdbdata.uShopProductPrice.ToString();
 
-        var temp = _GAMEDATA_<uint, _ITEMDATA_>.GetData(itemdbdata.uShopItemID);
-        m_Common.text = temp.pComment;
-        m_ShopName.text = temp.pName;
+        var itemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(itemdbdata.uShopItemID);
+        m_Common.text = itemData.pComment;
+        m_ShopName.text = itemData.pName;
 
         // Heroes are previewed only for item type 6, whose special-item record lists the heroes it
         // can grant.
-        if (temp.cType != 6)
+        if (itemData.cType != 6)
             return;
          {
             // Shows the first three entries of nItem, so the special item must list at least

@@ -21,7 +21,7 @@ public class CombineHeroView : GeneralWnd<CombineHeroView>
         OTHER = 5,
     }
 
-    private int num = 0;
+    private int m_nTypeBtnIndex = 0;
    
     public SortType m_SelectType;
     
@@ -40,7 +40,7 @@ public class CombineHeroView : GeneralWnd<CombineHeroView>
     public GameObject m_BlackBtn;
 
     /// <summary>
-    /// String ids for the filter labels, indexed by button index num. They must match HeroTypeBtns
+    /// String ids for the filter labels, indexed by m_nTypeBtnIndex. They must match HeroTypeBtns
     /// in length and order.
     /// </summary>
     private uint[] m_HeroChoiceType = new uint[] { 5808, 5810, 5811, 5809, 5812, 5813 };
@@ -49,7 +49,7 @@ public class CombineHeroView : GeneralWnd<CombineHeroView>
 
     void Start()
     {
-        m_SelectType = (SortType)num;
+        m_SelectType = (SortType)m_nTypeBtnIndex;
         m_SortConditionWnd.SetActive(false);
         UIEventListener.Get(m_HeroSortBtn).onClick += OnShowObj;
         UIEventListener.Get(m_BlackBtn).onClick = CloseSortConditionWnd;
@@ -67,7 +67,7 @@ public class CombineHeroView : GeneralWnd<CombineHeroView>
     void SelectHeroType(GameObject obj)
     {
         // The button index is also cast to SortType, so button order must follow the enum values.
-        num = System.Array.IndexOf(HeroTypeBtns, obj);
+        m_nTypeBtnIndex = System.Array.IndexOf(HeroTypeBtns, obj);
         m_SortConditionWnd.SetActive(false);
         GetHeroData();
     }
@@ -75,7 +75,7 @@ public class CombineHeroView : GeneralWnd<CombineHeroView>
     void ClickAnotherType()
     {
         m_SortConditionWnd.SetActive(false);
-        m_SelectType = (SortType)num;
+        m_SelectType = (SortType)m_nTypeBtnIndex;
     }
 
     void CloseSortConditionWnd(GameObject obj)
@@ -85,9 +85,9 @@ public class CombineHeroView : GeneralWnd<CombineHeroView>
 
     public void GetHeroData()
     {
-        m_SelectType = (SortType)num;
-        m_HeroType.text = _STRINGDATA_.GetString(m_HeroChoiceType[num]);
-        m_NowType.text = _STRINGDATA_.GetString(m_HeroChoiceType[num]);
+        m_SelectType = (SortType)m_nTypeBtnIndex;
+        m_HeroType.text = _STRINGDATA_.GetString(m_HeroChoiceType[m_nTypeBtnIndex]);
+        m_NowType.text = _STRINGDATA_.GetString(m_HeroChoiceType[m_nTypeBtnIndex]);
         int count = 0;
         int ownCount = 0;
         List<_HEROGROUPDATA_> tarHero = new List<_HEROGROUPDATA_>();
@@ -122,10 +122,10 @@ public class CombineHeroView : GeneralWnd<CombineHeroView>
         else
         {
             _COMBINEDATA_ CombineData = _COMBINEDATA_.GetData(GeneralWnd<CombineWnd>.m_Self.m_ChoiceItemID);
-            _HEROGROUPDATA_ HeroData = _HEROGROUPDATA_.GetData(CombineData.uLimitCharID);
-            tarHero.Add(HeroData);
+            _HEROGROUPDATA_ heroGroupData = _HEROGROUPDATA_.GetData(CombineData.uLimitCharID);
+            tarHero.Add(heroGroupData);
             ownCount++;
-            if (GData.PlayerParams.IsLogHeroPicID(HeroData.id))
+            if (GData.PlayerParams.IsLogHeroPicID(heroGroupData.id))
             {
                 count++;
             }
@@ -153,27 +153,27 @@ public class CombineHeroView : GeneralWnd<CombineHeroView>
             }
             m_HeroViewList.Clear();
         }
-        // Twelve real tiles. Slot idx00 holds heroes idx00, idx00+12, idx00+24, and so on as
-        // clones on one GameObject. Example: hero 13 has idx00=1, column 1 gives x=0, and row
-        // 13/4=3 gives y=-900.
-        for (int idx00 = 0; idx00 < 12; idx00++)
+        // Twelve real tiles. Each slot holds heroes slot, slot+12, slot+24, and so on, one per
+        // round, as clones on one GameObject. Example: hero 13 has slot=1, column 1 gives x=0,
+        // and row 13/4=3 gives y=-900.
+        for (int slot = 0; slot < 12; slot++)
         {
             CombineHeroObj target = null;
 
-            for (int idx01 = 0; idx01 * 12 + idx00 < tarHeros.Count; idx01++)
+            for (int round = 0; round * 12 + slot < tarHeros.Count; round++)
             {
-                Vector3 Pos = new Vector3(-170f + 170f * (idx00 % 4), 0f - 300f * ((idx01 * 12 + idx00) / 4), -5f);
+                Vector3 Pos = new Vector3(-170f + 170f * (slot % 4), 0f - 300f * ((round * 12 + slot) / 4), -5f);
 
                 if (target == null)
                 {
                     CombineHeroObj newHeroObj =
-                        CombineHeroObj.Create(m_HeroListArea.transform, Pos, tarHeros[idx01 * 12 + idx00], ClickHero);
+                        CombineHeroObj.Create(m_HeroListArea.transform, Pos, tarHeros[round * 12 + slot], ClickHero);
                     m_HeroViewList.Add(newHeroObj);
                     target = newHeroObj;
                 }
                 else
                 {
-                    target = CombineHeroObj.Clone(target, Pos, tarHeros[idx01 * 12 + idx00], ClickHero);
+                    target = CombineHeroObj.Clone(target, Pos, tarHeros[round * 12 + slot], ClickHero);
                     m_HeroViewList.Add(target);
                 }
                 // Every tile starts disabled so UpdateHeroWidges sees a false-to-true change and

@@ -26,22 +26,22 @@ public class CombineMainScreen : GeneralWnd<CombineMainScreen>
 	/// </summary>
 	private void Start()
 	{
-		_HEROGROUPDATA_ data = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(GeneralWnd<CombineWnd>.m_Self.m_MoonRabbitID);
-		_HERODATA_ data2 = data != null ? _GAMEDATA_<uint, _HERODATA_>.GetData(data.uHeroXID) : null;
-		if (data == null || data2 == null)
+		_HEROGROUPDATA_ heroGroupData = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(GeneralWnd<CombineWnd>.m_Self.m_MoonRabbitID);
+		_HERODATA_ heroData = heroGroupData != null ? _GAMEDATA_<uint, _HERODATA_>.GetData(heroGroupData.uHeroXID) : null;
+		if (heroGroupData == null || heroData == null)
 		{
 			return;
 		}
 		// The sprite's name carries the group id so that SetPicActive can look the group up again
 		// after the asynchronous load.
 		this.m_PicMoonRabbit.gameObject.name = GeneralWnd<CombineWnd>.m_Self.m_MoonRabbitID.ToString();
-		this.m_PicMoonRabbit.LoadAndSetIconEx(data.uSDPicID.ToString() + "w-00", data.pPicPath, "ResDATA/MERC_PIC/" + data.pPicPath + "/", new WWWResLoader.LoadResBack(this.SetPicActive), this.m_PicMoonRabbit, true, true);
+		this.m_PicMoonRabbit.LoadAndSetIconEx(heroGroupData.uSDPicID.ToString() + "w-00", heroGroupData.pPicPath, "ResDATA/MERC_PIC/" + heroGroupData.pPicPath + "/", new WWWResLoader.LoadResBack(this.SetPicActive), this.m_PicMoonRabbit, true, true);
 		this.m_AnimMoonRabbit.enabled = true;
 		this.m_HeromMoonRabbit.SetActive(true);
 		UIEventListener.Get(this.m_RuleBtn).onClick += new UIEventListener.VoidDelegate(this.OnRuleShow);
-		foreach (GameObject gameObject in this.m_ItemBtns)
+		foreach (GameObject itemBtn in this.m_ItemBtns)
 		{
-            UIEventListener.Get(gameObject).onClick += new UIEventListener.VoidDelegate(this.SelectCombineType);
+            UIEventListener.Get(itemBtn).onClick += new UIEventListener.VoidDelegate(this.SelectCombineType);
 		}
 	}
 

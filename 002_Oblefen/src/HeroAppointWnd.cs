@@ -92,7 +92,7 @@ public class HeroAppointWnd : GeneralWnd<HeroAppointWnd>
         for (int i = 0; i < 15; i++)
         {
 
-            AppointHeroBoxBall wnd = null;
+            AppointHeroBoxBall ball = null;
             for (int j = 0; ; j++)
             {
                 var index = j * 15 + i;
@@ -102,21 +102,21 @@ public class HeroAppointWnd : GeneralWnd<HeroAppointWnd>
                 }
 
                 var pos = new Vector3(-200 + 200 * (i % 3), 0 - 170 * (index / 3), -50);
-                if (wnd == null)
+                if (ball == null)
                 {
-                    var tempWnd = AppointHeroBoxBall.Create(m_HeroListArea.transform, pos, tarHeros[index], ClickHero);
-                    m_HeroBallList.Add(tempWnd);
-                    wnd = tempWnd;
+                    var newBall = AppointHeroBoxBall.Create(m_HeroListArea.transform, pos, tarHeros[index], ClickHero);
+                    m_HeroBallList.Add(newBall);
+                    ball = newBall;
                 }
                 else
                 {
-                    wnd = AppointHeroBoxBall.Clone(wnd, pos, tarHeros[index], ClickHero);
-                    m_HeroBallList.Add(wnd);
+                    ball = AppointHeroBoxBall.Clone(ball, pos, tarHeros[index], ClickHero);
+                    m_HeroBallList.Add(ball);
                 }
 
                 // Every ball starts disabled, so UpdateHeroWidges sees it become enabled and calls
                 // UpdateData.
-                wnd.enabled = false;
+                ball.enabled = false;
             }
         }
 
@@ -129,16 +129,16 @@ public class HeroAppointWnd : GeneralWnd<HeroAppointWnd>
     /// </summary>
     void UpdateHeroWidges()
     {
-        var minSlice = m_HeroReset.panel.clipRange.x - m_HeroReset.panel.clipRange.z / 2;
-        var maxSlice = m_HeroReset.panel.clipRange.x + m_HeroReset.panel.clipRange.z / 2;
+        var minX = m_HeroReset.panel.clipRange.x - m_HeroReset.panel.clipRange.z / 2;
+        var maxX = m_HeroReset.panel.clipRange.x + m_HeroReset.panel.clipRange.z / 2;
         var minY = m_HeroReset.panel.clipRange.y - m_HeroReset.panel.clipRange.w / 2 - m_HeroListArea.transform.localPosition.y - 85;
         var maxY = m_HeroReset.panel.clipRange.y + m_HeroReset.panel.clipRange.w / 2 - m_HeroListArea.transform.localPosition.y + 85;
 
         foreach (var ball in m_HeroBallList)
         {
             var oldEnable = ball.enabled;
-            ball.enabled = ball.m_Center.x >= minSlice
-                && ball.m_Center.x <= maxSlice
+            ball.enabled = ball.m_Center.x >= minX
+                && ball.m_Center.x <= maxX
                 && ball.m_Center.y >= minY
                 && ball.m_Center.y <= maxY;
 

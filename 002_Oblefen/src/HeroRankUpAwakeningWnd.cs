@@ -230,8 +230,8 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
         // one clears m_bItemLack for the special-item path.
         if (m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.eRUT_RankUp2)
         {
-            _ITEMDATA_ MinItem = _GAMEDATA_<UInt32, _ITEMDATA_>.GetData(6177);
-            m_NeedSpecialIcon.LoadAndSetIconExbyItemIcon(MinItem.pIcon, MinItem.pPath);
+            _ITEMDATA_ specialItem = _GAMEDATA_<UInt32, _ITEMDATA_>.GetData(6177);
+            m_NeedSpecialIcon.LoadAndSetIconExbyItemIcon(specialItem.pIcon, specialItem.pPath);
             m_SpecialItemOwnNum.text = _STRINGDATA_.GetString(1137) + ":" + GData.PlayerParams.GetItemNum(6177);
             if (GData.PlayerParams.GetItemNum(6177) > 0)
             {
@@ -247,8 +247,8 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
         }
         if (m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.eRUT_RankUp3)
         {
-            _ITEMDATA_ MinItem = _GAMEDATA_<UInt32, _ITEMDATA_>.GetData(6178);
-            m_NeedSpecialIcon.LoadAndSetIconExbyItemIcon(MinItem.pIcon, MinItem.pPath);
+            _ITEMDATA_ specialItem = _GAMEDATA_<UInt32, _ITEMDATA_>.GetData(6178);
+            m_NeedSpecialIcon.LoadAndSetIconExbyItemIcon(specialItem.pIcon, specialItem.pPath);
             m_SpecialItemOwnNum.text = _STRINGDATA_.GetString(1137) + ":" + GData.PlayerParams.GetItemNum(6178);
             if (GData.PlayerParams.GetItemNum(6178) > 0)
             {
@@ -331,7 +331,7 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 
         // Before and after stats are built at the same level and team position so the comparison
         // reflects only the change of hero id.
-        ProtoHero tmp = new ProtoHero(
+        ProtoHero beforeChange = new ProtoHero(
             m_AwakeHeroDBData.uXID, m_AwakeHeroDBData.nLevel, CTeamPos.eTP_SELECTION);
 
         // Any selection other than RankUp2 reads the RankUp3 target.
@@ -351,16 +351,16 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
         m_AwakeningHeroJobs[0].LoadAndSetIconExbyAtlas(beforeChangeJob, "ui_common01", true);
         m_AwakeningHeroJobs[1].LoadAndSetIconExbyAtlas(afterChangeJob, "ui_common01", true);
 
-        m_HeroDataHPs[0].text = tmp.nHPMax.ToString();
+        m_HeroDataHPs[0].text = beforeChange.nHPMax.ToString();
         // The bracketed hex codes are NGUI colour tags: green when the stat rises, red when it
         // falls, untagged when equal. The same rule is used for ATK and DEF.
-        m_HeroDataHPs[1].text = ((afterChange.nHPMax > tmp.nHPMax) ? "[00FF00]" : ((afterChange.nHPMax < tmp.nHPMax) ? "[FF0000]" : string.Empty)) + afterChange.nHPMax.ToString();
+        m_HeroDataHPs[1].text = ((afterChange.nHPMax > beforeChange.nHPMax) ? "[00FF00]" : ((afterChange.nHPMax < beforeChange.nHPMax) ? "[FF0000]" : string.Empty)) + afterChange.nHPMax.ToString();
 
-        m_HeroDataATKs[0].text = tmp.nATK.ToString();
-        m_HeroDataATKs[1].text = ((afterChange.nATK > tmp.nATK) ? "[00FF00]" : ((afterChange.nATK < tmp.nATK) ? "[FF0000]" : string.Empty)) + afterChange.nATK.ToString();
+        m_HeroDataATKs[0].text = beforeChange.nATK.ToString();
+        m_HeroDataATKs[1].text = ((afterChange.nATK > beforeChange.nATK) ? "[00FF00]" : ((afterChange.nATK < beforeChange.nATK) ? "[FF0000]" : string.Empty)) + afterChange.nATK.ToString();
 
-        m_HeroDataDEFs[0].text = tmp.nDEF.ToString();
-        m_HeroDataDEFs[1].text = ((afterChange.nDEF > tmp.nDEF) ? "[00FF00]" : ((afterChange.nDEF < tmp.nDEF) ? "[FF0000]" : string.Empty)) + afterChange.nDEF.ToString();
+        m_HeroDataDEFs[0].text = beforeChange.nDEF.ToString();
+        m_HeroDataDEFs[1].text = ((afterChange.nDEF > beforeChange.nDEF) ? "[00FF00]" : ((afterChange.nDEF < beforeChange.nDEF) ? "[FF0000]" : string.Empty)) + afterChange.nDEF.ToString();
     }
 
     void SetRankUpHeroStandIcon(object obj)
@@ -664,7 +664,7 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
         // animation plays from the old data to the new; the same object only refreshes the screen.
         if (m_AwakeHeroDBData != heroData)
         {
-            ProtoHero pproto = new ProtoHero(m_AwakeHeroDBData);
+            ProtoHero oldHero = new ProtoHero(m_AwakeHeroDBData);
             HeroAwakeAnimWnd.Create("HeroAwakeAnimWnd", "ResGUI/HeroWnd", false);
 
             HeroAwakeAnimWnd.m_Self.transform.parent = GData.m_MainPanel.transform;
@@ -675,8 +675,8 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
             WWWResLoader.LoadResBack callBack = SetRankUpHeroStandIcon1;
             HeroAwakeAnimWnd.m_Self.m_HeroStandPic.LoadAndSetIconEx(
             "large", "face",
-            string.Concat("ResDATA/MERC/", pproto.XmlData.uPicid, "/"),
-            callBack, pproto, false, false);
+            string.Concat("ResDATA/MERC/", oldHero.XmlData.uPicid, "/"),
+            callBack, oldHero, false, false);
             NGUITools.SetActive(HeroAwakeAnimWnd.m_Self.gameObject, true);
             HeroAwakeAnimWnd.m_Self.StartCoroutine(HeroAwakeAnimWnd.m_Self.ShowSuccessAnim(m_AwakeHeroDBData, heroData));
 

@@ -81,13 +81,13 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
 
     private void setMapData()
     {
-        uint[] map = m_ItemData.cDropMap.ToArray();
+        uint[] dropMapIDs = m_ItemData.cDropMap.ToArray();
 
         int nameIndex = 1;
         bool dropStatus = true;
-        foreach (var item in map)
+        foreach (var mapID in dropMapIDs)
         {
-            _MAPDATA_ mapData = _GAMEDATA_<uint, _MAPDATA_>.GetData(item);
+            _MAPDATA_ mapData = _GAMEDATA_<uint, _MAPDATA_>.GetData(mapID);
             // The area ID is the map ID divided by 100. For example, 10203 gives 102.
             _AREADATA_ areadata = _GAMEDATA_<uint, _AREADATA_>.GetData(mapData.id / 100);
             if (null == areadata || null == mapData)
@@ -96,7 +96,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
             }
             
             // Maps with a rate of 0 are not listed.
-            if (GData.PlayerParams.GetMapRate(item) == 0)
+            if (GData.PlayerParams.GetMapRate(mapID) == 0)
             {
                 continue;
             }
@@ -104,7 +104,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
             // 临时地图
             if (areadata.type == _AREADATA_.Type.Temporary)
             {
-                bool bFull = false;
+                bool bMapOpen = false;
 
                 // 查询是否有新开地图
                 foreach (var _area in GData.PlayerParams.m_SpecialMapData)
@@ -115,7 +115,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
                         {
                             if (_area.lEndTime == 0 || _area.lEndTime >= GData.PlayerParams.GetServerTimeTicks())
                             {
-                                bFull = true;
+                                bMapOpen = true;
                                 break;
                             }
                         }
@@ -131,14 +131,14 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
                         {
                             if (_area.lED == 0 || _area.lED >= GData.PlayerParams.GetServerTimeTicks())
                             {
-                                bFull = true;
+                                bMapOpen = true;
                                 break;
                             }
                         }
                     }
                 }
 
-                if (!bFull)
+                if (!bMapOpen)
                 {
                     continue;
                 }
@@ -159,9 +159,9 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
             // Cards are scaled to 70% to fit the grid.
             obj.transform.localScale = new Vector3(0.7f, 0.7f, 1f);
             NGUITools.SetActive(obj.gameObject, true);
-            obj.SetMap(item);
+            obj.SetMap(mapID);
             obj.m_MapStatus.gameObject.SetActive(false);
-            uint _iRate = GData.PlayerParams.GetMapRate(item);
+            uint _iRate = GData.PlayerParams.GetMapRate(mapID);
             if (_iRate > 0)
             {
                 obj.m_BG.color = new Color(0f, 1f, 0.5f);

@@ -133,13 +133,13 @@ public class MapObj: MonoBehaviour
             foreach(DB_PARTY aTeamData in GData.PlayerParams.m_Party)
             {
                 int cost = 0;
-                long[] uHeros = { aTeamData.lMain1, aTeamData.lMain2, aTeamData.lMain3, aTeamData.lMain4, aTeamData.lSub1, aTeamData.lSub2 };
-                foreach(long temp in uHeros)
+                long[] lHeroUIDs = { aTeamData.lMain1, aTeamData.lMain2, aTeamData.lMain3, aTeamData.lMain4, aTeamData.lSub1, aTeamData.lSub2 };
+                foreach(long lHeroUID in lHeroUIDs)
                 {
-                    if(GData.PlayerParams.m_HeroDatas.ContainsKey(temp))
+                    if(GData.PlayerParams.m_HeroDatas.ContainsKey(lHeroUID))
                     {
-                        _HERODATA_ item = _GAMEDATA_<uint, _HERODATA_>.GetData(GData.PlayerParams.m_HeroDatas[temp].uXID);
-                        cost = cost + (int)item.uCost;
+                        _HERODATA_ heroData = _GAMEDATA_<uint, _HERODATA_>.GetData(GData.PlayerParams.m_HeroDatas[lHeroUID].uXID);
+                        cost = cost + (int)heroData.uCost;
                     }
                     else
                         continue;
@@ -203,17 +203,17 @@ public class MapObj: MonoBehaviour
 
         // Looks for an active AP setting of type 4 for this area; a start or end of 0 means that
         // side has no limit.
-        ServerSet prodData = MainScreen.self.m_ServerSet.ToList().Find( data =>
+        ServerSet apServerSet = MainScreen.self.m_ServerSet.ToList().Find( data =>
                                                                         data.uArea == uAreaID &&
                                                                        (data.lST == 0 || data.lST < GData.PlayerParams.GetServerTimeTicks()) &&
                                                                        (data.lED == 0 || data.lED >= GData.PlayerParams.GetServerTimeTicks()) &&
                                                                         data.uType == 4
                                                                        );
-        if( prodData != null )
+        if( apServerSet != null )
         {
             // Cost is scaled and truncated, e.g. 10 AP times 0.5 shows 5, and 15 times 0.5 shows
             // 7.
-            m_APText.text = ((int)(aMapData.nCostAP * prodData.dValue)).ToString();
+            m_APText.text = ((int)(aMapData.nCostAP * apServerSet.dValue)).ToString();
         }
         else
         {

@@ -57,12 +57,12 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
     public GameObject m_NextAnnBtn;
     public GameObject m_PrevAnnBtn;
     private int m_nindex;
-    private int m_nextindex;
+    private int m_nOutgoingIndex;
     /// <summary>
     /// Duration in seconds of one announcement page animation. The effect coroutines use it as the
     /// divisor that turns elapsed time into a 0..1 factor.
     /// </summary>
-    private float m_fMoveSpeed = (float)0.3;
+    private float m_fMoveTime = (float)0.3;
     private bool m_bIsMoving = false;
     [HideInInspector]
     public bool m_bIsSetting = false;
@@ -70,7 +70,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
     /// Number of frames the focus scroll is spread over. Each frame moves the big-map panel by one
     /// tenth of the total offset.
     /// </summary>
-    private int m_nTime = 10;
+    private int m_nFocusFrames = 10;
 
     public GameObject m_SelectStageArea;
     public UILabel m_AreaCh;
@@ -188,11 +188,11 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
             { nPreDataID = mapPoint.uPreMapID; }
             else continue;
 
-            byte bPrevStatus = GData.PlayerParams.GetMapRate(nPreDataID);
+            byte cPrevMapRate = GData.PlayerParams.GetMapRate(nPreDataID);
 
             // Outside the JP region, a point whose previous map has a rate of 0 is hidden
             // completely. A uPreMapID of 0 means the point has no prerequisite.
-            if (nPreDataID > 0 && bPrevStatus == 0 && !GData.CheckCountry_JP())
+            if (nPreDataID > 0 && cPrevMapRate == 0 && !GData.CheckCountry_JP())
                 continue;
 
             string sDefaultText = string.Empty;
@@ -229,10 +229,10 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
                     // An SP point is shown only if it has tower areas with maps. It shows the
                     // locked text and red colours until the last map of its last area has a rate
                     // above 0.
-                    List<_AREADATA_> tData = _AREADATA_.GetAreaData(_AREADATA_.Type.TOWER, true, mapPoint.id);
-                    if (tData == null || tData.Count == 0)
+                    List<_AREADATA_> towerAreas = _AREADATA_.GetAreaData(_AREADATA_.Type.TOWER, true, mapPoint.id);
+                    if (towerAreas == null || towerAreas.Count == 0)
                         continue;
-                    uint[] mapIDDatas = _MAPDATA_.GetAreaMaps(tData.Last().id);
+                    uint[] mapIDDatas = _MAPDATA_.GetAreaMaps(towerAreas.Last().id);
                     if (mapIDDatas == null || mapIDDatas.Length == 0)
                         continue;
                     if (GData.PlayerParams.GetMapRate(mapIDDatas[mapIDDatas.Length - 1]) > 0)
@@ -284,26 +284,26 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
                     break;
             }
 
-            MapPointObj temp_MapObj = MapPointObj.Create(m_MapPointArea, mapPoint, sDefaultText, txtColor, txtMaskColor);
-            temp_MapObj.m_DragContent.draggablePanel = m_BigMapDragPanel;
+            MapPointObj mapPointObj = MapPointObj.Create(m_MapPointArea, mapPoint, sDefaultText, txtColor, txtMaskColor);
+            mapPointObj.m_DragContent.draggablePanel = m_BigMapDragPanel;
             // Names are 100000 minus the ID, so a higher ID gives a smaller name. For example, ID
             // 12 becomes "99988" and ID 13 becomes "99987".
-            temp_MapObj.name = (100000 - mapPoint.id).ToString();
-            UIEventListener.Get(temp_MapObj.gameObject).onClick += this.GoFromMapPoint;
+            mapPointObj.name = (100000 - mapPoint.id).ToString();
+            UIEventListener.Get(mapPointObj.gameObject).onClick += this.GoFromMapPoint;
 
 
             // JP only: a locked SP point is still created, but greyed out and with its click
             // handler removed. sDefaultText is cleared so that no small-map copy is made for it
             // below.
-            if (nPreDataID > 0 && bPrevStatus == 0 && GData.CheckCountry_JP() && mapPoint.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAP_SP)
+            if (nPreDataID > 0 && cPrevMapRate == 0 && GData.CheckCountry_JP() && mapPoint.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAP_SP)
             {
-                temp_MapObj.m_MapPointPic.color = Color.gray;
-                UIEventListener.Get(temp_MapObj.gameObject).onClick = null;
-                temp_MapObj.m_MapPointStatus.text = string.Empty;
+                mapPointObj.m_MapPointPic.color = Color.gray;
+                UIEventListener.Get(mapPointObj.gameObject).onClick = null;
+                mapPointObj.m_MapPointStatus.text = string.Empty;
                 sDefaultText = string.Empty;
             }
 
-            m_MapPointObjs.Add(temp_MapObj);
+            m_MapPointObjs.Add(mapPointObj);
             // The main-map grid gets a copy of SP points only.
             if (mapPoint.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAP_SP)
             {
@@ -537,14 +537,14 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
         }
 
         // Target offset of the focus scroll. For main quests it is shifted 230 units in x; in
-        // every case it is shifted 210 units in y. Each of the m_nTime frames moves one tenth of
+        // every case it is shifted 210 units in y. Each of the m_nFocusFrames moves one tenth of
         // it.
         float posx = m_BigMapDragPanel.gameObject.transform.localPosition.x + (MainScreen.m_MapPointPos.x + ((int)m_NowMapType == 0 ? 230 : 0));
         float posy = m_BigMapDragPanel.gameObject.transform.localPosition.y + (MainScreen.m_MapPointPos.y - 210);
-        for (int i = 0; i < m_nTime; i++)
+        for (int i = 0; i < m_nFocusFrames; i++)
         {
-            m_BigMapDragPanel.gameObject.transform.localPosition -= new Vector3(posx / m_nTime, posy / m_nTime, 0);
-            m_BigMapDragPanel.gameObject.GetComponent<UIPanel>().clipRange += new Vector4(posx / m_nTime, posy / m_nTime, 0, 0);
+            m_BigMapDragPanel.gameObject.transform.localPosition -= new Vector3(posx / m_nFocusFrames, posy / m_nFocusFrames, 0);
+            m_BigMapDragPanel.gameObject.GetComponent<UIPanel>().clipRange += new Vector4(posx / m_nFocusFrames, posy / m_nFocusFrames, 0, 0);
             yield return null;
         }
 
@@ -578,7 +578,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
     #region Focus MapPoint With 完美 Effect
 
     /// <summary>
-    /// Hides every map point except the selected one, scrolls the big map to it over m_nTime
+    /// Hides every map point except the selected one, scrolls the big map to it over m_nFocusFrames
     /// frames, then slides in the area list, enlarges the point and, for main quests, slides in the
     /// description.
     /// </summary>
@@ -594,10 +594,10 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 
         float posx = m_BigMapDragPanel.gameObject.transform.localPosition.x + (MainScreen.m_MapPointPos.x + ((int)m_NowMapType == 0 ? 230 : 0));
         float posy = m_BigMapDragPanel.gameObject.transform.localPosition.y + (MainScreen.m_MapPointPos.y - 210);
-        for (int i = 0; i < m_nTime; i++)
+        for (int i = 0; i < m_nFocusFrames; i++)
         {
-            m_BigMapDragPanel.gameObject.transform.localPosition -= new Vector3(posx / m_nTime, posy / m_nTime, 0);
-            m_BigMapDragPanel.gameObject.GetComponent<UIPanel>().clipRange += new Vector4(posx / m_nTime, posy / m_nTime, 0, 0);
+            m_BigMapDragPanel.gameObject.transform.localPosition -= new Vector3(posx / m_nFocusFrames, posy / m_nFocusFrames, 0);
+            m_BigMapDragPanel.gameObject.GetComponent<UIPanel>().clipRange += new Vector4(posx / m_nFocusFrames, posy / m_nFocusFrames, 0, 0);
             yield return null;
         }
 
@@ -683,12 +683,12 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
             { nPreDataID = areaData.uPreMap; }
             else continue;
             
-            byte bPrevStatus = GData.PlayerParams.GetMapRate(nPreDataID);
+            byte cPrevMapRate = GData.PlayerParams.GetMapRate(nPreDataID);
 
             // Hidden outside JP, and also hidden in JP for anything except main quests. The JP
             // main-quest case is greyed out further down instead.
-            if ((nPreDataID > 0 && bPrevStatus == 0 && !GData.CheckCountry_JP()) ||
-                (nPreDataID > 0 && bPrevStatus == 0 && GData.CheckCountry_JP() && m_NowMapType != MapType.MainQuest))
+            if ((nPreDataID > 0 && cPrevMapRate == 0 && !GData.CheckCountry_JP()) ||
+                (nPreDataID > 0 && cPrevMapRate == 0 && GData.CheckCountry_JP() && m_NowMapType != MapType.MainQuest))
                 continue;
 
             MenuBtn01 temp_MenuBtn01 = GData.dataLoadManager.LoadObject("MenuBtn01", "ResGUI/CommonWnd/").GetComponent<MenuBtn01>();
@@ -722,7 +722,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
             else
                 temp_MenuBtn01.OpenStatusObj(MenuBtn01.StatusType.NEW);
 
-            if ((nPreDataID > 0 && bPrevStatus == 0 && GData.CheckCountry_JP() && m_NowMapType == MapType.MainQuest))
+            if ((nPreDataID > 0 && cPrevMapRate == 0 && GData.CheckCountry_JP() && m_NowMapType == MapType.MainQuest))
             {
                 temp_MenuBtn01.m_BackGround.color = Color.gray;
                 UIEventListener.Get(temp_MenuBtn01.gameObject).onClick = null;
@@ -811,19 +811,19 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
         {
             m_ObjStartPos.Add(new Vector3(0.0f, 60.0f, -50.0f));
 
-            MapAnnPicObj temp_MapObj = null;
-            temp_MapObj = GData.dataLoadManager.LoadObject("MapAnnPicObj", "ResGUI/MapWnd/").GetComponent<MapAnnPicObj>();
-            NGUITools.SetActive(temp_MapObj.gameObject, true);
-            temp_MapObj.transform.parent = m_AnnounceArea.transform;
-            temp_MapObj.transform.localPosition = new Vector3((float)i_dist, 0.0f, 0.0f);
-            temp_MapObj.SetPic(uAnnPic.ToString(), null);
+            MapAnnPicObj annPicObj = null;
+            annPicObj = GData.dataLoadManager.LoadObject("MapAnnPicObj", "ResGUI/MapWnd/").GetComponent<MapAnnPicObj>();
+            NGUITools.SetActive(annPicObj.gameObject, true);
+            annPicObj.transform.parent = m_AnnounceArea.transform;
+            annPicObj.transform.localPosition = new Vector3((float)i_dist, 0.0f, 0.0f);
+            annPicObj.SetPic(uAnnPic.ToString(), null);
             // Each picture keeps every server entry that shares its picture ID. A click uses them
             // to choose an area.
-            temp_MapObj.m_SPMapDatas = aSPMapData.ToList().FindAll(x => x.uAnnPicID == uAnnPic).ToArray();
-            temp_MapObj.name = (100000 - uAnnPic).ToString();
-            UIEventListener.Get(temp_MapObj.gameObject).onClick += this.GoToSetStageArea_Ann;
-            m_MapAnnPicObjList.Add(temp_MapObj);
-            m_CharaPanelList.Add(temp_MapObj.gameObject.GetComponent<UIPanel>());
+            annPicObj.m_SPMapDatas = aSPMapData.ToList().FindAll(x => x.uAnnPicID == uAnnPic).ToArray();
+            annPicObj.name = (100000 - uAnnPic).ToString();
+            UIEventListener.Get(annPicObj.gameObject).onClick += this.GoToSetStageArea_Ann;
+            m_MapAnnPicObjList.Add(annPicObj);
+            m_CharaPanelList.Add(annPicObj.gameObject.GetComponent<UIPanel>());
             i_dist += m_nMovePos;
         }
 
@@ -842,9 +842,9 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
     /// </summary>
     private void GoToSetStageArea_Ann(GameObject go)
     {
-        MapAnnPicObj temp_MapObj = go.GetComponent<MapAnnPicObj>();
+        MapAnnPicObj annPicObj = go.GetComponent<MapAnnPicObj>();
         uint nAreaID = 0;
-        foreach (DB_SPMAP_DATA mapData in temp_MapObj.m_SPMapDatas.ToList())
+        foreach (DB_SPMAP_DATA mapData in annPicObj.m_SPMapDatas.ToList())
         {
             nAreaID = mapData.uMapID;
             uint[] areaMaps = _MAPDATA_.GetAreaMaps(mapData.uMapID);
@@ -856,7 +856,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
                 break;
         }
 
-        if (temp_MapObj == null || _GAMEDATA_<uint, _AREADATA_>.GetData(nAreaID) == null)
+        if (annPicObj == null || _GAMEDATA_<uint, _AREADATA_>.GetData(nAreaID) == null)
             return;
 
         MainScreen.self.ShowMenu(base.gameObject, m_MapAreaBtns.ConvertAll(p => p.transform).ToArray(), Enumerable.Repeat<Vector3>(new Vector3(700.0f, 0.0f, 0.0f), m_MapAreaBtns.Count).ToArray(), false, false, GoToSetStageAreaCallBack, nAreaID);
@@ -931,11 +931,11 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
         if (m_bIsMoving == false)
         {
             m_nindex += 1;
-            m_nextindex = m_nindex - 1;
+            m_nOutgoingIndex = m_nindex - 1;
             if (m_nindex >= m_MapAnnPicObjList.Count)
             {
                 m_nindex = 0;
-                m_nextindex = m_MapAnnPicObjList.Count - 1;
+                m_nOutgoingIndex = m_MapAnnPicObjList.Count - 1;
             }
 
             m_bIsMoving = true;
@@ -946,11 +946,11 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
             StopAllCoroutines();
             StartCoroutine(DetailNextPageEffect(
                                 m_CharaPanelList[m_nindex].gameObject,
-                                m_CharaPanelList[m_nextindex].gameObject,
+                                m_CharaPanelList[m_nOutgoingIndex].gameObject,
                                 m_ObjStartPos[m_nindex],
-                                m_ObjStartPos[m_nextindex],
+                                m_ObjStartPos[m_nOutgoingIndex],
                                 m_CharaPanelList[m_nindex],
-                                m_CharaPanelList[m_nextindex]));
+                                m_CharaPanelList[m_nOutgoingIndex]));
         }
     }
 
@@ -963,11 +963,11 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
         if (m_bIsMoving == false)
         {
             m_nindex -= 1;
-            m_nextindex = m_nindex + 1;
+            m_nOutgoingIndex = m_nindex + 1;
             if (m_nindex < 0)
             {
                 m_nindex = m_MapAnnPicObjList.Count - 1;
-                m_nextindex = 0;
+                m_nOutgoingIndex = 0;
             }
 
             m_bIsMoving = true;
@@ -975,11 +975,11 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 
             StopAllCoroutines();
             StartCoroutine(DetailFrontPageEffect(
-                                m_CharaPanelList[m_nextindex].gameObject,
+                                m_CharaPanelList[m_nOutgoingIndex].gameObject,
                                 m_CharaPanelList[m_nindex].gameObject,
-                                m_ObjStartPos[m_nextindex],
+                                m_ObjStartPos[m_nOutgoingIndex],
                                 m_ObjStartPos[m_nindex],
-                                m_CharaPanelList[m_nextindex],
+                                m_CharaPanelList[m_nOutgoingIndex],
                                 m_CharaPanelList[m_nindex]));
 
         }
@@ -1016,9 +1016,9 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
     {
         Vector3 MovDis = new Vector3(m_nMovePos, 0.0f, 0.0f);
         float fStartTime = Time.time;
-        while (Time.time - fStartTime < m_fMoveSpeed)
+        while (Time.time - fStartTime < m_fMoveTime)
         {
-            float fFactor = (Time.time - fStartTime) / m_fMoveSpeed;
+            float fFactor = (Time.time - fStartTime) / m_fMoveTime;
             Obj.transform.position = StartPos + MovDis * (1.0f - fFactor);
             FrontObj.transform.position = FrontStartPos - MovDis * fFactor;
             Panel.SetAlphaRecursive(fFactor, false);
@@ -1039,9 +1039,9 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
     {
         Vector3 MovDis = new Vector3(m_nMovePos, 0.0f, 0.0f);
         float fStartTime = Time.time;
-        while (Time.time - fStartTime < m_fMoveSpeed)
+        while (Time.time - fStartTime < m_fMoveTime)
         {
-            float fFactor = (Time.time - fStartTime) / m_fMoveSpeed;
+            float fFactor = (Time.time - fStartTime) / m_fMoveTime;
             Obj.transform.position = StartPos + MovDis * fFactor;
             FrontObj.transform.position = FrontStartPos - MovDis * (1.0f - fFactor);
             Panel.SetAlphaRecursive(1.0f - fFactor, false);
@@ -1320,7 +1320,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
             MainScreen.SendNote(5040, new object[] { itemName });
             return;
         }
-        uint num = raids.uNum > 10 ? 10 : raids.uNum;
+        uint raidCount = raids.uNum > 10 ? 10 : raids.uNum;
 
         m_RaidsMapID = Obj.m_uMapID;
         uint uAreaID = m_RaidsMapID / 100;
@@ -1348,15 +1348,15 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
         // For example, with 20 items, stamina of 45 and a cost of 10, the count drops from 10 to
         // 4, and the second button offers 4.
         if (reducedAP > 0 && raids.uNum > (uint)(nowAP / reducedAP))
-            num = ((nowAP / reducedAP) > 10) ? 10 : (uint)(nowAP / reducedAP);
-        m_RaidsCount = num;
+            raidCount = ((nowAP / reducedAP) > 10) ? 10 : (uint)(nowAP / reducedAP);
+        m_RaidsCount = raidCount;
 
         // With only one sweep possible, the dialog shows a single button.
-        if (num != 1)
+        if (raidCount != 1)
         {
             AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300.0f),
                 string.Format(_STRINGDATA_.GetString(5041), itemName, raids.uNum),
-                SendRaidsOne, SendRaidsTen, string.Format(_STRINGDATA_.GetString(5039), 1), string.Format(_STRINGDATA_.GetString(5039), num));
+                SendRaidsOne, SendRaidsTen, string.Format(_STRINGDATA_.GetString(5039), 1), string.Format(_STRINGDATA_.GetString(5039), raidCount));
         }
         else
         {

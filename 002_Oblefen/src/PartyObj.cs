@@ -131,7 +131,7 @@ public class PartyObj : MonoBehaviour {
 
             // The target's data and friend flag are saved before the target is overwritten, so the
             // dragged slot can receive them afterwards.
-            DB_HERO_DATA db = targetHero.m_HeroDBData;
+            DB_HERO_DATA targetDBData = targetHero.m_HeroDBData;
             bool bIsfriend = targetHero.m_FriendMark.activeInHierarchy;
 
             if (dragHero.m_HeroDBData != null)
@@ -144,9 +144,9 @@ public class PartyObj : MonoBehaviour {
             }
              targetHero.m_FriendMark.SetActive(dragHero.m_FriendMark.activeInHierarchy);
 
-            if (db != null)
+            if (targetDBData != null)
             {
-                dragHero.SetData(db);
+                dragHero.SetData(targetDBData);
             }
             else
             {
@@ -290,28 +290,28 @@ public class PartyObj : MonoBehaviour {
         if (GeneralWnd<PartyWnd>.m_Self != null)
         {
             int iCost = 0;
-            bool bSetFalse = false;
+            bool bFriendMarkPlaced = false;
             List<ProtoHero> LMainHeroList = new List<ProtoHero>();
-            foreach (var i in m_PartyHeroObjs)
+            foreach (var partyHero in m_PartyHeroObjs)
             {
                 // With no friend, the friend mark is cleared on every slot, then set again on the
                 // first empty slot only, matching the one flagged empty slot made in SetData.
                 if (GeneralWnd<PartyWnd>.m_Self.m_FriendData == null)
                 {
-                    i.m_FriendMark.SetActive(false);
-	                if (i.m_HeroDBData == null)
+                    partyHero.m_FriendMark.SetActive(false);
+	                if (partyHero.m_HeroDBData == null)
 	                {
-	                    if (!bSetFalse)
+	                    if (!bFriendMarkPlaced)
 	                    {
-	                        i.m_FriendMark.SetActive(!bSetFalse);
-	                        bSetFalse = true;
+	                        partyHero.m_FriendMark.SetActive(!bFriendMarkPlaced);
+	                        bFriendMarkPlaced = true;
 	                    }
 	                    continue;
 	                }
 	            }
 	            else
 	            {
-	                if (i.m_HeroDBData == null)
+	                if (partyHero.m_HeroDBData == null)
 	                {
 	                    continue;
 	                }
@@ -320,7 +320,7 @@ public class PartyObj : MonoBehaviour {
 	            DB_HERO_DATA data_hero = null;
 	            // Cost is read only for heroes found among the player's own heroes, so a friend
 	            // hero adds nothing to the shown total.
-	            if (GData.PlayerParams.m_HeroDatas.TryGetValue(i.m_HeroDBData.lUniqID, out data_hero))
+	            if (GData.PlayerParams.m_HeroDatas.TryGetValue(partyHero.m_HeroDBData.lUniqID, out data_hero))
 	            {
 	                _HERODATA_ Herodata = _GAMEDATA_<uint, _HERODATA_>.GetData(data_hero.uXID);
 

@@ -32,11 +32,11 @@ public class QuestWndList : MonoBehaviour {
         // of buttons and onClick handlers.
         if (m_bInit == false)
         {
-            SubsetType[] stArray;
+            SubsetType[] subsetTypes;
             //不同國家open內容會不一樣
             if (GData.CheckCountry_JP())
             {
-                stArray = new SubsetType[] { SubsetType.QUEST_DAY_AND_ACTIVITY, SubsetType.QUEST_MAIN, SubsetType.QUEST_SUB, SubsetType.ACHIEVEMENT, SubsetType.BKEVENT };
+                subsetTypes = new SubsetType[] { SubsetType.QUEST_DAY_AND_ACTIVITY, SubsetType.QUEST_MAIN, SubsetType.QUEST_SUB, SubsetType.ACHIEVEMENT, SubsetType.BKEVENT };
             }
             else if(GData.CheckCountry_TI())
             {
@@ -44,18 +44,18 @@ public class QuestWndList : MonoBehaviour {
                 // is first built. It is not added or removed on later shows.
                 if (FBImplement.m_self.FBIsPlayerLogin())
                 {
-                    stArray = new SubsetType[] { SubsetType.QUEST_DAY_AND_ACTIVITY, SubsetType.QUEST_MAIN, SubsetType.QUEST_SUB, SubsetType.ACHIEVEMENT, SubsetType.EVENTBOOK, SubsetType.BKEVENT, SubsetType.QUEST_FB };
+                    subsetTypes = new SubsetType[] { SubsetType.QUEST_DAY_AND_ACTIVITY, SubsetType.QUEST_MAIN, SubsetType.QUEST_SUB, SubsetType.ACHIEVEMENT, SubsetType.EVENTBOOK, SubsetType.BKEVENT, SubsetType.QUEST_FB };
                 }
                 else
                 {
-                    stArray = new SubsetType[] { SubsetType.QUEST_DAY_AND_ACTIVITY, SubsetType.QUEST_MAIN, SubsetType.QUEST_SUB, SubsetType.ACHIEVEMENT, SubsetType.EVENTBOOK, SubsetType.BKEVENT};
+                    subsetTypes = new SubsetType[] { SubsetType.QUEST_DAY_AND_ACTIVITY, SubsetType.QUEST_MAIN, SubsetType.QUEST_SUB, SubsetType.ACHIEVEMENT, SubsetType.EVENTBOOK, SubsetType.BKEVENT};
                 }
             }
             else
             {
-                stArray = new SubsetType[] { SubsetType.QUEST_DAY_AND_ACTIVITY, SubsetType.QUEST_MAIN, SubsetType.QUEST_SUB, SubsetType.ACHIEVEMENT, SubsetType.EVENTBOOK, SubsetType.BKEVENT };
+                subsetTypes = new SubsetType[] { SubsetType.QUEST_DAY_AND_ACTIVITY, SubsetType.QUEST_MAIN, SubsetType.QUEST_SUB, SubsetType.ACHIEVEMENT, SubsetType.EVENTBOOK, SubsetType.BKEVENT };
             }
-            for (int i = 0; i < stArray.Length; i ++)
+            for (int i = 0; i < subsetTypes.Length; i ++)
             {
                 // Each button is a fresh prefab instance parented under the grid. The grid, not
                 // this position, decides where it ends up.
@@ -63,7 +63,7 @@ public class QuestWndList : MonoBehaviour {
                 uiItem.gameObject.SetActive(true);
                 uiItem.transform.parent = m_DragPanelGrid.transform;
                 uiItem.transform.localPosition = Vector3.zero;
-                switch (stArray[i])
+                switch (subsetTypes[i])
                 {
                     case SubsetType.QUEST_DAY_AND_ACTIVITY:
                         uiItem.m_Text.text = GameData._STRINGDATA_.GetString(5111);
@@ -158,13 +158,13 @@ public class QuestWndList : MonoBehaviour {
     /// <param name="go"></param>
     public void OpenDailyQuestAndActivityList(GameObject go)
     {
-        var uBtn = go.GetComponent<MenuBtn01>();
-        if(uBtn == null)return;
+        var btn = go.GetComponent<MenuBtn01>();
+        if(btn == null)return;
 		// During the tutorial step whose group is 40, a tap on a button with an empty counter
 		// label does nothing. This keeps the player on the buttons that show a count.
 		if (NewHandWnd.m_Self != null 
 			&& NewHandWnd.m_Self.m_Group[(int)NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40
-			&& uBtn.m_CounterLabel.text == string.Empty)
+			&& btn.m_CounterLabel.text == string.Empty)
         {
 			return;
 		}
@@ -177,11 +177,11 @@ public class QuestWndList : MonoBehaviour {
     /// <param name="go"></param>
     public void OpenMainQuestList(GameObject go)
     {
-        var uBtn = go.GetComponent<MenuBtn01>();
-		if(uBtn == null)return;
+        var btn = go.GetComponent<MenuBtn01>();
+		if(btn == null)return;
 		if (NewHandWnd.m_Self != null 
 			&& NewHandWnd.m_Self.m_Group[(int)NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40
-			&& uBtn.m_CounterLabel.text == string.Empty)
+			&& btn.m_CounterLabel.text == string.Empty)
 		{
 			return;
 		}
@@ -194,11 +194,11 @@ public class QuestWndList : MonoBehaviour {
     /// <param name="go"></param>
     public void OpenSubQuestList(GameObject go)
     {
-        var uBtn = go.GetComponent<MenuBtn01>();
-		if(uBtn == null)return;
+        var btn = go.GetComponent<MenuBtn01>();
+		if(btn == null)return;
 		if (NewHandWnd.m_Self != null 
 			&& NewHandWnd.m_Self.m_Group[(int)NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40
-			&& uBtn.m_CounterLabel.text == string.Empty)
+			&& btn.m_CounterLabel.text == string.Empty)
 		{
 			return;
 		}
@@ -212,11 +212,11 @@ public class QuestWndList : MonoBehaviour {
     /// <param name="go"></param>
     public void OpenAchievementWnd(GameObject go)
     {
-        var uBtn = go.GetComponent<MenuBtn01>();
-		if(uBtn == null)return;
+        var btn = go.GetComponent<MenuBtn01>();
+		if(btn == null)return;
 		if (NewHandWnd.m_Self != null 
 			&& NewHandWnd.m_Self.m_Group[(int)NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40
-			&& uBtn.m_CounterLabel.text == string.Empty)
+			&& btn.m_CounterLabel.text == string.Empty)
 		{
 			return;
 		}
@@ -229,11 +229,11 @@ public class QuestWndList : MonoBehaviour {
     /// <param name="go"></param>
     public void OpenEventBookWnd(GameObject go)
     {
-        var uBtn = go.GetComponent<MenuBtn01>();
-		if(uBtn == null)return;
+        var btn = go.GetComponent<MenuBtn01>();
+		if(btn == null)return;
 		if (NewHandWnd.m_Self != null 
 			&& NewHandWnd.m_Self.m_Group[(int)NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40
-			&& uBtn.m_CounterLabel.text == string.Empty)
+			&& btn.m_CounterLabel.text == string.Empty)
 		{
 			return;
 		}
@@ -247,11 +247,11 @@ public class QuestWndList : MonoBehaviour {
     /// <param name="go"></param>
     public void OpenBackEventList(GameObject go)
     {
-        var uBtn = go.GetComponent<MenuBtn01>();
-		if(uBtn == null)return;
+        var btn = go.GetComponent<MenuBtn01>();
+		if(btn == null)return;
 		if (NewHandWnd.m_Self != null 
 			&& NewHandWnd.m_Self.m_Group[(int)NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40
-			&& uBtn.m_CounterLabel.text == string.Empty)
+			&& btn.m_CounterLabel.text == string.Empty)
 		{
 			return;
 		}
@@ -264,11 +264,11 @@ public class QuestWndList : MonoBehaviour {
     /// <param name="go"></param>
     public void OpenFBQuestWnd(GameObject go)
     {
-        var uBtn = go.GetComponent<MenuBtn01>();
-        if (uBtn == null) return;
+        var btn = go.GetComponent<MenuBtn01>();
+        if (btn == null) return;
 		if (NewHandWnd.m_Self != null 
 			&& NewHandWnd.m_Self.m_Group[(int)NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40
-			&& uBtn.m_CounterLabel.text == string.Empty)
+			&& btn.m_CounterLabel.text == string.Empty)
 		{
 			return;
 		}
@@ -282,36 +282,36 @@ public class QuestWndList : MonoBehaviour {
     /// </summary>
     public void OpenCWnd(SubsetType Type)
     {
-        object[] oArray = new object[1];
+        object[] callbackArgs = new object[1];
         switch (Type)
         {
                 // 每日 + 活動任務
             case SubsetType.QUEST_DAY_AND_ACTIVITY:
-                oArray[0] = SubsetType.QUEST_DAY_AND_ACTIVITY;
+                callbackArgs[0] = SubsetType.QUEST_DAY_AND_ACTIVITY;
                 MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.QUEST_LIST_WND, BackKeys.BackBtnType.QUEST_WND);
                 MainScreen.self.ChangeTitleAndBg(5111, "mainscreen_title_purple", "mainscreen_bg", "ui01");
                 break;
                 // 打開主線任務
             case SubsetType.QUEST_MAIN:
-                oArray[0] = SubsetType.QUEST_MAIN;
+                callbackArgs[0] = SubsetType.QUEST_MAIN;
                 MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.QUEST_LIST_WND, BackKeys.BackBtnType.QUEST_WND);
                 MainScreen.self.ChangeTitleAndBg(5112, "mainscreen_title_purple", "mainscreen_bg", "ui01");
                 break;
                 // 打開副線任務
             case SubsetType.QUEST_SUB:
-                oArray[0] = SubsetType.QUEST_SUB;
+                callbackArgs[0] = SubsetType.QUEST_SUB;
                 MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.QUEST_LIST_WND, BackKeys.BackBtnType.QUEST_WND);
                 MainScreen.self.ChangeTitleAndBg(5113, "mainscreen_title_purple", "mainscreen_bg", "ui01");
                 break;
                 // 打開成就清單
             case SubsetType.ACHIEVEMENT:
-                oArray[0] = SubsetType.ACHIEVEMENT;
+                callbackArgs[0] = SubsetType.ACHIEVEMENT;
                 MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.QUEST_LIST_WND, BackKeys.BackBtnType.QUEST_WND);
                 MainScreen.self.ChangeTitleAndBg(5114, "mainscreen_title_purple", "mainscreen_bg", "ui01");
                 break;
                 // 打開週年記
             case SubsetType.EVENTBOOK:
-                oArray[0] = SubsetType.EVENTBOOK;
+                callbackArgs[0] = SubsetType.EVENTBOOK;
                 // The event book and FB entries register their own back-key windows. Every other
                 // category returns to QUEST_WND.
                 MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.QUEST_LIST_WND, BackKeys.BackBtnType.EVENTBOOKWND);
@@ -319,13 +319,13 @@ public class QuestWndList : MonoBehaviour {
                 break;
                 // 打開背景事蹟
             case SubsetType.BKEVENT:
-                oArray[0] = SubsetType.BKEVENT;
+                callbackArgs[0] = SubsetType.BKEVENT;
                 MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.QUEST_LIST_WND, BackKeys.BackBtnType.QUEST_WND);
                 MainScreen.self.ChangeTitleAndBg(5118, "mainscreen_title_purple", "mainscreen_bg", "ui01");
                 break;
                 // 打開Fb任務
             case SubsetType.QUEST_FB:
-                oArray[0] = SubsetType.QUEST_FB;
+                callbackArgs[0] = SubsetType.QUEST_FB;
                 MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.QUEST_LIST_WND, BackKeys.BackBtnType.QUEST_FB_WND);
                 MainScreen.self.ChangeTitleAndBg(5142, "mainscreen_title_purple", "mainscreen_bg", "ui01");
                 break;
@@ -333,10 +333,10 @@ public class QuestWndList : MonoBehaviour {
                 return;
         }
         // Slides every menu button to x = -700 before the chosen window is built. OpenWndCallBack
-        // then runs with oArray, so the window opens only after the menu animation.
+        // then runs with callbackArgs, so the window opens only after the menu animation.
         MainScreen.self.ShowMenu(gameObject, m_DragMenuBtns.ConvertAll(p => p.transform).ToArray(),
             Enumerable.Repeat(new Vector3(-700, 0, 0), m_DragMenuBtns.Count).ToArray(), false, false, OpenWndCallBack,
-            oArray);
+            callbackArgs);
         // The arrow stays hidden while a sub-window is open. Init turns it back on when the list
         // is shown again.
         m_ArrowObj.SetActive(false);

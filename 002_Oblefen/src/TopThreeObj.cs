@@ -23,21 +23,21 @@ public class TopThreeObj : MonoBehaviour
         // the previous entry's text.
         Reset();
         TELRELIN.GameData._HERODATA_ pData = TELRELIN.GameData._GAMEDATA_<UInt32, TELRELIN.GameData._HERODATA_>.GetData(uHeroID);
-        TELRELIN.GameData._HEROGROUPDATA_ pEDData = new TELRELIN.GameData._HEROGROUPDATA_();
-        // When the hero id is unknown, pEDData stays the freshly built group record and the
+        TELRELIN.GameData._HEROGROUPDATA_ groupData = new TELRELIN.GameData._HEROGROUPDATA_();
+        // When the hero id is unknown, groupData stays the freshly built group record and the
         // portrait is drawn from its default fields.
         if (pData != null)
         {
-            pEDData = TELRELIN.GameData._GAMEDATA_<UInt32, TELRELIN.GameData._HEROGROUPDATA_>.GetData(pData.uPicid);
+            groupData = TELRELIN.GameData._GAMEDATA_<UInt32, TELRELIN.GameData._HEROGROUPDATA_>.GetData(pData.uPicid);
             // A hero whose picture group is missing logs the id and stops here, leaving the labels
             // empty and the sprite untouched.
-            if (pEDData == null)
+            if (groupData == null)
             {
                 Debug.Log(uHeroID);
                 return;
             }
         }
-        m_GroupData = pEDData;
+        m_GroupData = groupData;
         // The portrait is lowered by the group's own Y offset plus 68 on top of that; with
         // nOffsetY 20 it lands at y = -88.
         m_PicSprite.transform.localPosition = new Vector3(0, -m_GroupData.nOffsetY - 68, -3);

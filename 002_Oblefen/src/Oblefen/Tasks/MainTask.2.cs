@@ -76,14 +76,14 @@ namespace Oblefen.Tasks
                     // The guild info is replaced first. After that, the member list is searched
                     // for the local player to refresh the player's own rank data.
                     GData.PlayerParams.UpdateGuildInfo(msg.newGuildInfo);
-                    foreach (MemberObj m in msg.cMemberObjs)
+                    foreach (MemberObj member in msg.cMemberObjs)
                     {
                         // Only the entry whose lAid matches the player's login id updates the
                         // player's own info. The loop does not stop at a match, so with duplicate
                         // entries the last one wins.
-                        if (m.lAid == GData.PlayerParams.m_SelfData.login_id)
+                        if (member.lAid == GData.PlayerParams.m_SelfData.login_id)
                         {
-                            GData.PlayerParams.UpdateGuildMyInfo(m);
+                            GData.PlayerParams.UpdateGuildMyInfo(member);
                         }
                     }
                     // The member window may not be open. When it is open, it is rebuilt from the
@@ -191,11 +191,11 @@ namespace Oblefen.Tasks
                     // Same sequence as the usurp handler: guild info first, then the player's own
                     // member entry, then the window.
                     GData.PlayerParams.UpdateGuildInfo(msg.newGuildInfo);
-                    foreach (MemberObj m in msg.cMemberObjs)
+                    foreach (MemberObj member in msg.cMemberObjs)
                     {
-                        if (m.lAid == GData.PlayerParams.m_SelfData.login_id)
+                        if (member.lAid == GData.PlayerParams.m_SelfData.login_id)
                         {
-                            GData.PlayerParams.UpdateGuildMyInfo(m);
+                            GData.PlayerParams.UpdateGuildMyInfo(member);
                         }
                     }
                     if (GeneralWnd<GuildMemberWnd>.m_Self != null)
