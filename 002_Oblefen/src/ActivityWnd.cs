@@ -202,11 +202,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd> {
 	/// pass that index on unchecked.
 	/// </summary>
 	int GetObjIndex<T>(GameObject obj, T[] targetObj) where T: Component {
-		int nIndex = 0;		
-		var tar = obj.GetComponent<T>();
-		nIndex = System.Array.IndexOf(targetObj, tar);
-
-		return nIndex;
+		return System.Array.IndexOf(targetObj, obj.GetComponent<T>());
 	}
 
 	void GetReward(GameObject obj){

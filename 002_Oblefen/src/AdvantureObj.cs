@@ -284,9 +284,7 @@ public class AdvantureObj : MonoBehaviour
 		
 		if(nTime > 0)
 		{
-			System.DateTime clock = new System.DateTime(nTime);
-			
-			m_Time.text = GetTimeShow(clock);
+			m_Time.text = GetTimeShow(new System.DateTime(nTime));
 		}
 		else
 		{
@@ -496,7 +494,7 @@ public class AdvantureObj : MonoBehaviour
 			
 			// Adventure data depends on both the map group and the hero's level, so the same map
 			// can give different rewards per hero.
-			m_AdvantureData = _ADVANTRUE_.GetAdvantureData((int)m_AdvantureDBData.uAdvantureGroupID,(int)m_HeroDBData.nLevel);
+			m_AdvantureData = _ADVANTRUE_.GetAdvantureData((int)m_AdvantureDBData.uAdvantureGroupID,m_HeroDBData.nLevel);
 			
 			// Returns early with no matching data, leaving the slot with reward hidden and the
 			// previous button state.
@@ -663,7 +661,7 @@ public class AdvantureObj : MonoBehaviour
 	/// </summary>
 	private void BothSetData()
 	{
-		m_AdvantureData = _ADVANTRUE_.GetAdvantureData(m_nGroupID,(int)m_HeroDBData.nLevel);
+		m_AdvantureData = _ADVANTRUE_.GetAdvantureData(m_nGroupID,m_HeroDBData.nLevel);
 		
 		if(m_AdvantureData != null)
 		{

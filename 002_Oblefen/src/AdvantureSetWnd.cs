@@ -271,8 +271,7 @@ public class AdvantureSetWnd : GeneralWnd<AdvantureSetWnd>
         SortedList<int, _ADVANTRUE_> MapGroup = new SortedList<int, _ADVANTRUE_>();
         foreach (KeyValuePair<int, List<_ADVANTRUE_>> Group in _ADVANTRUE_.AdvantureGroupList)
         {
-            _ADVANTRUE_ advantureData = Group.Value[0];
-            MapGroup.Add(Group.Key, advantureData);
+            MapGroup.Add(Group.Key, Group.Value[0]);
         }
         return MapGroup;
     }

@@ -173,7 +173,7 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
 		m_CharUnit.SetAction(MapHeroObj.HERO_Action.TYPE_RUN);
 		m_CharUnit.ShowSweat(true);
 		// Walks run as separate coroutines, so darts below are thrown while the hero is moving.
-		StartCoroutine(this.SetObjWalk<GameObject>(((Component)m_CharUnit).gameObject.transform, 0.5f, new Vector3(-210, 10), null));
+		StartCoroutine(this.SetObjWalk<GameObject>(m_CharUnit.gameObject.transform, 0.5f, new Vector3(-210, 10), null));
 		
 		vDartOffset = Vector3.zero;
 		vTargetOffset = Vector3.zero;
@@ -204,7 +204,7 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
 		yield return new WaitForSeconds(0.7f);
 		m_CharUnit.SetFaceto(MapHeroObj.HERO_Faceto.FACETO_RIGHT);
 		m_CharUnit.ShowSweat(true);
-		StartCoroutine(this.SetObjWalk<GameObject>(((Component)m_CharUnit).gameObject.transform, 0.5f, new Vector3(355, 10), null));
+		StartCoroutine(this.SetObjWalk<GameObject>(m_CharUnit.gameObject.transform, 0.5f, new Vector3(355, 10), null));
 		
 		yield return new WaitForSeconds(0.1f);
 		vDartOffset = Vector3.zero;
@@ -229,7 +229,7 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
 		yield return new WaitForSeconds(0.5f);
 		m_CharUnit.SetFaceto(MapHeroObj.HERO_Faceto.FACETO_LEFT);
 		m_CharUnit.ShowSweat(true);
-		StartCoroutine(this.SetObjWalk<GameObject>(((Component)m_CharUnit).gameObject.transform, 0.5f, new Vector3(-255, 10), null));
+		StartCoroutine(this.SetObjWalk<GameObject>(m_CharUnit.gameObject.transform, 0.5f, new Vector3(-255, 10), null));
 
 		yield return new WaitForSeconds(0.2f);
 		vDartOffset = Vector3.zero;
@@ -300,7 +300,7 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
 			m_CharUnit.SetAction(MapHeroObj.HERO_Action.TYPE_RUN);
 			m_CharUnit.ShowSweat(true);
 		
-			StartCoroutine(this.SetObjJump<GameObject>(((Component)m_CharUnit).gameObject.transform, 0.7f, new Vector3(85, 10, 0), null));
+			StartCoroutine(this.SetObjJump<GameObject>(m_CharUnit.gameObject.transform, 0.7f, new Vector3(85, 10, 0), null));
 			m_CharUnit.ShowAmaze(false);
 			
 			yield return new WaitForSeconds(1f);
@@ -347,7 +347,7 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
 			AddDart(vDartOffset, vTargetOffset);
 			
 			yield return new WaitForSeconds(0.1f);
-			StartCoroutine(this.SetObjWalk<GameObject>(((Component)m_CharUnit).gameObject.transform, 0.28f, new Vector3(-120, 10), null));
+			StartCoroutine(this.SetObjWalk<GameObject>(m_CharUnit.gameObject.transform, 0.28f, new Vector3(-120, 10), null));
 
 			m_CharUnit.ShowAmaze(false);
 			yield return new WaitForSeconds(0.3f);

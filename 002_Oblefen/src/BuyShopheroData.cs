@@ -83,7 +83,7 @@ public class BuyShopheroData : GeneralWnd<BuyShopheroData>
                 var pData = _GAMEDATA_<UInt32, _SPECIALITEMDATA_>.GetData(itemdbdata.uShopItemID);
                 if (pData == null)
                     return;
-                BuyShopHeroObj obj = BuyShopHeroObj.Create(m_Grid.transform, new Vector3(-232, 108, -1), (uint)pData.nItem[i]);
+                BuyShopHeroObj obj = BuyShopHeroObj.Create(m_Grid.transform, new Vector3(-232, 108, -1), pData.nItem[i]);
                 obj.setData(); 
                 // m_HeroList is never cleared here, so it also keeps cells destroyed by earlier
                 // calls.

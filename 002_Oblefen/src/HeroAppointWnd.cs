@@ -40,8 +40,7 @@ public class HeroAppointWnd : GeneralWnd<HeroAppointWnd>
                 continue;
             }
 
-            var heroData = GameData._HERODATA_.GetData((uint)heroid);
-            heros.Add(heroData);
+            heros.Add(GameData._HERODATA_.GetData(heroid));
         }
 
         UpdateHeroData(heros);

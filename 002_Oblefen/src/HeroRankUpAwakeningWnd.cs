@@ -101,10 +101,7 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 
     private int GetObjIndex<T>(GameObject obj, T[] targetObj) where T : Component
     {
-        int idx = 0;
-        T tmpObj = obj.GetComponent<T>();
-        idx = Array.IndexOf(targetObj, tmpObj);
-        return idx;
+        return Array.IndexOf(targetObj, obj.GetComponent<T>());
     }
 
     private bool SetRankUpType(int nIndex)

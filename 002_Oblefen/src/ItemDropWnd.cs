@@ -161,8 +161,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
             NGUITools.SetActive(obj.gameObject, true);
             obj.SetMap(mapID);
             obj.m_MapStatus.gameObject.SetActive(false);
-            uint _iRate = GData.PlayerParams.GetMapRate(mapID);
-            if (_iRate > 0)
+            if (GData.PlayerParams.GetMapRate(mapID) > 0)
             {
                 obj.m_BG.color = new Color(0f, 1f, 0.5f);
             }
@@ -190,7 +189,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
 
     private void OnSendRaids(MapObj Obj)
     {
-        string itemName = _GAMEDATA_<uint, _ITEMDATA_>.GetData((uint)252).pName;
+        string itemName = _GAMEDATA_<uint, _ITEMDATA_>.GetData(252).pName;
         DB_ITEM_DATA item = GData.PlayerParams.FindItem(252);
         if (item == null || item.uNum == 0)
         {
@@ -199,7 +198,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
         }
 
         // Runs are capped at 10 and by tickets, then further by stamina below.
-        uint count = item.uNum > 10 ? (uint)10 : item.uNum;
+        uint count = item.uNum > 10 ? 10 : item.uNum;
 
         m_RaidsMapID = Obj.m_uMapID;
         uint _uAreaID = m_RaidsMapID / 100;
@@ -215,8 +214,8 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
             (ServerSet data) =>
             {
                 return (data.uArea == _uAreaID)
-                    && (data.lST == (long)0 || data.lST < GData.PlayerParams.GetServerTimeTicks())
-                    && (data.lED == (long)0 || data.lED >= GData.PlayerParams.GetServerTimeTicks())
+                    && (data.lST == 0 || data.lST < GData.PlayerParams.GetServerTimeTicks())
+                    && (data.lED == 0 || data.lED >= GData.PlayerParams.GetServerTimeTicks())
                     && (data.uType == 4u);
             });
 
@@ -227,7 +226,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
         }
         else
         {
-            _costAp = (int)_mapData.nCostAP;
+            _costAp = _mapData.nCostAP;
         }
 
         int ap = GData.PlayerParams.GetAP(GData.PlayerParams.GetServerTimeTicks(), GData.PlayerParams.GetApLimit());
@@ -273,7 +272,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
 
         C2M_Raids raidsPro = new C2M_Raids();
         raidsPro.mapID = m_RaidsMapID;
-        raidsPro.count = (int)1;
+        raidsPro.count = 1;
         NetworkTask.PostPacket(raidsPro);
     }
 

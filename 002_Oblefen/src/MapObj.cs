@@ -309,8 +309,7 @@ public class MapObj: MonoBehaviour
         {
             m_MapStatus.LoadAndSetIconExbyAtlas( szClearStr, "ui05", true );
             // A cleared map stops the parent's scale animation; the parent must have a TweenScale.
-            TweenScale aScaleTween = m_MapStatus.gameObject.transform.parent.GetComponent<TweenScale>();
-            aScaleTween.enabled = false;
+            m_MapStatus.gameObject.transform.parent.GetComponent<TweenScale>().enabled = false;
         }
         else
         {

@@ -380,8 +380,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
                         NewHandWnd.ShowNewHand(10, null);
                     m_Descation.text = m_MapPointData.pMapPointDesc;
                     m_NowMapType = MapType.SPEvent;
-                    C2M_LoadSPArea nLoadSPArea = new C2M_LoadSPArea();
-                    NetworkTasks.NetworkTask.PostPacket(nLoadSPArea);
+                    NetworkTasks.NetworkTask.PostPacket(new C2M_LoadSPArea());
                 }
                 break;
             case _MAPPOINTDATA_.MAP_TYPE.MAP_CAMPAIGN:
@@ -407,8 +406,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
                         AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500.0f), _STRINGDATA_.GetString(8309), null, false);
                         return;
                     }
-                    C2M_PvEData nPvEData = new C2M_PvEData();
-                    NetworkTasks.NetworkTask.PostPacket(nPvEData);
+                    NetworkTasks.NetworkTask.PostPacket(new C2M_PvEData());
                 }
                 break;
             case _MAPPOINTDATA_.MAP_TYPE.MAP_BOSS:
