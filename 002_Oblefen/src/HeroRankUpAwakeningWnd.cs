@@ -371,16 +371,16 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
             m_AwakeningHeroFace.transform.localPosition = new Vector3(0, -525, 0) + new Vector3(PHero.GroupData.nCenterX, PHero.GroupData.nCenterY, 0);
             HeroDetailWnd.SetFaceEffect(_GAMEDATA_<uint, _HERODATA_>.GetData(PHero.uXID), m_AwakeningHeroFace.transform.parent, new Vector3(0, -125, 0));
             // Only rank 10 heroes get a rank-type style; rank type 2 draws a 3x3 outline.
-            if (PHero.XmlData.cRank == 10)
+            if (PHero.XmlData.cRank == (byte)HERO_DATA.CHG_RANK.AWAKENING)
             {
                 switch (PHero.XmlData.cRankType)
                 {
                     default:
                         break;
-                    case 1:
+                    case (byte)TRANSFORM_RANK_VARIA.DEITY:
                         m_AwakeningHeroFace.effectStyle = UISprite.Effect.None;
                         break;
-                    case 2:
+                    case (byte)TRANSFORM_RANK_VARIA.HARD:
                         m_AwakeningHeroFace.effectStyle = UISprite.Effect.Outline;
                         m_AwakeningHeroFace.effectDistance = new Vector2(3, 3);
                         break;
@@ -401,17 +401,17 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
             HeroAwakeAnimWnd.m_Self.m_HeroStandPic.pivot = UIWidget.Pivot.TopLeft;
             HeroAwakeAnimWnd.m_Self.m_HeroStandPic.transform.localPosition = new Vector3(0, -525, 0) + new Vector3(PHero.GroupData.nCenterX, PHero.GroupData.nCenterY, 0);
             HeroDetailWnd.SetFaceEffect(_GAMEDATA_<uint, _HERODATA_>.GetData(PHero.uXID), HeroAwakeAnimWnd.m_Self.m_HeroStandPic.transform.parent, new Vector3(0, -125, 0));
-            if (PHero.XmlData.cRank == 10)
+            if (PHero.XmlData.cRank == (byte)HERO_DATA.CHG_RANK.AWAKENING)
             {
                 switch (PHero.XmlData.cRankType)
                 {
-                    case 0:
+                    case (byte)TRANSFORM_RANK_VARIA.NORMAL:
                         HeroAwakeAnimWnd.m_Self.m_AwakeBG.LoadAndSetIconExbyAtlas("mainscreen_bg", "ui01", true);
                         break;
-                    case 1:
+                    case (byte)TRANSFORM_RANK_VARIA.DEITY:
                         HeroAwakeAnimWnd.m_Self.m_AwakeBG.LoadAndSetIconExbyAtlas("Deified_BG", "ui16", true);
                         break;                    
-                    case 2:
+                    case (byte)TRANSFORM_RANK_VARIA.HARD:
                         HeroAwakeAnimWnd.m_Self.m_AwakeBG.LoadAndSetIconExbyAtlas("Enchanted_BG", "ui16", true);
                         HeroAwakeAnimWnd.m_Self.m_HeroStandPic.effectStyle = UISprite.Effect.Outline;
                         HeroAwakeAnimWnd.m_Self.m_HeroStandPic.effectDistance = new Vector2(3, 3);

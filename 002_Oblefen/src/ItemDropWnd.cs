@@ -216,7 +216,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
                 return (data.uArea == _uAreaID)
                     && (data.lST == 0 || data.lST < GData.PlayerParams.GetServerTimeTicks())
                     && (data.lED == 0 || data.lED >= GData.PlayerParams.GetServerTimeTicks())
-                    && (data.uType == 4u);
+                    && (data.uType == (uint)A2M_ImportantInfo.ACTIVITY_INFO_TYPE.AIT_AP);
             });
 
         int _costAp = 0;

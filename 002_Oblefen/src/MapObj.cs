@@ -207,7 +207,7 @@ public class MapObj: MonoBehaviour
                                                                         data.uArea == uAreaID &&
                                                                        (data.lST == 0 || data.lST < GData.PlayerParams.GetServerTimeTicks()) &&
                                                                        (data.lED == 0 || data.lED >= GData.PlayerParams.GetServerTimeTicks()) &&
-                                                                        data.uType == 4
+                                                                        data.uType == (uint)A2M_ImportantInfo.ACTIVITY_INFO_TYPE.AIT_AP
                                                                        );
         if( apServerSet != null )
         {

@@ -537,7 +537,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
         // Target offset of the focus scroll. For main quests it is shifted 230 units in x; in
         // every case it is shifted 210 units in y. Each of the m_nFocusFrames moves one tenth of
         // it.
-        float posx = m_BigMapDragPanel.gameObject.transform.localPosition.x + (MainScreen.m_MapPointPos.x + ((int)m_NowMapType == 0 ? 230 : 0));
+        float posx = m_BigMapDragPanel.gameObject.transform.localPosition.x + (MainScreen.m_MapPointPos.x + (m_NowMapType == MapType.MainQuest ? 230 : 0));
         float posy = m_BigMapDragPanel.gameObject.transform.localPosition.y + (MainScreen.m_MapPointPos.y - 210);
         for (int i = 0; i < m_nFocusFrames; i++)
         {
@@ -557,7 +557,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
             TP_MapPointObj.Play(true);
         }
 
-        if ((int)m_NowMapType == 0)
+        if (m_NowMapType == MapType.MainQuest)
         {
             m_Descation.text = m_MapPointData.pMapPointDesc;
             m_DescationArea.transform.localPosition = v3MapAreaFrom;
@@ -590,7 +590,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
                 m_MapPointObj = mapPoint.gameObject;
         }
 
-        float posx = m_BigMapDragPanel.gameObject.transform.localPosition.x + (MainScreen.m_MapPointPos.x + ((int)m_NowMapType == 0 ? 230 : 0));
+        float posx = m_BigMapDragPanel.gameObject.transform.localPosition.x + (MainScreen.m_MapPointPos.x + (m_NowMapType == MapType.MainQuest ? 230 : 0));
         float posy = m_BigMapDragPanel.gameObject.transform.localPosition.y + (MainScreen.m_MapPointPos.y - 210);
         for (int i = 0; i < m_nFocusFrames; i++)
         {
@@ -618,7 +618,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
             TP_MapPointObj.Play(true);
         }
 
-        if ((int)m_NowMapType == 0)
+        if (m_NowMapType == MapType.MainQuest)
         {
             m_DescationArea.transform.localPosition = v3MapAreaFrom;
             TweenPosition TP_DescationArea = m_DescationArea.gameObject.GetComponent<TweenPosition>();
@@ -741,7 +741,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
                             {
                                 switch (data.uType)
                                 {
-                                    case 4: temp_MenuBtn01.m_ActiveInfo.text = _STRINGDATA_.GetString(4709); break;
+                                    case (uint)A2M_ImportantInfo.ACTIVITY_INFO_TYPE.AIT_AP: temp_MenuBtn01.m_ActiveInfo.text = _STRINGDATA_.GetString(4709); break;
                                     case 3: temp_MenuBtn01.m_ActiveInfo.text = _STRINGDATA_.GetString(4707); break;
                                     case 2: temp_MenuBtn01.m_ActiveInfo.text = _STRINGDATA_.GetString(4708); break;
                                     case 1: temp_MenuBtn01.m_ActiveInfo.text = _STRINGDATA_.GetString(4706); break;
@@ -1331,7 +1331,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
         ServerSet serverSet = MainScreen.self.m_ServerSet.ToList().Find(set => set.uArea == uAreaID
                                                                   && (set.lST == 0 || set.lST < GData.PlayerParams.GetServerTimeTicks())
                                                                   && (set.lED == 0 || set.lED >= GData.PlayerParams.GetServerTimeTicks())
-                                                                  && set.uType == 4);
+                                                                  && set.uType == (uint)A2M_ImportantInfo.ACTIVITY_INFO_TYPE.AIT_AP);
         int reducedAP = 0;
         if(serverSet != null)
             reducedAP = (int)(data.nCostAP * serverSet.dValue);

@@ -438,10 +438,10 @@ public class PartyObj : MonoBehaviour {
                     switch (skill.SkillData.cTarget)
                     {
                         // Target 0 lights the icon on the owning slot only.
-                        case 0:
+                        case (int)CSkillData.TargetType.SELF:
                             GeneralWnd<PartyWnd>.m_Self.SetBuffPic(heroObj, skill);
                             break;
-                        case 3://本阵全体非援护者
+                        case (int)CSkillData.TargetType.FRONT_LINE://本阵全体非援护者
                             // Target 3 lights every main slot, never a support slot.
                             foreach (PartyHeroObj heroObj2 in m_PartyHeroObjs)
                             {
@@ -456,7 +456,7 @@ public class PartyObj : MonoBehaviour {
                                 }
                             }
                             break;
-                        case 5://一列者
+                        case (int)CSkillData.TargetType.WITH_BACK://一列者
                             // Target 5 pairs Main1 with Main3 and Main2 with Main4, lighting both
                             // the owner and its partner; an owner in a support slot matches
                             // nothing.
@@ -476,7 +476,7 @@ public class PartyObj : MonoBehaviour {
                                 }
                             }
                             break;
-                        case 7://一行者
+                        case (int)CSkillData.TargetType.WITH_UP_DOWN://一行者
                             // Target 7 pairs Main1 with Main2 and Main3 with Main4.
                             foreach (PartyHeroObj heroObj2 in m_PartyHeroObjs)
                             {
