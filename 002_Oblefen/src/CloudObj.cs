@@ -22,24 +22,24 @@ public class CloudObj : MonoBehaviour
         self.transform.parent = parent;
 
         // Half the clouds are flipped about the X axis, giving visual variety from one sprite.
-        float rotationY = (rand.Next(0, 2) == 0) ? 0 : 180;
-        float rotationX = 0;
-        float Number = (rotationX == 180) ? leftDivide : rightDivide;
+        float flipAngleX = (rand.Next(0, 2) == 0) ? 0 : 180;
+        float angleY = 0;
+        float startX = (angleY == 180) ? leftDivide : rightDivide;
         // Upper bound is exclusive, so the height falls in [downDivide, upDivide - 1].
-        float NumberY = rand.Next((int)downDivide, (int)upDivide);
-        float rotationZ = (rand.Next(0, 2) == 0) ? 1 : -48;
-        // Reused as a scale factor from 0.5 to 1.0, not as alpha.
-        float SpriteAlpha = rand.Next(5, 11) / 10f;
+        float startY = rand.Next((int)downDivide, (int)upDivide);
+        float depthZ = (rand.Next(0, 2) == 0) ? 1 : -48;
+        // A scale factor from 0.5 to 1.0.
+        float scaleFactor = rand.Next(5, 11) / 10f;
         // Integer division: 40..199 / 4 gives a duration of 10 to 49 seconds.
-        float Speed = rand.Next(40, 200) / 4;
+        float duration = rand.Next(40, 200) / 4;
         float AlphaValue;
         // Values 0-2 give full opacity, 3-4 give 0.7 and 5 gives 0.4.
-        int Alpha = rand.Next(0, 6);
-        if (Alpha < 3)
+        int alphaRoll = rand.Next(0, 6);
+        if (alphaRoll < 3)
         {
             AlphaValue = 1;
         }
-        else if (Alpha < 5)
+        else if (alphaRoll < 5)
         {
             AlphaValue = 0.7f;
         }
@@ -48,11 +48,11 @@ public class CloudObj : MonoBehaviour
             AlphaValue = 0.4f;
         }
 
-        Vector3 Scale = new Vector3(self.transform.localScale.x * SpriteAlpha,
-                                    self.transform.localScale.y * SpriteAlpha, 1);
+        Vector3 Scale = new Vector3(self.transform.localScale.x * scaleFactor,
+                                    self.transform.localScale.y * scaleFactor, 1);
         NGUITools.SetActive(self.gameObject, true);
-        self.transform.localPosition = new Vector3(Number, NumberY, rotationZ);
-        self.transform.Rotate(new Vector3(rotationY, rotationX, 0));
+        self.transform.localPosition = new Vector3(startX, startY, depthZ);
+        self.transform.Rotate(new Vector3(flipAngleX, angleY, 0));
         self.transform.localScale = Scale;
         self.m_Sprite.alpha = AlphaValue;
         self.m_Tween.from = self.transform.localPosition;
@@ -61,7 +61,7 @@ public class CloudObj : MonoBehaviour
         self.m_Tween.to = new Vector3(-self.transform.localPosition.x,
                                       self.transform.localPosition.y,
                                       self.transform.localPosition.z);
-        self.m_Tween.duration = Speed;
+        self.m_Tween.duration = duration;
         self.m_Tween.callWhenFinished = "DestroyMyself";
         self.m_Tween.delay = rand.Next(0, 100) / 10f;
         self.m_Tween.enabled = true;

@@ -34,17 +34,17 @@ public class CombineItemData : GeneralWnd<CombineItemData>
         }
         if (m_btn1 != null)
         {
-            UIEventListener.Get(m_btn1.gameObject).onClick += OnItemClick1;
+            UIEventListener.Get(m_btn1.gameObject).onClick += OnBackClick;
         }
     }
 
-    public void SetData(_COMBINEDATA_ itemData)
+    public void SetData(_COMBINEDATA_ combineData)
     {
         m_EquipObj.SetActive(false);
         m_ItemCommon.SetActive(true);
 
         // A non-zero uLimitCharID limits hero choice to that one hero.
-        if (itemData.uLimitCharID != 0)
+        if (combineData.uLimitCharID != 0)
         {
             GeneralWnd<CombineWnd>.m_Self.m_LimitItem = true;
         }
@@ -52,21 +52,21 @@ public class CombineItemData : GeneralWnd<CombineItemData>
         {
             GeneralWnd<CombineWnd>.m_Self.m_LimitItem = false;
         }
-        m_ItemData = _ITEMDATA_.GetData(itemData.uCombineItemID);
+        m_ItemData = _ITEMDATA_.GetData(combineData.uCombineItemID);
         m_Icon.LoadAndSetIconExbyItemIcon(m_ItemData.pIcon, m_ItemData.pPath);
         m_ItemName.text = m_ItemData.pName;
         m_Comment.text = m_ItemData.pComment;
     }
 
-    public void SetEquipData(_COMBINEDATA_ ItemData)
+    public void SetEquipData(_COMBINEDATA_ combineData)
     {
         m_EquipObj.SetActive(true);
         m_ItemCommon.SetActive(false);
 
-        _ITEMDATA_ item = _ITEMDATA_.GetData(ItemData.uCombineItemID);
+        _ITEMDATA_ item = _ITEMDATA_.GetData(combineData.uCombineItemID);
         m_ItemData = item;
 
-        if (ItemData.uLimitCharID != 0)
+        if (combineData.uLimitCharID != 0)
         {
             GeneralWnd<CombineWnd>.m_Self.m_LimitItem = true;
         }
@@ -179,7 +179,7 @@ public class CombineItemData : GeneralWnd<CombineItemData>
         GeneralWnd<CombineItemData>.DestroyWnd();
     }
 
-    private void OnItemClick1(GameObject obj)
+    private void OnBackClick(GameObject obj)
     {
         // This button behaves like the back key.
         MainScreen.self.m_BackKeys.PlayBack(null);

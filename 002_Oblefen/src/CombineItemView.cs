@@ -30,7 +30,7 @@ public class CombineItemView : GeneralWnd<CombineItemView>
 
     public SelectType m_SelectType;       // Set by ChoiceType(), selects which combine type is listed.
 
-    private UInt32[] m_ItemType = { 8603, 8642, 8643, 8644, 8606, 8608, 8605, 8607, 8611 }; // String IDs of the combine type labels.
+    private UInt32[] m_TypeLabelStringIDs = { 8603, 8642, 8643, 8644, 8606, 8608, 8605, 8607, 8611 }; // String IDs of the combine type labels.
 
     public GameObject[] m_ItemBtn = new GameObject[(int)SelectType.SelectANOTHER]; // target types in buttons below.
 
@@ -98,10 +98,10 @@ public class CombineItemView : GeneralWnd<CombineItemView>
             this.m_ItemReset.gameObject.transform.localPosition = new Vector3(-28, -50, -10);
             // A SpringPanel left from an earlier drag would keep animating the panel away from the
             // reset position, so it is removed.
-            SpringPanel _Sp = this.m_ItemReset.gameObject.GetComponent<SpringPanel>();
-            if (_Sp != null)
+            SpringPanel _SpringPanel = this.m_ItemReset.gameObject.GetComponent<SpringPanel>();
+            if (_SpringPanel != null)
             {
-                UnityEngine.Object.Destroy(_Sp);
+                UnityEngine.Object.Destroy(_SpringPanel);
             }
 
             foreach (CombineItemViewObj itemViewObj in m_ItemViewList)
@@ -118,14 +118,14 @@ public class CombineItemView : GeneralWnd<CombineItemView>
             CombineItemViewObj _Parent = null;
             for (int j = 0; (j * 20 + i) < tarItems.Count; ++j)
             {
-                Int32 _Id = j * 20 + i;
+                Int32 _Index = j * 20 + i;
                 // Four columns 160 apart starting at x = -160, and rows 150 apart going down. For
                 // example, index 5 sits in column 1 of row 1, at (0, -150).
-                Vector3 _Pos = new Vector3(-160 + 160 * (i % 4), 0 - 150 * (_Id / 4), -5);
+                Vector3 _Pos = new Vector3(-160 + 160 * (i % 4), 0 - 150 * (_Index / 4), -5);
                 if (_Parent == null)
                 {
                     CombineItemViewObj _pItemObj = CombineItemViewObj.Create(m_ItemListArea.transform,
-                                                _Pos, tarItems[_Id], new CombineItemViewObj.ClickItem(ClickItem));
+                                                _Pos, tarItems[_Index], new CombineItemViewObj.ClickItem(ClickItem));
                     m_ItemViewList.Add(_pItemObj);
                     _Parent = _pItemObj;
                 }
@@ -134,7 +134,7 @@ public class CombineItemView : GeneralWnd<CombineItemView>
                     // Clone adds another CombineItemViewObj to the previous object, so the items
                     // in one pass share a single GameObject and its sprites.
                     _Parent = CombineItemViewObj.Clone(_Parent, _Pos,
-                        tarItems[_Id],
+                        tarItems[_Index],
                         new CombineItemViewObj.ClickItem(ClickItem));
                     m_ItemViewList.Add(_Parent);
                 }
@@ -239,10 +239,10 @@ public class CombineItemView : GeneralWnd<CombineItemView>
     /// </summary>
     public void ChoiceType()
     {
-        // num is 1-based, matching SelectType values 1 to 9; m_ItemType is 0-based, hence the
-        // minus one. A num of 0 or above 9 would index outside m_ItemType.
+        // num is 1-based, matching SelectType values 1 to 9; m_TypeLabelStringIDs is 0-based,
+        // hence the minus one. A num of 0 or above 9 would index outside m_TypeLabelStringIDs.
         m_SelectType = (SelectType)(Byte)GeneralWnd<CombineMainScreen>.m_Self.num;
-        m_TipLabel.text = _STRINGDATA_.GetString(m_ItemType[GeneralWnd<CombineMainScreen>.m_Self.num - 1]);
+        m_TipLabel.text = _STRINGDATA_.GetString(m_TypeLabelStringIDs[GeneralWnd<CombineMainScreen>.m_Self.num - 1]);
         CheckType();
     }
 
@@ -287,7 +287,7 @@ public class CombineItemView : GeneralWnd<CombineItemView>
     #region ATTRIBUTES
     /// <summary>
     /// Values must match the cType byte stored in the combine data, and the order must match
-    /// m_ItemType and the button arrays.
+    /// m_TypeLabelStringIDs and the button arrays.
     /// </summary>
     public enum SelectType : byte
     {

@@ -19,10 +19,10 @@ public class EditTeamWnd : GeneralWnd<EditTeamWnd>
 
     public List<long> GetSelectedHeroUID()
     {
-        List<long> temp = new List<long>();
+        List<long> heroUIDs = new List<long>();
         foreach (EditPvPTeamObj obj in m_EditTemObjs)
-            temp.Add(obj.GetHeroUID());
-        return temp;
+            heroUIDs.Add(obj.GetHeroUID());
+        return heroUIDs;
     }
 
     /// <summary>The summed cost of the placed heroes.</summary>

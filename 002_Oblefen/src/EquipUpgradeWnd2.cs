@@ -163,7 +163,7 @@ public class EquipUpgradeWnd2 : GeneralWnd<EquipUpgradeWnd2>
         // Any equipType other than WEAPON reads the armour values.
         uint uATK = equipType == (byte)EquipWnd.EquipType.WEAPON ? heroDBData.uWReinATK : heroDBData.uAReinATK;
         uint uDEF = equipType == (byte)EquipWnd.EquipType.WEAPON ? heroDBData.uWReinDEF : heroDBData.uAReinDEF;
-        uint uMP = equipType == (byte)EquipWnd.EquipType.WEAPON ? heroDBData.uWReinHP : heroDBData.uAReinHP;
+        uint uHP = equipType == (byte)EquipWnd.EquipType.WEAPON ? heroDBData.uWReinHP : heroDBData.uAReinHP;
         uint uCRIT = equipType == (byte)EquipWnd.EquipType.WEAPON ? heroDBData.uWReinCRIT : heroDBData.uAReinCRIT;
 
         // 包裹子对象
@@ -236,7 +236,7 @@ public class EquipUpgradeWnd2 : GeneralWnd<EquipUpgradeWnd2>
                 case 2:
                     for (uint j = 0; j < m_EquipData.uHPCap; j++)
                     {
-                        StatusLight.Create(m_HeroEquipStatusArea[i], uMP, j);
+                        StatusLight.Create(m_HeroEquipStatusArea[i], uHP, j);
                     }
                     m_HeroEquipStatusAreaGrid[i].Reposition();
                     break;
@@ -662,7 +662,7 @@ public class EquipUpgradeWnd2 : GeneralWnd<EquipUpgradeWnd2>
     }
 
     private Dictionary<string, ItemObj> m_ItemObjs = new Dictionary<string, ItemObj>();
-    private ItemObj m_OldTarget;
+    private ItemObj m_SelectedItem;
     private ItemObj m_Target;
 
     /// <summary>
@@ -670,27 +670,27 @@ public class EquipUpgradeWnd2 : GeneralWnd<EquipUpgradeWnd2>
     /// </summary>
     private void ClickItem(ItemObj Obj)
     {
-        if (m_OldTarget != null)
-            m_OldTarget.CancelSelect();
+        if (m_SelectedItem != null)
+            m_SelectedItem.CancelSelect();
 
-        m_OldTarget = Obj;
+        m_SelectedItem = Obj;
 
-        if (m_OldTarget == null)
+        if (m_SelectedItem == null)
             return;
 
-        m_OldTarget.Select();
+        m_SelectedItem.Select();
 
-        m_Icon.LoadAndSetIconExbyItemIcon(m_OldTarget.m_ItemData.pIcon, m_OldTarget.m_ItemData.pPath);
-        m_ItemRank.text = m_OldTarget.m_ItemData.cRank.ToString();
+        m_Icon.LoadAndSetIconExbyItemIcon(m_SelectedItem.m_ItemData.pIcon, m_SelectedItem.m_ItemData.pPath);
+        m_ItemRank.text = m_SelectedItem.m_ItemData.cRank.ToString();
 
-        int nNum = m_OldTarget.GetSelectNum();
+        int nNum = m_SelectedItem.GetSelectNum();
 
         m_UseNum.text = nNum.ToString();
         // With count 0, the slider has continuous steps. Otherwise it has count + 1 steps.
         m_Slider.numberOfSteps = nNum > 0 ? nNum + 1 : 0;
         // Slider position is the selected count over the amount owned. For example, 3 of 12 gives
         // 0.25. If uNum is 0, the division gives NaN.
-        m_Slider.sliderValue = (float)nNum / m_OldTarget.m_ItemDBData.uNum;
+        m_Slider.sliderValue = (float)nNum / m_SelectedItem.m_ItemDBData.uNum;
     }
 
     public GameObject m_TopArrowSignObj;
@@ -705,11 +705,11 @@ public class EquipUpgradeWnd2 : GeneralWnd<EquipUpgradeWnd2>
 
     public void PlusNum(GameObject Obj)
     {
-        if (m_OldTarget == null)
+        if (m_SelectedItem == null)
             return;
 
-        int CurNum = m_OldTarget.GetSelectNum();
-        int MaxNum = (int)m_OldTarget.m_ItemDBData.uNum;
+        int CurNum = m_SelectedItem.GetSelectNum();
+        int MaxNum = (int)m_SelectedItem.m_ItemDBData.uNum;
 
         // The count can never go above the amount of this item the player owns.
         if (CurNum >= MaxNum)
@@ -720,18 +720,18 @@ public class EquipUpgradeWnd2 : GeneralWnd<EquipUpgradeWnd2>
         m_UseNum.text = CurNum.ToString();
         // The slider follows the count, and the price and odds are recalculated on every step.
         m_Slider.sliderValue = (float)CurNum / MaxNum;
-        m_OldTarget.SelectNum(CurNum);
+        m_SelectedItem.SelectNum(CurNum);
 
         SetPriceAndOdds();
     }
 
     public void MinusNum(GameObject Obj)
     {
-        if (m_OldTarget == null)
+        if (m_SelectedItem == null)
             return;
 
-        int CurNum = m_OldTarget.GetSelectNum();
-        int MaxNum = (int)m_OldTarget.m_ItemDBData.uNum;
+        int CurNum = m_SelectedItem.GetSelectNum();
+        int MaxNum = (int)m_SelectedItem.m_ItemDBData.uNum;
 
         // The count never goes below 0.
         if (CurNum <= 0)
@@ -741,7 +741,7 @@ public class EquipUpgradeWnd2 : GeneralWnd<EquipUpgradeWnd2>
 
         m_UseNum.text = CurNum.ToString();
         m_Slider.sliderValue = (float)CurNum / MaxNum;
-        m_OldTarget.SelectNum(CurNum);
+        m_SelectedItem.SelectNum(CurNum);
 
         SetPriceAndOdds();
     }

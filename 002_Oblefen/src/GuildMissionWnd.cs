@@ -245,10 +245,10 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
     void ShowReward(GameObject go)
     {
         // Reward slot index 0-2, matching uGiftItem1-3. Any other index does nothing.
-        int ID = Array.IndexOf(m_MapRewardBtns, go);
+        int rewardIndex = Array.IndexOf(m_MapRewardBtns, go);
         _MAPDATA_ MapData = _GAMEDATA_<uint, _MAPDATA_>.GetData(m_BeSelectMapID + (uint)m_BeSelectDifficult);
         _ITEMDATA_ ItemData;
-        switch (ID)
+        switch (rewardIndex)
         {
             case 0:
                 ItemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(MapData.uGiftItem1);
@@ -458,23 +458,22 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
         }
 
 
-        // Despite its name, this holds the sum of all eight schedules. 800 means every stage is at
-        // 100.
-        int nMapPos = 0;
+        // The sum of all eight schedules. 800 means every stage is at 100.
+        int nScheduleSum = 0;
 
         foreach (int i in GData.PlayerParams.m_GuildInfo.iMissionSchedule)
         {
-            nMapPos += i;
+            nScheduleSum += i;
         }
 
         // The PlayerPrefs flag lets the full-clear tutorial 48 show only once per full clear. It
         // is reset as soon as any stage is below 100 again.
-        if (nMapPos != 800 && PlayerPrefs.GetInt("GuildMissionComplite") == 1)
+        if (nScheduleSum != 800 && PlayerPrefs.GetInt("GuildMissionComplite") == 1)
         {
             PlayerPrefs.SetInt("GuildMissionComplite", 0);
         }
 
-        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.GuildMissionNewHand) && nMapPos == 800 && PlayerPrefs.GetInt("GuildMissionComplite") != 1)
+        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.GuildMissionNewHand) && nScheduleSum == 800 && PlayerPrefs.GetInt("GuildMissionComplite") != 1)
         {
             NewHandWnd.ShowNewHand(48);
         }
@@ -524,9 +523,9 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
             }
         }
 
-        ProtoHero TempHero = new ProtoHero(heroList[0]);
-        if(TempHero.XmlData != null)
-        GData.soundManager.PlayVoice("edit01", TempHero.XmlData.uPicid.ToString(), true);
+        ProtoHero pickedHero = new ProtoHero(heroList[0]);
+        if(pickedHero.XmlData != null)
+        GData.soundManager.PlayVoice("edit01", pickedHero.XmlData.uPicid.ToString(), true);
 
         m_EditTeamObjs[m_PosNum].UpdateData(heroList[0]);
         if(nSamePos != -1)

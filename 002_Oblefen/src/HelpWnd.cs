@@ -17,18 +17,18 @@ public class HelpWnd : GeneralWnd<HelpWnd>
 
         foreach (var data in Datas)
         {
-            HelpObj notice = GData.dataLoadManager.LoadObject("HelpObj", "ResGUI/SystemSettingWnd/").GetComponent<HelpObj>();
-            notice.SetData(data);
+            HelpObj helpObj = GData.dataLoadManager.LoadObject("HelpObj", "ResGUI/SystemSettingWnd/").GetComponent<HelpObj>();
+            helpObj.SetData(data);
 
             // The name uses the format "00#", so id 7 becomes "007". This keeps the table's name
             // ordering numeric up to 999.
-            notice.name = data.id.ToString("00#");
-            notice.transform.parent = m_Table.transform;
+            helpObj.name = data.id.ToString("00#");
+            helpObj.transform.parent = m_Table.transform;
             // Each entry sits at z = -1 so it draws in front of the table.
-            notice.transform.localPosition = new Vector3(0, 0, -1);
-            notice.gameObject.SetActive(true);
-            NGUITools.AddWidgetCollider(notice.gameObject);
-            m_HelpObjs.Add(notice.gameObject);
+            helpObj.transform.localPosition = new Vector3(0, 0, -1);
+            helpObj.gameObject.SetActive(true);
+            NGUITools.AddWidgetCollider(helpObj.gameObject);
+            m_HelpObjs.Add(helpObj.gameObject);
         }
 
         m_Table.Reposition();

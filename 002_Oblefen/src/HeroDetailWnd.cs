@@ -363,15 +363,15 @@ void SetVoiceData()
     {
         if (i != 0)
         {
-            Vector3 tempVec = new Vector3(m_SkillName[i - 1].transform.localPosition.x, 0,
+            Vector3 namePos = new Vector3(m_SkillName[i - 1].transform.localPosition.x, 0,
                                           m_SkillName[i - 1].transform.localPosition.z);
 
-            tempVec.y = m_SkillDescription[i - 1].transform.localPosition.y - height[i - 1];
+            namePos.y = m_SkillDescription[i - 1].transform.localPosition.y - height[i - 1];
 
-            m_SkillName[i].transform.localPosition = tempVec;
+            m_SkillName[i].transform.localPosition = namePos;
 
             m_SkillDescription[i].transform.localPosition =
-                new Vector3(m_SkillDescription[i].transform.localPosition.x, tempVec.y - 36f,
+                new Vector3(m_SkillDescription[i].transform.localPosition.x, namePos.y - 36f,
                             m_SkillDescription[i].transform.localPosition.z);
         }
 
@@ -424,7 +424,7 @@ void SetVoiceData()
                     if (skill == null || hero == null)
                         continue;
 
-                    Vector3 tempVec = new Vector3(
+                    Vector3 namePos = new Vector3(
                         m_HGSkillName.transform.localPosition.x,
                         tSkillDescriptionPosY,
                         m_HGSkillName.transform.localPosition.z);
@@ -438,10 +438,10 @@ void SetVoiceData()
 
                     tName.text = string.Format(_STRINGDATA_.GetString((uint)eSTRING_XID.SKILL_SP), skill.SkillData.pName, hero.pName);
                     tDescription.text = TransData.GetSkillTip(skill, tHero.nATK, GData.GetCountryString()) + "\n";
-                    tName.transform.localPosition = tempVec;
+                    tName.transform.localPosition = namePos;
                     tDescription.transform.localPosition = new Vector3(
                         m_HGSkillDescription.transform.localPosition.x,
-                        tempVec.y - 22,
+                        namePos.y - 22,
                         m_HGSkillDescription.transform.localPosition.z);
 
                     tSkillDescriptionPosY = tDescription.transform.localPosition.y - (tDescription.relativeSize.y * tDescription.transform.localScale.y);
@@ -476,7 +476,7 @@ void UpdateData(GameObject go)
     // shown stats come from it; in JP they come from the stored record plus the special-name
     // bonuses.
     ProtoHero protoHero = new ProtoHero(m_HeroDBData.uXID, (byte)m_HeroDBData.nLevel, CTeamPos.POS_0);
-    ProtoHero maxLevelProtoHero;
+    ProtoHero targetLevelProtoHero;
 
     _SPECIALNAMEDATA_ specialName = _GAMEDATA_<uint, _SPECIALNAMEDATA_>.GetData(m_HeroDBData.uSPNameXID);
 
@@ -509,12 +509,12 @@ void UpdateData(GameObject go)
 
     // The experience target is the next level, capped at the level maximum. For example, level 29
     // with a cap of 40 targets 30, while a hero at level 40 targets 40 itself.
-    maxLevelProtoHero = new ProtoHero(m_HeroDBData.uXID, m_HeroDBData.nLevel + 1 < tMax ? ((byte)(m_HeroDBData.nLevel + 1)) : ((byte)tMax), CTeamPos.POS_0);
+    targetLevelProtoHero = new ProtoHero(m_HeroDBData.uXID, m_HeroDBData.nLevel + 1 < tMax ? ((byte)(m_HeroDBData.nLevel + 1)) : ((byte)tMax), CTeamPos.POS_0);
 
-    long tNeedExp = _EXPDATA_.g_HeroExp.GetExp(maxLevelProtoHero.nLevel) - m_HeroDBData.lExp;
+    long tNeedExp = _EXPDATA_.g_HeroExp.GetExp(targetLevelProtoHero.nLevel) - m_HeroDBData.lExp;
 
     // At the cap both levels are equal, so tAllExp is 0. The bar below then shows as full.
-    long tAllExp = _EXPDATA_.g_HeroExp.GetExp(maxLevelProtoHero.nLevel) - _EXPDATA_.g_HeroExp.GetExp(notUpgradeProtoHero.nLevel);
+    long tAllExp = _EXPDATA_.g_HeroExp.GetExp(targetLevelProtoHero.nLevel) - _EXPDATA_.g_HeroExp.GetExp(notUpgradeProtoHero.nLevel);
 
     int thp = 0;
     int tdef = 0;
@@ -695,18 +695,18 @@ public static void SetFaceEffect(_HERODATA_ heroData, Transform parent,Vector3 p
     {
         // g_particleObjs is static, so the effects belong to the type and not to one window. A
         // reset destroys whatever any earlier caller left in the slots.
-        foreach (var i in g_particleObjs)
+        foreach (var particleObj in g_particleObjs)
         {
-            if (i != null)
-                DestroyImmediate(i);
+            if (particleObj != null)
+                DestroyImmediate(particleObj);
         }
     }
     else
     {
         // Without a reset, nothing new is loaded while any slot still holds an object.
-        foreach (var i in g_particleObjs)
+        foreach (var particleObj in g_particleObjs)
         {
-            if (i != null) return;
+            if (particleObj != null) return;
         }
     }
 
@@ -821,20 +821,20 @@ public static void SetFaceEffect(_HERODATA_ heroData, Transform parent,Vector3 p
             break;
     }
 
-    foreach (var i in g_particleObjs)
+    foreach (var particleObj in g_particleObjs)
     {
-        if (i != null)
+        if (particleObj != null)
         {
-            i.transform.parent = parent;
+            particleObj.transform.parent = parent;
             // Slots 0 to 2 sit at pos, slot 3 is pulled 10 forward in z, and slots 4 and 5 are
             // pushed 20 back. Array.IndexOf finds the slot by reference, so each object is placed
             // by the slot that holds it.
-            i.transform.localPosition = Array.IndexOf(g_particleObjs, i) <= 2 ? pos : (
-                                            Array.IndexOf(g_particleObjs, i) == 3 ? pos + new Vector3(0, 0, -10f) : pos + new Vector3(0, 0, 20f));
-            i.transform.eulerAngles = Vector3.zero;
-            i.transform.localScale = Vector3.one;
-            ParticleScaler.AddParticleScaler(i);
-            i.gameObject.SetActive(true);
+            particleObj.transform.localPosition = Array.IndexOf(g_particleObjs, particleObj) <= 2 ? pos : (
+                                            Array.IndexOf(g_particleObjs, particleObj) == 3 ? pos + new Vector3(0, 0, -10f) : pos + new Vector3(0, 0, 20f));
+            particleObj.transform.eulerAngles = Vector3.zero;
+            particleObj.transform.localScale = Vector3.one;
+            ParticleScaler.AddParticleScaler(particleObj);
+            particleObj.gameObject.SetActive(true);
         }
     }
 }

@@ -397,10 +397,10 @@ public class InviteFriendObj : MonoBehaviour
         }
         m_FriendName.text = m_FriendData.pFriendName;
 
-        ProtoHero ph = new ProtoHero(m_FriendData.friendDbHeroData);
-        m_HeroAttrib_HP.text = ph.nHPMax.ToString();
-        m_HeroAttrib_ATK.text = ph.nATK.ToString();
-        m_HeroAttrib_DEF.text = ph.nDEF.ToString();
+        ProtoHero protoHero = new ProtoHero(m_FriendData.friendDbHeroData);
+        m_HeroAttrib_HP.text = protoHero.nHPMax.ToString();
+        m_HeroAttrib_ATK.text = protoHero.nATK.ToString();
+        m_HeroAttrib_DEF.text = protoHero.nDEF.ToString();
 
         // Friends and non-friends show the same link number. Only the relation label differs.
         if (m_FriendData.dbFriendData.uStatus == (uint)_FRIEND_STATE.FS_FRIEND)

@@ -112,11 +112,11 @@ public class MailObj : MonoBehaviour
                 
                 // Mail is treated as expiring 30 days after creation; the remaining days are
                 // truncated, so 29.9 shows as 29.
-                System.DateTime dt = time.AddDays(30);
-                if (dt.Ticks > System.DateTime.Now.Ticks)
+                System.DateTime expireTime = time.AddDays(30);
+                if (expireTime.Ticks > System.DateTime.Now.Ticks)
                 {
                     
-                    m_DateRemain.text = string.Format(_STRINGDATA_.GetString(5614), ((int)(dt - System.DateTime.Now).TotalDays).ToString());
+                    m_DateRemain.text = string.Format(_STRINGDATA_.GetString(5614), ((int)(expireTime - System.DateTime.Now).TotalDays).ToString());
                 }
                 else
                 {

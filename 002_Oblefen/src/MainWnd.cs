@@ -74,7 +74,7 @@ public class MainWnd : MonoBehaviour
 			m_MenuGrid.gameObject.SetActive(true);
 			
 			// 菜单按钮
-			MainWndListObj.TYPE[] m_BtnType =  new MainWndListObj.TYPE[0];
+			MainWndListObj.TYPE[] btnTypes =  new MainWndListObj.TYPE[0];
 			
 			// These regions lead with EVENT and end with VIENTIANEBOOK; the others lead with
 			// MAINHERO and end with EVENT. In both, level 3 adds WORKSHOP and level 5 adds
@@ -83,36 +83,36 @@ public class MainWnd : MonoBehaviour
 			{
 				if( GData.PlayerParams.m_SelfData.nLevel < 3)
 				{
-					m_BtnType = new MainWndListObj.TYPE[5]{ MainWndListObj.TYPE.EVENT, MainWndListObj.TYPE.ITEM,MainWndListObj.TYPE.QUEST,MainWndListObj.TYPE.SETTING, MainWndListObj.TYPE.VIENTIANEBOOK};
+					btnTypes = new MainWndListObj.TYPE[5]{ MainWndListObj.TYPE.EVENT, MainWndListObj.TYPE.ITEM,MainWndListObj.TYPE.QUEST,MainWndListObj.TYPE.SETTING, MainWndListObj.TYPE.VIENTIANEBOOK};
 				}
 				else if( GData.PlayerParams.m_SelfData.nLevel < 5)
 				{
-					m_BtnType = new MainWndListObj.TYPE[6]{ MainWndListObj.TYPE.EVENT, MainWndListObj.TYPE.ITEM, MainWndListObj.TYPE.QUEST, MainWndListObj.TYPE.WORKSHOP,MainWndListObj.TYPE.SETTING, MainWndListObj.TYPE.VIENTIANEBOOK};
+					btnTypes = new MainWndListObj.TYPE[6]{ MainWndListObj.TYPE.EVENT, MainWndListObj.TYPE.ITEM, MainWndListObj.TYPE.QUEST, MainWndListObj.TYPE.WORKSHOP,MainWndListObj.TYPE.SETTING, MainWndListObj.TYPE.VIENTIANEBOOK};
 				}
 				else
 				{
-					m_BtnType = new MainWndListObj.TYPE[7]{ MainWndListObj.TYPE.EVENT, MainWndListObj.TYPE.ITEM, MainWndListObj.TYPE.QUEST, MainWndListObj.TYPE.WORKSHOP, MainWndListObj.TYPE.ADVENTURE,MainWndListObj.TYPE.SETTING, MainWndListObj.TYPE.VIENTIANEBOOK};
+					btnTypes = new MainWndListObj.TYPE[7]{ MainWndListObj.TYPE.EVENT, MainWndListObj.TYPE.ITEM, MainWndListObj.TYPE.QUEST, MainWndListObj.TYPE.WORKSHOP, MainWndListObj.TYPE.ADVENTURE,MainWndListObj.TYPE.SETTING, MainWndListObj.TYPE.VIENTIANEBOOK};
 				}
 			}
 			else
 			{
 				if( GData.PlayerParams.m_SelfData.nLevel < 3)
 				{
-					m_BtnType = new MainWndListObj.TYPE[5]{ MainWndListObj.TYPE.MAINHERO,MainWndListObj.TYPE.ITEM,MainWndListObj.TYPE.QUEST,MainWndListObj.TYPE.SETTING, MainWndListObj.TYPE.EVENT};
+					btnTypes = new MainWndListObj.TYPE[5]{ MainWndListObj.TYPE.MAINHERO,MainWndListObj.TYPE.ITEM,MainWndListObj.TYPE.QUEST,MainWndListObj.TYPE.SETTING, MainWndListObj.TYPE.EVENT};
 				}
 				else if( GData.PlayerParams.m_SelfData.nLevel < 5)
 				{
-					m_BtnType = new MainWndListObj.TYPE[6]{MainWndListObj.TYPE.MAINHERO,MainWndListObj.TYPE.ITEM, MainWndListObj.TYPE.QUEST, MainWndListObj.TYPE.WORKSHOP,MainWndListObj.TYPE.SETTING, MainWndListObj.TYPE.EVENT};
+					btnTypes = new MainWndListObj.TYPE[6]{MainWndListObj.TYPE.MAINHERO,MainWndListObj.TYPE.ITEM, MainWndListObj.TYPE.QUEST, MainWndListObj.TYPE.WORKSHOP,MainWndListObj.TYPE.SETTING, MainWndListObj.TYPE.EVENT};
 				}
 				else
 				{
-					m_BtnType = new MainWndListObj.TYPE[7]{MainWndListObj.TYPE.MAINHERO,MainWndListObj.TYPE.ITEM,  MainWndListObj.TYPE.QUEST, MainWndListObj.TYPE.WORKSHOP, MainWndListObj.TYPE.ADVENTURE,MainWndListObj.TYPE.SETTING, MainWndListObj.TYPE.EVENT};
+					btnTypes = new MainWndListObj.TYPE[7]{MainWndListObj.TYPE.MAINHERO,MainWndListObj.TYPE.ITEM,  MainWndListObj.TYPE.QUEST, MainWndListObj.TYPE.WORKSHOP, MainWndListObj.TYPE.ADVENTURE,MainWndListObj.TYPE.SETTING, MainWndListObj.TYPE.EVENT};
 				}
 			}
 
 
 			
-			for( int i = 0; i < m_BtnType.Length; ++i )
+			for( int i = 0; i < btnTypes.Length; ++i )
 			{
 				MainWndListObj pBtn = GData.dataLoadManager.LoadObject("BtnPrototype","RESGUI/MainWnd/").GetComponent<MainWndListObj>();
 				pBtn.transform.parent = m_MenuGrid.transform;
@@ -122,7 +122,7 @@ public class MainWnd : MonoBehaviour
 				// sorts children by name; ten or more buttons would give three digits.
 				pBtn.name = string.Format("{0:00}",i);
 				pBtn.gameObject.SetActive(true);
-				pBtn.Init(m_BtnType[i]);
+				pBtn.Init(btnTypes[i]);
 				m_MenuBtns.Add(pBtn);
 			}
 			

@@ -256,20 +256,20 @@ public class MapHeroObj: MonoBehaviour
     {
         if ( m_Hero != null )
         {
-            string sPort = m_Hero.GroupData.uSDPicID.ToString();
+            string sPrefix = m_Hero.GroupData.uSDPicID.ToString();
             m_nHeroAction = nType;
             switch( nType )
             {
-                case HERO_Action.TYPE_WAIT:     sPort += "w-";  break;
-                case HERO_Action.TYPE_RUN:      sPort += "r-";  break;
-                case HERO_Action.TYPE_ATTACK:   sPort += "a-";  break;
-                case HERO_Action.TYPE_HURT:     sPort += "h-";  break;
-                case HERO_Action.TYPE_CAST:     sPort += "c-";  break;
-                default:                        sPort += "w-";  break;
+                case HERO_Action.TYPE_WAIT:     sPrefix += "w-";  break;
+                case HERO_Action.TYPE_RUN:      sPrefix += "r-";  break;
+                case HERO_Action.TYPE_ATTACK:   sPrefix += "a-";  break;
+                case HERO_Action.TYPE_HURT:     sPrefix += "h-";  break;
+                case HERO_Action.TYPE_CAST:     sPrefix += "c-";  break;
+                default:                        sPrefix += "w-";  break;
             }
-            sPort += sPicNum;
+            sPrefix += sPicNum;
 
-            m_UIAni.namePrefix = sPort;
+            m_UIAni.namePrefix = sPrefix;
             m_UIAni.targetSprite.MakePixelPerfect();
         }
     }

@@ -166,21 +166,21 @@ public class MapWnd : GeneralWnd<MapWnd>
 
         if (GData.CheckCountry_TI())
         {
-            Vector3 tmpPos = m_MapTitle[0].gameObject.transform.localPosition;
-            tmpPos.x = 25;
-            m_MapTitle[0].gameObject.transform.localPosition = tmpPos;
+            Vector3 titlePos = m_MapTitle[0].gameObject.transform.localPosition;
+            titlePos.x = 25;
+            m_MapTitle[0].gameObject.transform.localPosition = titlePos;
             m_MapTitle[0].lineWidth = 300;
 
-            tmpPos = m_MapTitle[1].gameObject.transform.localPosition;
-            tmpPos.x = -5;
-            m_MapTitle[1].gameObject.transform.localPosition = tmpPos;
+            titlePos = m_MapTitle[1].gameObject.transform.localPosition;
+            titlePos.x = -5;
+            m_MapTitle[1].gameObject.transform.localPosition = titlePos;
             m_MapTitle[1].lineWidth = 300;
 
             if (m_MapTypePVEBtn != null)
             {
-                tmpPos = m_MapTitle[3].gameObject.transform.localPosition;
-                tmpPos.x = -115;
-                m_MapTitle[3].gameObject.transform.localPosition = tmpPos;
+                titlePos = m_MapTitle[3].gameObject.transform.localPosition;
+                titlePos.x = -115;
+                m_MapTitle[3].gameObject.transform.localPosition = titlePos;
             }
         }
     }
@@ -258,42 +258,42 @@ public class MapWnd : GeneralWnd<MapWnd>
         }
         m_MapHeroObjList.Clear();
 
-        MapHeroObj mho = null;
+        MapHeroObj mapHeroObj = null;
 
         int HeroNum = 1;
 
-        // The SortedList is keyed by uFlag masked with Check. Only the first hero for each masked
-        // value is kept, and the heroes are laid out in ascending key order.
+        // The SortedList is keyed by uFlag masked with pvpPosMask. Only the first hero for each
+        // masked value is kept, and the heroes are laid out in ascending key order.
         SortedList<uint, DB_HERO_DATA> SortHero = new SortedList<uint, DB_HERO_DATA>();
 
-        uint Check = 1920;
+        uint pvpPosMask = 1920;
 
-        foreach (var p in dbHeros)
+        foreach (var heroData in dbHeros)
         {
-            uint temp = p.uFlag & Check;
-            if (SortHero.ContainsKey(temp))
+            uint posBits = heroData.uFlag & pvpPosMask;
+            if (SortHero.ContainsKey(posBits))
             {
                 continue;
             }
-            SortHero.Add(temp, p);
+            SortHero.Add(posBits, heroData);
         }
 
-        foreach (var p in SortHero.Values)
+        foreach (var heroData in SortHero.Values)
         {
-            mho = GData.dataLoadManager.LoadObject("MapHeroObj", "ResGUI/MapWnd/").GetComponent<MapHeroObj>();
+            mapHeroObj = GData.dataLoadManager.LoadObject("MapHeroObj", "ResGUI/MapWnd/").GetComponent<MapHeroObj>();
 
-            mho.transform.parent = m_HeroArea.transform;
+            mapHeroObj.transform.parent = m_HeroArea.transform;
 
             // The x step between heroes is 180. Both terms use HeroNum, the 1-based slot counter,
             // and the formula uses dbHeros.Count, not the number of entries kept in SortHero.
-            mho.transform.localPosition = new Vector3((HeroNum - dbHeros.Count) * 90 + (HeroNum - 1) * 90, 104, 0);
+            mapHeroObj.transform.localPosition = new Vector3((HeroNum - dbHeros.Count) * 90 + (HeroNum - 1) * 90, 104, 0);
 
-            mho.transform.eulerAngles = Vector3.zero;
-            mho.transform.localScale = Vector3.one;
-            NGUITools.SetActive(mho.gameObject, true);
-            mho.SetPvPHero(p, true);
+            mapHeroObj.transform.eulerAngles = Vector3.zero;
+            mapHeroObj.transform.localScale = Vector3.one;
+            NGUITools.SetActive(mapHeroObj.gameObject, true);
+            mapHeroObj.SetPvPHero(heroData, true);
 
-            m_MapHeroObjList.Add(mho);
+            m_MapHeroObjList.Add(mapHeroObj);
 
             HeroNum++;
         }
@@ -363,7 +363,7 @@ public class MapWnd : GeneralWnd<MapWnd>
             ids.Add(party.lSub2);
         }
 
-        MapHeroObj ho = null;
+        MapHeroObj mapHeroObj = null;
 
         int heroNum = 1;
 
@@ -374,21 +374,21 @@ public class MapWnd : GeneralWnd<MapWnd>
                 continue;
             }
 
-            ho = GData.dataLoadManager.LoadObject("MapHeroObj", "ResGUI/MapWnd/").GetComponent<MapHeroObj>();
+            mapHeroObj = GData.dataLoadManager.LoadObject("MapHeroObj", "ResGUI/MapWnd/").GetComponent<MapHeroObj>();
 
-            ho.transform.parent = m_HeroArea.transform;
+            mapHeroObj.transform.parent = m_HeroArea.transform;
 
             // This centres the row on x = 0 with 180 between heroes. For 3 heroes: slot 1 is
             // (1-3)*90+0 = -180, slot 2 is 0, slot 3 is 180.
-            ho.transform.localPosition = new Vector3((heroNum - ids.Count) * 90 + (heroNum - 1) * 90, 104, 0);
+            mapHeroObj.transform.localPosition = new Vector3((heroNum - ids.Count) * 90 + (heroNum - 1) * 90, 104, 0);
 
-            ho.transform.eulerAngles = Vector3.zero;
-            ho.transform.localScale = Vector3.one;
-            NGUITools.SetActive(ho.gameObject, true);
-            ho.SetHero(GData.PlayerParams.m_HeroDatas[id], null, true);
-            UIEventListener.Get(ho.gameObject).onClick += OpenHeroMenuWnd;
+            mapHeroObj.transform.eulerAngles = Vector3.zero;
+            mapHeroObj.transform.localScale = Vector3.one;
+            NGUITools.SetActive(mapHeroObj.gameObject, true);
+            mapHeroObj.SetHero(GData.PlayerParams.m_HeroDatas[id], null, true);
+            UIEventListener.Get(mapHeroObj.gameObject).onClick += OpenHeroMenuWnd;
 
-            m_MapHeroObjList.Add(ho);
+            m_MapHeroObjList.Add(mapHeroObj);
 
             heroNum++;
         }
@@ -462,12 +462,12 @@ public class MapWnd : GeneralWnd<MapWnd>
 
     public void ResetPage()
     {
-        foreach (var p in m_MapTypeBtn)
+        foreach (var typeBtnTween in m_MapTypeBtn)
         {
             // callWhenFinished is cleared before the tweens are hidden. This stops a stale
             // "ClosePage1CallBack" from opening page 2 later.
-            p.callWhenFinished = string.Empty;
-            p.gameObject.SetActive(false);
+            typeBtnTween.callWhenFinished = string.Empty;
+            typeBtnTween.gameObject.SetActive(false);
         }
         if (m_MapTypePVPBtn != null)
         {
@@ -484,11 +484,11 @@ public class MapWnd : GeneralWnd<MapWnd>
             m_MapTypePVEBtn.gameObject.SetActive(false);
         }
         
-        foreach (var p in m_MapAreaBtns)
+        foreach (var areaBtn in m_MapAreaBtns)
         {
             // DestroyImmediate removes the children in this frame. A later Reposition in the same
             // frame therefore sees only the new buttons.
-            DestroyImmediate(p.gameObject);
+            DestroyImmediate(areaBtn.gameObject);
         }
         m_MapAreaBtns.Clear();
         // This also clears grid children that are not tracked in m_MapAreaBtns.
@@ -497,11 +497,11 @@ public class MapWnd : GeneralWnd<MapWnd>
             DestroyImmediate(trans.gameObject);
         }
 
-        foreach (var mo in m_MapObjList)
+        foreach (var mapObj in m_MapObjList)
         {
-            if (mo != null)
+            if (mapObj != null)
             {
-                DestroyImmediate(mo.gameObject);
+                DestroyImmediate(mapObj.gameObject);
             }
         }
         m_MapObjList.Clear();
@@ -515,10 +515,10 @@ public class MapWnd : GeneralWnd<MapWnd>
         m_MapListWarning.SetActive(false);
 
         m_NowPage = 1;
-        foreach (var p in m_MapTypeBtn)
+        foreach (var typeBtnTween in m_MapTypeBtn)
         {
-            p.gameObject.SetActive(true);
-            p.Play(true);
+            typeBtnTween.gameObject.SetActive(true);
+            typeBtnTween.Play(true);
         }
         if (m_MapTypePVPBtn != null)
         {
@@ -594,9 +594,9 @@ public class MapWnd : GeneralWnd<MapWnd>
 
     private void ClosePage1()
     {
-        foreach (var p in m_MapTypeBtn)
+        foreach (var typeBtnTween in m_MapTypeBtn)
         {
-            p.Play(false);
+            typeBtnTween.Play(false);
         }
         if (m_MapTypePVPBtn != null)
         {
@@ -723,13 +723,13 @@ public class MapWnd : GeneralWnd<MapWnd>
             return;
         }
         //一次目押し
-        bool check = true;
+        bool bFirstToday = true;
         // The panel opens by itself only on the first call of a day. The stored value is a
         // DateTime string, and only its DayOfYear is compared with today.
         if (PlayerPrefs.GetString("SetActivityMap") != string.Empty)
         {
             DateTime lastSetDate = System.Convert.ToDateTime(PlayerPrefs.GetString("SetActivityMap"));
-            check = System.DateTime.Now.DayOfYear != lastSetDate.DayOfYear; //是否今天第一次点击
+            bFirstToday = System.DateTime.Now.DayOfYear != lastSetDate.DayOfYear; //是否今天第一次点击
         }
         
         // Only one or two notices get a picture. For any other count, the button tween plays and
@@ -787,7 +787,7 @@ public class MapWnd : GeneralWnd<MapWnd>
                 UIEventListener.Get(m_AnnPicObj2.gameObject).onClick += OpenActivity2;
             }
 
-            if (check)
+            if (bFirstToday)
             {
                 OnOpenActivityObj(null);
             }
@@ -876,13 +876,13 @@ public class MapWnd : GeneralWnd<MapWnd>
         
         if (!bGoPvPWnd)
         {
-            foreach (var p in list)
+            foreach (var area in list)
             {
                 // 判断是否拥有解锁这个区域的核心
                 uint prevMapID = 0;
-                if (null != p)
+                if (null != area)
                 {
-                    prevMapID = p.uPreMap;
+                    prevMapID = area.uPreMap;
                 }
                 else
                 {
@@ -893,33 +893,33 @@ public class MapWnd : GeneralWnd<MapWnd>
                 // means the area has no prerequisite.
                 byte rate = GData.PlayerParams.GetMapRate(prevMapID);
 
-                MenuBtn01 mb = GData.dataLoadManager.LoadObject("MenuBtn01", "ResGUI/CommonWnd/").GetComponent<MenuBtn01>();
+                MenuBtn01 areaBtn = GData.dataLoadManager.LoadObject("MenuBtn01", "ResGUI/CommonWnd/").GetComponent<MenuBtn01>();
 
                 switch (m_NowMapType)
                 {
                     case MapType.MainQuest:
-                        mb.m_BackGround.LoadAndSetIconExbyAtlas("menubtn_red", "ui05", true);
+                        areaBtn.m_BackGround.LoadAndSetIconExbyAtlas("menubtn_red", "ui05", true);
                         break;
                     case MapType.SPEvent:
-                        mb.m_BackGround.LoadAndSetIconExbyAtlas("menubtn_blue", "ui05", true);
+                        areaBtn.m_BackGround.LoadAndSetIconExbyAtlas("menubtn_blue", "ui05", true);
                         break;
                     default:
                         break;
                 }
 
-                NGUITools.SetActive(mb.gameObject, true);
+                NGUITools.SetActive(areaBtn.gameObject, true);
 
-                mb.transform.parent = m_MapAreaGrid.transform;
-                mb.transform.localPosition = Vector3.zero;
-                mb.m_Text.text = p.pName;
-                mb.m_DragContent.draggablePanel = m_MapAreaDragPanel;
-                mb.m_ParaUInt = p.id;
+                areaBtn.transform.parent = m_MapAreaGrid.transform;
+                areaBtn.transform.localPosition = Vector3.zero;
+                areaBtn.m_Text.text = area.pName;
+                areaBtn.m_DragContent.draggablePanel = m_MapAreaDragPanel;
+                areaBtn.m_ParaUInt = area.id;
                 // The name is 100000 minus the area id, so a larger id gives a smaller name. The
                 // sort at the end puts higher area ids first.
-                mb.name = (100000 - p.id).ToString();
-                UIEventListener.Get(mb.gameObject).onClick = ClosePage2;
+                areaBtn.name = (100000 - area.id).ToString();
+                UIEventListener.Get(areaBtn.gameObject).onClick = ClosePage2;
 
-                uint[] uMaps = _MAPDATA_.GetAreaMaps(p.id);
+                uint[] uMaps = _MAPDATA_.GetAreaMaps(area.id);
 
                 if (uMaps == null || uMaps.Length == 0)
                 {
@@ -929,11 +929,11 @@ public class MapWnd : GeneralWnd<MapWnd>
                 // An area counts as cleared when its last map has a rate above 0.
                 if (GData.PlayerParams.GetMapRate(uMaps[uMaps.Length - 1]) > 0)
                 {
-                    mb.OpenStatusObj(MenuBtn01.StatusType.CLEAR);
+                    areaBtn.OpenStatusObj(MenuBtn01.StatusType.CLEAR);
                 }
                 else
                 {
-                    mb.OpenStatusObj(MenuBtn01.StatusType.NEW);
+                    areaBtn.OpenStatusObj(MenuBtn01.StatusType.NEW);
                 }
 
 
@@ -941,19 +941,19 @@ public class MapWnd : GeneralWnd<MapWnd>
                 // they stay clickable.
                 if ((prevMapID > 0 && rate == 0) && (GData.CheckCountry_JP() && m_NowMapType == MapType.MainQuest))
                 {
-                    mb.m_BackGround.color = Color.gray;
-                    UIEventListener.Get(mb.gameObject).onClick = null;
-                    mb.OpenStatusObj(MenuBtn01.StatusType.NONE);
+                    areaBtn.m_BackGround.color = Color.gray;
+                    UIEventListener.Get(areaBtn.gameObject).onClick = null;
+                    areaBtn.OpenStatusObj(MenuBtn01.StatusType.NONE);
                 }
 
 
-                if (p.type == _AREADATA_.Type.Event || p.type == _AREADATA_.Type.Activity)
+                if (area.type == _AREADATA_.Type.Event || area.type == _AREADATA_.Type.Activity)
                 {
                     foreach (ServerSet data in MainScreen.self.m_ServerSet)
                     {
                         // For lST and lED, 0 means no bound. lST must be strictly before server
                         // time, and lED at or after it.
-                        if (data.uArea == p.id
+                        if (data.uArea == area.id
                             && (data.lST == 0 || data.lST < GData.PlayerParams.GetServerTimeTicks())
                             && (data.lED == 0 || data.lED >= GData.PlayerParams.GetServerTimeTicks())
                             )
@@ -961,49 +961,49 @@ public class MapWnd : GeneralWnd<MapWnd>
                             switch (data.uType)
                             {
                                 case 4:
-                                    mb.m_ActiveInfo.text = _STRINGDATA_.GetString(4709);
+                                    areaBtn.m_ActiveInfo.text = _STRINGDATA_.GetString(4709);
                                     break;
                                 case 3:
-                                    mb.m_ActiveInfo.text = _STRINGDATA_.GetString(4707);
+                                    areaBtn.m_ActiveInfo.text = _STRINGDATA_.GetString(4707);
                                     break;
                                 case 2:
-                                    mb.m_ActiveInfo.text = _STRINGDATA_.GetString(4708);
+                                    areaBtn.m_ActiveInfo.text = _STRINGDATA_.GetString(4708);
                                     break;
                                 case 1:
-                                    mb.m_ActiveInfo.text = _STRINGDATA_.GetString(4706);
+                                    areaBtn.m_ActiveInfo.text = _STRINGDATA_.GetString(4706);
                                     break;
                                 default:
-                                    mb.m_ActiveInfo.text = string.Empty;
+                                    areaBtn.m_ActiveInfo.text = string.Empty;
                                     break;
                             }
 
                             // An open-ended entry has no end time, so the timer text is blanked.
                             if (data.lED != 0)
                             {
-                                mb.m_EDTime = data.lED;
+                                areaBtn.m_EDTime = data.lED;
                             }
                             else
                             {
-                                mb.m_Timer.text = string.Empty;
+                                areaBtn.m_Timer.text = string.Empty;
                             }
 
                             break;
                         }
                         // Each entry that does not match blanks the info text. The first match
                         // sets the text and then breaks.
-                        mb.m_ActiveInfo.text = string.Empty;
+                        areaBtn.m_ActiveInfo.text = string.Empty;
                     }
                 }
 
                 // The recommend button shows if the area has a recommended group or recommended
                 // heroes.
-                if (p.cRecommendGroup > 0 || p.uRecommendHeros > 0)
+                if (area.cRecommendGroup > 0 || area.uRecommendHeros > 0)
                 {
-                    mb.m_RecommendBtn.gameObject.SetActive(true);
-                    UIEventListener.Get(mb.m_RecommendBtn.gameObject).onClick = OpenRecommendTip;
+                    areaBtn.m_RecommendBtn.gameObject.SetActive(true);
+                    UIEventListener.Get(areaBtn.m_RecommendBtn.gameObject).onClick = OpenRecommendTip;
                 }
 
-                m_MapAreaBtns.Add(mb);
+                m_MapAreaBtns.Add(areaBtn);
             }
 
             // Buttons are sorted by their parsed names and the grid is repositioned after all of
@@ -1061,18 +1061,18 @@ public class MapWnd : GeneralWnd<MapWnd>
             return;
         }
 
-        MenuBtn01 mb = jumpBtn.GetComponent<MenuBtn01>();
+        MenuBtn01 areaBtn = jumpBtn.GetComponent<MenuBtn01>();
 
-        if (mb == null)
+        if (areaBtn == null)
         {
             return;
         }
 
-        uint id = mb.m_ParaUInt;
+        uint id = areaBtn.m_ParaUInt;
 
-        var tmpData = _GAMEDATA_<uint, _AREADATA_>.GetData(id);
+        var areaData = _GAMEDATA_<uint, _AREADATA_>.GetData(id);
 
-        if (tmpData == null)
+        if (areaData == null)
         {
             return;
         }
@@ -1082,7 +1082,7 @@ public class MapWnd : GeneralWnd<MapWnd>
         GeneralWnd<RecommendWnd>.m_Self.transform.localPosition = new Vector3(0, 0, -1500);
         GeneralWnd<RecommendWnd>.m_Self.gameObject.SetActive(true);
 
-        GeneralWnd<RecommendWnd>.m_Self.SetData(tmpData);
+        GeneralWnd<RecommendWnd>.m_Self.SetData(areaData);
     }
 
     private void InitAnnounce(uint[] uAnnPicIds, DB_SPMAP_DATA[] aSPMapData)
@@ -1144,10 +1144,10 @@ public class MapWnd : GeneralWnd<MapWnd>
 
         // Picks the first area whose last map is not cleared. If all are cleared, mapId stays at
         // the last entry. An area without maps aborts the click.
-        foreach (var m in mapAnnObj.m_SPMapDatas.ToList())
+        foreach (var spMapData in mapAnnObj.m_SPMapDatas.ToList())
         {
-            mapId = m.uMapID;
-            uint[] uMaps = _MAPDATA_.GetAreaMaps(m.uMapID);
+            mapId = spMapData.uMapID;
+            uint[] uMaps = _MAPDATA_.GetAreaMaps(spMapData.uMapID);
 
             if (uMaps == null || uMaps.Length == 0)
             {
@@ -1252,10 +1252,10 @@ public class MapWnd : GeneralWnd<MapWnd>
         ResetPage();
         m_AnnounceArea.SetActive(false);
 
-        DB_ITEM_DATA db = GData.PlayerParams.FindItem((uint)SSKP_ITEMID.SSKT_Raids);
+        DB_ITEM_DATA raidsItem = GData.PlayerParams.FindItem((uint)SSKP_ITEMID.SSKT_Raids);
         // Without sweep tickets, sweep mode is forced off and the saved flag reset. The button
         // still shows for CH and TI, where OnCheckRaids decides what happens.
-        if (db == null || db.uNum == 0)
+        if (raidsItem == null || raidsItem.uNum == 0)
         {
             m_bRaids = false;
             PlayerPrefs.SetInt("Raids", 0);
@@ -1358,40 +1358,40 @@ public class MapWnd : GeneralWnd<MapWnd>
                 continue;
             }
 
-            MapObj mo = GData.dataLoadManager.LoadObject("MapObj", "ResGUI/MapWnd/").GetComponent<MapObj>();
+            MapObj mapObj = GData.dataLoadManager.LoadObject("MapObj", "ResGUI/MapWnd/").GetComponent<MapObj>();
 
-            mo.transform.parent = m_MapGrid.transform;
+            mapObj.transform.parent = m_MapGrid.transform;
             // A temporary 1-based number that the loop below rewrites.
-            mo.name = i.ToString();
+            mapObj.name = i.ToString();
             i++;
-            mo.transform.localPosition = Vector3.zero;
-            mo.transform.eulerAngles = Vector3.zero;
-            mo.transform.localScale = Vector3.one;
-            NGUITools.SetActive(mo.gameObject, true);
-            mo.SetMap(id);
+            mapObj.transform.localPosition = Vector3.zero;
+            mapObj.transform.eulerAngles = Vector3.zero;
+            mapObj.transform.localScale = Vector3.one;
+            NGUITools.SetActive(mapObj.gameObject, true);
+            mapObj.SetMap(id);
 
             if (!m_bRaids)
             {
-                mo.SetStatus(nrate != 0);
-                mo.m_OnClickMapObj = OpenInviteFriendWnd;
-                mo.m_OnClickLongMapObj = OpenItemDropListWnd;
+                mapObj.SetStatus(nrate != 0);
+                mapObj.m_OnClickMapObj = OpenInviteFriendWnd;
+                mapObj.m_OnClickLongMapObj = OpenItemDropListWnd;
             }
             else
             {
-                mo.m_MapStatus.gameObject.SetActive(false);
+                mapObj.m_MapStatus.gameObject.SetActive(false);
                 if (nrate > 0)
                 {
-                    mo.m_BG.color = new Color(0, 1f, 0.5f);
+                    mapObj.m_BG.color = new Color(0, 1f, 0.5f);
                 }
                 else
                 {
-                    mo.m_BG.color = new Color(0, 0.25f, 0.125f);
+                    mapObj.m_BG.color = new Color(0, 0.25f, 0.125f);
                 }
-                mo.m_OnClickMapObj = OnSendRaids;
-                mo.m_OnClickLongMapObj = OpenItemDropListWnd;
+                mapObj.m_OnClickMapObj = OnSendRaids;
+                mapObj.m_OnClickLongMapObj = OpenItemDropListWnd;
             }
 
-            m_MapObjList.Add(mo);
+            m_MapObjList.Add(mapObj);
             
         }
 
@@ -1399,18 +1399,18 @@ public class MapWnd : GeneralWnd<MapWnd>
         // offsets. For 3 stages, names 1, 2, 3 become 2, 1, 0, and then 104, 101, 100.
         int nAdd = m_MapObjList.Count;
         //设置摆放顺序
-        foreach (var mo in m_MapObjList)
+        foreach (var mapObj in m_MapObjList)
         {
-            if (int.TryParse(mo.name, out i))
+            if (int.TryParse(mapObj.name, out i))
             {
                 i = nAdd - i;
                 if (i % 2 == 0)
                 {
-                    mo.name = (i + 102).ToString();
+                    mapObj.name = (i + 102).ToString();
                 }
                 else
                 {
-                    mo.name = (i + 100).ToString();
+                    mapObj.name = (i + 100).ToString();
                 }
             }
         }
@@ -1467,15 +1467,15 @@ public class MapWnd : GeneralWnd<MapWnd>
     private void OnSendRaids(MapObj Obj)
     {
         string itemName = _GAMEDATA_<uint, _ITEMDATA_>.GetData((uint)SSKP_ITEMID.SSKT_Raids).pName;
-        DB_ITEM_DATA db = GData.PlayerParams.FindItem((uint)SSKP_ITEMID.SSKT_Raids);
-        if (db == null || db.uNum == 0)
+        DB_ITEM_DATA raidsItem = GData.PlayerParams.FindItem((uint)SSKP_ITEMID.SSKT_Raids);
+        if (raidsItem == null || raidsItem.uNum == 0)
         {
             MainScreen.SendNote(5040, new object[] { itemName });
             return;
         }
 
         // The sweep count is capped at 10 tickets.
-        uint count = db.uNum > 10 ? 10 : db.uNum;
+        uint count = raidsItem.uNum > 10 ? 10 : raidsItem.uNum;
 
         m_RaidsMapID = Obj.m_uMapID;
 
@@ -1508,7 +1508,7 @@ public class MapWnd : GeneralWnd<MapWnd>
 
         // The count is also limited by how many runs the AP pays for. For 25 tickets, 50 AP and
         // cost 8: 50 / 8 = 6, so count = 6.
-        if (nCostAP > 0 && db.uNum > Utility.ToUInt(nPlayerAp / nCostAP))
+        if (nCostAP > 0 && raidsItem.uNum > Utility.ToUInt(nPlayerAp / nCostAP))
         {
             count = (Utility.ToUInt(nPlayerAp / nCostAP) > 10) ? 10 : Utility.ToUInt(nPlayerAp / nCostAP);
         }
@@ -1518,11 +1518,11 @@ public class MapWnd : GeneralWnd<MapWnd>
         // With exactly one run possible, only the single-sweep choice is offered.
         if (count != 1)
         {
-            AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), string.Format(_STRINGDATA_.GetString(5041), itemName, db.uNum), SendRaidsOne, SendRaidsTen, string.Format(_STRINGDATA_.GetString(5039), 1), string.Format(_STRINGDATA_.GetString(5039), count));
+            AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), string.Format(_STRINGDATA_.GetString(5041), itemName, raidsItem.uNum), SendRaidsOne, SendRaidsTen, string.Format(_STRINGDATA_.GetString(5039), 1), string.Format(_STRINGDATA_.GetString(5039), count));
         }
         else
         {
-            AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), string.Format(_STRINGDATA_.GetString(5041), itemName, db.uNum), SendRaidsOne, null, string.Format(_STRINGDATA_.GetString(5039), 1));
+            AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300), string.Format(_STRINGDATA_.GetString(5041), itemName, raidsItem.uNum), SendRaidsOne, null, string.Format(_STRINGDATA_.GetString(5039), 1));
         }
     }
 
@@ -1544,10 +1544,10 @@ public class MapWnd : GeneralWnd<MapWnd>
         }
         if (m_RaidsMapID != 0)
         {
-            TELRELIN.Network.Protocols.GameClient.GameServer.C2M_Raids r = new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_Raids();
-            r.mapID = m_RaidsMapID;
-            r.count = 1;
-            NetworkTask.PostPacket(r);
+            TELRELIN.Network.Protocols.GameClient.GameServer.C2M_Raids raidsPacket = new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_Raids();
+            raidsPacket.mapID = m_RaidsMapID;
+            raidsPacket.count = 1;
+            NetworkTask.PostPacket(raidsPacket);
         }
     }
 
@@ -1559,10 +1559,10 @@ public class MapWnd : GeneralWnd<MapWnd>
         }
         if (m_RaidsMapID != 0)
         {
-            TELRELIN.Network.Protocols.GameClient.GameServer.C2M_Raids r = new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_Raids();
-            r.mapID = m_RaidsMapID;
-            r.count = m_RaidsCount;
-            NetworkTask.PostPacket(r);
+            TELRELIN.Network.Protocols.GameClient.GameServer.C2M_Raids raidsPacket = new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_Raids();
+            raidsPacket.mapID = m_RaidsMapID;
+            raidsPacket.count = m_RaidsCount;
+            NetworkTask.PostPacket(raidsPacket);
         }
     }
 

@@ -46,10 +46,10 @@ public class MarqueeWnd : GeneralWnd<MarqueeWnd>
             m_bPlaying = true;
             m_Bar.SetActive(true);
         }
-        Transform t = m_Text.transform;
-        t.localPosition = t.localPosition - new Vector3(SPEED * Time.deltaTime, 0, 0);
+        Transform textTrans = m_Text.transform;
+        textTrans.localPosition = textTrans.localPosition - new Vector3(SPEED * Time.deltaTime, 0, 0);
         // Done when the text's right end has left the line's left end.
-        if (t.localPosition.x + m_Text.relativeSize.x * t.localScale.x < -WIDTH / 2)
+        if (textTrans.localPosition.x + m_Text.relativeSize.x * textTrans.localScale.x < -WIDTH / 2)
         {
             m_bPlaying = false;
             m_Bar.SetActive(m_Messages.Count > 0);

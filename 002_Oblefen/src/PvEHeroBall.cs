@@ -214,9 +214,9 @@ public class PvEHeroBall : MonoBehaviour
 	/// </summary>
 	void SetFaceEffect()
 	{
-		foreach (GameObject aTmp in m_EffectObj)
+		foreach (GameObject effectObj in m_EffectObj)
 		{
-			aTmp.SetActive(false);
+			effectObj.SetActive(false);
 		}
 
 		_HERODATA_ aHeroData = m_heroData;

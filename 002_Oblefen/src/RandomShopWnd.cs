@@ -67,10 +67,10 @@ public class RandomShopWnd : GeneralWnd<RandomShopWnd> {
         // Server ticks past the close time show "00:00" rather than a negative span. Otherwise the
         // remaining ticks become a DateTime, so "mm:ss" shows only minutes and seconds. A span of
         // an hour or more wraps: 1h 05m 10s shows as "05:10".
-        string strTmp = GData.PlayerParams.GetServerTimeTicks() > m_lCloseTime ? "00:00" :
+        string strRemainTime = GData.PlayerParams.GetServerTimeTicks() > m_lCloseTime ? "00:00" :
             new System.DateTime(m_lCloseTime - GData.PlayerParams.GetServerTimeTicks()).ToString("mm:ss");
         
-        m_OpenTimeCounter.text = string.Format(TELRELIN.GameData._STRINGDATA_.GetString(3709), strTmp);
+        m_OpenTimeCounter.text = string.Format(TELRELIN.GameData._STRINGDATA_.GetString(3709), strRemainTime);
     }
 
     bool m_bInit;
@@ -100,8 +100,8 @@ public class RandomShopWnd : GeneralWnd<RandomShopWnd> {
 
             // Points are scaled against the 30-point goal. For example, 12 points gives 40, then a
             // fill of 0.4. Values of 30 or more give a fill of 1 or above.
-            float fPercentTmp = m_DbShopFlag.nBlessingPoint * 100f / 30f;
-            m_BlessingPointBar.fillAmount = fPercentTmp / 100f;
+            float fPercent = m_DbShopFlag.nBlessingPoint * 100f / 30f;
+            m_BlessingPointBar.fillAmount = fPercent / 100f;
 
             aLuckyProduct = GData.PlayerParams.GetSpecialProduct((uint)9101);
             if (aLuckyProduct == null)
@@ -116,10 +116,10 @@ public class RandomShopWnd : GeneralWnd<RandomShopWnd> {
             else
                 m_LuckyPoint.text = "[FF0000]" + m_DbShopFlag.nLuckyPoint.ToString() + "[-]/30";
 
-            fPercentTmp = m_DbShopFlag.nLuckyPoint * 100f / 30f;
+            fPercent = m_DbShopFlag.nLuckyPoint * 100f / 30f;
             // A negative lucky point count is clamped to an empty bar. The blessing bar above has
             // no such clamp.
-            m_LuckyPointBar.fillAmount = fPercentTmp < 0f ? 0f : fPercentTmp / 100f;
+            m_LuckyPointBar.fillAmount = fPercent < 0f ? 0f : fPercent / 100f;
 
             // A negative lucky point count marks the lucky gift as sold out. Zero still counts as
             // available.
@@ -186,8 +186,8 @@ public class RandomShopWnd : GeneralWnd<RandomShopWnd> {
         // runs only once.
         for(int i = 0 ; i < m_DbShopFlag.uItemIDs.Length ; ++ i)
         {
-            var tmpData = aRandomProductData.Find(x => { return x.uShopProductID == m_DbShopFlag.uItemIDs[i]; });
-            m_ShopObjList.Add((uint)i, RandomShopObj.Create(m_ShopObjPos[i], tmpData, m_SelectNumWnd.SetData, 4, (uint)i));
+            var product = aRandomProductData.Find(x => { return x.uShopProductID == m_DbShopFlag.uItemIDs[i]; });
+            m_ShopObjList.Add((uint)i, RandomShopObj.Create(m_ShopObjPos[i], product, m_SelectNumWnd.SetData, 4, (uint)i));
         }
     }
 

@@ -46,9 +46,9 @@ public class SelectNumWnd : MonoBehaviour
 
         m_ItemName.text = ShopData.pShopProductName;
         m_Price.text = ShopData.uShopProductPrice.ToString();
-        _ITEMDATA_ lItemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(ShopData.uShopItemID);
-        if (lItemData != null)
-            m_Icon.LoadAndSetIconExbyItemIcon(string.IsNullOrEmpty(lItemData.pIcon) ? "eq51043A" : lItemData.pIcon, lItemData.pPath);
+        _ITEMDATA_ itemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(ShopData.uShopItemID);
+        if (itemData != null)
+            m_Icon.LoadAndSetIconExbyItemIcon(string.IsNullOrEmpty(itemData.pIcon) ? "eq51043A" : itemData.pIcon, itemData.pPath);
         ShowNum();
 
         gameObject.SetActive(true);

@@ -419,7 +419,7 @@ namespace TELRELIN.NetworkTasks
                     break;
                 case ProtocolID.net_prt_map_login:
                     {
-                        var pro = UnpackPacket<M2C_MapLogin>(protocolBase);
+                        var mapLogin = UnpackPacket<M2C_MapLogin>(protocolBase);
                         // Order matters here. When a battle window is open and not yet marked, the
                         // reply only sets that mark and is otherwise ignored, so the version check
                         // and login wait for the next map login reply.
@@ -427,13 +427,13 @@ namespace TELRELIN.NetworkTasks
                         {
                             MainScreen.self.m_BattleWnd.m_Repatch = true;
                         }
-                        else if (GameData._VERSION_.g_Version != string.Empty && GameData._VERSION_.g_Version != pro.version)
+                        else if (GameData._VERSION_.g_Version != string.Empty && GameData._VERSION_.g_Version != mapLogin.version)
                         {
-                            ReloadPatch(pro);
+                            ReloadPatch(mapLogin);
                         }
                         else if (mainTask != null)
                         {
-                            mainTask.M2C_MapLogin(pro);
+                            mainTask.M2C_MapLogin(mapLogin);
                         }
                         else
                         {
