@@ -26,7 +26,7 @@ public class CloudObj : MonoBehaviour
         float angleY = 0;
         float startX = (angleY == 180) ? leftDivide : rightDivide;
         // Upper bound is exclusive, so the height falls in [downDivide, upDivide - 1].
-        float startY = rand.Next((int)downDivide, (int)upDivide);
+        float startY = rand.Next(downDivide, upDivide);
         float depthZ = (rand.Next(0, 2) == 0) ? 1 : -48;
         // A scale factor from 0.5 to 1.0.
         float scaleFactor = rand.Next(5, 11) / 10f;

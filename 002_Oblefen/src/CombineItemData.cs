@@ -63,8 +63,7 @@ public class CombineItemData : GeneralWnd<CombineItemData>
         m_EquipObj.SetActive(true);
         m_ItemCommon.SetActive(false);
 
-        _ITEMDATA_ item = _ITEMDATA_.GetData(combineData.uCombineItemID);
-        m_ItemData = item;
+        m_ItemData = _ITEMDATA_.GetData(combineData.uCombineItemID);
 
         if (combineData.uLimitCharID != 0)
         {

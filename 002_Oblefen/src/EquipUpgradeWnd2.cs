@@ -264,7 +264,7 @@ public class EquipUpgradeWnd2 : GeneralWnd<EquipUpgradeWnd2>
 
         // Goes backwards because DestroyImmediate removes the child at once, which shrinks
         // childCount and shifts the indexes after it.
-        for (int i = (int)(m_Grid.transform.childCount) - 1; i >= 0; --i)
+        for (int i = m_Grid.transform.childCount - 1; i >= 0; --i)
         {
             GameObject.DestroyImmediate(m_Grid.transform.GetChild(i).gameObject);
         }
@@ -604,8 +604,7 @@ public class EquipUpgradeWnd2 : GeneralWnd<EquipUpgradeWnd2>
         bool bHaveItem = false;
         foreach (ItemObj itemObj in m_ItemObjs.Values)
         {
-            int selectNum = itemObj.GetSelectNum();
-            if (selectNum > 0)
+            if (itemObj.GetSelectNum() > 0)
             {
                 bHaveItem = true;
                 break;

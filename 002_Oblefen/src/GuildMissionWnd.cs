@@ -138,9 +138,9 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
         // The base map ID depends on server time as well as position, so the same button can lead
         // to different maps on different days.
         m_BeSelectMapID = _MAPDATA_.GetGuildMapID(GData.PlayerParams.GetServerTimeTicks(), nMapPos);
-        _MAPDATA_[] DataArr = new _MAPDATA_[3] { _GAMEDATA_<uint, _MAPDATA_>.GetData(m_BeSelectMapID + (uint)0), 
-                                                 _GAMEDATA_<uint, _MAPDATA_>.GetData(m_BeSelectMapID + (uint)1), 
-                                                 _GAMEDATA_<uint, _MAPDATA_>.GetData(m_BeSelectMapID + (uint)2) };
+        _MAPDATA_[] DataArr = new _MAPDATA_[3] { _GAMEDATA_<uint, _MAPDATA_>.GetData(m_BeSelectMapID), 
+                                                 _GAMEDATA_<uint, _MAPDATA_>.GetData(m_BeSelectMapID + 1), 
+                                                 _GAMEDATA_<uint, _MAPDATA_>.GetData(m_BeSelectMapID + 2) };
 
         m_MapStatusTitle.text = DataArr[0].pName;
         m_MapStatusDescation.text = DataArr[0].pComment;
@@ -246,7 +246,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
     {
         // Reward slot index 0-2, matching uGiftItem1-3. Any other index does nothing.
         int rewardIndex = Array.IndexOf(m_MapRewardBtns, go);
-        _MAPDATA_ MapData = _GAMEDATA_<uint, _MAPDATA_>.GetData(m_BeSelectMapID + (uint)m_BeSelectDifficult);
+        _MAPDATA_ MapData = _GAMEDATA_<uint, _MAPDATA_>.GetData(m_BeSelectMapID + m_BeSelectDifficult);
         _ITEMDATA_ ItemData;
         switch (rewardIndex)
         {
@@ -299,14 +299,13 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
     /// </summary>
     void EditTeam(GameObject go)
     {
-        int nPos = Array.IndexOf(m_EditTeamObjs, go.GetComponent<EditPvPTeamObj>());
-        m_PosNum = nPos;
+        m_PosNum = Array.IndexOf(m_EditTeamObjs, go.GetComponent<EditPvPTeamObj>());
         if(m_AlertHeroSelectWnd != null)
             DestroyImmediate(m_AlertHeroSelectWnd.gameObject);
 
         BackKeys.self.AddWnd(BackKeys.BackBtnType.NULL, BackKeys.BackBtnType.ALERT_HERO_SELECT);
         HeroSelectWnd.FilterType FilterType;
-        _MAPDATA_ MapData = _GAMEDATA_<uint, _MAPDATA_>.GetData(m_BeSelectMapID + (uint)m_BeSelectDifficult);
+        _MAPDATA_ MapData = _GAMEDATA_<uint, _MAPDATA_>.GetData(m_BeSelectMapID + m_BeSelectDifficult);
         // The same limitOption values 1-6 that build the limit text here choose the hero filter.
         // Any other value uses the general guild filter.
         switch (MapData.limitOption)
@@ -400,7 +399,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
         }
 
         //检查副本是否已开启
-        _MAPDATA_ MapData = _GAMEDATA_<uint, _MAPDATA_>.GetData(m_BeSelectMapID + (uint)m_BeSelectDifficult);
+        _MAPDATA_ MapData = _GAMEDATA_<uint, _MAPDATA_>.GetData(m_BeSelectMapID + m_BeSelectDifficult);
         // Shifts server time back by three hours before taking whole days, so the wave number
         // changes at 03:00 instead of midnight.
         TimeSpan CheckTime = new TimeSpan(GData.PlayerParams.GetServerTimeTicks()) - new TimeSpan(3, 0, 0);

@@ -198,8 +198,7 @@ public class GuildWnd_Ver2 : GeneralWnd<GuildWnd_Ver2>
 
     void ClickMoneyTreeWnd(GameObject obj)
     {
-        C2M_EnablePlayMoneyTree tPacket = new C2M_EnablePlayMoneyTree();
-        NetworkTask.PostPacket(tPacket);
+        NetworkTask.PostPacket(new C2M_EnablePlayMoneyTree());
     }
 
     #endregion
@@ -244,8 +243,7 @@ public class GuildWnd_Ver2 : GeneralWnd<GuildWnd_Ver2>
     /// </summary>
     void OnGetReward(GameObject obj)
     {
-        C2M_GetGuildCommission packet = new C2M_GetGuildCommission();
-        NetworkTask.PostPacket(packet);
+        NetworkTask.PostPacket(new C2M_GetGuildCommission());
     }
     #endregion
 }

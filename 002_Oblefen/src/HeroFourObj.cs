@@ -89,8 +89,7 @@ public class HeroFourObj : MonoBehaviour
 	/// </summary>
 	public static HeroFourObj Create(Transform Parent, Vector3 Pos, uint lPicID1, uint lPicID2, uint lPicID3, uint lPicID4)
 	{
-		GameObject gameObject = GData.dataLoadManager.LoadObject("HeroFourObj", "ResGUI/VientianeBookWnd/");
-		HeroFourObj component = gameObject.GetComponent<HeroFourObj>();
+		HeroFourObj component = GData.dataLoadManager.LoadObject("HeroFourObj", "ResGUI/VientianeBookWnd/").GetComponent<HeroFourObj>();
 		component.transform.parent = Parent;
 		component.transform.localPosition = Pos;
 		component.m_PicID1 = lPicID1;

@@ -230,8 +230,7 @@ public class InviteFriendBattleWnd : GeneralWnd<InviteFriendBattleWnd>
     {
         // Keeps only the digits of the button name. For example, "Sort3" becomes 3. Convert.ToByte
         // throws if the name has no digits or the number is above 255.
-        Byte num = Convert.ToByte(Regex.Replace(go.name, @"[^0-9]", ""));
-        ClickLabelTip(num);
+        ClickLabelTip(Convert.ToByte(Regex.Replace(go.name, @"[^0-9]", "")));
     }
     void OnCloseSortList(GameObject go)
     {

@@ -588,8 +588,7 @@ public class MapWnd : GeneralWnd<MapWnd>
             AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(8309), null);
             return;
         }
-        TELRELIN.Network.Protocols.GameClient.GameServer.C2M_PvEData enter = new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_PvEData();
-        NetworkTask.PostPacket(enter);
+        NetworkTask.PostPacket(new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_PvEData());
     }
 
     private void ClosePage1()
@@ -670,8 +669,7 @@ public class MapWnd : GeneralWnd<MapWnd>
                     NewHandWnd.ShowNewHand(10);
                 }
                 // The special-event list arrives asynchronously and is built in OnM2C_LoadSPArea.
-                var spc = new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_LoadSPArea();
-                TELRELIN.NetworkTasks.NetworkTask.PostPacket(spc);
+                TELRELIN.NetworkTasks.NetworkTask.PostPacket(new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_LoadSPArea());
                 m_AnnounceArea.SetActive(true);
 
                 if (bAddBackKey)

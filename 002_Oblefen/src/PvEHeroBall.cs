@@ -170,8 +170,7 @@ public class PvEHeroBall : MonoBehaviour
 			m_HeroHpBar.gameObject.SetActive(true);
 			// 154 is the full bar width. Without this reset, a full-health ball would keep the
 			// width of a previous partial value.
-			Vector3 heroBarScale = new Vector3(154, m_HeroHpBar.gameObject.transform.localScale.y, m_HeroHpBar.gameObject.transform.localScale.z);
-			m_HeroHpBar.gameObject.transform.localScale = heroBarScale;
+			m_HeroHpBar.gameObject.transform.localScale = new Vector3(154, m_HeroHpBar.gameObject.transform.localScale.y, m_HeroHpBar.gameObject.transform.localScale.z);
 
 			m_DefeatMarkObj.SetActive(false);
 			m_HeroHp.text = string.Format("{0}/{1}", aProtoHero.nHPMax, aProtoHero.nHPMax);
@@ -181,8 +180,7 @@ public class PvEHeroBall : MonoBehaviour
 			m_HeroHpBar.gameObject.SetActive(true);
 			// Integer math, with the multiply before the divide so the result does not truncate to
 			// 0. For example, 154 * 300 / 1200 = 38.
-			Vector3 heroBarScale = new Vector3(154 * m_HeroDBData.iPvE_HP / aProtoHero.nHPMax, m_HeroHpBar.gameObject.transform.localScale.y, m_HeroHpBar.gameObject.transform.localScale.z);
-			m_HeroHpBar.gameObject.transform.localScale = heroBarScale;
+			m_HeroHpBar.gameObject.transform.localScale = new Vector3(154 * m_HeroDBData.iPvE_HP / aProtoHero.nHPMax, m_HeroHpBar.gameObject.transform.localScale.y, m_HeroHpBar.gameObject.transform.localScale.z);
 
 			m_DefeatMarkObj.SetActive(false);
 			m_HeroHp.text = string.Format("{0}/{1}", m_HeroDBData.iPvE_HP, aProtoHero.nHPMax);

@@ -83,7 +83,7 @@ public class RandomShopWnd : GeneralWnd<RandomShopWnd> {
         // m_DbShopFlag and the close time, so the meter labels and bars keep their first values.
         if (!m_bInit)
         {
-            aBlessProduct = GData.PlayerParams.GetSpecialProduct((uint)9100);
+            aBlessProduct = GData.PlayerParams.GetSpecialProduct(9100);
             if(aBlessProduct == null)
             {
                 // If the blessing product is missing, this returns before m_bInit is set. Every
@@ -103,7 +103,7 @@ public class RandomShopWnd : GeneralWnd<RandomShopWnd> {
             float fPercent = m_DbShopFlag.nBlessingPoint * 100f / 30f;
             m_BlessingPointBar.fillAmount = fPercent / 100f;
 
-            aLuckyProduct = GData.PlayerParams.GetSpecialProduct((uint)9101);
+            aLuckyProduct = GData.PlayerParams.GetSpecialProduct(9101);
             if (aLuckyProduct == null)
             {
                 return;
@@ -261,7 +261,7 @@ public class RandomShopWnd : GeneralWnd<RandomShopWnd> {
             {
                 // The product is fetched again here rather than relying on the value cached in
                 // Init.
-                aBlessProduct = GData.PlayerParams.GetSpecialProduct((uint)9100);
+                aBlessProduct = GData.PlayerParams.GetSpecialProduct(9100);
                 if (aBlessProduct == null)
                 {
                     yield break;
@@ -320,7 +320,7 @@ public class RandomShopWnd : GeneralWnd<RandomShopWnd> {
 
             if (Time.time - fStartTime >= 0.3f)
             {
-                aLuckyProduct = GData.PlayerParams.GetSpecialProduct((uint)9101);
+                aLuckyProduct = GData.PlayerParams.GetSpecialProduct(9101);
                 if (aLuckyProduct == null)
                 {
                     yield break;
@@ -406,7 +406,7 @@ public class RandomShopWnd : GeneralWnd<RandomShopWnd> {
         // product looked up for the blessing meter.
         buy.cCurrency = (byte)TELRELIN.GameData._Currencys_.OTHER;
         buy.uCount = 1;
-        buy.uShopID = (uint)9100;
+        buy.uShopID = 9100;
         TELRELIN.NetworkTasks.NetworkTask.PostPacket(buy);
     }
 
@@ -417,7 +417,7 @@ public class RandomShopWnd : GeneralWnd<RandomShopWnd> {
         buy.cCurrency = (byte)TELRELIN.GameData._Currencys_.OTHER;
         buy.uCount = 1;
         // 9101 is the same shop ID used to look up the lucky product.
-        buy.uShopID = (uint)9101;
+        buy.uShopID = 9101;
         TELRELIN.NetworkTasks.NetworkTask.PostPacket(buy);
     }
 }
