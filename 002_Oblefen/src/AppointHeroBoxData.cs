@@ -104,13 +104,13 @@ public class AppointHeroBoxData : GeneralWnd<AppointHeroBoxData>
         // Attributes 1 to 3 set a job icon; any other value keeps the current sprite.
         switch (heroData.cAttrib)
         {
-            case 1:
+            case (byte)GameData._HERODATA_.JOBBING_ATTRIBUTE.ATTACK:
                 m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_R");
                 break;
-            case 2:
+            case (byte)GameData._HERODATA_.JOBBING_ATTRIBUTE.DEFENCE:
                 m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_G");
                 break;
-            case 3:
+            case (byte)GameData._HERODATA_.JOBBING_ATTRIBUTE.MAGIC:
                 m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_B");
                 break;
             default:

@@ -47,13 +47,13 @@ public class BuyShopHeroObj : GeneralWnd<BuyShopHeroObj>
         // unset.
         switch (pData.cAttrib)
         {
-            case 1:
+            case (byte)TELRELIN.GameData._HERODATA_.JOBBING_ATTRIBUTE.ATTACK:
                 pUI.m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_R", "ui_common01",true);
                 break;
-            case 2:
+            case (byte)TELRELIN.GameData._HERODATA_.JOBBING_ATTRIBUTE.DEFENCE:
                 pUI.m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_G", "ui_common01", true);
                 break;
-            case 3:
+            case (byte)TELRELIN.GameData._HERODATA_.JOBBING_ATTRIBUTE.MAGIC:
                 pUI.m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_B", "ui_common01", true);
                 break;
         }

@@ -96,23 +96,23 @@ public class CombineItemData : GeneralWnd<CombineItemData>
         // attribute icon below.
         switch (m_EquipData.cType)
         { 
-            case 1:
+            case (byte)EquipWnd.EquipType.WEAPON:
                 m_EquipTitle.text = _STRINGDATA_.GetString(1241);
                 break;
-            case 2:
+            case (byte)EquipWnd.EquipType.ARMOR:
                 m_EquipTitle.text = _STRINGDATA_.GetString(1274);
                 break;
         }
 
         switch(m_EquipData.cAttrib)
         { 
-            case 1:
+            case (byte)_HERODATA_.JOBBING_ATTRIBUTE.ATTACK:
                 m_HeroEquipType.LoadAndSetIconExbyAtlas("jobicon_R", "ui_common01", true);
                 break;
-            case 2:
+            case (byte)_HERODATA_.JOBBING_ATTRIBUTE.DEFENCE:
                 m_HeroEquipType.LoadAndSetIconExbyAtlas("jobicon_G", "ui_common01", true);
                 break;
-            case 3:
+            case (byte)_HERODATA_.JOBBING_ATTRIBUTE.MAGIC:
                 m_HeroEquipType.LoadAndSetIconExbyAtlas("jobicon_B", "ui_common01", true);
                 break;
         }

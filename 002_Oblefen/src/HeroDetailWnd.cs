@@ -614,15 +614,15 @@ void UpdateData(GameObject go)
 // 屬性                                    
     switch (notUpgradeProtoHero.XmlData.cAttrib)
     {
-        case 1:
+        case (byte)_HERODATA_.JOBBING_ATTRIBUTE.ATTACK:
             m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_R", "ui_common01");
             break;
 
-        case 2:
+        case (byte)_HERODATA_.JOBBING_ATTRIBUTE.DEFENCE:
             m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_G", "ui_common01");
             break;
 
-        case 3:
+        case (byte)_HERODATA_.JOBBING_ATTRIBUTE.MAGIC:
             m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_B", "ui_common01");
             break;
     }

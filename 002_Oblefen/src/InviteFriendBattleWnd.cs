@@ -255,7 +255,7 @@ public class InviteFriendBattleWnd : GeneralWnd<InviteFriendBattleWnd>
         // by attribute, then descending by rank and level.
         foreach (InviteFriendObj friendObj in m_FriendObjList.Values)
         {
-            friendObj.name = string.Format("{000}", 4294967295 - (friendObj.m_HeroBall.m_HeroData.cAttrib * -10000 + 
+            friendObj.name = string.Format("{000}", UInt32.MaxValue - (friendObj.m_HeroBall.m_HeroData.cAttrib * -10000 + 
                 friendObj.m_HeroBall.m_HeroData.cRank * 1000 + friendObj.m_HeroBall.m_HeroDBData.nLevel));
         }
         m_Grid.Reposition();
@@ -268,7 +268,7 @@ public class InviteFriendBattleWnd : GeneralWnd<InviteFriendBattleWnd>
         // smaller names, so the order is descending.
         foreach (InviteFriendObj friendObj in m_FriendObjList.Values)
         {
-            friendObj.name = string.Format("{000}", 4294967295 - (friendObj.m_HeroBall.m_HeroData.cRank * 1000 + friendObj.m_HeroBall.m_HeroDBData.nLevel));
+            friendObj.name = string.Format("{000}", UInt32.MaxValue - (friendObj.m_HeroBall.m_HeroData.cRank * 1000 + friendObj.m_HeroBall.m_HeroDBData.nLevel));
         }
 
         // The row with the smallest key, which is the highest rank and level, becomes the
@@ -295,7 +295,7 @@ public class InviteFriendBattleWnd : GeneralWnd<InviteFriendBattleWnd>
         // string order matches numeric order only while every key has the same number of digits.
         foreach (InviteFriendObj friendObj in m_FriendObjList.Values)
         {
-            friendObj.name = string.Format("{000}", 4294967295 - friendObj.m_HeroBall.m_HeroDBData.nLevel);
+            friendObj.name = string.Format("{000}", UInt32.MaxValue - friendObj.m_HeroBall.m_HeroDBData.nLevel);
         }
         m_Grid.Reposition();
         m_SortFriendBtnListObj.SetActive(false);

@@ -190,13 +190,13 @@ public class MainWnd : MonoBehaviour
 			
 			// Only rank 10 with rank type 2 gets an outline; other rank types and ranks leave the
 			// sprite effect untouched.
-			if( 10 == m_PHero.XmlData.cRank ){
+			if( (byte)HERO_DATA.CHG_RANK.AWAKENING == m_PHero.XmlData.cRank ){
 				switch( m_PHero.XmlData.cRankType ){
-				case 0: 
+				case (byte)TRANSFORM_RANK_VARIA.NORMAL: 
 					break;
-				case 1:
+				case (byte)TRANSFORM_RANK_VARIA.DEITY:
 					break;
-				case 2:
+				case (byte)TRANSFORM_RANK_VARIA.HARD:
 					m_HeroPic.effectStyle = UISprite.Effect.Outline;
 					m_HeroPic.effectDistance = new Vector2(3f,3f);
 					break;
@@ -295,16 +295,16 @@ public class MainWnd : MonoBehaviour
 			// Background follows the lead hero: rank 10 with rank type 1 or 2 gets its own
 			// background and atlas; any other rank uses the default. Rank 10 with any other rank
 			// type leaves the background unchanged.
-			if( 10 == pHero.XmlData.cRank ){
+			if( (byte)HERO_DATA.CHG_RANK.AWAKENING == pHero.XmlData.cRank ){
 				switch(pHero.XmlData.cRankType){
-				case 0:
+				case (byte)TRANSFORM_RANK_VARIA.NORMAL:
 					
 					MainScreen.self.ChangeTitleAndBg(501,"mainscreen_title","mainscreen_bg","ui01");
 					break;
-				case 1:
+				case (byte)TRANSFORM_RANK_VARIA.DEITY:
 					MainScreen.self.ChangeTitleAndBg(501,"mainscreen_title","Deified_BG","ui16");
 					break;
-				case 2:
+				case (byte)TRANSFORM_RANK_VARIA.HARD:
 					MainScreen.self.ChangeTitleAndBg(501,"mainscreen_title","Enchanted_BG","ui16");
 					break;
 				}	

@@ -266,7 +266,7 @@ public class MapWnd : GeneralWnd<MapWnd>
         // masked value is kept, and the heroes are laid out in ascending key order.
         SortedList<uint, DB_HERO_DATA> SortHero = new SortedList<uint, DB_HERO_DATA>();
 
-        uint pvpPosMask = 1920;
+        uint pvpPosMask = (uint)DB_HERO_DATA.FLAG.PVP_TEAM;
 
         foreach (var heroData in dbHeros)
         {

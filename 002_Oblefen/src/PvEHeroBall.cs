@@ -254,16 +254,16 @@ public class PvEHeroBall : MonoBehaviour
 			case 10:
 				switch (aHeroData.cRankType)
 				{
-					case 0:
+					case (byte)TRANSFORM_RANK_VARIA.NORMAL:
 						m_EffectObj[2].SetActive(true);
 						m_EffectObj[5].SetActive(true);
 						m_EffectObj[14].SetActive(true);
 						break;
-					case 1:
+					case (byte)TRANSFORM_RANK_VARIA.DEITY:
 						m_EffectObj[14].SetActive(true);
 						m_EffectObj[15].SetActive(true);
 						break;
-					case 2:
+					case (byte)TRANSFORM_RANK_VARIA.HARD:
 						m_EffectObj[14].SetActive(true);
 						m_EffectObj[16].SetActive(true);
 						break;
