@@ -403,8 +403,8 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
         // Shifts server time back by three hours before taking whole days, so the wave number
         // changes at 03:00 instead of midnight.
         TimeSpan CheckTime = new TimeSpan(GData.PlayerParams.GetServerTimeTicks()) - new TimeSpan(3, 0, 0);
-        int nWave = (int)CheckTime.TotalDays;
-        if (MapData == null || ! MapData.CheckGuildMapID(nWave))
+        int nDayNumber = (int)CheckTime.TotalDays;
+        if (MapData == null || ! MapData.CheckGuildMapID(nDayNumber))
         {
             AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(2426), null, false);
             return;

@@ -120,11 +120,11 @@ namespace Player
             GameObject found = null;
             foreach (string part in name.Split('/'))
             {
-                int hash = part.LastIndexOf('#');
+                int hashPos = part.LastIndexOf('#');
                 int index = 0;
                 string pName = part;
-                if (hash > 0 && int.TryParse(part.Substring(hash + 1), out index))
-                    pName = part.Substring(0, hash);
+                if (hashPos > 0 && int.TryParse(part.Substring(hashPos + 1), out index))
+                    pName = part.Substring(0, hashPos);
                 List<GameObject> matches = new List<GameObject>();
                 foreach (Transform t in scope)
                     Collect(t, pName, matches);

@@ -99,9 +99,9 @@ namespace TELRELIN.GameData
             {
                 if (ItemData.uAppointCharID != null)
                 {
-                    foreach (uint i in ItemData.uAppointCharID)
+                    foreach (uint uAppointID in ItemData.uAppointCharID)
                     {
-                        if (HeroID == i)
+                        if (HeroID == uAppointID)
                         {
                             Odds = ItemData.fOdds + 20 + (HeroFeel / 1000) * 0.2f;
                         }
@@ -135,21 +135,21 @@ namespace TELRELIN.GameData
                 {
                     iPoint = pMapData.nActivityPoint;
 
-                    int tank_count = 0;
+                    int event_hero_count = 0;
                     bool friend_in_act_list = false;
 
                     List<uint> hero_list = _HEROGROUPDATA_.GetHeroActivity(act_id);
                     if (hero_list != null)
                     {
-                        foreach (uint x in hero_xid)
+                        foreach (uint uHeroXID in hero_xid)
                         {
-                            _HERODATA_ pHeroData = _GAMEDATA_<uint, _HERODATA_>.GetData(x);
+                            _HERODATA_ pHeroData = _GAMEDATA_<uint, _HERODATA_>.GetData(uHeroXID);
                             if (pHeroData == null)
                                 continue;
 
                             if (hero_list.Contains(pHeroData.uPicid))
                             {
-                                tank_count++;
+                                event_hero_count++;
                             }
                         }
 
@@ -162,9 +162,9 @@ namespace TELRELIN.GameData
                         // iBonus[1..5] are percentage multipliers by the number of lineup heroes
                         // in the event list, e.g. 3 such heroes and iBonus[3] = 150 turn 40 points
                         // into 60. Counts above 5 get no multiplier.
-                        if (tank_count > 0 && tank_count <= 5)
+                        if (event_hero_count > 0 && event_hero_count <= 5)
                         {
-                            iPoint = Convert.ToInt32(Math.Round(iPoint * pPointData.iBonus[tank_count] / 100f));
+                            iPoint = Convert.ToInt32(Math.Round(iPoint * pPointData.iBonus[event_hero_count] / 100f));
                         }
 
                         if (friend_in_act_list)
@@ -278,20 +278,20 @@ namespace TELRELIN.GameData
             //計算強化機率
             int nTotalCount = 0;
             float fTotalCostMoney = 0;
-            foreach (KeyValuePair<DB_ITEM_DATA, int> v in costItems)
+            foreach (KeyValuePair<DB_ITEM_DATA, int> costItem in costItems)
             {
-                nTotalCount += v.Value;
-                _ITEMDATA_ pItemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(v.Key.uXID);
+                nTotalCount += costItem.Value;
+                _ITEMDATA_ pItemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(costItem.Key.uXID);
                 if (pItemData == null)
                     return false;
 
-                fTotalCostMoney += pItemData.GetUpgradeCostMoneyRate() * v.Value;
+                fTotalCostMoney += pItemData.GetUpgradeCostMoneyRate() * costItem.Value;
 
                 // fGetSuccessOdds is the expected number of successes; each material unit also
                 // rolls once on its own.
-                fGetSuccessOdds += pItemData.GetUpgradeOdds(cAttrib, fTotalRein) * v.Value;
+                fGetSuccessOdds += pItemData.GetUpgradeOdds(cAttrib, fTotalRein) * costItem.Value;
 
-                for (int i = 0; i < v.Value; i++)
+                for (int i = 0; i < costItem.Value; i++)
                 {
                     if (Utility.GetRandomFloat(0f, 1f) <= pItemData.GetUpgradeOdds(cAttrib, fTotalRein))
                     {
@@ -302,10 +302,10 @@ namespace TELRELIN.GameData
             if (nTotalCount > 0)
                 costMoney = Convert.ToInt32(fTotalCostMoney * Math.Pow(2f / nTotalCount, 0.25f));
 
-            int iRoundSuccessOdds = (int)fGetSuccessOdds;
+            int iWholeSuccessOdds = (int)fGetSuccessOdds;
             // When odds sum below 1 and no roll succeeded, one more roll at the summed odds gives
             // a chance of a single success.
-            if (nCalcRein == 0 && iRoundSuccessOdds == 0)
+            if (nCalcRein == 0 && iWholeSuccessOdds == 0)
             {
                 if (Utility.GetRandomFloat(0f, 1f) <= fGetSuccessOdds)
                     nCalcRein = nCalcRein + 1;
@@ -313,9 +313,9 @@ namespace TELRELIN.GameData
 
             // Guarantees at least the whole part of the expected successes, e.g. summed odds 2.7
             // guarantee 2.
-            if(nCalcRein < iRoundSuccessOdds)
+            if(nCalcRein < iWholeSuccessOdds)
             {
-                nCalcRein = iRoundSuccessOdds;
+                nCalcRein = iWholeSuccessOdds;
             }
 
             if (nCalcRein > emptyList.Count)

@@ -210,24 +210,24 @@ namespace TELRELIN.GameData
         //***********************
         public static long GetDefaultDiaryResetTime(string country)
         {
-            int resetSpace = 3;
+            int resetHour = 3;
             if (country == "TI")
             {
-                resetSpace = 0;
+                resetHour = 0;
             }
             // The reset hour is 03:00 local time by default and 00:00 when country is "TI"; 3600 *
             // 10^7 ticks is one hour, so the offset is 3 * 36,000,000,000 ticks.
-            long today = DateTime.Today.Ticks + (resetSpace * 3600L * 10000000L);  //today's reset hour
+            long todayReset = DateTime.Today.Ticks + (resetHour * 3600L * 10000000L);  //today's reset hour
             long resetTime = 0;
             // The comparison is strict, so at the exact reset tick the reset still counts as
             // today's and the last reset stays at yesterday's reset hour.
-            if (DateTime.Now.Ticks > today)
+            if (DateTime.Now.Ticks > todayReset)
             {
-                resetTime = DateTime.Today.Ticks + (resetSpace * 3600L * 10000000L) + (864000000000); //tomorrow's reset hour
+                resetTime = DateTime.Today.Ticks + (resetHour * 3600L * 10000000L) + (864000000000); //tomorrow's reset hour
             }
             else
             {
-                resetTime = today;
+                resetTime = todayReset;
             }
             // 864,000,000,000 ticks is one day. Stepping back a day from the next reset yields the
             // most recent reset already passed, e.g. at 02:00 with a 3-hour offset the result is
@@ -377,38 +377,38 @@ namespace TELRELIN.GameData
         /// computed from nAtk, 0 shows its first buff as the main effect. Any other type, or
         /// missing skill data, yields an empty string.
         /// </summary>
-        public static string GetSkillTip(CSkill CSkillData, int nAtk, string pCountry)
+        public static string GetSkillTip(CSkill pSkill, int nAtk, string pCountry)
         {
-            if (CSkillData == null ||
-                CSkillData.SkillData == null)
+            if (pSkill == null ||
+                pSkill.SkillData == null)
             {
                 return string.Empty;
             }   
 
             string strTip = string.Empty;
 
-            if (CSkillData.SkillData.cActType == 1)
+            if (pSkill.SkillData.cActType == 1)
             {
                 // Target names are string IDs offset from 4411 by cTarget.
-                String pTarget = _STRINGDATA_.GetString(4411 + CSkillData.SkillData.cTarget);
-                String pScale = Math.Abs(CSkillData.SkillData.fAtkScale)*100 + "%";
-                String pAdd = (CSkillData.SkillData.fAtkAdd != 0)? "(" + string.Format(_STRINGDATA_.GetString(4565), CSkillData.SkillData.fAtkAdd) + ")" : string.Empty;
+                String pTarget = _STRINGDATA_.GetString(4411 + pSkill.SkillData.cTarget);
+                String pScale = Math.Abs(pSkill.SkillData.fAtkScale)*100 + "%";
+                String pAdd = (pSkill.SkillData.fAtkAdd != 0)? "(" + string.Format(_STRINGDATA_.GetString(4565), pSkill.SkillData.fAtkAdd) + ")" : string.Empty;
                 strTip += string.Format(_STRINGDATA_.GetString(4561), pTarget, pScale, pAdd);
             }
-            else if (CSkillData.SkillData.cActType == 2)
+            else if (pSkill.SkillData.cActType == 2)
             {
-                String pTarget = _STRINGDATA_.GetString(4411 + CSkillData.SkillData.cTarget);
-                String pAdd = (CSkillData.SkillData.fAtkAdd != 0) ? "(" + string.Format(_STRINGDATA_.GetString(4566), CSkillData.SkillData.fAtkAdd) + ")" : string.Empty;
+                String pTarget = _STRINGDATA_.GetString(4411 + pSkill.SkillData.cTarget);
+                String pAdd = (pSkill.SkillData.fAtkAdd != 0) ? "(" + string.Format(_STRINGDATA_.GetString(4566), pSkill.SkillData.fAtkAdd) + ")" : string.Empty;
                 // Example: nAtk 200, fAtkScale 1.5, fAtkAdd 10 gives 310.
-                String pDmg = Utility.ToInt(nAtk * CSkillData.SkillData.fAtkScale + CSkillData.SkillData.fAtkAdd).ToString();
+                String pDmg = Utility.ToInt(nAtk * pSkill.SkillData.fAtkScale + pSkill.SkillData.fAtkAdd).ToString();
                 
                 strTip += string.Format(_STRINGDATA_.GetString(4562), pTarget, pDmg, pAdd);
             }
-            else if (CSkillData.SkillData.cActType == 0)
+            else if (pSkill.SkillData.cActType == 0)
             {
-                String pTarget = _STRINGDATA_.GetString(4411 + CSkillData.SkillData.cTarget);
-                strTip += GetSkill_BuffTip(_GAMEDATA_<uint, _BUFFDATA_>.GetData(CSkillData.SkillData.uBuff1),
-                                           CSkillData.SkillData.fBProb1, pTarget, pCountry);
+                String pTarget = _STRINGDATA_.GetString(4411 + pSkill.SkillData.cTarget);
+                strTip += GetSkill_BuffTip(_GAMEDATA_<uint, _BUFFDATA_>.GetData(pSkill.SkillData.uBuff1),
+                                           pSkill.SkillData.fBProb1, pTarget, pCountry);
             }
             else
             {
@@ -416,14 +416,14 @@ namespace TELRELIN.GameData
             }
 
             _BUFFDATA_[] pArrayData = new _BUFFDATA_[2];
-            pArrayData[0] = _GAMEDATA_<uint, _BUFFDATA_>.GetData(CSkillData.SkillData.uBuff1);
-            pArrayData[1] = _GAMEDATA_<uint, _BUFFDATA_>.GetData(CSkillData.SkillData.uBuff2);
+            pArrayData[0] = _GAMEDATA_<uint, _BUFFDATA_>.GetData(pSkill.SkillData.uBuff1);
+            pArrayData[1] = _GAMEDATA_<uint, _BUFFDATA_>.GetData(pSkill.SkillData.uBuff2);
 
             for (int i = 0; i < pArrayData.Length; i++)
             {
                 // For act type 0 the first buff was already rendered as the main effect above, so
                 // it is skipped here to avoid printing it twice.
-                if (i == 0 && CSkillData.SkillData.cActType == 0) //act type==0 才有這情況
+                if (i == 0 && pSkill.SkillData.cActType == 0) //act type==0 才有這情況
                 {
                     //上面顯示
                     continue;
@@ -436,13 +436,13 @@ namespace TELRELIN.GameData
 
                 if (i == 0)
                 {
-                    strTip += "\n" + GetSkill_BuffTip(pArrayData[i], CSkillData.SkillData.fBProb1, string.Empty, pCountry);
+                    strTip += "\n" + GetSkill_BuffTip(pArrayData[i], pSkill.SkillData.fBProb1, string.Empty, pCountry);
                 }
                 else
                 {
                     // The second buff is prefixed with string 4568 and uses its own probability
                     // fBProb2.
-                    strTip += "\n" + _STRINGDATA_.GetString(4568) + GetSkill_BuffTip(pArrayData[i], CSkillData.SkillData.fBProb2, string.Empty, pCountry); 
+                    strTip += "\n" + _STRINGDATA_.GetString(4568) + GetSkill_BuffTip(pArrayData[i], pSkill.SkillData.fBProb2, string.Empty, pCountry); 
                 }
             }
 

@@ -46,12 +46,12 @@ namespace TELRELIN.GameData
         }
 
         /// <summary>
-        /// True when this guild map is open on day nWave, counted from 0001-01-01 (a Monday), as
+        /// True when this guild map is open on day nDayNumber, counted from 0001-01-01 (a Monday), as
         /// GuildMissionWnd counts it.
         /// </summary>
-        public bool CheckGuildMapID(int nWave)
+        public bool CheckGuildMapID(int nDayNumber)
         {
-            int nDay = ((nWave % 7) + 7) % 7;
+            int nDay = ((nDayNumber % 7) + 7) % 7;
             return cGuildPos > 0 && (uGuildWeek & (1u << nDay)) != 0;
         }
 
@@ -62,9 +62,9 @@ namespace TELRELIN.GameData
         /// </summary>
         public static uint GetGuildMapID(long lServerTicks, int nMapPos)
         {
-            int nWave = (int)(new TimeSpan(lServerTicks) - new TimeSpan(3, 0, 0)).TotalDays;
+            int nDayNumber = (int)(new TimeSpan(lServerTicks) - new TimeSpan(3, 0, 0)).TotalDays;
             List<_MAPDATA_> slot = GetDataList().FindAll(r => r.cGuildPos == nMapPos + 1);
-            _MAPDATA_ pData = slot.Find(r => r.CheckGuildMapID(nWave)) ?? slot.FirstOrDefault();
+            _MAPDATA_ pData = slot.Find(r => r.CheckGuildMapID(nDayNumber)) ?? slot.FirstOrDefault();
             return pData != null ? pData.id : 0;
         }
     }

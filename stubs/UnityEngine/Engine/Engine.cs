@@ -441,19 +441,19 @@ namespace UnityEngine
             }
             if (value is Array array)
             {
-                Array a = (Array)array.Clone();
-                for (int i = 0; i < a.Length; i++)
+                Array arrayCopy = (Array)array.Clone();
+                for (int i = 0; i < arrayCopy.Length; i++)
                 {
-                    if (a.GetValue(i) is Object e && map.TryGetValue(e, out Object m)) a.SetValue(m, i);
+                    if (arrayCopy.GetValue(i) is Object element && map.TryGetValue(element, out Object mapped)) arrayCopy.SetValue(mapped, i);
                 }
-                copy = a;
+                copy = arrayCopy;
                 return true;
             }
             Type type = value.GetType();
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 IList list = (IList)Activator.CreateInstance(type);
-                foreach (object e in (IList)value) list.Add(e is Object eo && map.TryGetValue(eo, out Object m) ? m : e);
+                foreach (object element in (IList)value) list.Add(element is Object elementObj && map.TryGetValue(elementObj, out Object mapped) ? mapped : element);
                 copy = list;
                 return true;
             }

@@ -23,30 +23,30 @@ namespace UnityEngine
         public static bool IsStored(FieldInfo field)
         {
             Assembly engine = typeof(Component).Assembly;
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
-                if (!s_Read.Add(a) || a == engine || !a.GetReferencedAssemblies().Any(n => n.Name == engine.GetName().Name)) continue;
-                Read(a);
+                if (!s_Read.Add(assembly) || assembly == engine || !assembly.GetReferencedAssemblies().Any(n => n.Name == engine.GetName().Name)) continue;
+                Read(assembly);
             }
             return s_Stored.Contains(field.DeclaringType.IsGenericType ? field.Module.ResolveField(field.MetadataToken) : field);
         }
 
-        static void Read(Assembly a)
+        static void Read(Assembly assembly)
         {
             Type[] types;
-            try { types = a.GetTypes(); }
+            try { types = assembly.GetTypes(); }
             catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
             foreach (Type t in types)
             {
-                foreach (MethodInfo m in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                foreach (MethodInfo method in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    byte[] il = m.GetMethodBody()?.GetILAsByteArray();
-                    if (il != null) ReadStores(m, il);
+                    byte[] il = method.GetMethodBody()?.GetILAsByteArray();
+                    if (il != null) ReadStores(method, il);
                 }
             }
         }
 
-        static void ReadStores(MethodInfo m, byte[] il)
+        static void ReadStores(MethodInfo method, byte[] il)
         {
             if (s_OpCodes == null)
             {
@@ -64,17 +64,17 @@ namespace UnityEngine
                 loaded = null;
                 if (op == OpCodes.Stfld)
                 {
-                    FieldInfo f = Field(m, il, i);
+                    FieldInfo f = Field(method, il, i);
                     if (f != null) s_Stored.Add(f);
                 }
                 else if (op == OpCodes.Ldfld)
                 {
-                    loaded = Field(m, il, i);
+                    loaded = Field(method, il, i);
                 }
                 else if (last != null && (op == OpCodes.Call || op == OpCodes.Callvirt))
                 {
                     // ldfld F; [callvirt get_gameObject;] call Object.Destroy/DestroyImmediate
-                    MethodBase called = Method(m, il, i);
+                    MethodBase called = Method(method, il, i);
                     if (called != null && called.Name == "get_gameObject") loaded = last;
                     else if (called != null && called.DeclaringType == typeof(Object) && called.Name.StartsWith("Destroy")) s_Stored.Add(last);
                 }
@@ -82,25 +82,25 @@ namespace UnityEngine
             }
         }
 
-        static FieldInfo Field(MethodInfo m, byte[] il, int at)
+        static FieldInfo Field(MethodInfo method, byte[] il, int at)
         {
             try
             {
-                FieldInfo f = m.Module.ResolveField(BitConverter.ToInt32(il, at),
-                    m.DeclaringType.IsGenericType ? m.DeclaringType.GetGenericArguments() : null,
-                    m.IsGenericMethod ? m.GetGenericArguments() : null);
+                FieldInfo f = method.Module.ResolveField(BitConverter.ToInt32(il, at),
+                    method.DeclaringType.IsGenericType ? method.DeclaringType.GetGenericArguments() : null,
+                    method.IsGenericMethod ? method.GetGenericArguments() : null);
                 return f.DeclaringType.IsGenericType ? f.Module.ResolveField(f.MetadataToken) : f;
             }
             catch (ArgumentException) { return null; }
         }
 
-        static MethodBase Method(MethodInfo m, byte[] il, int at)
+        static MethodBase Method(MethodInfo method, byte[] il, int at)
         {
             try
             {
-                return m.Module.ResolveMethod(BitConverter.ToInt32(il, at),
-                    m.DeclaringType.IsGenericType ? m.DeclaringType.GetGenericArguments() : null,
-                    m.IsGenericMethod ? m.GetGenericArguments() : null);
+                return method.Module.ResolveMethod(BitConverter.ToInt32(il, at),
+                    method.DeclaringType.IsGenericType ? method.DeclaringType.GetGenericArguments() : null,
+                    method.IsGenericMethod ? method.GetGenericArguments() : null);
             }
             catch (Exception) { return null; }
         }

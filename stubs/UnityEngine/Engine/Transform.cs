@@ -21,16 +21,16 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
+        public void SetParent(Transform parent) { SetParent(parent, true); }
 
-        /// <summary>Moves this object under <paramref name="p"/> (null: a scene root), keeping its world placement by default.</summary>
-        public void SetParent(Transform p, bool worldPositionStays)
+        /// <summary>Moves this object under <paramref name="parent"/> (null: a scene root), keeping its world placement by default.</summary>
+        public void SetParent(Transform parent, bool worldPositionStays)
         {
-            if (ReferenceEquals(p, m_Parent)) return;
+            if (ReferenceEquals(parent, m_Parent)) return;
             Vector3 pos = position;
             Quaternion rot = rotation;
             Vector3 scale = lossyScale;
-            Engine.ChangeHierarchy(m_GameObject, () => Engine.Reparent(this, p));
+            Engine.ChangeHierarchy(m_GameObject, () => Engine.Reparent(this, parent));
             if (worldPositionStays)
             {
                 position = pos;

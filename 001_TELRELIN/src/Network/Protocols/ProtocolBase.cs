@@ -38,9 +38,9 @@ namespace TELRELIN.Network.Protocols
             DefaultUnpack(data, true);
         }
 
-        public bool Parse(string p)
+        public bool Parse(string text)
         {
-            return DefaultParse(ref p);
+            return DefaultParse(ref text);
         }
 
         public override string ToString()
@@ -93,14 +93,14 @@ namespace TELRELIN.Network.Protocols
         }
 
         /// <summary>
-        /// Reads the fields from the front of p and leaves the rest in p; false when a value does
+        /// Reads the fields from the front of text and leaves the rest in text; false when a value does
         /// not parse or the text ends early.
         /// </summary>
-        public virtual bool DefaultParse(ref string p)
+        public virtual bool DefaultParse(ref string text)
         {
             int pos = 0;
-            bool ok = ReadFields(p, ref pos, this);
-            p = p.Substring(pos);
+            bool ok = ReadFields(text, ref pos, this);
+            text = text.Substring(pos);
             return ok;
         }
 
@@ -255,33 +255,33 @@ namespace TELRELIN.Network.Protocols
             sb.Append("},");
         }
 
-        static bool ReadFields(string p, ref int pos, object record)
+        static bool ReadFields(string text, ref int pos, object record)
         {
             foreach (FieldInfo field in GetFields(record.GetType()))
             {
                 object value;
-                if (!ReadValue(p, ref pos, field.FieldType, out value))
+                if (!ReadValue(text, ref pos, field.FieldType, out value))
                     return false;
                 field.SetValue(record, value);
             }
             return true;
         }
 
-        static bool ReadValue(string p, ref int pos, Type type, out object value)
+        static bool ReadValue(string text, ref int pos, Type type, out object value)
         {
             value = null;
-            if (pos >= p.Length)
+            if (pos >= text.Length)
                 return false;
             if (Type.GetTypeCode(type) != TypeCode.Object)
             {
                 StringBuilder token = new StringBuilder();
-                for (; pos < p.Length && p[pos] != ',' && p[pos] != '}'; pos++)
+                for (; pos < text.Length && text[pos] != ',' && text[pos] != '}'; pos++)
                 {
-                    if (p[pos] == '\\' && pos + 1 < p.Length)
+                    if (text[pos] == '\\' && pos + 1 < text.Length)
                         pos++;
-                    token.Append(p[pos]);
+                    token.Append(text[pos]);
                 }
-                if (pos < p.Length && p[pos] == ',')
+                if (pos < text.Length && text[pos] == ',')
                     pos++;
                 if (type.IsEnum)
                     return Enum.TryParse(type, token.ToString(), out value);
@@ -295,17 +295,17 @@ namespace TELRELIN.Network.Protocols
                     return false;
                 }
             }
-            if (p[pos] != '{')
+            if (text[pos] != '{')
                 return false;
             pos++;
             Type element = type.IsArray ? type.GetElementType() : ListElementType(type);
             if (element != null)
             {
                 IList items = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
-                while (pos < p.Length && p[pos] != '}')
+                while (pos < text.Length && text[pos] != '}')
                 {
                     object item;
-                    if (!ReadValue(p, ref pos, element, out item))
+                    if (!ReadValue(text, ref pos, element, out item))
                         return false;
                     items.Add(item);
                 }
@@ -323,13 +323,13 @@ namespace TELRELIN.Network.Protocols
             else
             {
                 value = Activator.CreateInstance(type);
-                if (!ReadFields(p, ref pos, value))
+                if (!ReadFields(text, ref pos, value))
                     return false;
             }
-            if (pos >= p.Length || p[pos] != '}')
+            if (pos >= text.Length || text[pos] != '}')
                 return false;
             pos++;
-            if (pos < p.Length && p[pos] == ',')
+            if (pos < text.Length && text[pos] == ',')
                 pos++;
             return true;
         }

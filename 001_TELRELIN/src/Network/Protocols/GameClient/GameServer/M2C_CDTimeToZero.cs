@@ -48,39 +48,39 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         
         public override string DefaultToString()
 		{
-			string p = base.DefaultToString();
-            if (p != string.Empty)
+			string text = base.DefaultToString();
+            if (text != string.Empty)
             {
-                p = "{" + p + "},";
+                text = "{" + text + "},";
             }
             else
             {
-                p = "{},";
+                text = "{},";
             }
-            return p;
+            return text;
 		}
-		public override bool DefaultParse(ref string p)
+		public override bool DefaultParse(ref string text)
 		{
 			
-			if (p == string.Empty)
+			if (text == string.Empty)
 			{
 				return true;
 			}
 			// Text not opening with a brace is left unconsumed yet still reported as parsed.
-			if (p[0] == '{')
+			if (text[0] == '{')
 			{
-				p = p.Substring(1);
-				if (!base.DefaultParse(ref p))
+				text = text.Substring(1);
+				if (!base.DefaultParse(ref text))
 				{
 					return false;
 				}
 
 				int pos;
 				// This skips past the first "}," closer that DefaultToString writes.
-				pos = p.IndexOf("},");
+				pos = text.IndexOf("},");
 				if (pos >= 0)
 				{
-					p = p.Substring(pos + 2);
+					text = text.Substring(pos + 2);
 				}
 			}
 			
