@@ -29,8 +29,7 @@ namespace GameServer
         /// <summary>The port of the first _CONNECTION_ row that the client ships.</summary>
         public static int ShippedPort()
         {
-            string xml = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "ResDATA", "XML", "_CONNECTION_.xml"));
-            _GAMEDATA_.LoadTable("_CONNECTION_", xml);
+            _GAMEDATA_.LoadTable("_CONNECTION_", File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "ResDATA", "XML", "_CONNECTION_.xml")));
             return _GAMEDATA_<uint, _CONNECTION_>.GetDataList()[0].wPort;
         }
     }

@@ -48,17 +48,17 @@ namespace TELRELIN.GameData
             if (pDBData != null)
             {
                 uXID = pDBData.uXID;
-                nLevel = (int)pDBData.nLevel;
+                nLevel = pDBData.nLevel;
                 uWeapon = pDBData.uWeapon;
-                uWReinHP = (uint)pDBData.uWReinHP;
-                uWReinATK = (uint)pDBData.uWReinATK;
-                uWReinDEF = (uint)pDBData.uWReinDEF;
-                uWReinCRIT = (uint)pDBData.uWReinCRIT;
+                uWReinHP = pDBData.uWReinHP;
+                uWReinATK = pDBData.uWReinATK;
+                uWReinDEF = pDBData.uWReinDEF;
+                uWReinCRIT = pDBData.uWReinCRIT;
                 uArmor = pDBData.uArmor;
-                uAReinHP = (uint)pDBData.uAReinHP;
-                uAReinATK = (uint)pDBData.uAReinATK;
-                uAReinDEF = (uint)pDBData.uAReinDEF;
-                uAReinCRIT = (uint)pDBData.uAReinCRIT;
+                uAReinHP = pDBData.uAReinHP;
+                uAReinATK = pDBData.uAReinATK;
+                uAReinDEF = pDBData.uAReinDEF;
+                uAReinCRIT = pDBData.uAReinCRIT;
             }
             Calculate();
         }

@@ -232,8 +232,7 @@ namespace TELRELIN.GameData
             // 864,000,000,000 ticks is one day. Stepping back a day from the next reset yields the
             // most recent reset already passed, e.g. at 02:00 with a 3-hour offset the result is
             // 03:00 yesterday.
-            long lastResetTime = resetTime - (864000000000);
-            return lastResetTime;
+            return resetTime - 864000000000;
         }
 
         /// <summary>
@@ -243,8 +242,7 @@ namespace TELRELIN.GameData
         public static bool GetMonthReset(string country)
         {
             System.DateTime curTime = System.DateTime.Now;
-            long resetTime = GetDefaultDiaryResetTime(country);
-            DateTime reset = new DateTime(resetTime);
+            DateTime reset = new DateTime(GetDefaultDiaryResetTime(country));
             if (curTime.Year == reset.Year)
             {
                 if (curTime.Month != reset.Month)
@@ -282,7 +280,7 @@ namespace TELRELIN.GameData
             pHero.nLevel = 1;
             pHero.lAccID = login_id;
             pHero.lExp = 0;
-            pHero.uFlag = (uint)0;
+            pHero.uFlag = 0;
             pHero.uXID = uHeroID;
             pHero.lDeleteTime = 0;
             pHero.uGP = 0;

@@ -96,8 +96,7 @@ namespace TELRELIN.GameData
             try
             {
                 XElement root = XDocument.Parse(xmlText).Root;
-                Type listType = typeof(List<>).MakeGenericType(rowType);
-                System.Collections.IList rows = (System.Collections.IList)Activator.CreateInstance(listType);
+                System.Collections.IList rows = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(rowType));
                 foreach (XElement xRow in root.Elements("Row"))
                 {
                     object row = Activator.CreateInstance(rowType);
