@@ -4,6 +4,7 @@ using System.Linq;
 using GameServer;
 using Newtonsoft.Json.Linq;
 using Player;
+using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using UnityEngine;
 using Xunit;
@@ -158,7 +159,7 @@ public class ArenaJobTests
             player.Execute("key Escape");
             Assert.True(RunUntil(player, () => GData.PlayerParams.m_MyPvPBattleData.cHeroDatas.Length == 3, 100));
             DB_HERO_DATA saved = Assert.Single(Assert.Single(server.ReceivedOf<C2M_SetPvPTeam>()).playerPvPData.cHeroDatas);
-            Assert.Equal((502L, 512u), (saved.lUniqID, saved.uFlag & 1920u));
+            Assert.Equal((502L, MyDefine._BATTLE_POS1_2_), (saved.lUniqID, saved.uFlag & (uint)DB_HERO_DATA.FLAG.PVP_TEAM));
             Click(player, "m_GetRewardBtn");
             Assert.Equal("Take the reward 2500/10000?", Label(player, "AlertYesNo/m_Text"));
             Click(player, "m_Yes");

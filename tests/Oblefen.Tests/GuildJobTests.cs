@@ -437,7 +437,7 @@ public class GuildJobTests
     [Fact]
     public void WithTheSwitchOffTheGreyMissionButtonOnlyAlerts()
     {
-        Action<JArray> off = r => { JToken m = r.First(x => (string)x["ID"] == "M2C_SNSwitch"); m["lSwitchFlag"] = (long)m["lSwitchFlag"] & ~4096L; };
+        Action<JArray> off = r => { JToken m = r.First(x => (string)x["ID"] == "M2C_SNSwitch"); m["lSwitchFlag"] = (long)m["lSwitchFlag"] & ~(long)A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SSF_GUILD_MISSION; };
         using (ReplyServer server = ServerWith(("C2M_LoadMainWndData", off), ("C2M_GetPvPAndPvEData", off)))
         {
             UnityPlayer player = InGuild(server);

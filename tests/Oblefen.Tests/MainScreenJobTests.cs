@@ -415,7 +415,7 @@ public class MainScreenJobTests
         // the team edit; the flag comes back set in the server's self data, as no client code sets it.
         JObject self = (JObject)JArray.Parse(RoleWith("lNewHandFlag", -1L))[0]["Roles"][0];
         string saved = "[{\"ID\": \"net_prt_save_party\", \"Party\": {\"lMain2\": 502, \"lMain3\": 503}}, {\"ID\": \"M2C_SelfData\", \"SelfData\": " + self + "}]";
-        using (ReplyServer server = Server(("net_prt_role_list", RoleWith("lNewHandFlag", -1L & ~32L)), ("C2M_SaveParty", saved)))
+        using (ReplyServer server = Server(("net_prt_role_list", RoleWith("lNewHandFlag", -1L & ~(long)PlayerDBData.NEW_HAND_FLAG.FIRST_PARTY_TITLE)), ("C2M_SaveParty", saved)))
         {
             UnityPlayer player = LoggedIn(server);
             Assert.True(RunUntil(player, () => player.Find("MainScreen/PartyWnd") != null, 100));

@@ -250,7 +250,7 @@ public class MapJobTests
     {
         // Without the first-party flag the main window sends the party with its first slot empty
         // and opens the team edit.
-        using (ReplyServer server = SampleServer("net_prt_role_list", Role("lNewHandFlag", -1L & ~32L).ToString()))
+        using (ReplyServer server = SampleServer("net_prt_role_list", Role("lNewHandFlag", -1L & ~(long)PlayerDBData.NEW_HAND_FLAG.FIRST_PARTY_TITLE).ToString()))
         {
             UnityPlayer player = LoggedIn(server);
             Assert.True(RunUntil(player, () => player.Find("PartyWnd/m_Cost") != null && Label(player, "PartyWnd/m_Cost") == "9/40", 100));
@@ -379,7 +379,7 @@ public class MapJobTests
     [InlineData(20, "4", null)]
     public void TheTeamEditRefusesAFourthOwnMainHeroAndTheHeroPickerAHeroOverTheCostLimit(long costLimit, string slot, string note)
     {
-        JArray roles = Role("lNewHandFlag", -1L & ~32L);
+        JArray roles = Role("lNewHandFlag", -1L & ~(long)PlayerDBData.NEW_HAND_FLAG.FIRST_PARTY_TITLE);
         roles[0]["Roles"][0]["nCostLimit"] = costLimit;
         using (ReplyServer server = SampleServer("net_prt_role_list", roles.ToString()))
         {

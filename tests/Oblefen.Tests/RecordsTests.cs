@@ -1,4 +1,5 @@
 using System;
+using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using Xunit;
 
@@ -21,7 +22,7 @@ namespace Oblefen.Tests
         [Theory]
         [InlineData(0u, false, false, true)]
         [InlineData((uint)DB_HERO_DATA.FLAG.LOCK, true, false, false)]
-        [InlineData(256u, false, true, false)]
+        [InlineData(MyDefine._BATTLE_POS1_1_, false, true, false)]
         [InlineData((uint)DB_HERO_DATA.FLAG.GUILD_TEAM, false, false, false)]
         [InlineData((uint)DB_HERO_DATA.FLAG.MAIN_HERO, false, false, false)]
         public void HeroFlags_DecideLockTeamAndFire(uint uFlag, bool locked, bool pvpTeam, bool canFire)

@@ -36,15 +36,15 @@ namespace TELRELIN.GameData
         public static string AttribBallName(byte t_cAttrib) 
         {
             string pStr = string.Empty;
-            if (t_cAttrib == 1)
+            if (t_cAttrib == (byte)MONSTERATTRIB.MA_RED)
             {
                 pStr = "AttribBallR";
             }
-            else if (t_cAttrib == 2)
+            else if (t_cAttrib == (byte)MONSTERATTRIB.MA_GREEN)
             {
                 pStr = "AttribBallG";
             }
-            else if (t_cAttrib == 3)
+            else if (t_cAttrib == (byte)MONSTERATTRIB.MA_BLUE)
             {
                 pStr = "AttribBallB";
             }
@@ -60,13 +60,13 @@ namespace TELRELIN.GameData
         {
             switch (cAtkAttr) 
             {
-                case 1:
+                case (byte)MONSTERATTRIB.MA_RED:
                     {
-                        if (cDefAttr == 2)
+                        if (cDefAttr == (byte)MONSTERATTRIB.MA_GREEN)
                         {
                             return 1.25f;
                         }
-                        else if (cDefAttr == 3)
+                        else if (cDefAttr == (byte)MONSTERATTRIB.MA_BLUE)
                         {
                             return 0.75f;
                         }
@@ -76,13 +76,13 @@ namespace TELRELIN.GameData
                         }
                     }
 
-                case 2:
+                case (byte)MONSTERATTRIB.MA_GREEN:
                     {
-                        if (cDefAttr == 3)
+                        if (cDefAttr == (byte)MONSTERATTRIB.MA_BLUE)
                         {
                             return 1.25f;
                         }
-                        else if (cDefAttr == 1)
+                        else if (cDefAttr == (byte)MONSTERATTRIB.MA_RED)
                         {
                             return 0.75f;
                         }
@@ -92,13 +92,13 @@ namespace TELRELIN.GameData
                         }
                     }
 
-                case 3:
+                case (byte)MONSTERATTRIB.MA_BLUE:
                     {
-                        if (cDefAttr == 1)
+                        if (cDefAttr == (byte)MONSTERATTRIB.MA_RED)
                         {
                             return 1.25f;
                         }
-                        else if (cDefAttr == 2)
+                        else if (cDefAttr == (byte)MONSTERATTRIB.MA_GREEN)
                         {
                             return 0.75f;
                         }

@@ -70,12 +70,11 @@ public abstract class UITweener : MonoBehaviour
     public void Sample(float factor, bool isFinished)
     {
         float val = Mathf.Clamp01(factor);
-        const float pi = 3.14159265f;
         switch (method)
         {
-            case Method.EaseIn: val = 1f - Mathf.Sin(0.5f * pi * (1f - val)); break;
-            case Method.EaseOut: val = Mathf.Sin(0.5f * pi * val); break;
-            case Method.EaseInOut: val = val - Mathf.Sin(val * 2f * pi) / (2f * pi); break;
+            case Method.EaseIn: val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val)); break;
+            case Method.EaseOut: val = Mathf.Sin(0.5f * Mathf.PI * val); break;
+            case Method.EaseInOut: val = val - Mathf.Sin(val * 2f * Mathf.PI) / (2f * Mathf.PI); break;
             case Method.BounceIn: val = BounceLogic(val); break;
             case Method.BounceOut: val = 1f - BounceLogic(1f - val); break;
         }
