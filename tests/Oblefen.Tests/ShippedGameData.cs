@@ -3,14 +3,14 @@ using System.IO;
 using TELRELIN.GameData;
 using Xunit;
 
-/// <summary>Loads every shipped table (002_Oblefen/Resources/ResDATA/XML) through _GAMEDATA_.LoadTable.</summary>
+/// <summary>Loads every shipped table (Oblefen/Resources/ResDATA/XML) through _GAMEDATA_.LoadTable.</summary>
 public static class ShippedGameData
 {
     public static string XmlFolder()
     {
         for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
         {
-            string p = Path.Combine(d.FullName, "002_Oblefen", "Resources", "ResDATA", "XML");
+            string p = Path.Combine(d.FullName, "Oblefen", "Resources", "ResDATA", "XML");
             if (Directory.Exists(p))
                 return p;
         }

@@ -19,7 +19,7 @@ using TELRELIN.Battle;
 namespace Oblefen.Tasks
 {
 	/// <summary>
-	/// The replies that NetworkTask hands to the main task and MainTask.cs and MainTask.2.cs do not hold, by
+	/// The replies that NetworkTask hands to the main task and MainTask.cs and MainTask.Social.cs do not hold, by
 	/// area: log-in, main screen, heroes, items, shops, map and battle, quests, PvP and guild.
 	/// </summary>
 	public partial class MainTask
