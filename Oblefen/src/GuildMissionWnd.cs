@@ -400,7 +400,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
 
         //检查副本是否已开启
         _MAPDATA_ MapData = _GAMEDATA_<uint, _MAPDATA_>.GetData(m_BeSelectMapID + m_BeSelectDifficult);
-        // Shifts server time back by three hours before taking whole days, so the wave number
+        // Shifts server time back by three hours before taking whole days, so the day number
         // changes at 03:00 instead of midnight.
         TimeSpan CheckTime = new TimeSpan(GData.PlayerParams.GetServerTimeTicks()) - new TimeSpan(3, 0, 0);
         int nDayNumber = (int)CheckTime.TotalDays;
