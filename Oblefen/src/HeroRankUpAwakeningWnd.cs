@@ -718,33 +718,6 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
             m_UseSpecial = false;
             m_SpecilItemBtn.gameObject.SetActive(false);
         }
-        ProtoHero pHero = new ProtoHero(m_AwakeHeroDBData);
-        if (pHero == null)
-        {
-            return;
-        }
-        if (pHero.XmlData.uRankUp2 != 0)
-        {
-            if (GData.PlayerParams.GetItemNum(6177) > 0)
-            {
-                this.m_bItemLack = false;
-            }
-            else
-            {
-                this.m_bItemLack = true;
-            }
-        }
-        if (pHero.XmlData.uRankUp3 != 0)
-        {
-            if (GData.PlayerParams.GetItemNum(6178) > 0)
-            {
-                this.m_bItemLack = false;
-            }
-            else
-            {
-                this.m_bItemLack = true;
-            }
-        }
         SetData(null);
     }
 
