@@ -89,7 +89,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>
         {
             _MAPDATA_ mapData = _GAMEDATA_<uint, _MAPDATA_>.GetData(mapID);
             // The area ID is the map ID divided by 100. For example, 10203 gives 102.
-            _AREADATA_ areadata = _GAMEDATA_<uint, _AREADATA_>.GetData(mapData.id / 100);
+            _AREADATA_ areadata = _GAMEDATA_<uint, _AREADATA_>.GetData(mapID / 100);
             if (null == areadata || null == mapData)
             {
                 continue;

@@ -151,10 +151,12 @@ public class ItemJobTests
         }
     }
 
-    /// <summary>Opens where Red Whetstone drops: the cleared stages 101 and 102 (201 is not cleared).</summary>
+    /// <summary>Opens where Red Whetstone drops: the cleared stages 101 and 102 (201 is not cleared,
+    /// and 104, put first in its list, has no map row).</summary>
     static UnityPlayer DropOpened(ReplyServer server)
     {
         UnityPlayer player = ItemOpened(server, 705, 3001);
+        TELRELIN.GameData._ITEMDATA_.GetData(3001).cDropMap.Insert(0, 104);
         Click(player, "m_ItemDropBtn");
         Assert.True(Shows(player, "ItemDropWnd/m_MapGrid/1"));
         return player;
