@@ -136,8 +136,12 @@ public class AdvantureSetWnd : GeneralWnd<AdvantureSetWnd>
         {
             m_HeroDBData = m_Target.m_HeroDBData;
             _HERODATA_ heroData = _HERODATA_.GetData(m_HeroDBData.uXID);
-            // Unlike SetHero, these lookups are not null-checked, so a hero with no table row
-            // throws here.
+            // As in SetHero, a hero with no table row stays chosen but is not shown.
+            if (heroData == null)
+            {
+                CreateMapObj();
+                return;
+            }
             _HEROGROUPDATA_ heroGroupData = _HEROGROUPDATA_.GetData(heroData.uPicid);
 
             if (m_MapHeroObj == null)
@@ -207,13 +211,13 @@ public class AdvantureSetWnd : GeneralWnd<AdvantureSetWnd>
             m_Descation.text = _STRINGDATA_.GetString(4303) + m_AdvantureData.pExp;
             for (int i = 0; i < m_RewardPics.Length && i < datas.Count; i++)
             {
-                // Missing items leave gaps, so m_RewardDatas can be shorter than the icon array.
+                // A missing item keeps its place as null, so m_RewardDatas follows the icon array.
                 _ITEMDATA_ item = _ITEMDATA_.GetData(datas[i].uItemID);
+                m_RewardDatas.Add(item);
                 if (item != null)
                 {
                     m_Rewards[i].SetActive(true);
                     m_RewardPics[i].LoadAndSetIconExbyItemIcon(item.pIcon, item.pPath);
-                    m_RewardDatas.Add(item);
                 }
             }
         }
@@ -315,8 +319,7 @@ public class AdvantureSetWnd : GeneralWnd<AdvantureSetWnd>
     {
         UISprite sprite = go.GetComponent<UISprite>();
         int index = Array.IndexOf<UISprite>(m_RewardPics, sprite);
-        // The index comes from the icon position, but m_RewardDatas skips missing items. When an
-        // earlier item is absent, this can point at the wrong item or go past the end.
+        // The index comes from the icon position, which is also the item's place in m_RewardDatas.
         _ITEMDATA_ data = m_RewardDatas[index];
         if (data == null)
             return;

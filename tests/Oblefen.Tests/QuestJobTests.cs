@@ -122,6 +122,31 @@ public class QuestJobTests
         }
     }
 
+    [Fact]
+    public void TheSetUpWindowTipsTheRewardClickedAndOpensAgainForAHeroWithNoTableRow()
+    {
+        using (ReplyServer server = StartTests.SampleServer())
+        {
+            UnityPlayer player = Open(server, "04", "AdvantureWnd");
+            TELRELIN.GameData._ADVANTRUE_.GetData(1).uItemID = 1; // no item row: Forest Walk shows its second reward only
+            Click(player, "00/m_AdvantureSetArea");
+            Click(player, "AdvantureSetWnd/m_MapObjGrid/SelectStageObj");
+            Click(player, "m_HeroSelect");
+            Click(player, "m_HeroBallBtn");
+            Click(player, "m_RewardPics[1]");
+            Assert.True(RunUntil(player, () => player.Find("ItemTipWnd/m_ItemName") != null));
+            Assert.Equal("Green Whetstone", Label(player, "ItemTipWnd/m_ItemName"));
+            Click(player, "ItemTipWnd/m_BackgroundClick");
+            Click(player, "m_OKBtn");
+            Assert.True(RunUntil(player, () => player.Find("AdvantureSetWnd") == null));
+
+            GData.PlayerParams.m_HeroDatas[501].uXID = 1; // the slot's hero now has no table row
+            Click(player, "00/m_AdvantureSetArea");
+            Assert.True(RunUntil(player, () => player.Find("AdvantureSetWnd/m_MapObjGrid/SelectStageObj") != null));
+            Assert.Equal("Forest Walk", Label(player, "AdvantureSetWnd/m_Title"));
+        }
+    }
+
     [Theory]
     [InlineData("01/m_GoOrGetBtn")]
     [InlineData("m_AllGetBtn")]
