@@ -424,11 +424,6 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>//MonoBehaviour
                 continue;
             }
             uint iRate = GData.PlayerParams.GetMapRate(mapID);
-            // Only maps that already have a nonzero rate get an object.
-            if (iRate <= 0)
-            {
-                continue;
-            }
 
             MapObj newMapObj = GData.dataLoadManager.LoadObject("MapObj", "ResGUI/MapWnd/").GetComponent<MapObj>();
             newMapObj.transform.parent = m_MapGrid.transform;
