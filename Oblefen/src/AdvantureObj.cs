@@ -300,7 +300,7 @@ public class AdvantureObj : MonoBehaviour
 			m_bFinish = true;
 			
 			_HERODATA_ HeroData = _GAMEDATA_<uint,_HERODATA_>.GetData(m_HeroDBData.uXID);
-			_HEROGROUPDATA_ HeroGroupData = _GAMEDATA_<uint,_HEROGROUPDATA_>.GetData(HeroData.uPicid);
+			_HEROGROUPDATA_ HeroGroupData = HeroData == null ? null : _GAMEDATA_<uint,_HEROGROUPDATA_>.GetData(HeroData.uPicid);
 			
 			if(m_MapHeroObj == null)
 			{
@@ -315,7 +315,8 @@ public class AdvantureObj : MonoBehaviour
 			}
 				
 			// The "c-" frame set is the cheer pose shown once the adventure is over.
-			m_MapHeroObj.m_UIAni.targetSprite.LoadAndSetIconEx(HeroGroupData.uSDPicID + "c-" + "00",HeroGroupData.pPicPath,"ResDATA/MERC_PIC/"+ HeroGroupData.pPicPath + "/",ModifyHeroCheerObj,m_MapHeroObj.gameObject,true,true);
+			if(HeroGroupData != null)
+				m_MapHeroObj.m_UIAni.targetSprite.LoadAndSetIconEx(HeroGroupData.uSDPicID + "c-" + "00",HeroGroupData.pPicPath,"ResDATA/MERC_PIC/"+ HeroGroupData.pPicPath + "/",ModifyHeroCheerObj,m_MapHeroObj.gameObject,true,true);
 		}
 	}
 	
@@ -418,7 +419,7 @@ public class AdvantureObj : MonoBehaviour
 				if(m_HeroDBData != null)
 				{
 					_HERODATA_ HeroData = _GAMEDATA_<uint,_HERODATA_>.GetData(m_HeroDBData.uXID);
-					_HEROGROUPDATA_ HeroGroupData = _GAMEDATA_<uint,_HEROGROUPDATA_>.GetData(HeroData.uPicid);
+					_HEROGROUPDATA_ HeroGroupData = HeroData == null ? null : _GAMEDATA_<uint,_HEROGROUPDATA_>.GetData(HeroData.uPicid);
 					
 					if(m_MapHeroObj == null)
 					{
@@ -432,7 +433,8 @@ public class AdvantureObj : MonoBehaviour
 						m_MapHeroObj.m_UIAni.gameObject.SetActive(false);
 					}
 					
-					m_MapHeroObj.m_UIAni.targetSprite.LoadAndSetIconEx(HeroGroupData.uSDPicID + "w-" + "00",HeroGroupData.pPicPath,"ResDATA/MERC_PIC/"+ HeroGroupData.pPicPath + "/",ModifyHeroWaitObj,m_MapHeroObj.gameObject,true,true);
+					if(HeroGroupData != null)
+						m_MapHeroObj.m_UIAni.targetSprite.LoadAndSetIconEx(HeroGroupData.uSDPicID + "w-" + "00",HeroGroupData.pPicPath,"ResDATA/MERC_PIC/"+ HeroGroupData.pPicPath + "/",ModifyHeroWaitObj,m_MapHeroObj.gameObject,true,true);
 				}
 				else
 				{
@@ -462,7 +464,7 @@ public class AdvantureObj : MonoBehaviour
 				if(m_HeroDBData != null)
 				{
 					_HERODATA_ HeroData = _GAMEDATA_<uint,_HERODATA_>.GetData(m_HeroDBData.uXID);
-					_HEROGROUPDATA_ HeroGroupData = _GAMEDATA_<uint,_HEROGROUPDATA_>.GetData(HeroData.uPicid);
+					_HEROGROUPDATA_ HeroGroupData = HeroData == null ? null : _GAMEDATA_<uint,_HEROGROUPDATA_>.GetData(HeroData.uPicid);
 					
 					if(m_MapHeroObj == null)
 					{
@@ -476,7 +478,8 @@ public class AdvantureObj : MonoBehaviour
 						m_MapHeroObj.m_UIAni.gameObject.SetActive(false);
 					}
 					
-					m_MapHeroObj.m_UIAni.targetSprite.LoadAndSetIconEx(HeroGroupData.uSDPicID + "w-" + "00",HeroGroupData.pPicPath,"ResDATA/MERC_PIC/"+ HeroGroupData.pPicPath + "/",ModifyHeroWaitObj,m_MapHeroObj.gameObject,true,true);
+					if(HeroGroupData != null)
+						m_MapHeroObj.m_UIAni.targetSprite.LoadAndSetIconEx(HeroGroupData.uSDPicID + "w-" + "00",HeroGroupData.pPicPath,"ResDATA/MERC_PIC/"+ HeroGroupData.pPicPath + "/",ModifyHeroWaitObj,m_MapHeroObj.gameObject,true,true);
 				}
 				
 				BothSetData();
@@ -506,7 +509,7 @@ public class AdvantureObj : MonoBehaviour
 			m_nGroupID = m_AdvantureData.nGroup;
 			
 			_HERODATA_ HeroData = _GAMEDATA_<uint,_HERODATA_>.GetData(m_HeroDBData.uXID);
-			_HEROGROUPDATA_ HeroGroupData = _GAMEDATA_<uint,_HEROGROUPDATA_>.GetData(HeroData.uPicid);
+			_HEROGROUPDATA_ HeroGroupData = HeroData == null ? null : _GAMEDATA_<uint,_HEROGROUPDATA_>.GetData(HeroData.uPicid);
 			
 			if(m_MapHeroObj == null)
 			{
@@ -521,7 +524,8 @@ public class AdvantureObj : MonoBehaviour
 			}
 			
 			// The "r-" frame set is the running pose used while the adventure is in progress.
-			m_MapHeroObj.m_UIAni.targetSprite.LoadAndSetIconEx(HeroGroupData.uSDPicID + "r-" + "00",HeroGroupData.pPicPath,"ResDATA/MERC_PIC/"+ HeroGroupData.pPicPath + "/",ModifyHeroRunObj,m_MapHeroObj.gameObject,true,true);
+			if(HeroGroupData != null)
+				m_MapHeroObj.m_UIAni.targetSprite.LoadAndSetIconEx(HeroGroupData.uSDPicID + "r-" + "00",HeroGroupData.pPicPath,"ResDATA/MERC_PIC/"+ HeroGroupData.pPicPath + "/",ModifyHeroRunObj,m_MapHeroObj.gameObject,true,true);
 			
 			m_Exp.text = m_AdvantureData.pExp;
 			

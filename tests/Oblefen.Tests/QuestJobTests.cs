@@ -123,7 +123,7 @@ public class QuestJobTests
     }
 
     [Fact]
-    public void TheSetUpWindowTipsTheRewardClickedAndOpensAgainForAHeroWithNoTableRow()
+    public void TheSetUpWindowTipsTheRewardClickedAndSetsUpASlotWhoseHeroHasNoTableRow()
     {
         using (ReplyServer server = StartTests.SampleServer())
         {
@@ -144,6 +144,9 @@ public class QuestJobTests
             Click(player, "00/m_AdvantureSetArea");
             Assert.True(RunUntil(player, () => player.Find("AdvantureSetWnd/m_MapObjGrid/SelectStageObj") != null));
             Assert.Equal("Forest Walk", Label(player, "AdvantureSetWnd/m_Title"));
+            Click(player, "m_OKBtn");
+            Assert.True(RunUntil(player, () => player.Find("AdvantureSetWnd") == null));
+            Assert.Equal("Forest Walk(1H)", Label(player, "00/m_Title"));
         }
     }
 
