@@ -309,7 +309,8 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
             {
                 MapPointObj temp_MapMainObj = MapPointObj.Create(m_MainMapPointGrid.gameObject.transform, mapPoint, string.Empty, txtColor, txtMaskColor);
                 temp_MapMainObj.name = (100000 - mapPoint.id).ToString();
-                UIEventListener.Get(temp_MapMainObj.gameObject).onClick += this.GoFromMapPoint;
+                // The copy opens what its point opens, so a JP point locked above stays shut here.
+                UIEventListener.Get(temp_MapMainObj.gameObject).onClick += UIEventListener.Get(mapPointObj.gameObject).onClick;
                 m_MainMapPointObjs.Add(temp_MapMainObj);   //add only has sp data
             }
             // The small map gets every type except main, SP and QA. A non-QA point with status

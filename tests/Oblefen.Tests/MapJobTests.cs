@@ -85,7 +85,9 @@ public class MapJobTests
             // Zhuo County, the main point, is shown only in the tutorial.
             Assert.Equal(new[] { "Tiger Pass", "Arena", "Tower", "Event Isle", "Expedition" },
                 Enumerable.Range(99994, 5).Reverse().Select(n => Label(player, "m_MapPointArea/" + n + "/m_MapPointName")));
-            Click(player, "m_MapPointArea/99998");
+            // Tiger Pass through its copy on the main-map list.
+            Click(player, "m_ChangeMapBtn");
+            Click(player, "m_MainMapPointGrid/99998");
             Click(player, "m_MapAreaGrid/99950");
             Assert.True(RunUntil(player, () => player.Find("m_MapGrid/101") != null, 100));
             Assert.Equal(("Tiger Tower", "Tower 1", "8", "Hero Lv.10"), (Label(player, "m_AreaName"), Label(player, "m_MapGrid/101/m_MapName"),
@@ -371,6 +373,22 @@ public class MapJobTests
             Click(player, "m_RaidsButton");
             Assert.True(RunUntil(player, () => player.Find("m_MapGrid/101") != null, 60));
             Assert.Null(player.Find("m_RaidsCheck"));
+        }
+    }
+
+    [Fact]
+    public void InTheJPCountryASpecialPointNotYetUnlockedOpensFromNeitherMap()
+    {
+        JArray main = Sample("C2M_LoadMainWndData");
+        ((JArray)main[0]["MapDatas"]).Where(m => (int)m["uMapID"] == 103).ToList().ForEach(m => m.Remove());
+        using (ReplyServer server = SampleServer("C2M_LoadMainWndData", main.ToString()))
+        {
+            UnityPlayer player = OnMap(server, "JP");
+            Click(player, "m_MapPointArea/99998");
+            Click(player, "m_ChangeMapBtn");
+            Click(player, "m_MainMapPointGrid/99998");
+            player.Frames(30);
+            Assert.Null(player.Find("m_MapAreaGrid/99950"));
         }
     }
 
